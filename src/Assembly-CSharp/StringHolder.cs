@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class StringHolder : ScriptableObject
+{
+    public string[] content;
+}

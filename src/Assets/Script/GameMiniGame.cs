@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class GameMiniGame : MonoBehaviour
+{
+    void Start()
+    {
+    }
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+[RequireComponent(typeof(UISprite))]
+public class AtlasLinkFunc : MonoBehaviour 
+{
+	void Awake()
+	{
+		GetComponent<UISprite>().onUpdateAtlas = UIManager.Inst.atlasLink.LinkItem;
+	}
+}

@@ -1,0 +1,5 @@
+public class MainQuestSheduleInfo
+{
+    public string szName = string.Empty;
+    public string szStat = string.Empty;
+}

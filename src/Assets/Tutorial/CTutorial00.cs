@@ -1,0 +1,189 @@
+using UnityEngine;
+
+public class CTutorial00 : MonoBehaviour
+{
+    public BoxCollider collider;
+    public GameObject[] objButton = new GameObject[7];
+    public GameObject objScheduleShowInfo1;
+    public GameObject objScheduleShowInfo2;
+
+    public GameObject objCursor;
+    public GameObject clickSprite;
+
+    private bool bKeyDelay;
+    private int nSeqState;
+    UISpriteAnimation SAClick;
+    GameObject PreObject;
+
+    void Awake()
+    {
+        UIEventListener.Get(objScheduleShowInfo1).onClick = funcShowInfoClick;
+        UIEventListener.Get(objScheduleShowInfo2).onClick = funcShowInfoClick;
+
+        for (int i = 0; i < objButton.Length; ++i)
+        {
+            UIEventListener.Get(objButton[i]).onClick = funcButtonClick;
+        }
+
+        UIEventListener.Get(collider.gameObject).onClick = SpeechPass;
+    }
+
+    void SpeechPass(GameObject obj)
+    {
+        Managers.uiDialog.CompleteTalk();
+    }
+
+    public void SetActive(string szObjName, Vector3 vPos)
+    {
+        switch (szObjName)
+        {
+            case "objButton1":
+                PreObject = objButton[0];
+                objButton[0].SetActive(true);
+                break;
+            case "objButton2":
+                PreObject = objButton[1];
+                objButton[1].SetActive(true);
+                break;
+            case "objButton3":
+                PreObject = objButton[2];
+                objButton[2].SetActive(true);
+                break;
+            case "objButton4":
+                PreObject = objButton[3];
+                objButton[3].SetActive(true);
+                break;
+            case "objButton5":
+                PreObject = objButton[4];
+                objButton[4].SetActive(true);
+                break;
+            case "objButton6":
+                PreObject = objButton[5];
+                objButton[5].SetActive(true);
+                break;
+            case "objButton7":
+                PreObject = objButton[6];
+                objButton[6].SetActive(true);
+                break;
+        }
+
+        CursorMove(vPos);
+    }
+
+    void funcButtonClick(GameObject obj)
+    {
+        if (PreObject != null)
+            PreObject.SetActive(false);
+        objCursor.SetActive(false);
+
+        switch (obj.name)
+        {
+            case "ButtonCollider00":
+                UIManager.Inst.ngAlbum.OnToAlbum();
+                break;
+            case "ButtonCollider01":
+                UIManager.Inst.ngAlbum.OnInvite();
+                UIManager.Inst.ngRoomMenu.Show(true);
+                UIManager.Inst.ngStatus.gameObject.SetActive(true);
+                UIManager.Inst.ngRoomInput.Show(true);
+                break;
+            case "ButtonCollider02":
+                GameRoom.Inst.SetSelectPlayer((EntityMyself)Managers.FamilyData.tutoPlayer);
+                break;
+            case "ButtonCollider03":
+                UIManager.Inst.ngSendButton.funcSend(null);
+                Managers.FamilyData.tutoPlayer = null;
+                break;
+            case "ButtonCollider04":
+                Managers.Audio.PushButtonSnd();
+                UIManager.Inst.ngAlbum.TutoAlbumShow();
+                break;
+            case "ButtonCollider05":
+                Managers.Packet.SendSwapAlbumCharacter(UIManager.Inst.ngAlbum.labelDaughterName.text);
+                UIManager.Inst.ngAlbum.GameAlbum();
+                break;
+            case "ButtonCollider06":
+                UIManager.Inst.ngStatus.BackButton();
+                break;
+        }
+        Managers.uiDialog.NextData();
+    }
+
+    public void CursorMove(Vector3 vTo)
+    {
+        ColliderBGSet(true);
+
+        TweenPosition tweenPosition = objCursor.AddComponent<TweenPosition>();
+        tweenPosition.duration = 0.3f;
+        tweenPosition.from = Vector3.zero;
+        tweenPosition.to = new Vector3(vTo.x, vTo.y + vTo.z * NGStatus.heightGap, 0);
+        tweenPosition.onFinished.Add(new EventDelegate(this, "funcCursorMoveEnd"));
+    }
+
+    void ColliderBGSet(bool bEnable)
+    {
+        if (!bEnable)
+            if (SAClick != null)
+                Destroy(SAClick);
+        collider.enabled = bEnable;
+        objCursor.SetActive(bEnable);
+    }
+
+    public void ShowInfo()
+    {
+        bKeyDelay = true;
+
+        if (PreObject != null)
+            PreObject.SetActive(false);
+        collider.enabled = false;
+        switch (nSeqState)
+        {
+            case 0:
+                PreObject = objScheduleShowInfo1;
+                objScheduleShowInfo1.SetActive(true);
+                break;
+            case 1:
+                PreObject = objScheduleShowInfo2;
+                objScheduleShowInfo2.SetActive(true);
+                break;
+            default:
+                bKeyDelay = false;
+                return;
+        }
+        Invoke("funcCusorView", 1.0f);
+    }
+
+    void funcShowInfoClick(GameObject obj)
+    {
+        if (bKeyDelay)
+            return;
+        obj.SetActive(false);
+        objCursor.SetActive(false);
+        Managers.uiDialog.NextData();
+    }
+
+    void funcCusorView()
+    {
+        objCursor.SetActive(true);
+        objCursor.transform.localPosition = new Vector3(0, 0, 0);
+        funcCursorMoveEnd();
+        bKeyDelay = false;
+        ++nSeqState;
+    }
+
+    void funcCursorMoveEnd()
+    {
+        if (objCursor.GetComponent<TweenPosition>() != null)
+            Destroy(objCursor.GetComponent<TweenPosition>());
+
+        SAClick = clickSprite.GetComponent<UISpriteAnimation>();
+        if (SAClick == null)
+        {
+            SAClick = clickSprite.AddComponent<UISpriteAnimation>();
+
+        }
+        SAClick.framesPerSecond = 5;
+        SAClick.namePrefix = "Tutor_Hand";
+        SAClick.loop = true;
+    }
+}

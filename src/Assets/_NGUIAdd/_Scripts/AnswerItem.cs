@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class AnswerItem : MonoBehaviour
+{
+    public UIButton Button;
+    public UILabel Text;
+}
