@@ -191,6 +191,39 @@ public class EntityMgr : MonoBehaviour{
         }    
     }
 
+	public void DeleteEntity(int sid)
+	{
+		Entity en;
+		if (Mgr.TryGetValue(sid, out en))
+		{
+			Mgr.Remove(sid);
+			en.Dispose();
+		}
+	}
+
+	// 씬 이동: 내 딸과 펫을 빼고 지운다.
+	public void RemoveAll()
+	{
+		foreach (Entity en in new List<Entity>(Mgr.Values))
+		{
+			if (en.m_dwSocketID != MySocketID && en.m_dwSocketID != EntityPet.PET_SID)
+				en.Dispose();
+		}
+		OtherUserMgrClear();
+		RemoveObjects();
+	}
+
+	// 로그아웃, 딸 교체: 모두 지운다.
+	public void RemoveEntityAll()
+	{
+		foreach (Entity en in new List<Entity>(Mgr.Values))
+			en.Dispose();
+		Mgr.Clear();
+		RemoveObjects();
+		DelInviteChar();
+		MySocketID = -1;
+	}
+
 	public int GetSocketID( int tableID )
 	{
 		foreach( Entity en in Mgr.Values )

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using AssetBundles;
 
 public class NGPetSNG : MonoBehaviour
 {
@@ -505,7 +504,7 @@ public class NGPetSNG : MonoBehaviour
 
 	int GetPetExp()
 	{
-		Inventory inven = EntityMgr.Instance.playerInventory;
+		PlayerItemContainer inven = EntityMgr.Instance.playerInventory;
 		if (inven.PetItemList.ContainsKey(sPetSlot))
 		{
 			EquipItem item = inven.PetItemList[sPetSlot];

@@ -1,5 +1,4 @@
 using UnityEngine;
-using DefineNSP;
 
 public class Constant
 {

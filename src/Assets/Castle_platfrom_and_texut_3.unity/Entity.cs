@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using DefineNSP;
 
 public class Entity : IDisposable
 {

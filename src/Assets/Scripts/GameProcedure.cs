@@ -107,6 +107,9 @@ public class GameProcedure : MonoBehaviour {
 		}
 	}
 	
+	public enum eZoneChangeType { eZone_Room = (int)ZoneType.FAMILY }
+	public void ZoneChange(eZoneChangeType eType, byte byZoneFloorID) { ZoneChange((short)eType, byZoneFloorID); }
+
 	public void ZoneChange(short sZoneID, byte byZoneFloorID)
 	{
 		System.Type CurSetType = TableHelper.GetZoneClassType(sZoneID);

@@ -40,7 +40,7 @@ public class ScheduleEdu : Schedule
     }
     public override void InitSchedule(EntityNpc npc)
     {
-        myself = (EntityMySelf)EntityMgr.Instance.GetEntityMySelf();
+        myself = (EntityMyself)EntityMgr.Instance.GetEntityMySelf();
         if(myself != null)
         {
             myself.DestroyHandObject();
@@ -83,7 +83,7 @@ public class ScheduleEdu : Schedule
 
                 var basicAniItem = new ITEM_TABLE();
 
-                if (Managers.table.m_tbl_Item.TryGetValue((uint)myself.GetScheduleItemID(), out basicAniItem))
+                if (Managers.table.m_tbl_Item.TryGetValue(myself.GetScheduleItemID(), out basicAniItem))
                 {
                     switch (basicAniItem.bItemDressType)
                     {

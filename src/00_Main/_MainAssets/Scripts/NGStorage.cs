@@ -1,8 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using GameDefine;
-using GameStruct;
 using GameTableStruct;
 
 public class NGStorage : MonoBehaviour

@@ -218,12 +218,12 @@ public class SpecialPurchase : MonoBehaviour
 		WWW www = null;
 		Exception exception = null;
 		XmlClass.Popup popup;
-		using(var iter = data.popupList.GetEnumerator())
+		using(var iter = data.listPopup.GetEnumerator())
 		{
 			if(iter.MoveNext())
 			{
 				popup = iter.Current;
-				yield return Managers.ServState.StartCoroutine(DownloadCache.LoadCache(Convert.ToString(popup.popup_images), (param1, param2) => 
+				yield return Managers.ServState.StartCoroutine(DownloadCache.LoadCache(Convert.ToString(popup.Image), (param1, param2) => 
 				{ 
 					www = param1; 
 					exception = param2; 
@@ -240,9 +240,9 @@ public class SpecialPurchase : MonoBehaviour
 				else
 				{
 					if(ServerConstants.serverIP == "203.0.113.10") // 일본테스트
-						sArray = popup.popup_images.Split('/');
+						sArray = popup.Image.Split('/');
 					else
-						sArray = popup.popup_images.Split('_');
+						sArray = popup.Image.Split('_');
 					if(sArray.Length > 0)
 					{
 						www = new WWW(string.Format("{0}/{1}/{2}"

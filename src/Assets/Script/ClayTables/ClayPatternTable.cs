@@ -76,6 +76,13 @@ public class ClayPatternTable {
 		return null;
 	}
 	
+	public void ReLoad(TextAsset _TextAsset)
+	{
+		mapTypeInfo.Clear();
+		mapPatternInfo.Clear();
+		LoadTable(_TextAsset);
+	}
+	
 	public void LoadTable(TextAsset _TextAsset)
 	{
         if (mapTypeInfo == null)

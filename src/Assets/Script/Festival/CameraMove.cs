@@ -45,6 +45,11 @@ public class CameraMove : MonoBehaviour
 		this.target = null;
 	}
 
+	public void TopOn()
+	{
+		this.myTf.localPosition = new Vector3(this.myTf.localPosition.x, 0f, this.myTf.localPosition.z);
+	}
+
 	public void TopOn(Vector3 worldTargetPostion)
 	{
 		this.myTf.localPosition = new Vector3(this.myTf.localPosition.x, worldTargetPostion.y, this.myTf.localPosition.z);

@@ -21,6 +21,7 @@ public class AssetbundleVersion
     public HashSet<string>                      patchFileList              = new HashSet<string>();
 
     public List<ABVersion>                      pathList                   = new List<ABVersion>();
+    public List<AssetBundlePatchList>           patchList                  = new List<AssetBundlePatchList>();
 
     bool _close = false;
 
@@ -83,6 +84,24 @@ public class AssetbundleVersion
         sr.Dispose();
         fs.Close();
         fs.Dispose();
+    }
+
+    public int GetVersion(string name)
+    {
+        ABVersion info;
+        return dicABVersion.TryGetValue(name, out info) ? info.nVersion : 0;
+    }
+
+    public void SetVersion(string name, int version)
+    {
+        ABVersion info;
+        if (!dicABVersion.TryGetValue(name, out info))
+        {
+            info = new ABVersion();
+            info.szName = name;
+            dicABVersion.Add(name, info);
+        }
+        info.nVersion = version;
     }
 
     public void CheckPathList(string path)

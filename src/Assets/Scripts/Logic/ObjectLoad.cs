@@ -145,7 +145,7 @@ public class ObjectLoad : MonoBehaviour {
         return (foundCommand != null);
     }
 
-    public void LoadObject(string name, LoadCompleted func, object param)
+    public void LoadObject(string name, LoadCompleted func, object param = null)
     {
 		LoadObject(name, null, func, param, false);
     }

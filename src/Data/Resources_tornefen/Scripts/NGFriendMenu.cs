@@ -126,7 +126,7 @@ public class NGFriendMenu : MonoBehaviour
 			UIManager.Inst.ngEmotion.InitAndHide();
 		
 		if (Managers.Procedure.CurrentStateType == typeof(GameHouse)) {
-			Managers.Procedure.ZoneChange(Managers.Procedure.eZoneChangeType.eZone_Room, 0);
+			Managers.Procedure.ZoneChange(GameProcedure.eZoneChangeType.eZone_Room, 0);
 
 			if ( friendData != null ) Managers.Packet.sendFriendVisit(friendData.szUserID);
 		}

@@ -11,7 +11,7 @@ public class NGHouseMenu : MonoBehaviour
 	public void OnMenu1()
 	{
 		if (Managers.FriendRoomData.bIsFrienRoom) {
-			Managers.Procedure.ZoneChange(Managers.Procedure.eZoneChangeType.eZone_Room, 0);
+			Managers.Procedure.ZoneChange(GameProcedure.eZoneChangeType.eZone_Room, 0);
 			
 			if (Managers.FriendRoomData.friendMyself != null)
 				Managers.FriendRoomData.friendMyself.StopMove();
@@ -24,7 +24,7 @@ public class NGHouseMenu : MonoBehaviour
 				UIManager.Inst.ngRoomInput.gameObject.SetActive(true);
 			}
 			
-			Managers.Procedure.ZoneChange(Managers.Procedure.eZoneChangeType.eZone_Room, 0);
+			Managers.Procedure.ZoneChange(GameProcedure.eZoneChangeType.eZone_Room, 0);
 			
 			EntityMyself entityMySelf = EntityMgr.Instance.GetEntityMySelf();
 			

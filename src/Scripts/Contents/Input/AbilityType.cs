@@ -238,6 +238,32 @@ internal static class AbilityType
 
     public const int AbilityCount = 124;
 
+    // NGEstimate, NGBuff 가 쓰는 이름
+    public const int SaveHp = Stamina;
+    public const int SaveMp = Strength;
+    public const int IQ = Intelligence;
+    public const int Graceful = Grace;
+    public const int Luck = Destiny;
+    public const int Sensitivty = Sensitivity;
+    public const int AttackSkill = Attackskill;
+    public const int AttackPower = Attackpower;
+    public const int MagicSkill = Magicskill;
+    public const int MagicPower = Magicpower;
+    public const int MagicDefence = Magicdefence;
+    public const int W_Ability = WarriorEstimate;
+    public const int M_Ability = MagicEstimate;
+    public const int S_Ability = SocialEstimate;
+    public const int H_Ability = HouseworkEstimate;
+    public const int Tact = Art;
+    public const int Talk = Speech;
+    public const int Cooking = Cook;
+    public const int Clean = Cleaning;
+    public const int Makeup = Personality;
+    public const int EstimateValue1 = PrinceConnection;
+    public const int EstimateValue2 = FatherConnection;
+    public const int EstimateValue3 = ButlerConnection;
+    public const int EstimateValue4 = Motherhood;
+
     public static int GetAbilityLimit(int type)
     {
         int result = 0;

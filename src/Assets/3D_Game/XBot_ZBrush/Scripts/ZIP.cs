@@ -3,7 +3,7 @@ using System.IO;
 using UnityEngine;
 
 using ICSharpCode.SharpZipLib.Zip;
-using ICSharpCode.SharpZipLib.Checksums;
+using ICSharpCode.SharpZipLib.Checksum;
 
 public class ZIP {
 

@@ -704,16 +704,6 @@ public partial class PacketHandler : MonoBehaviour
         SendPck(sendPck.Data);
     }
 
-    IEnumerator SendPing()
-    {
-        while (true)
-        {
-            yield return new WaitForSeconds(10f);
-
-            sendpckPing();
-        }
-    }
-
     public void sendpckState()
     {
         sendPacket sendPck = new sendPacket((byte)GAME_PACKET.CMD_HEART_BEAT, (byte)HEART_BEAT_SUB_PACKET.REQ_STATE);

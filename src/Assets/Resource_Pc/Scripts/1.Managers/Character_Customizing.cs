@@ -148,7 +148,7 @@ public class CharacterCustomizingEx : MonoBehaviour
         }
     }
 
-    public void StartCreateCharacter(RestKit.LowerCase.revPck_KFFriendFeature recv)
+    public void StartCreateCharacter(revPck_KFFriendFeature recv)
     {
         strAccount = recv.strAccount;
         strName = recv.strName;

@@ -216,6 +216,14 @@ public class TR_SysCoreManagedFX
         return null;
     }
 
+    public static void SetActiveRecursive<T>(Transform root, bool bActive) where T : Component
+    {
+        foreach (T comp in root.GetComponentsInChildren<T>(true))
+        {
+            comp.gameObject.SetActive(bActive);
+        }
+    }
+
     public FX_Normal GetFXInstance(TR_FXManaged _fx, UnityEngine.Object res)
     {
 		if (_fx is TR_MISSILE)

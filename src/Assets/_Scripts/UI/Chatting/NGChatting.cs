@@ -3,7 +3,6 @@ using System;
 using System.Collections;
 using System.Linq;
 using UnityEngine;
-using AssetBundles;
 
 public class NGChatting : MonoBehaviour
 {

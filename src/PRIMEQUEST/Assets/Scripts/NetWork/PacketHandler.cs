@@ -1,4 +1,3 @@
-using Assets.Scripts.Common.ZoneData;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
@@ -31,7 +30,7 @@ public partial class PacketHandler : MonoBehaviour
 	{
 		revPck_MigrateCheck pck = new revPck_MigrateCheck();
 		
-		packet.makeClass<revPck_MigrateCheck>(pck);
+		packet.makeClass(pck);
 		
 		UIManager.Inst.ngLogin.parserCheckMigrate(pck);
 	}
@@ -45,7 +44,7 @@ public partial class PacketHandler : MonoBehaviour
 	{
 		revPck_MigrateOrig pck = new revPck_MigrateOrig();
 		
-		packet.makeClass<revPck_MigrateOrig>(pck);
+		packet.makeClass(pck);
 		
 		if (pck.sReturnCode == 1)
 		{
@@ -74,7 +73,7 @@ public partial class PacketHandler : MonoBehaviour
 	{
 		revPck_MigrateCode pck = new revPck_MigrateCode();
 		
-		packet.makeClass<revPck_MigrateCode>(pck);
+		packet.makeClass(pck);
 
 		UIManager.Inst.ngOption.parserMC(pck);
 	}

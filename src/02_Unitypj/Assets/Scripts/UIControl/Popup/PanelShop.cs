@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using NGSingle;
 
 public class PanelShop : MonoBehaviour
 {

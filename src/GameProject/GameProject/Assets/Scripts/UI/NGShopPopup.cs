@@ -109,7 +109,7 @@ public class NGShopPopup : MonoBehaviour
 		}
 	}
 
-	public void Show(bool bActive, bool bFatNotice)
+	public void Show(bool bActive, bool bFatNotice = false)
 	{
 		bFatNoticeMode = bFatNotice;
 
@@ -388,7 +388,7 @@ public class NGShopPopup : MonoBehaviour
 
 		if (Managers.FamilyData.ruby < nUseRuby)			// 루비 부족
 		{
-			NGMessageBox.Inst.Open(string.Empty, StringDefine.Get(3027), NGMessageBox.eMessageBoxType.OK, (NGMessageBox.eMessageBoxType param) => {
+			NGMessageBox.Inst.Open(string.Empty, StringDefine.Get(3027), NGMessageBox.eMessageBoxType.okey, (NGMessageBox.eMessageBoxType param) => {
 				UIManager.Inst.ngShop.Show(NGShop.eShopTab.Ruby);
 			});
 		}

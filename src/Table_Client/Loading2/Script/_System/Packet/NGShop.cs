@@ -430,7 +430,7 @@ public class NGShop : MonoBehaviour
 				if (pItem.bReqBody != 0 && pItem.bReqBody < (byte)Managers.FamilyData.child.ability.GetAbility(77))
 				{
                     if (UIManager.Inst.ngShopPopup)
-                        UIManager.Inst.ngShopPopup.Show(true);
+                        UIManager.Inst.ngShopPopup.Show(true, true);
 
                     return false;
 				}

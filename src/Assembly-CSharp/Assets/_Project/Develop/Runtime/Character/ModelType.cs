@@ -1,0 +1,6 @@
+public enum ModelType
+{
+	eBody,
+	eFace,
+	eHair,
+}

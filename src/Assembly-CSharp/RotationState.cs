@@ -1,0 +1,5 @@
+public enum RotationState
+{
+    LEFT,
+    RIGHT
+}

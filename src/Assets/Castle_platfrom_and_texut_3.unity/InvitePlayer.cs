@@ -1,0 +1,4 @@
+// 초대 캐릭터의 초대 정보
+public class InvitePlayer
+{
+}

@@ -1,0 +1,7 @@
+// 캐릭터 로딩 상태
+public enum PlayerLoadState
+{
+	None,
+	StartLoad,
+	Complete,
+}

@@ -1,0 +1,161 @@
+using UnityEngine;
+
+// 턴 전투 패널: 딸의 공격/마법/자동 명령을 서버로 보내고, 양쪽의 HP/MP/전투력을 (NGStatus 가 그리는) 표시 값으로 따라간다.
+// 값은 두 전투자의 EntityFSM 에서 읽는다. 치명타(Critical)는 전투 동작을 받는 쪽이 적는다.
+public class NGBattle : MonoBehaviour
+{
+	public const int PLAYER = 0;
+	public const int MONSTER = 1;
+
+	public class UserData
+	{
+		public int HP;
+		public int MP;
+		public int Fighting;
+		public int maxHP;
+		public int maxMP;
+		public byte Critical;
+
+		public int viewHP;
+		public int viewMP;
+		public int viewFighting;
+	}
+
+	public static NGBattle Inst;
+
+	public UIButton btnAttack;
+	public UIButton btnMagic;
+	public UIButton btnAuto;
+
+	public UserData[] userData = new UserData[2];
+
+	byte byTurnIndex = 0;
+	bool bCommandSent = false;
+	bool bActionSeen = false;
+
+	void Awake()
+	{
+		Inst = this;
+		for (int i = 0; i < userData.Length; i++)
+			userData[i] = new UserData();
+
+		EventDelegate.Set(btnAttack.onClick, OnAttack);
+		EventDelegate.Set(btnMagic.onClick, OnMagic);
+		EventDelegate.Set(btnAuto.onClick, OnAuto);
+	}
+
+	void OnEnable()
+	{
+		byTurnIndex = 0;
+		bCommandSent = false;
+		for (int i = 0; i < userData.Length; i++)
+		{
+			userData[i] = new UserData();
+			EntityFSM fsm = GetFSM(i);
+			if (fsm == null)
+				continue;
+			ReadFSM(userData[i], fsm);
+			userData[i].maxMP = fsm.MP;
+			userData[i].viewHP = userData[i].HP;
+			userData[i].viewMP = userData[i].MP;
+			userData[i].viewFighting = userData[i].Fighting;
+		}
+	}
+
+	EntityFSM GetFSM(int index)
+	{
+		if (!EntityMgr.CheckInstance())
+			return null;
+		Entity en = index == PLAYER ? (Entity)EntityMgr.Instance.GetEntityMySelf() : EntityMgr.Instance.TargetEntity;
+		if (en == null)
+			return null;
+		return en.m_OwnerFSM;
+	}
+
+	static void ReadFSM(UserData data, EntityFSM fsm)
+	{
+		data.HP = fsm.HP;
+		data.MP = fsm.MP;
+		data.Fighting = fsm.nFighting;
+		data.maxHP = fsm.MaxHP;
+		data.maxMP = Mathf.Max(data.maxMP, fsm.MP);
+	}
+
+	static int Follow(int view, int target)
+	{
+		if (view == target)
+			return target;
+		int step = Mathf.Max(1, Mathf.Abs(target - view) / 8);
+		return view < target ? Mathf.Min(view + step, target) : Mathf.Max(view - step, target);
+	}
+
+	bool IsFighterIdle(int index)
+	{
+		EntityFSM fsm = GetFSM(index);
+		if (fsm == null || !fsm.IsFSM())
+			return true;
+		return fsm.IsState(PlayerIdle.Instance) || fsm.IsState(MonsterIdle.Instance);
+	}
+
+	void Update()
+	{
+		for (int i = 0; i < userData.Length; i++)
+		{
+			EntityFSM fsm = GetFSM(i);
+			if (fsm != null)
+				ReadFSM(userData[i], fsm);
+
+			userData[i].viewHP = Follow(userData[i].viewHP, userData[i].HP);
+			userData[i].viewMP = Follow(userData[i].viewMP, userData[i].MP);
+			userData[i].viewFighting = Follow(userData[i].viewFighting, userData[i].Fighting);
+		}
+
+		// 보낸 명령의 공방이 시작되었다가 양쪽이 다시 대기 자세로 돌아오면 다음 턴
+		bool bIdle = IsFighterIdle(PLAYER) && IsFighterIdle(MONSTER);
+		if (bCommandSent)
+		{
+			if (!bIdle)
+				bActionSeen = true;
+			else if (bActionSeen)
+				bCommandSent = false;
+		}
+
+		bool bEnable = !bCommandSent && bIdle;
+		btnAttack.isEnabled = bEnable;
+		btnMagic.isEnabled = bEnable;
+		btnAuto.isEnabled = bEnable;
+	}
+
+	void SendCommand(byte attackType)
+	{
+		if (bCommandSent)
+			return;
+
+		Managers.Audio.PushButtonSnd();
+		userData[PLAYER].Critical = 0;
+		userData[MONSTER].Critical = 0;
+		bCommandSent = true;
+		bActionSeen = false;
+
+		if (attackType == BattleSubID.AutoAct)
+			Managers.Packet.sendBattleAutoAct(byTurnIndex, EntityMgr.Instance.BattleType);
+		else
+			Managers.Packet.sendBattleAction(attackType, byTurnIndex, EntityMgr.Instance.BattleType);
+		byTurnIndex++;
+	}
+
+	void OnAttack()
+	{
+		SendCommand(BattleSubID.UserAttack);
+	}
+
+	void OnMagic()
+	{
+		SendCommand(BattleSubID.UserMagicAttack);
+	}
+
+	void OnAuto()
+	{
+		SendCommand(BattleSubID.AutoAct);
+	}
+}

@@ -1,0 +1,6 @@
+public class XeLogData
+{
+    public string szLog;
+    public XeLogType xeLogType;
+    public XeLogOutType xeLogOutType;
+}

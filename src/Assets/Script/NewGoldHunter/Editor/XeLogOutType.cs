@@ -1,0 +1,6 @@
+public enum XeLogOutType
+{
+    eTool,
+    eFile,
+    eToolNFile
+}

@@ -1,0 +1,5 @@
+public enum XeLogType
+{
+    eLog,
+    eError
+}

@@ -1,0 +1,6 @@
+public class XeValueTick
+{
+    public string szTag;
+    public long lStartTicks;
+    public long lDuringTicks;
+}

@@ -1,0 +1,6 @@
+public class XeValueTime
+{
+    public int iHour;
+    public int iMinute;
+    public int iSecond;
+}

@@ -1,0 +1,9 @@
+public enum eBuff
+{
+	NONE = 0,
+	SHIELD,
+	CURE,
+	FLASH,
+	SMALLAIMED,
+	BOMB,
+}

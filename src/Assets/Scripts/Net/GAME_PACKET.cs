@@ -1,0 +1,97 @@
+// Packet ids of the friend, letter, rank, quest and heart-beat requests, and their sub ids.
+
+public enum GAME_PACKET
+{
+	CMD_CHANGE_USER_INFO = PacketID.Character,
+	CMD_GAME = PacketID.Game,
+	CMD_HEART_BEAT = PacketID.HeartBeat,
+	CMD_FAMILY = PacketID.Friend2,
+	CMD_ITEM = PacketID.Item,
+	CMD_RANK = PacketID.Rank,
+	CMD_QUEST = PacketID.Quest,
+	CMD_TG = PacketID.Festival,
+}
+
+public enum GAME_SUB_PACKET
+{
+	REQ_ADDKAKAOFRIEND = 1,
+	REQ_DELBF,
+	REQ_DELLETTER,
+	REQ_FRIENDLIST,
+	REQ_FRIEND_VISIT,
+	REQ_GIFT_REQUEST,
+	REQ_GPSFLAG,
+	REQ_GPSLOAD,
+	REQ_GPSUPDATE,
+	REQ_HELP,
+	REQ_INVITATION,
+	REQ_KAKAOFRIENDCLEAR,
+	REQ_LOADLETTER,
+	REQ_POFILEFLAG,
+	REQ_SENDLETTER,
+	REQ_TIARAFLAG,
+	REQ_TIARA_SENDLIST,
+	NOT_MSGBROADCASTING,
+	NOT_REVTIARALIST,
+	NOT_REVHELPLIST,
+	NOT_SENDHELPLIST,
+	NOT_SENDHELPBROAD,
+	NOT_REVINVITELIST,
+	NOT_BFLIST,
+	NOT_GETPOINT,
+	NOT_GPSCOIN,
+}
+
+public enum HEART_BEAT_SUB_PACKET
+{
+	NOT_PING = 1,
+	REQ_STATE,
+	NOT_REQPACKAGE,
+}
+
+public enum CHANGE_USER_INFO_SUB_PACKET
+{
+	REQ_SEX = CharacterSubID.Sex,
+}
+
+public enum USER_SUB_PACKET
+{
+	REQ_RECVINVITEDAUGHTERLIST = Friend2SubID.InviteRoomList,
+	REQ_UPDATEINVITEDAUGHTERLIST = Friend2SubID.InviteRoomListUpdate,
+	REQ_DELETEINVITEDAUGHTERLIST = Friend2SubID.InviteRoomListDelete,
+	REQ_INVITEDAUGHTERINSERT = Friend2SubID.InviteRoomListInsert,
+	REQ_FRIENDREQTITLE = Friend2SubID.FriendReqTitle,
+}
+
+public enum ITEM_SUB_PACKET
+{
+	REQ_BUYITEM_PAY = ItemSubID.BuyItemPay,
+	REQ_ITEMGACHA = ItemSubID.Gacha,
+	REQ_ITEMCHESTUP = ItemSubID.ChestUp,
+	REQ_ITEMPRESENT = ItemSubID.Present,
+}
+
+public enum RANK_SUB_PACKET
+{
+	REQ_RANK = RankdSubID.Rank,
+	REQ_LASTWEEKREWORD = RankdSubID.LastWeekReword,
+}
+
+public enum QUEST_SUB_PACKET
+{
+	REQ_QUEST_CLICK = QuestSubID.QuestClick,
+	REQ_MAIN_QUEST_ENDING = QuestSubID.MainQuestEnding,
+	REQ_MAIN_QUEST_STAT = QuestSubID.MainQuestStat,
+	REQ_MAIN_QUEST_COMPLETE = QuestSubID.MainQuestComplete,
+	REQ_MAINQUEST_IMMEDIATE_COMPLETE = QuestSubID.MainQuestImmediateComplete,
+	QUEST_IMMEDIATE_COMPLETE = QuestSubID.QuestImmediateComplete,
+	REQ_RESET_ACTIVECOMPLETE = QuestSubID.ResetActiveComplete,
+	REQ_CONFIRM_REWARD = QuestSubID.ConfirmReward,
+	REQ_TUTORIAL_INIT = QuestSubID.TutorialInit,
+	REQ_TUTORIAL_AFTER_EVENT_COMPLETE = QuestSubID.TutorialAfterEventComplete,
+}
+
+public enum TG_SUB_PACKET
+{
+	REQ_RIVAL_CHOICE = FestivalSubID.rivalChoice,
+}

@@ -1,0 +1,6 @@
+using System.Runtime.InteropServices;
+
+[StructLayout(LayoutKind.Sequential)]
+public class revPck_BattleAction
+{
+}

@@ -1,0 +1,7 @@
+using System.Runtime.InteropServices;
+
+[StructLayout(LayoutKind.Sequential)]
+public class revPck_ChangeAppearanceWall
+{
+	public byte byResult;
+}

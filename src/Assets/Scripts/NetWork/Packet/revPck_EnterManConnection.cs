@@ -1,0 +1,7 @@
+using System.Runtime.InteropServices;
+
+[StructLayout(LayoutKind.Sequential)]
+public class revPck_EnterManConnection
+{
+	public byte byPrince;
+}

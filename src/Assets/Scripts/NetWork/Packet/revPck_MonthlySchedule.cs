@@ -1,0 +1,10 @@
+using System;
+using System.Runtime.InteropServices;
+
+[StructLayout(LayoutKind.Sequential)]
+public class revPck_MonthlySchedule
+{
+	public Int32 dwSchedule1;
+	public Int32 dwSchedule2;
+	public Int32 dwSchedule3;
+}

@@ -1,0 +1,9 @@
+using System;
+using System.Runtime.InteropServices;
+
+[StructLayout(LayoutKind.Sequential)]
+public class sendPck_BindAccountUnreg
+{
+	public Int16 sUUIDlen;
+	public string szUUID;
+}

@@ -1,0 +1,7 @@
+using System.Runtime.InteropServices;
+
+[StructLayout(LayoutKind.Sequential)]
+public class sendPck_Diet
+{
+	public byte byDietType;
+}

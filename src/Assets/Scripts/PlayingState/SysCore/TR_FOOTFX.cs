@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class TR_FOOTFX : TR_FXManaged
+{
+	public int CellProp;
+}

@@ -1,0 +1,5 @@
+public enum eClayType
+{
+	UNKNOWN = 0,
+	Boom,
+}

@@ -1,0 +1,8 @@
+public enum eFeverAni
+{
+	NORMAL = 0,
+	ALERTGAGE,
+	FEVERSTART,
+	FEVERTIME,
+	SLEEP,
+}

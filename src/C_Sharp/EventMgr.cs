@@ -1,0 +1,201 @@
+using UnityEngine;
+using System.Collections;
+using System.Collections.Generic;
+
+// 이벤트(서버가 시작시키는 대화 연출) 관리: 지금 실행 중인 이벤트, 대기 중인 이벤트, 퀘스트 매니저를 가진다.
+public class EventMgr
+{
+	public class EventInfo
+	{
+		public int dwEventIndex;
+		public int dwNPCID;
+
+		public EventInfo(int dwEventIndex, int dwNPCID)
+		{
+			this.dwEventIndex = dwEventIndex;
+			this.dwNPCID = dwNPCID;
+		}
+	}
+
+	public class ExcuteEvent
+	{
+		public EventInfo m_EventInfo;
+
+		public ExcuteEvent(EventInfo info)
+		{
+			m_EventInfo = info;
+		}
+	}
+
+	public class EventExcuter
+	{
+		public ExcuteEvent m_ExcuteEvent;
+		public int dwEventStateFlag;		// 0 이 아니면 이벤트 진행 중
+	}
+
+	const int FIELD_EVENT_INDEX = 10000;
+
+	// 대기 이벤트가 모두 끝난 뒤 한 번 부른다.
+	public static EventFunc AfterEventFlush;
+
+	public EventExcuter m_Excuter = new EventExcuter();
+	public QuestManager m_QusetMgr = new QuestManager();
+	public bool bShowInfo = false;
+	public bool bBattleWait = false;
+
+	List<EventInfo> listReady = new List<EventInfo>();
+
+	public bool IsEventMode()
+	{
+		return m_Excuter.m_ExcuteEvent != null;
+	}
+
+	public int GetEventReadyCount()
+	{
+		return listReady.Count;
+	}
+
+	public void ParserEventStart(revPck_EventStart pck)
+	{
+		EventInfo info = new EventInfo(pck.dwEventIndex, pck.dwNPCID);
+		if (IsEventMode() || Managers.uiDialog.active)
+			listReady.Add(info);
+		else
+			StartEvent(info);
+	}
+
+	// 처음 로그인 이벤트는 방에 들어온 뒤 차례로 실행한다.
+	public void ParserEventFirstLogin(revPck_EventFirstLogin pck)
+	{
+		listReady.Add(new EventInfo(pck.dwEventIndex, 0));
+		if (!IsEventMode() && Managers.Procedure.CurrentStateType == typeof(GameRoom))
+			ExcuteNextEvent();
+	}
+
+	public void ParserEventChoice(revPck_EventChoice pck)
+	{
+		Managers.uiDialog.answer = pck.byChoice;
+		Managers.uiDialog.NextData();
+	}
+
+	// 무사수행 메뉴: 서버가 정한 다음 스케줄들
+	public void ParserBattleTranningMenu(revPck_BattleTrainingMenu pck)
+	{
+		Managers.FamilyData.dwSchedule1 = pck.dwSchedule1;
+		Managers.FamilyData.dwSchedule2 = pck.dwSchedule2;
+		Managers.FamilyData.dwSchedule3 = pck.dwSchedule3;
+	}
+
+	// 필드에서 대기 중인 필드 이벤트가 있으면 실행한다.
+	public bool FieldEventCheck()
+	{
+		EventInfo info = listReady.Find(e => e.dwEventIndex >= FIELD_EVENT_INDEX);
+		if (info == null || IsEventMode())
+			return false;
+
+		listReady.Remove(info);
+		StartEvent(info);
+		return true;
+	}
+
+	// 이벤트 선택지 (대화의 답)를 서버에 보낸다.
+	public bool EventChoice(int num)
+	{
+		if (!IsEventMode())
+			return false;
+
+		sendPck_EventChoice pck = new sendPck_EventChoice();
+		pck.dwEventIndex = m_Excuter.m_ExcuteEvent.m_EventInfo.dwEventIndex;
+		pck.byChoice = (byte)num;
+		Managers.Packet.sendEventChoice(pck);
+		return true;
+	}
+
+	void StartEvent(EventInfo info)
+	{
+		m_Excuter.m_ExcuteEvent = new ExcuteEvent(info);
+		m_Excuter.dwEventStateFlag = 1;
+
+		EntityMyself myself = EntityMgr.Instance.GetEntityMySelf();
+		if (myself != null)
+		{
+			myself.StopMove();
+			myself.MySelfState = EntityMyself.ControllerState.eventMode;
+		}
+
+		sendPck_EventStart pck = new sendPck_EventStart();
+		pck.dwEventIndex = info.dwEventIndex;
+		Managers.Packet.sendEventStart(pck);
+
+		Managers.uiDialog.SetDialog("Event_" + info.dwEventIndex);
+		Managers.uiDialog.SetDialogEndFunc(OnEventDialogEnd);
+	}
+
+	void OnEventDialogEnd()
+	{
+		if (!IsEventMode())
+			return;
+
+		sendPck_EventEnd pck = new sendPck_EventEnd();
+		pck.dwEventIndex = m_Excuter.m_ExcuteEvent.m_EventInfo.dwEventIndex;
+		Managers.Packet.sendEventEnd(pck);
+
+		EndEvent();
+		ExcuteNextEvent();
+	}
+
+	void EndEvent()
+	{
+		m_Excuter.m_ExcuteEvent = null;
+		m_Excuter.dwEventStateFlag = 0;
+
+		EntityMyself myself = EntityMgr.Instance.GetEntityMySelf();
+		if (myself != null && myself.MySelfState == EntityMyself.ControllerState.eventMode)
+			myself.MySelfState = EntityMyself.ControllerState.none;
+	}
+
+	void ExcuteNextEvent()
+	{
+		if (listReady.Count > 0)
+		{
+			EventInfo info = listReady[0];
+			listReady.RemoveAt(0);
+			StartEvent(info);
+			return;
+		}
+
+		if (AfterEventFlush != null)
+		{
+			EventFunc func = AfterEventFlush;
+			AfterEventFlush = null;
+			func();
+		}
+	}
+
+	public void ClearAll()
+	{
+		listReady.Clear();
+		EndEvent();
+		bBattleWait = false;
+	}
+
+	// 스케줄 알림 뒤 월말 처리(보상 상자, 월간 결과) 대화
+	public static void ExcuteAfterScheduleNoticeDialog()
+	{
+		Managers.uiDialog.SetDialog("MonthlyEnd", DialogExcuteType.AddExcute);
+	}
+
+	// 무사수행 종료 후 필드 UI 를 정리한다.
+	public static IEnumerator AllClearUI()
+	{
+		yield return null;
+
+		if (UIManager.Inst.ngMinimap != null)
+			UIManager.Inst.ngMinimap.Show(false);
+		if (UIManager.Inst.ngBattle != null)
+			UIManager.Inst.ngBattle.gameObject.SetActive(false);
+		if (UIManager.Inst.ngFieldMenu != null)
+			UIManager.Inst.ngFieldMenu.gameObject.SetActive(false);
+		GameField.IsTentActive = false;
+	}
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class TR_SHADER : TR_Base
+{
+	public string folder;
+	public string shaderName;
+}

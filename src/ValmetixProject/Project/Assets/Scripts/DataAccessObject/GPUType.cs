@@ -1,0 +1,7 @@
+public enum GPUType
+{
+	eMali,
+	eAdreno,
+	eTegra,
+	ePowerVR,
+}

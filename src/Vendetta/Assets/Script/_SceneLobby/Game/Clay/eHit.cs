@@ -1,0 +1,8 @@
+public enum eHit
+{
+	Miss = 0,
+	Normal,
+	Good,
+	Great,
+	Perfect,
+}

@@ -1,0 +1,7 @@
+// 펫 결과 창의 종류 (NGPetResultPanel)
+public enum ePetResult
+{
+	Merge,
+	Enchant,
+	OptionChange,
+}

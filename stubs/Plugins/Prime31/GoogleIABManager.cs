@@ -1,0 +1,45 @@
+// Stand-in for Prime31's GoogleIABManager: the billing events, raised on the next frame as the store's answers arrive.
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+public class GoogleIABManager : MonoBehaviour
+{
+	public static event Action billingSupportedEvent;
+	public static event Action<string> billingNotSupportedEvent;
+	public static event Action<List<GooglePurchase>, List<GoogleSkuInfo>> queryInventorySucceededEvent;
+	public static event Action<string> queryInventoryFailedEvent;
+	public static event Action<string, string> purchaseCompleteAwaitingVerificationEvent;
+	public static event Action<GooglePurchase> purchaseSucceededEvent;
+	public static event Action<string> purchaseFailedEvent;
+	public static event Action<GooglePurchase> consumePurchaseSucceededEvent;
+	public static event Action<string> consumePurchaseFailedEvent;
+
+	static GoogleIABManager instance;
+	static readonly Queue<Action> pending = new Queue<Action>();
+
+	internal static void Post(Action answer)
+	{
+		if (!instance)
+		{
+			var go = new GameObject("GoogleIABManager");
+			DontDestroyOnLoad(go);
+			instance = go.AddComponent<GoogleIABManager>();
+		}
+		pending.Enqueue(answer);
+	}
+
+	void Update()
+	{
+		int count = pending.Count;
+		for (int i = 0; i < count; i++)
+			pending.Dequeue()();
+	}
+
+	internal static void FireBillingSupported() { if (billingSupportedEvent != null) billingSupportedEvent(); }
+	internal static void FireQueryInventorySucceeded(List<GooglePurchase> purchases, List<GoogleSkuInfo> skus) { if (queryInventorySucceededEvent != null) queryInventorySucceededEvent(purchases, skus); }
+	internal static void FirePurchaseSucceeded(GooglePurchase purchase) { if (purchaseSucceededEvent != null) purchaseSucceededEvent(purchase); }
+	internal static void FirePurchaseFailed(string error) { if (purchaseFailedEvent != null) purchaseFailedEvent(error); }
+	internal static void FireConsumePurchaseSucceeded(GooglePurchase purchase) { if (consumePurchaseSucceededEvent != null) consumePurchaseSucceededEvent(purchase); }
+	internal static void FireConsumePurchaseFailed(string error) { if (consumePurchaseFailedEvent != null) consumePurchaseFailedEvent(error); }
+}

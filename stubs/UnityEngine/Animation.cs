@@ -1,0 +1,196 @@
+// Stand-in for Unity's legacy animation (UnityEngine): Animation, AnimationState, AnimationClip, AnimationCurve; states keep time, poses nothing.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+namespace UnityEngine
+{
+	public enum WrapMode { Default = 0, Once = 1, Clamp = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
+	public enum PlayMode { StopSameLayer = 0, StopAll = 4 }
+	public enum QueueMode { CompleteOthers = 0, PlayNow = 2 }
+
+	public struct Keyframe
+	{
+		public float time { get; set; }
+		public float value { get; set; }
+		public float inTangent { get; set; }
+		public float outTangent { get; set; }
+		public int tangentMode { get; set; }
+		public Keyframe(float time, float value) : this(time, value, 0f, 0f) { }
+		public Keyframe(float time, float value, float inTangent, float outTangent) { this.time = time; this.value = value; this.inTangent = inTangent; this.outTangent = outTangent; tangentMode = 0; }
+	}
+
+	[Serializable]
+	public class AnimationCurve
+	{
+		List<Keyframe> k = new List<Keyframe>();
+		public AnimationCurve(params Keyframe[] keys) { this.keys = keys; }
+		public AnimationCurve() { }
+		public Keyframe[] keys { get { return k.ToArray(); } set { k = (value ?? new Keyframe[0]).OrderBy(x => x.time).ToList(); } }
+		public int length => k.Count;
+		public Keyframe this[int index] => k[index];
+		public int MoveKey(int index, Keyframe key)
+		{
+			k.RemoveAt(index);
+			k.RemoveAll(x => x.time == key.time);
+			int i = k.Count(x => x.time < key.time); k.Insert(i, key); return i;
+		}
+		public float Evaluate(float time)
+		{
+			if (k.Count == 0) return 0f;
+			if (k.Count == 1) return k[0].value;
+			float a = k[0].time, b = k[k.Count - 1].time;
+			time = Mathf.Clamp(time, a, b);
+			int i = 0;
+			while (i < k.Count - 2 && time > k[i + 1].time) i++;
+			Keyframe k0 = k[i], k1 = k[i + 1];
+			float dt = k1.time - k0.time;
+			if (dt <= 0f) return k1.value;
+			if (float.IsInfinity(k0.outTangent) || float.IsInfinity(k1.inTangent)) return k0.value;
+			float s = (time - k0.time) / dt, s2 = s * s, s3 = s2 * s;
+			return (2 * s3 - 3 * s2 + 1) * k0.value + (s3 - 2 * s2 + s) * k0.outTangent * dt + (-2 * s3 + 3 * s2) * k1.value + (s3 - s2) * k1.inTangent * dt;
+		}
+		public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd)
+		{
+			float t = (valueEnd - valueStart) / (timeEnd - timeStart);
+			return new AnimationCurve(new Keyframe(timeStart, valueStart, 0f, t), new Keyframe(timeEnd, valueEnd, t, 0f));
+		}
+		public static AnimationCurve EaseInOut(float timeStart, float valueStart, float timeEnd, float valueEnd) => new AnimationCurve(new Keyframe(timeStart, valueStart), new Keyframe(timeEnd, valueEnd));
+	}
+
+	public sealed class AnimationEvent
+	{
+		public float time { get; set; }
+		public string functionName { get; set; } = "";
+		public string stringParameter { get; set; } = "";
+		public float floatParameter { get; set; }
+		public int intParameter { get; set; }
+		public Object objectReferenceParameter { get; set; }
+		public SendMessageOptions messageOptions { get; set; }
+		public AnimationState animationState { get; internal set; }
+	}
+
+	public sealed class AnimationClip : Object
+	{
+		readonly List<AnimationEvent> evs = new List<AnimationEvent>();
+		readonly Dictionary<string, AnimationCurve> curves = new Dictionary<string, AnimationCurve>();
+		float len;
+		public float length => len;
+		public float frameRate { get; set; } = 60f;
+		public WrapMode wrapMode { get; set; }
+		public AnimationEvent[] events { get { return evs.ToArray(); } set { evs.Clear(); if (value != null) evs.AddRange(value); } }
+		public void AddEvent(AnimationEvent e) { evs.Add(e); }
+		public void SetCurve(string relativePath, Type type, string propertyName, AnimationCurve curve)
+		{
+			string key = relativePath + "|" + type + "|" + propertyName;
+			if (curve == null) curves.Remove(key); else curves[key] = curve;
+			len = curves.Values.Select(c => c.length > 0 ? c[c.length - 1].time : 0f).DefaultIfEmpty(0f).Max();
+		}
+		internal AnimationClip CopyRange(string newName, float from, float to)
+		{
+			var c = new AnimationClip { name = newName, frameRate = frameRate, wrapMode = wrapMode };
+			c.len = Mathf.Max(0f, Mathf.Min(to, len) - from);
+			return c;
+		}
+	}
+
+	public class TrackedReference
+	{
+		public static implicit operator bool(TrackedReference r) => !ReferenceEquals(r, null);
+	}
+
+	public sealed class AnimationState : TrackedReference
+	{
+		internal Animation owner;
+		float baseTime, anchor, spd = 1f; bool on;
+		static float Now => Time.time;
+		internal AnimationState(Animation owner, AnimationClip clip, string name) { this.owner = owner; this.clip = clip; this.name = name; }
+		public AnimationClip clip { get; }
+		public string name { get; set; }
+		public float length => clip != null ? clip.length : 0f;
+		public int layer { get; set; }
+		public float weight { get; set; }
+		public WrapMode wrapMode { get; set; }
+		internal WrapMode Effective => wrapMode != WrapMode.Default ? wrapMode : clip != null && clip.wrapMode != WrapMode.Default ? clip.wrapMode : owner.wrapMode;
+		void Rebase() { baseTime = time; anchor = Now; }
+		public bool enabled { get { Settle(); return on; } set { Rebase(); on = value; } }
+		public float speed { get { return spd; } set { Rebase(); spd = value; } }
+		public float time { get { return on ? baseTime + (Now - anchor) * spd : baseTime; } set { baseTime = value; anchor = Now; } }
+		public float normalizedTime { get { return length > 0f ? time / length : 0f; } set { time = value * length; } }
+		internal void Settle()
+		{
+			if (!on) return;
+			WrapMode m = Effective;
+			if (m == WrapMode.Loop || m == WrapMode.PingPong || m == WrapMode.ClampForever) return;
+			float t = time;
+			if ((spd >= 0f && t >= length) || (spd < 0f && t <= 0f)) { on = false; baseTime = 0f; weight = 0f; owner.Finished(this); }
+		}
+	}
+
+	public sealed class Animation : Behaviour, IEnumerable
+	{
+		readonly List<AnimationState> states = new List<AnimationState>();
+		readonly List<KeyValuePair<AnimationState, QueueMode>> queue = new List<KeyValuePair<AnimationState, QueueMode>>();
+		public AnimationClip clip { get; set; }
+		public WrapMode wrapMode { get; set; }
+		public AnimationState this[string name] => states.FirstOrDefault(s => s.name == name);
+		public IEnumerator GetEnumerator() => states.ToList().GetEnumerator();
+		public bool isPlaying => states.Any(s => s.enabled);
+		public bool IsPlaying(string name) { var s = this[name]; return s != null && s.enabled; }
+		public AnimationClip GetClip(string name) => this[name]?.clip;
+		public void AddClip(AnimationClip clip, string newName)
+		{
+			if (clip == null) return;
+			RemoveClip(newName);
+			states.Add(new AnimationState(this, clip, newName));
+		}
+		public void AddClip(AnimationClip clip, string newName, int firstFrame, int lastFrame) => AddClip(clip, newName, firstFrame, lastFrame, false);
+		public void AddClip(AnimationClip clip, string newName, int firstFrame, int lastFrame, bool addLoopFrame)
+		{
+			if (clip == null) return;
+			RemoveClip(newName);
+			states.Add(new AnimationState(this, clip.CopyRange(newName, firstFrame / clip.frameRate, lastFrame / clip.frameRate), newName));
+		}
+		public void RemoveClip(string name) { states.RemoveAll(s => s.name == name); }
+		AnimationState Default() { if (clip != null && !states.Any(s => s.clip == clip)) AddClip(clip, clip.name); return states.FirstOrDefault(s => s.clip == clip); }
+		public bool Play() => Play(PlayMode.StopSameLayer);
+		public bool Play(PlayMode mode) { var s = Default(); return s != null && Play(s.name, mode); }
+		public bool Play(string name) => Play(name, PlayMode.StopSameLayer);
+		public bool Play(string name, PlayMode mode)
+		{
+			var s = this[name];
+			if (s == null) { Debug.Log("The animation state " + name + " could not be played because it couldn't be found!"); return false; }
+			bool was = s.enabled;
+			foreach (var o in states) if (o != s && (mode == PlayMode.StopAll || o.layer == s.layer)) { o.enabled = false; o.time = 0f; }
+			queue.RemoveAll(q => q.Key == s);
+			if (!was) s.time = 0f;
+			s.enabled = true; s.weight = 1f;
+			return true;
+		}
+		public void CrossFade(string name) => CrossFade(name, 0.3f, PlayMode.StopSameLayer);
+		public void CrossFade(string name, float fadeLength) => CrossFade(name, fadeLength, PlayMode.StopSameLayer);
+		public void CrossFade(string name, float fadeLength, PlayMode mode) => Play(name, mode);
+		public void Blend(string name) => Blend(name, 1f, 0.3f);
+		public void Blend(string name, float targetWeight) => Blend(name, targetWeight, 0.3f);
+		public void Blend(string name, float targetWeight, float fadeLength) { var s = this[name]; if (s == null) return; if (!s.enabled) { s.time = 0f; s.enabled = true; } s.weight = targetWeight; }
+		public AnimationState PlayQueued(string name) => PlayQueued(name, QueueMode.CompleteOthers, PlayMode.StopSameLayer);
+		public AnimationState PlayQueued(string name, QueueMode queue) => PlayQueued(name, queue, PlayMode.StopSameLayer);
+		public AnimationState PlayQueued(string name, QueueMode qm, PlayMode mode)
+		{
+			var s = this[name];
+			if (s == null) return null;
+			if (qm == QueueMode.PlayNow || !isPlaying) { Play(name, mode); return s; }
+			queue.Add(new KeyValuePair<AnimationState, QueueMode>(s, qm));
+			return s;
+		}
+		internal void Finished(AnimationState s)
+		{
+			if (queue.Count == 0 || states.Any(o => o != s && o.enabled)) return;
+			var next = queue[0].Key; queue.RemoveAt(0);
+			Play(next.name);
+		}
+		public void Stop() { queue.Clear(); foreach (var s in states) { s.enabled = false; s.time = 0f; } }
+		public void Stop(string name) { var s = this[name]; if (s != null) { s.enabled = false; s.time = 0f; } }
+		public void Sample() { }
+	}
+}

@@ -1,0 +1,68 @@
+// Stand-in for Unity's audio (UnityEngine): AudioSource, AudioClip, AudioListener keep state and play time, and sound nothing.
+namespace UnityEngine
+{
+
+	public sealed class AudioClip : Object
+	{
+		public int samples { get; private set; }
+		public int channels { get; private set; } = 1;
+		public int frequency { get; private set; } = 44100;
+		public float length => frequency > 0 ? (float)samples / frequency : 0f;
+		public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool _3D, bool stream) => new AudioClip { name = name, samples = lengthSamples, channels = channels, frequency = frequency };
+	}
+
+	public sealed class AudioSource : Behaviour
+	{
+		AudioClip clp; bool playing, paused; float start, pausedAt, oneShotEnd, vol = 1f;
+		static float Now => Time.realtimeSinceStartup;
+		public AudioClip clip { get { return clp; } set { if (clp != value) playing = false; clp = value; } }
+		public float volume { get { return vol; } set { vol = Mathf.Clamp01(value); } }
+		public float pitch { get; set; } = 1f;
+		public bool loop { get; set; }
+		public bool mute { get; set; }
+		public bool playOnAwake { get; set; } = true;
+		public int priority { get; set; } = 128;
+		public float pan { get; set; }
+		public float minDistance { get; set; } = 1f;
+		public float maxDistance { get; set; } = 500f;
+		float Elapsed => (Now - start) * Mathf.Abs(pitch);
+		bool Running => playing && clp != null && (loop || Elapsed < clp.length);
+		public bool isPlaying => (paused ? false : Running) || Now < oneShotEnd;
+		public float time
+		{
+			get
+			{
+				if (!playing || clp == null) return 0f;
+				float e = paused ? pausedAt : Elapsed;
+				return loop && clp.length > 0f ? Mathf.Repeat(e, clp.length) : Mathf.Min(e, clp.length);
+			}
+			set { if (paused) pausedAt = value; else start = Now - value / Mathf.Max(Mathf.Abs(pitch), 1e-6f); }
+		}
+		public void Play()
+		{
+			if (clp == null) return;
+			if (paused) { paused = false; time = pausedAt; return; }
+			playing = true; start = Now;
+		}
+		public void Stop() { playing = paused = false; oneShotEnd = 0f; }
+		public void Pause() { if (Running && !paused) { pausedAt = Elapsed; paused = true; } }
+		public void PlayOneShot(AudioClip c) => PlayOneShot(c, 1f);
+		public void PlayOneShot(AudioClip c, float volumeScale) { if (c != null) oneShotEnd = Mathf.Max(oneShotEnd, Now + c.length / Mathf.Max(Mathf.Abs(pitch), 1e-6f)); }
+		public static void PlayClipAtPoint(AudioClip clip, Vector3 position) => PlayClipAtPoint(clip, position, 1f);
+		public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume)
+		{
+			if (clip == null) return;
+			var go = new GameObject("One shot audio");
+			go.transform.position = position;
+			var s = go.AddComponent<AudioSource>();
+			s.clip = clip; s.volume = volume; s.Play();
+			Destroy(go, clip.length);
+		}
+	}
+
+	public sealed class AudioListener : Behaviour
+	{
+		public static float volume { get; set; } = 1f;
+		public static bool pause { get; set; }
+	}
+}

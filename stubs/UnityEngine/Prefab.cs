@@ -1,0 +1,154 @@
+// The stand-in's prefab loader (not a Unity type): the text prefab format of DESIGN.md, built as an asset, serialized fields filled.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Text.RegularExpressions;
+
+namespace UnityEngine
+{
+	public static class Prefab
+	{
+		class Node
+		{
+			public string name;
+			public int count = -1;
+			public string[] types = new string[0];
+			public readonly List<Node> kids = new List<Node>();
+		}
+
+		/// <summary>Builds the prefab asset described by <paramref name="text"/>; its root is named <paramref name="name"/>.</summary>
+		public static GameObject Parse(string text, string name)
+		{
+			var top = new Node { name = name };
+			var stack = new List<Node> { top };
+			foreach (var raw in text.Replace("\r", "").Split('\n'))
+			{
+				var line = raw.TrimEnd();
+				if (line.Trim().Length == 0 || line.TrimStart().StartsWith("#")) continue;
+				int level = (line.Length - line.TrimStart(' ').Length) / 2;
+				var content = line.Trim();
+				int colon = content.IndexOf(':');
+				var node = new Node { name = (colon < 0 ? content : content.Substring(0, colon)).Trim() };
+				if (colon >= 0) node.types = content.Substring(colon + 1).Split(',').Select(s => s.Trim()).Where(s => s.Length > 0).ToArray();
+				var m = Regex.Match(node.name, @"^(.*)\[(\d+)\]$");
+				if (m.Success) { node.name = m.Groups[1].Value; node.count = int.Parse(m.Groups[2].Value); }
+				level = Math.Min(level, stack.Count - 1);
+				stack.RemoveRange(level + 1, stack.Count - level - 1);
+				stack[level].kids.Add(node);
+				stack.Add(node);
+			}
+			bool single = top.kids.Count == 1 && top.kids[0].count < 0;
+			Runtime.creatingAsset = true;
+			try
+			{
+				var root = Build(single ? top.kids[0] : top, single ? top.kids[0].name : name, name, null);
+				if (!string.IsNullOrEmpty(name)) root.name = name;
+				Fill(root);
+				return root;
+			}
+			finally { Runtime.creatingAsset = false; }
+		}
+
+		static GameObject Build(Node node, string objName, string asset, Transform parent)
+		{
+			var go = new GameObject(objName);
+			if (parent != null) go.transform.SetParent(parent, false);
+			foreach (var t in node.types)
+			{
+				var type = Runtime.FindType(t);
+				if (type == null || !typeof(Component).IsAssignableFrom(type)) Debug.LogWarning("Prefab " + asset + ": unknown component type " + t);
+				else if (go.GetComponent(type) == null || type == typeof(Transform)) go.AddComponent(type);
+			}
+			foreach (var kid in node.kids)
+				if (kid.count < 0) Build(kid, kid.name, asset, go.transform);
+				else for (int i = 0; i < kid.count; i++) Build(kid, kid.name + "[" + i + "]", asset, go.transform);
+			return go;
+		}
+
+		const BindingFlags Declared = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+
+		static void Fill(GameObject root)
+		{
+			var done = new HashSet<Component>();
+			for (int pass = 0; pass < 32; pass++)
+			{
+				var todo = root.Subtree().SelectMany(g => g.components).Where(c => !done.Contains(c)).ToList();
+				if (todo.Count == 0) break;
+				foreach (var c in todo) { done.Add(c); FillComponent(c); }
+			}
+		}
+
+		static bool IsRef(Type t) => t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t);
+		static bool Has(MemberInfo f, string attr) => f.GetCustomAttributes(true).Any(a => a.GetType().Name == attr || a.GetType().Name == attr + "Attribute");
+
+		static void FillComponent(Component c)
+		{
+			if (c.GetType().Assembly == typeof(Object).Assembly) return;
+			// outside code (Plugins) keeps its own defaults: only its fields named by a child are wired
+			bool outside = c.GetType().Assembly.GetName().Name == "Plugins";
+			var go = c.gameObject;
+			for (var t = c.GetType(); t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component); t = t.BaseType)
+				foreach (var f in t.GetFields(Declared))
+				{
+					if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute)) || !(f.IsPublic || Has(f, "SerializeField")) || Has(f, "HideInInspector")) continue;
+					var ft = f.FieldType;
+					if (IsRef(ft))
+					{
+						if (!(f.GetValue(c) as Object)) f.SetValue(c, Resolve(go, f.Name, ft, true, outside));
+						continue;
+					}
+					var elem = ft.IsArray ? ft.GetElementType() : ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>) ? ft.GetGenericArguments()[0] : null;
+					if (elem == null || !IsRef(elem)) continue;
+					var old = (IList)f.GetValue(c);
+					int size = Math.Max(old?.Count ?? 0, IndexedCount(go, f.Name));
+					IList list;
+					if (ft.IsArray)
+					{
+						list = Array.CreateInstance(elem, size);
+						for (int i = 0; i < (old?.Count ?? 0); i++) list[i] = old[i];
+					}
+					else
+					{
+						list = old ?? (IList)Activator.CreateInstance(ft);
+						while (list.Count < size) list.Add(null);
+					}
+					for (int i = 0; i < size; i++)
+						if (!(list[i] as Object)) list[i] = Resolve(go, f.Name + "[" + i + "]", elem, false, outside);
+					f.SetValue(c, list);
+				}
+		}
+
+		static IEnumerable<GameObject> Below(GameObject go)
+		{
+			var queue = new Queue<Transform>(go.transform.children);
+			while (queue.Count > 0)
+			{
+				var t = queue.Dequeue();
+				yield return t.gameObject;
+				foreach (var k in t.children) queue.Enqueue(k);
+			}
+		}
+
+		static int IndexedCount(GameObject go, string field)
+		{
+			var re = new Regex("^" + Regex.Escape(field) + @"\[(\d+)\]$", RegexOptions.IgnoreCase);
+			return Below(go).Select(g => re.Match(g.name)).Where(m => m.Success).Select(m => int.Parse(m.Groups[1].Value) + 1).DefaultIfEmpty(0).Max();
+		}
+
+		static Object Resolve(GameObject go, string name, Type type, bool useParents, bool namedOnly)
+		{
+			var found = Below(go).FirstOrDefault(g => g.name.Equals(name, StringComparison.OrdinalIgnoreCase));
+			if (found != null) return type == typeof(GameObject) ? found : found.GetComponent(type) ?? (type.IsAbstract ? null : found.AddComponent(type));
+			if (namedOnly) return null;
+			if (type != typeof(GameObject) && useParents)
+				for (var t = go.transform; t != null; t = t.parent)
+					if (t.gameObject.GetComponent(type) is Component c) return c;
+			if (type.IsAbstract) return null;
+			var child = new GameObject(name);
+			child.transform.SetParent(go.transform, false);
+			return type == typeof(GameObject) ? (Object)child : child.AddComponent(type);
+		}
+	}
+}
