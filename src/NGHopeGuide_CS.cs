@@ -284,7 +284,7 @@ public class NGHopeGuide : MonoBehaviour
 	public void CautionMessage2()
 	{
 		NGMessageBox.Inst.Open( "", StringDefine.Get(1059)
-			, NGMessageBox.eMessageBoxType.okony, delegate(NGMessageBox.eMessageBoxType param) {
+			, NGMessageBox.eMessageBoxType.okeycancel, delegate(NGMessageBox.eMessageBoxType param) {
 			if (param == NGMessageBox.eMessageBoxType.okey)
 			{
 					UIManager.Inst.ngShop.Show( NGShop.eShopTab.Ruby );

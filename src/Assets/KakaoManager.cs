@@ -432,6 +432,12 @@ public class KakaoManager : MonoBehaviour {
 	{
 	}
 
+	// 카카오 메시지: 이 판에는 카카오 로그인이 없어 보내지 않는다.
+	public void sendKakaoMessage(string userKey, string message)
+	{
+		Managers.DebugLog("sendKakaoMessage: not signed in to Kakao (" + userKey + ")");
+	}
+
 	public Texture2D GetProfileImg(string userid)
 	{
 		if(dicProfileImg.ContainsKey(userid))

@@ -85,6 +85,7 @@ internal static class BattleSubID {
 
 internal static class BattleType {
 	public const byte TURN_BATTLE_FIELD_TYPE = 1;
+	public const byte FESTIVAL = 2;			// PackethHandler: "byBattleType == 2 // 페스티벌만"
 }
 
 public enum BattleTypeEnum {

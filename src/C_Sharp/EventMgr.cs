@@ -64,12 +64,10 @@ public class EventMgr
 			StartEvent(info);
 	}
 
-	// 처음 로그인 이벤트는 방에 들어온 뒤 차례로 실행한다.
+	// 처음 로그인 이벤트는 방에 들어온 뒤 차례로 실행한다 (Update).
 	public void ParserEventFirstLogin(revPck_EventFirstLogin pck)
 	{
 		listReady.Add(new EventInfo(pck.dwEventIndex, 0));
-		if (!IsEventMode() && Managers.Procedure.CurrentStateType == typeof(GameRoom))
-			ExcuteNextEvent();
 	}
 
 	public void ParserEventChoice(revPck_EventChoice pck)
@@ -128,20 +126,27 @@ public class EventMgr
 		Managers.Packet.sendEventStart(pck);
 
 		Managers.uiDialog.SetDialog("Event_" + info.dwEventIndex);
-		Managers.uiDialog.SetDialogEndFunc(OnEventDialogEnd);
 	}
 
-	void OnEventDialogEnd()
+	// 매 프레임 (Managers): 이벤트 대화가 끝났으면 이벤트를 끝내고, 방에서는 대기 이벤트를 이어서 실행한다.
+	public void Update()
 	{
-		if (!IsEventMode())
+		if (Managers.uiDialog == null || Managers.uiDialog.active)
 			return;
 
-		sendPck_EventEnd pck = new sendPck_EventEnd();
-		pck.dwEventIndex = m_Excuter.m_ExcuteEvent.m_EventInfo.dwEventIndex;
-		Managers.Packet.sendEventEnd(pck);
+		if (IsEventMode())
+		{
+			sendPck_EventEnd pck = new sendPck_EventEnd();
+			pck.dwEventIndex = m_Excuter.m_ExcuteEvent.m_EventInfo.dwEventIndex;
+			Managers.Packet.sendEventEnd(pck);
 
-		EndEvent();
-		ExcuteNextEvent();
+			EndEvent();
+			ExcuteNextEvent();
+		}
+		else if (listReady.Count > 0 && Managers.Procedure.CurrentStateType == typeof(GameRoom))
+		{
+			ExcuteNextEvent();
+		}
 	}
 
 	void EndEvent()
@@ -156,7 +161,7 @@ public class EventMgr
 
 	void ExcuteNextEvent()
 	{
-		if (listReady.Count > 0)
+		if (listReady.Count > 0 && listReady[0].dwEventIndex < FIELD_EVENT_INDEX)
 		{
 			EventInfo info = listReady[0];
 			listReady.RemoveAt(0);

@@ -17,7 +17,7 @@ public partial class PacketHandler : MonoBehaviour {
 		}
 		else if(buff.byType == 2) // 버프 갱신
 		{
-			buffData buff1 = Managers.FamilyData.child.buffList.Find(x => x.ID == (int)buff.dwBuffID);
+			buffData buff1 = Managers.FamilyData.child.buffList.Find(x => x.dwBuffID == (int)buff.dwBuffID);
 			if(buff1 != null)
 			{
 				buff1.data = (int)buff.byCnt;
@@ -25,7 +25,7 @@ public partial class PacketHandler : MonoBehaviour {
 		}
 		else if(buff.byType == 3) // 버프 해제
 		{
-			buffData buff2 = Managers.FamilyData.child.buffList.Find(x => x.ID == (int)buff.dwBuffID);
+			buffData buff2 = Managers.FamilyData.child.buffList.Find(x => x.dwBuffID == (int)buff.dwBuffID);
 			if(buff2 != null)
 			{
 				Managers.FamilyData.child.buffList.Remove(buff2);

@@ -115,6 +115,11 @@ public class Managers : MonoBehaviour
 		IsReady = true;
 	}
 
+	void Update()
+	{
+		eventMgr.Update();
+	}
+
 	void OnGUI()
 	{
 		if (uiDevelop != null)
@@ -145,9 +150,9 @@ public class Managers : MonoBehaviour
 		return Encoding.UTF8.GetByteCount(str);
 	}
 
-	public static void DontDestory(GameObject go)
+	public static void DontDestory(Object target)
 	{
-		DontDestroyOnLoad(go);
+		DontDestroyOnLoad(target);
 	}
 
 	public static void InitShader()

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using G_Define;
 using System;
 
 public class NGEndingRank : MonoBehaviour

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Packet;
 
 public class NGPanelQuest : MonoBehaviour
 {
@@ -180,9 +179,9 @@ public class NGPanelQuest : MonoBehaviour
                 else if (item.byQuestType == 5)
                 {
                     if (bBar)
-                        strMQ += string.Format(",{0} +{1}", Packet.Ability.GetAbilityString(item.dwTargetIndex), item.dwTargetCnt);
+                        strMQ += string.Format(",{0} +{1}", Ability.GetAbilityString(item.dwTargetIndex), item.dwTargetCnt);
                     else
-                        strMQ += string.Format("{0} +{1}", Packet.Ability.GetAbilityString(item.dwTargetIndex), item.dwTargetCnt);
+                        strMQ += string.Format("{0} +{1}", Ability.GetAbilityString(item.dwTargetIndex), item.dwTargetCnt);
                 }
 
                 bBar = true;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Packet;
 
 public class NGQuestItem : MonoBehaviour
 {
@@ -123,7 +122,7 @@ public class NGQuestItem : MonoBehaviour
                 }
                 else if (_data.byRewordType == 3)
                 {
-                    labelRewardItem.text = Packet.Ability.GetAbilityString(_data.dwRewordIdx) + " " + _data.dwRewordCnt;
+                    labelRewardItem.text = Ability.GetAbilityString(_data.dwRewordIdx) + " " + _data.dwRewordCnt;
                 }
             }
             else

@@ -181,7 +181,7 @@ public class NGRankingItem : MonoBehaviour
 			KakaoManager.Instance.GetProfileImg(friendData.szUserID, delegate(string param)
 			{
 				texImage.mainTexture = KakaoManager.Instance.GetProfileImg(param);
-			}, true);
+			});
 		}
 		base.gameObject.SetActive(true);
 		labelFamilyName.text = friendData.familyName;

@@ -222,7 +222,7 @@ public partial class PacketHandler : MonoBehaviour
         {
             Managers.kingdomFestival.OnRecv_GameReq(result, type);
         }
-        int achievementType = (1 == type) ? (int)AchievementUIType.KingdomFestivalPlayAttempt : (int)AchievementUIType.KingdomFestivalPlayAttempt_Sesese;
+        int achievementType = (1 == type) ? (int)AchievementUIType.KFestival_PangPang : (int)AchievementUIType.KFestival_Sesese;
         NGAchievement.EventButtonClick((AchievementUIType)achievementType);
     }
     public void send_KFGameRecord(string girlname, int gameType, int score)
@@ -574,7 +574,7 @@ public partial class PacketHandler : MonoBehaviour
 
         UIManager.Inst.ngReward.ShowReward(StringDefine.Get(112), new OnEndCallback(Managers.uiDialog.NextData));
 
-        string szValue = KakaoManager.Instance.ADBrixFirstTimeExperience("TutorialComplete");
+        KakaoManager.Instance.ADBrixFirstTimeExperience("TutorialComplete");
     }
     #endregion Tutorial
 

@@ -213,8 +213,8 @@ public class HelpOutItem : MonoBehaviour
                 {
                     if (param1 != null)
                     {
-                        this.goEffect = UnityEngine.Object.Instantiate(param1) as GameObject;
-                        GameObject obj = EnvHouseCommon.EquipHouseSlots[EnvHouseCommon.ConvertHouseSlot((UIIconType)this.type)];
+                        this.goEffect = UnityEngine.Object.Instantiate(param1 as UnityEngine.Object) as GameObject;
+                        GameObject obj = EnvHouseCommon.EquipHouseSlots[(int)EnvHouseCommon.ConvertHouseSlot((UIIconType)this.type)];
                         if (obj)
                         {
                             if (this.goEffect)

@@ -247,7 +247,7 @@ namespace GameTableStruct
             return matType;
         }
 
-        public string OptionName(byte byOptionType)
+        public string OptionName(int byOptionType)
         {
             string name = string.Empty;
 

@@ -119,8 +119,8 @@ public class NGMessageBox : MonoBehaviour
 	
 	public void Open(string title, 
 					 string message,  
-					 eMessageBoxType type,
-					 Action<eMessageBoxType> callback)
+					 eMessageBoxType type = eMessageBoxType.okey,
+					 Action<eMessageBoxType> callback = null)
 	{
 		string[] btnName = new string[0];
 

@@ -1,8 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using RestKit.LowerCase;
-using RestLowercaseNames;
 
 public class UIItemPosCheck : MonoBehaviour
 {

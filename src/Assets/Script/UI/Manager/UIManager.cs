@@ -1960,6 +1960,12 @@ public class UIManager : MonoBehaviour
 		return false;
 	}
 
+	// 불러 둔 UI 가 아직 살아 있는지 (파괴되지 않았는지)
+	public static bool IsValid(Component comp)
+	{
+		return comp != null && comp.gameObject != null;
+	}
+
 	/// <summary>
 	/// cur 하위 부모까지 전부 activeSelf 상태인지 체크
 	/// </summary>

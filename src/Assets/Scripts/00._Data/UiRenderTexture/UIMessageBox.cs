@@ -200,6 +200,11 @@ public class UIMessageBox : UIWindow
         return sDatas[sDatas.Count - 1];
     }
 
+    public static int sOpen(string title, string text)
+    {
+        return sOpen(title, text, null, 0, MessageBoxType.okey);
+    }
+
     public static int sOpen(string title, string text, FunctionMessageBox func, int time, MessageBoxType type, params string[] btnName)
     {
         UIMessageBox pre = sPreMessageBox();

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Mp.Talrino.Network.Packets;
 
 public class NGOption : MonoBehaviour
 {

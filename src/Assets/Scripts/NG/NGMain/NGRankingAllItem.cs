@@ -1,5 +1,4 @@
 using UnityEngine;
-using MyFamilyPersonDataStruct;
 
 public class NGRankingAllItem : MonoBehaviour 
 {

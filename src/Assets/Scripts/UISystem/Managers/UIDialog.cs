@@ -143,7 +143,7 @@ public class UIDialog : MonoBehaviour
 	{
 		switch(excute)
 		{
-		case DialogExcuteType.NormalExcute:
+		case DialogExcuteType.ForceExcute:
 		{
 			SetDialog(type);
 			break;
@@ -1048,7 +1048,6 @@ public class UIDialog : MonoBehaviour
 			return;
 		}
 		else if (dialog[curIndex].datatype == DialogDataType.Message ||
-		         dialog[curIndex].datatype == DialogDataType.MessageDecoA ||
 		         dialog[curIndex].datatype == DialogDataType.MessageDecoB ||
 				 dialog[curIndex].datatype == DialogDataType.SpeechDelay)
 		{

@@ -5,6 +5,7 @@ using System.Linq;
 
 public class FriendRoomData
 {
+	public enum eFadeType { FriendRoom_OpenHouse = 1 }	// StartFade 의 이동할 방: 1 내 방, 2 친구 방, 3 앨범에서 친구 방
 	public string szUserSid = string.Empty;
 
 	public revPck_FriendVisit data = new revPck_FriendVisit();

@@ -517,7 +517,7 @@ public partial class PacketHandler : MonoBehaviour
         Managers.FamilyData.wCountB = revpck.wCountB;
         Managers.FamilyData.wCountC = revpck.wCountC;
         Managers.FamilyData.wCountD = revpck.wCountD;
-        Managers.FamilyData.highistEndingGrade = (GRADE)revpck.byEndingGrade;
+        Managers.FamilyData.highistEndingGrade = revpck.byEndingGrade;
         Managers.FamilyData.highistEndingIndex = revpck.dwEndingIndex;
         Managers.FamilyData.highistEndingScore = revpck.dwScore;
     }

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using Font;
 
 public class NGDay : NGCalendar
 {

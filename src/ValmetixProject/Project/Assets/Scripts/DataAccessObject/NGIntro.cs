@@ -87,6 +87,8 @@ public class NGIntro : MonoBehaviour
 	{
 		if (btnNoticeOk != null)
 			UIEventListener.Get(btnNoticeOk).onClick = OnClickNoticeOk;
+		if (goNotice != null)
+			goNotice.SetActive(false);
 	}
 
 	public void StartIntro()

@@ -1,0 +1,228 @@
+// Stand-in for the Unity player: the scenes' root components, the start, typed commands (click, type, key, run, wait, show, quit) and the screen as text.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using UnityEngine;
+
+public sealed class Player
+{
+	/// <summary>The first scene of the build; the code never loads it by name.</summary>
+	public const string FirstScene = "Login";
+
+	/// <summary>For each scene the code loads by name and whose scripts it expects there: "Root" or "Root/Child", then the components.
+	/// Any other scene ("MyRoom", "Empty", "PMO_Start", fields, houses, ...) loads empty.</summary>
+	public static readonly Dictionary<string, string[]> Scenes = new Dictionary<string, string[]>
+	{
+		// KakaoManager keeps its object (the UI root) for good, so UIManager and its camera go on with it.
+		[FirstScene] = new[] { "UI Root: KakaoManager, UIManager", "UI Root/Camera: Camera, UICamera" },
+		// AssetBundleManager keeps itself; AssetBundleLoader starts the download.
+		["BundleLoader"] = new[] { "AssetBundleManager: AssetBundleManager", "AssetBundleLoader: AssetBundleLoader" },
+	};
+
+	/// <summary>Frames run after each input command so that the code reacts.</summary>
+	public const int FramesAfterInput = 2;
+
+	readonly TextWriter output;
+
+	public Player(TextWriter output) { this.output = output ?? TextWriter.Null; }
+
+	/// <summary>Settings left null fall back to UNITY_PLATFORM, UNITY_DATA, UNITY_WEB (Runtime's defaults).</summary>
+	public void Start(string platform = null, string dataFolder = null, string webFolder = null)
+	{
+		Runtime.Reset();
+		if (platform != null) Runtime.Platform = (RuntimePlatform)Enum.Parse(typeof(RuntimePlatform), platform == "iOS" ? "IPhonePlayer" : platform, true);
+		Runtime.DataPath = dataFolder;
+		Runtime.WebFolder = webFolder;
+		Runtime.ResourcesFolder = Path.Combine(AppContext.BaseDirectory, "Resources");
+		Runtime.SceneBuilder = BuildScene;
+		Runtime.LoadScene(FirstScene);
+		Runtime.Run(FramesAfterInput);
+	}
+
+	public string Scene => Application.loadedLevelName;
+
+	/// <summary>Runs one command line; false once the player quits (the command "quit" or Application.Quit).</summary>
+	public bool Execute(string line)
+	{
+		line = (line ?? "").Trim();
+		if (line.StartsWith("#")) return !Runtime.QuitRequested;
+		int sp = line.IndexOf(' ');
+		string cmd = sp < 0 ? line : line.Substring(0, sp), arg = sp < 0 ? "" : line.Substring(sp + 1).Trim();
+		switch (cmd.ToLowerInvariant())
+		{
+			case "": break;
+			case "click": Click(arg); break;
+			case "type": Type(arg); break;
+			case "key":
+				KeyCode key;
+				if (Enum.TryParse(arg, true, out key)) { Input.SimulateKey(key); Runtime.Run(FramesAfterInput); }
+				else output.WriteLine("? no key " + arg);
+				break;
+			case "run": Runtime.Run(int.Parse(arg)); break;
+			case "wait": Runtime.RunSeconds(float.Parse(arg, System.Globalization.CultureInfo.InvariantCulture)); break;
+			case "show": output.Write(Show()); break;
+			case "quit": return false;
+			default: output.WriteLine("? unknown command " + cmd); break;
+		}
+		return !Runtime.QuitRequested;
+	}
+
+	// NGUI tap on the object named by name or path; else an IMGUI button or toggle with that text.
+	void Click(string target)
+	{
+		GameObject go = Find(target, null);
+		if (go != null)
+		{
+			UICamera.Notify(go, "OnPress", true);
+			UICamera.Notify(go, "OnPress", false);
+			UICamera.Notify(go, "OnClick", null);
+		}
+		else if (GUIRecorder.Controls.Any(c => c.Text == target || c.Kind == "toolbar" && c.Text.Split('|').Contains(target)))
+			GUIRecorder.Click(target);
+		else { output.WriteLine("? nothing to click: " + target); return; }
+		Runtime.Run(FramesAfterInput);
+	}
+
+	// "type <name> <text>" (a name with spaces in quotes): the UIInput of that object (tap, value, Submit); else the IMGUI field of that name.
+	void Type(string arg)
+	{
+		string name, text;
+		if (arg.StartsWith("\"") && arg.IndexOf('"', 1) > 0) { int q = arg.IndexOf('"', 1); name = arg.Substring(1, q - 1); text = arg.Substring(q + 1).TrimStart(); }
+		else { int sp = arg.IndexOf(' '); name = sp < 0 ? arg : arg.Substring(0, sp); text = sp < 0 ? "" : arg.Substring(sp + 1); }
+		GameObject go = Find(name, typeof(UIInput));
+		if (go != null)
+		{
+			UICamera.Notify(go, "OnPress", true);
+			UICamera.Notify(go, "OnPress", false);
+			UICamera.Notify(go, "OnClick", null);
+			UIInput input = go.GetComponent<UIInput>();
+			input.value = text;
+			input.Submit();
+		}
+		else if (GUIRecorder.Controls.Any(c => c.Name == name)) GUIRecorder.Type(name, text);
+		else { output.WriteLine("? no input field: " + name); return; }
+		Runtime.Run(FramesAfterInput);
+	}
+
+	/// <summary>The active object whose path ends with <paramref name="target"/> (a name, or "Parent/Child"), holding <paramref name="with"/> if given.
+	/// Several match: the last in hierarchy order (roots in load order, depth first), as the UI loaded last lies on top.</summary>
+	public static GameObject Find(string target, Type with)
+	{
+		string[] want = target.Trim('/').Split('/');
+		GameObject found = null;
+		foreach (GameObject go in Active())
+		{
+			if (with != null && go.GetComponent(with) == null) continue;
+			Transform t = go.transform;
+			int i = want.Length - 1;
+			for (; i >= 0 && t != null && t.name == want[i]; i--) t = t.parent;
+			if (i < 0) found = go;
+		}
+		return found;
+	}
+
+	static IEnumerable<GameObject> Active()
+	{
+		foreach (GameObject root in Runtime.Roots)
+			foreach (GameObject go in Below(root.transform)) yield return go;
+	}
+
+	static IEnumerable<GameObject> Below(Transform t)
+	{
+		if (!t.gameObject.activeSelf) yield break;
+		yield return t.gameObject;
+		for (int i = 0; i < t.childCount; i++)
+			foreach (GameObject go in Below(t.GetChild(i))) yield return go;
+	}
+
+	/// <summary>The screen as text: the scene, then per active root the visible NGUI widgets, buttons and inputs as an indented tree, then the IMGUI controls of the last frame.</summary>
+	public string Show()
+	{
+		var sb = new StringBuilder();
+		sb.Append("scene ").Append(Scene).Append(", frame ").Append(Time.frameCount).Append('\n');
+		foreach (GameObject root in Runtime.Roots) Describe(root.transform, 0, sb);
+		foreach (GUIControl c in GUIRecorder.Controls) sb.Append("gui ").Append(c).Append('\n');
+		return sb.ToString();
+	}
+
+	static bool Describe(Transform t, int depth, StringBuilder sb)
+	{
+		if (!t.gameObject.activeSelf) return false;
+		string what = What(t.gameObject);
+		var below = new StringBuilder();
+		bool any = false;
+		for (int i = 0; i < t.childCount; i++) any |= Describe(t.GetChild(i), depth + 1, below);
+		if (what.Length == 0 && !any) return false;
+		sb.Append(' ', depth * 2).Append(t.name).Append(what.Length > 0 ? ": " + what : "").Append('\n').Append(below);
+		return true;
+	}
+
+	static string What(GameObject go)
+	{
+		var parts = new List<string>();
+		foreach (UIWidget w in go.GetComponents<UIWidget>())
+		{
+			if (!w.isVisible) continue;
+			if (w is UILabel) parts.Add("label \"" + ((UILabel)w).text.Replace("\n", "\\n") + "\"");
+			else if (w is UISprite) parts.Add(("sprite " + ((UISprite)w).spriteName).TrimEnd());
+			else if (w is UITexture) parts.Add(("texture " + (((UITexture)w).mainTexture != null ? ((UITexture)w).mainTexture.name : "")).TrimEnd());
+		}
+		UIInput input = go.GetComponent<UIInput>();
+		if (input != null && input.enabled) parts.Add("input \"" + input.value + "\"");
+		UIToggle toggle = go.GetComponent<UIToggle>();
+		if (toggle != null && toggle.enabled) parts.Add("toggle " + (toggle.value ? "on" : "off"));
+		UIProgressBar bar = go.GetComponent<UIProgressBar>();
+		if (bar != null && bar.enabled) parts.Add("slider " + bar.value.ToString("0.##", System.Globalization.CultureInfo.InvariantCulture));
+		Collider col = go.GetComponent<Collider>();
+		UIButton button = go.GetComponent<UIButton>();
+		bool clickable = button != null || go.GetComponent<UIEventListener>() != null || go.GetComponent<UIButtonMessage>() != null
+			|| col != null && go.GetComponentInParent<UIRect>() != null;
+		if (clickable && input == null && toggle == null)
+			parts.Add(button != null && !button.isEnabled || col != null && !col.enabled ? "button off" : "button");
+		return string.Join(", ", parts);
+	}
+
+	// Runtime.SceneBuilder: the scene's root objects and their components; then what the scene sets in the inspector (UIManager's camera).
+	static void BuildScene(string scene)
+	{
+		string[] lines;
+		if (!Scenes.TryGetValue(scene, out lines)) return;
+		var made = new Dictionary<string, GameObject>();
+		foreach (string line in lines)
+		{
+			int colon = line.IndexOf(':');
+			string path = colon < 0 ? line : line.Substring(0, colon);
+			int slash = path.LastIndexOf('/');
+			var go = new GameObject(path.Substring(slash + 1));
+			if (slash >= 0) go.transform.SetParent(made[path.Substring(0, slash)].transform, false);
+			made[path] = go;
+			if (colon < 0) continue;
+			foreach (string name in line.Substring(colon + 1).Split(',').Select(s => s.Trim()).Where(s => s.Length > 0))
+			{
+				Type type = FindType(name);
+				if (type == null) Debug.LogError("Player: scene " + scene + ": no component type " + name);
+				else go.AddComponent(type);
+			}
+		}
+		foreach (GameObject go in made.Values)
+			foreach (Component ui in go.GetComponents<Component>().Where(c => c.GetType().Name == "UIManager"))
+			{
+				UICamera cam = ui.GetComponentInChildren<UICamera>();
+				ui.GetType().GetField("uiCamera").SetValue(ui, cam);
+				ui.GetType().GetField("camTransform").SetValue(ui, cam != null ? cam.transform : null);
+			}
+	}
+
+	static Type FindType(string name)
+	{
+		foreach (Assembly a in new[] { "Game", "Plugins", "UnityEngine" }.Select(Assembly.Load))
+		{
+			Type t = a.GetType(name) ?? a.GetType("UnityEngine." + name);
+			if (t != null) return t;
+		}
+		return null;
+	}
+}
