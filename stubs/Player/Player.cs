@@ -61,8 +61,16 @@ public sealed class Player
 				if (Enum.TryParse(arg, true, out key)) { Input.SimulateKey(key); Runtime.Run(FramesAfterInput); }
 				else output.WriteLine("? no key " + arg);
 				break;
-			case "run": Runtime.Run(int.Parse(arg)); break;
-			case "wait": Runtime.RunSeconds(float.Parse(arg, System.Globalization.CultureInfo.InvariantCulture)); break;
+			case "run":
+				int frames;
+				if (int.TryParse(arg, out frames)) Runtime.Run(frames);
+				else output.WriteLine("? run <frames>");
+				break;
+			case "wait":
+				float seconds;
+				if (float.TryParse(arg, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out seconds)) Runtime.RunSeconds(seconds);
+				else output.WriteLine("? wait <seconds>");
+				break;
 			case "show": output.Write(Show()); break;
 			case "quit": return false;
 			default: output.WriteLine("? unknown command " + cmd); break;

@@ -74,6 +74,7 @@ namespace UnityEngine
 			if (n.Length > 1 && n[0] == 'f' && int.TryParse(n.Substring(1), out int fn) && fn >= 1 && fn <= 15) return KeyCode.F1 + fn - 1;
 			if (n.StartsWith("mouse ") && int.TryParse(n.Substring(6), out int mb) && mb >= 0 && mb <= 6) return KeyCode.Mouse0 + mb;
 			if (n.Length == 3 && n[0] == '[' && n[2] == ']' && char.IsDigit(n[1])) return KeyCode.Keypad0 + (n[1] - '0');
+			if (Enum.TryParse(name, true, out KeyCode byName)) return byName;
 			throw new ArgumentException("Input Key named: " + name + " is unknown");
 		}
 		public static bool anyKey => mouseHeld || keyFrame.Values.Any(f => f == Frame);

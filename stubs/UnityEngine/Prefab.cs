@@ -14,6 +14,7 @@ namespace UnityEngine
 		{
 			public string name;
 			public int count = -1;
+			public bool inactive;
 			public string[] types = new string[0];
 			public readonly List<Node> kids = new List<Node>();
 		}
@@ -31,7 +32,8 @@ namespace UnityEngine
 				var content = line.Trim();
 				int colon = content.IndexOf(':');
 				var node = new Node { name = (colon < 0 ? content : content.Substring(0, colon)).Trim() };
-				if (colon >= 0) node.types = content.Substring(colon + 1).Split(',').Select(s => s.Trim()).Where(s => s.Length > 0).ToArray();
+				if (node.name.StartsWith("-")) { node.inactive = true; node.name = node.name.Substring(1).Trim(); }
+				if (colon >= 0) node.types = Regex.Matches(content.Substring(colon + 1), @"[^,(]+(\((?:""[^""]*""|[^)])*\))?").Select(x => x.Value.Trim()).Where(x => x.Length > 0).ToArray();
 				var m = Regex.Match(node.name, @"^(.*)\[(\d+)\]$");
 				if (m.Success) { node.name = m.Groups[1].Value; node.count = int.Parse(m.Groups[2].Value); }
 				level = Math.Min(level, stack.Count - 1);
@@ -39,32 +41,70 @@ namespace UnityEngine
 				stack[level].kids.Add(node);
 				stack.Add(node);
 			}
+			Elements(top);
 			bool single = top.kids.Count == 1 && top.kids[0].count < 0;
 			Runtime.creatingAsset = true;
 			try
 			{
-				var root = Build(single ? top.kids[0] : top, single ? top.kids[0].name : name, name, null);
+				var values = new List<KeyValuePair<Component, string>>();
+				var root = Build(single ? top.kids[0] : top, single ? top.kids[0].name : name, name, null, values);
 				if (!string.IsNullOrEmpty(name)) root.name = name;
+				foreach (var v in values) SetValues(root, v.Key, v.Value);
 				Fill(root);
 				return root;
 			}
 			finally { Runtime.creatingAsset = false; }
 		}
 
-		static GameObject Build(Node node, string objName, string asset, Transform parent)
+		// Sibling lines "field[0]", "field[1]", ... name the elements one by one; a lone "field[N]" is N copies.
+		static void Elements(Node node)
+		{
+			foreach (var g in node.kids.Where(k => k.count >= 0).GroupBy(k => k.name).Where(g => g.Count() > 1).ToList())
+				foreach (var k in g) { k.name += "[" + k.count + "]"; k.count = -1; }
+			node.kids.ForEach(Elements);
+		}
+
+		static GameObject Build(Node node, string objName, string asset, Transform parent, List<KeyValuePair<Component, string>> values)
 		{
 			var go = new GameObject(objName);
 			if (parent != null) go.transform.SetParent(parent, false);
-			foreach (var t in node.types)
+			foreach (var entry in node.types)
 			{
+				int paren = entry.IndexOf('(');
+				string t = paren < 0 ? entry : entry.Substring(0, paren).Trim();
 				var type = Runtime.FindType(t);
-				if (type == null || !typeof(Component).IsAssignableFrom(type)) Debug.LogWarning("Prefab " + asset + ": unknown component type " + t);
-				else if (go.GetComponent(type) == null || type == typeof(Transform)) go.AddComponent(type);
+				if (type == null || !typeof(Component).IsAssignableFrom(type)) { Debug.LogWarning("Prefab " + asset + ": unknown component type " + t); continue; }
+				var c = go.GetComponent(type);
+				if (c == null || type == typeof(Transform)) c = go.AddComponent(type);
+				if (paren >= 0) values.Add(new KeyValuePair<Component, string>(c, entry.Substring(paren + 1, entry.Length - paren - 2)));
 			}
 			foreach (var kid in node.kids)
-				if (kid.count < 0) Build(kid, kid.name, asset, go.transform);
-				else for (int i = 0; i < kid.count; i++) Build(kid, kid.name + "[" + i + "]", asset, go.transform);
+				if (kid.count < 0) Build(kid, kid.name, asset, go.transform, values);
+				else for (int i = 0; i < kid.count; i++) Build(kid, kid.name + "[" + i + "]", asset, go.transform, values);
+			if (node.inactive) go.SetActive(false);
 			return go;
+		}
+
+		// "Type(field=value; field=\"text\"; field=@path)": values the inspector would hold; @path is an object below the root (@ alone: the root).
+		static void SetValues(GameObject root, Component c, string args)
+		{
+			foreach (Match m in Regex.Matches(args, @"(\w+)\s*=\s*(""[^""]*""|[^;]*)"))
+			{
+				string name = m.Groups[1].Value, raw = m.Groups[2].Value.Trim();
+				var f = c.GetType().GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.FlattenHierarchy);
+				var p = f == null ? c.GetType().GetProperty(name) : null;
+				Type ft = f?.FieldType ?? p?.PropertyType;
+				if (ft == null) { Debug.LogWarning("Prefab " + root.name + ": " + c.GetType().Name + " has no field " + name); continue; }
+				object value;
+				if (raw.StartsWith("@"))
+				{
+					var t = raw.Length == 1 ? root.transform : root.transform.Find(raw.Substring(1));
+					value = t == null ? null : ft == typeof(GameObject) ? (object)t.gameObject : t.GetComponent(ft);
+				}
+				else if (raw.StartsWith("\"")) value = raw.Substring(1, raw.Length - 2).Replace("\\n", "\n");
+				else value = ft.IsEnum ? Enum.Parse(ft, raw, true) : Convert.ChangeType(raw, ft, System.Globalization.CultureInfo.InvariantCulture);
+				if (f != null) f.SetValue(c, value); else p.SetValue(c, value);
+			}
 		}
 
 		const BindingFlags Declared = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;

@@ -58,6 +58,9 @@ public class EntityMyself : EntityPlayer
 		bool bRet = base.EntityCharBuild(userinfo);
 		m_strAccount = Managers.FamilyData.Userid;
 		SettingRigidbody();
+		mouseFx = entityGO.AddComponent<MouseRClickFx>();
+		selectUserFx = entityGO.AddComponent<SelectUserFx>();
+		selectUserFx.LoadSelectFx(true, false);
 		mLoadState = PlayerLoadState.Complete;
 		return bRet;
 	}

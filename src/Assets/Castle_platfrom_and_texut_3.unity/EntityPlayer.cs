@@ -51,7 +51,8 @@ public class EntityPlayer : Entity
 		eScaleState = GetEntityScaleState(nHeight, nWeight);
 		m_vPos = new Vector3(userinfo.fromX, userinfo.fromY, userinfo.fromZ);
 		m_vTargetPos = new Vector3(userinfo.toX, userinfo.toY, userinfo.toZ);
-		m_fSpeed = userinfo.fSpeed;
+		if (userinfo.fSpeed > 0)
+			m_fSpeed = userinfo.fSpeed;
 
 		entityGO = new GameObject(string.IsNullOrEmpty(m_strName) ? "girl" : m_strName);
 		entityGO.layer = CharacterCommon.POCX;

@@ -6,7 +6,6 @@ using System.Text;
 public class Managers : MonoBehaviour
 {
 	public static GameProcedure		Procedure;
-	public static PacketHandler		Packet;
 	public static UIDialog			uiDialog;
 	public static KingdomFestival	kingdomFestival;
 	public static EvnMgr			evnMgr;
@@ -69,6 +68,21 @@ public class Managers : MonoBehaviour
 		}
 	}
 
+	// 로그인 화면의 계정 이전도 세션 서버에 접속하므로 Managers 보다 먼저 만들어질 수 있다.
+	public static PacketHandler Packet
+	{
+		get
+		{
+			if (PacketHandler.Instance == null)
+			{
+				GameObject go = new GameObject("PacketHandler");
+				DontDestory(go);
+				go.AddComponent<PacketHandler>();
+			}
+			return PacketHandler.Instance;
+		}
+	}
+
 	// 내 프로필. 기기 ID 로그인 전에는 계정 ID 로 만든다.
 	public static KakaoProfile mProfile
 	{
@@ -99,7 +113,7 @@ public class Managers : MonoBehaviour
 
 		AudioManager audioMgr = Audio;
 		Procedure = gameObject.AddComponent<GameProcedure>();
-		Packet = gameObject.AddComponent<PacketHandler>();
+		PacketHandler packet = Packet;
 		uiDialog = gameObject.AddComponent<UIDialog>();
 		kingdomFestival = gameObject.AddComponent<KingdomFestival>();
 		evnMgr = gameObject.AddComponent<EvnMgr>();
