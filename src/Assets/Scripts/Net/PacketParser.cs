@@ -49,6 +49,19 @@ public partial class PacketHandler : MonoBehaviour
 	{
 		parsers = new Dictionary<int, Action<revPacket>>();
 
+		// Session login, character load, entry to the zone
+		AddParser(PacketID.SessionLogin, SessionLoginSubID.UserInfo, ParserSessionLoginUserInfo);
+		AddParser(PacketID.SessionLogin, SessionLoginSubID.Serverlist, ParserSessionLoginServerlist);
+		AddParser(PacketID.SessionLogin, SessionLoginSubID.Gameserver, ParserSessionLoginGameServer);
+		AddParser(PacketID.Character, CharacterSubID.Version, ParserCharacterVersion);
+		AddParser(PacketID.Character, CharacterSubID.Load, ParserCharacterLoad);
+		AddParser(PacketID.Character, CharacterSubID.Create, ParserCharacterCreate);
+		AddParser(PacketID.Character, CharacterSubID.Delete, ParserCharacterDelete);
+		AddParser(PacketID.MyInfo, 0, ParserMyInfoCharacter);
+		AddParser(PacketID.Item, ItemSubID.OwnedMoney, ParserItemMoney);
+		AddParser(PacketID.ZoneChange, 0, ParserZoneChange);
+		AddParser(PacketID.UserIn, 0, ParserUserIn);
+
 		// Character
 		AddParser((byte)PacketType._CG_CHARACTER.MSG_CG_CHARACTER_MSG, (byte)PacketType._CG_CHARACTER_MSG.MSG_CG_CHARACTER_NICKNAMECHANGE_DUPCHECK_REQ, ParserCharacterDupcheck);
 		AddParser((byte)PacketType._CG_CHARACTER.MSG_CG_CHARACTER_MSG, (byte)PacketType._CG_CHARACTER_MSG.MSG_CG_CHARACTER_FAMILYNAME_DUPCHECK_REQ, ParserFamilyDupCheck);

@@ -166,10 +166,12 @@ public class NGIntro : MonoBehaviour
 		SetProgressPos(0f);
 	}
 
+	// 받기 연출을 켜고 번들 받기를 시작한다.
 	public void SetDownloadInfoEf()
 	{
 		if (goDownloadEf != null)
 			goDownloadEf.SetActive(true);
+		AssetBundleManager.Instance.StartAssetbundleDownload();
 	}
 
 	public void SetDownloadInfo1(string szInfo)
