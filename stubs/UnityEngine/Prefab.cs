@@ -88,24 +88,57 @@ namespace UnityEngine
 		// "Type(field=value; field=\"text\"; field=@path)": values the inspector would hold; @path is an object below the root (@ alone: the root).
 		static void SetValues(GameObject root, Component c, string args)
 		{
-			foreach (Match m in Regex.Matches(args, @"(\w+)\s*=\s*(""[^""]*""|[^;]*)"))
+			foreach (Match m in Regex.Matches(args, @"(\w+)(?:\[(\d+)\])?\s*=\s*(""[^""]*""|[^;]*)"))
 			{
-				string name = m.Groups[1].Value, raw = m.Groups[2].Value.Trim();
+				string name = m.Groups[1].Value, raw = m.Groups[3].Value.Trim();
+				int index = m.Groups[2].Success ? int.Parse(m.Groups[2].Value) : -1;
 				var f = c.GetType().GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.FlattenHierarchy);
 				var p = f == null ? c.GetType().GetProperty(name) : null;
 				Type ft = f?.FieldType ?? p?.PropertyType;
 				if (ft == null) { Debug.LogWarning("Prefab " + root.name + ": " + c.GetType().Name + " has no field " + name); continue; }
+				var whole = ft;
+				if (index >= 0 || (ft.IsGenericType && raw.Contains("#"))) ft = Element(ft);
 				object value;
-				if (raw.StartsWith("@"))
+				if (raw.StartsWith("@") && raw.Contains("#"))
+				{
+					// an event handler: "@path#Method" on the script of that object that holds the method
+					string[] parts = raw.Substring(1).Split('#');
+					var t = parts[0].Length == 0 ? root.transform : root.transform.Find(parts[0]);
+					var target = t == null ? null : t.gameObject.components.FirstOrDefault(k => k.GetType().GetMethod(parts[1], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic) != null);
+					value = Activator.CreateInstance(ft, target, parts[1]);
+					if (index < 0) index = int.MaxValue;
+				}
+				else if (raw.StartsWith("@"))
 				{
 					var t = raw.Length == 1 ? root.transform : root.transform.Find(raw.Substring(1));
 					value = t == null ? null : ft == typeof(GameObject) ? (object)t.gameObject : t.GetComponent(ft);
 				}
 				else if (raw.StartsWith("\"")) value = raw.Substring(1, raw.Length - 2).Replace("\\n", "\n");
 				else value = ft.IsEnum ? Enum.Parse(ft, raw, true) : Convert.ChangeType(raw, ft, System.Globalization.CultureInfo.InvariantCulture);
+				if (index >= 0)
+				{
+					var list = (IList)(f != null ? f.GetValue(c) : p.GetValue(c));
+					if (whole.IsArray)
+					{
+						var grown = Array.CreateInstance(ft, Math.Max(list?.Count ?? 0, index == int.MaxValue ? (list?.Count ?? 0) + 1 : index + 1));
+						for (int i = 0; i < (list?.Count ?? 0); i++) grown.SetValue(list[i], i);
+						list = grown;
+					}
+					else if (list == null) list = (IList)Activator.CreateInstance(whole);
+					if (index == int.MaxValue) index = whole.IsArray ? list.Count - 1 : list.Count;
+					while (!whole.IsArray && list.Count <= index) list.Add(null);
+					list[index] = value;
+					value = list;
+				}
 				if (f != null) f.SetValue(c, value); else p.SetValue(c, value);
 			}
 		}
+
+		static Type Element(Type t) => t.IsArray ? t.GetElementType() : t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>) ? t.GetGenericArguments()[0] : null;
+		// a [Serializable] class, or a plain class declared inside a script, held by a script: the serializer makes and fills it
+		static bool IsNested(Type t) => t != null && t.IsClass && !t.IsAbstract && !typeof(Object).IsAssignableFrom(t) && t.GetConstructor(Type.EmptyTypes) != null
+			&& (t.IsDefined(typeof(SerializableAttribute), false) && t.Assembly != typeof(object).Assembly || t.IsNested && typeof(Component).IsAssignableFrom(t.DeclaringType));
+		static bool IsAsset(Type t) => typeof(Object).IsAssignableFrom(t) && !IsRef(t) && !t.IsAbstract;
 
 		const BindingFlags Declared = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 
@@ -128,18 +161,51 @@ namespace UnityEngine
 			if (c.GetType().Assembly == typeof(Object).Assembly) return;
 			// outside code (Plugins) keeps its own defaults: only its fields named by a child are wired
 			bool outside = c.GetType().Assembly.GetName().Name == "Plugins";
-			var go = c.gameObject;
-			for (var t = c.GetType(); t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component); t = t.BaseType)
+			FillObject(c, c.GetType(), c.gameObject, outside, 0);
+		}
+
+		// the serialized fields of a component, or of a [Serializable] class inside one (searched below its own child)
+		static void FillObject(object c, Type top, GameObject go, bool outside, int depth)
+		{
+			for (var t = top; t != null && t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component) && t != typeof(object); t = t.BaseType)
 				foreach (var f in t.GetFields(Declared))
 				{
-					if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute)) || !(f.IsPublic || Has(f, "SerializeField")) || Has(f, "HideInInspector")) continue;
+					if (f.IsInitOnly || f.IsStatic || f.IsDefined(typeof(NonSerializedAttribute)) || !(f.IsPublic || Has(f, "SerializeField")) || Has(f, "HideInInspector")) continue;
 					var ft = f.FieldType;
 					if (IsRef(ft))
 					{
-						if (!(f.GetValue(c) as Object)) f.SetValue(c, Resolve(go, f.Name, ft, true, outside));
+						if (!(f.GetValue(c) as Object)) f.SetValue(c, depth > 0 ? InSubtree(go, f.Name, ft) : Resolve(go, f.Name, ft, true, outside));
 						continue;
 					}
-					var elem = ft.IsArray ? ft.GetElementType() : ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>) ? ft.GetGenericArguments()[0] : null;
+					if (IsAsset(ft) && !outside)
+					{
+						if (!(f.GetValue(c) as Object)) { var a = (Object)Activator.CreateInstance(ft); a.name = f.Name; f.SetValue(c, a); }
+						continue;
+					}
+					var elem = Element(ft);
+					if (!outside && depth < 4 && (IsNested(ft) || IsNested(elem)))
+					{
+						if (IsNested(ft))
+						{
+							var inner = f.GetValue(c) ?? Activator.CreateInstance(ft);
+							f.SetValue(c, inner);
+							FillObject(inner, ft, Below(go).FirstOrDefault(g => g.name.Equals(f.Name, StringComparison.OrdinalIgnoreCase)) ?? go, false, depth + 1);
+						}
+						else
+						{
+							var items = (IList)f.GetValue(c);
+							int n = Math.Max(items?.Count ?? 0, IndexedCount(go, f.Name));
+							IList made = ft.IsArray ? Array.CreateInstance(elem, n) : (items ?? (IList)Activator.CreateInstance(ft));
+							for (int i = 0; i < n; i++)
+							{
+								var item = (i < (items?.Count ?? 0) ? items[i] : null) ?? Activator.CreateInstance(elem);
+								if (ft.IsArray) made[i] = item; else if (i < made.Count) made[i] = item; else made.Add(item);
+								FillObject(item, elem, Below(go).FirstOrDefault(g => g.name.Equals(f.Name + "[" + i + "]", StringComparison.OrdinalIgnoreCase)) ?? go, false, depth + 1);
+							}
+							f.SetValue(c, made);
+						}
+						continue;
+					}
 					if (elem == null || !IsRef(elem)) continue;
 					var old = (IList)f.GetValue(c);
 					int size = Math.Max(old?.Count ?? 0, IndexedCount(go, f.Name));
@@ -158,6 +224,13 @@ namespace UnityEngine
 						if (!(list[i] as Object)) list[i] = Resolve(go, f.Name + "[" + i + "]", elem, false, outside);
 					f.SetValue(c, list);
 				}
+		}
+
+		// inside a nested class: the object named like the field, else the first component of that type below its element
+		static Object InSubtree(GameObject go, string name, Type type)
+		{
+			if (type == typeof(GameObject) || Below(go).Any(g => g.name.Equals(name, StringComparison.OrdinalIgnoreCase))) return Resolve(go, name, type, true, false);
+			return (Object)go.GetComponent(type) ?? Below(go).Select(g => g.GetComponent(type)).FirstOrDefault(x => x) ?? Resolve(go, name, type, true, false);
 		}
 
 		static IEnumerable<GameObject> Below(GameObject go)

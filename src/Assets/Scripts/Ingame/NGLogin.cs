@@ -439,6 +439,7 @@ public class NGLogin : MonoBehaviour
 			www.Dispose();
 			string value = this.xmlAssetBundlesDoc.DocumentElement.GetAttribute("MarketReviewSrv");
 			int.TryParse(value, out NGLogin.iMarketReviewSrv);
+			ConfigMgr.ReadForcedServerLogin();
 			SessionLogin.ServerConnect();
 		}
 	}
