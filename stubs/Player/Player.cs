@@ -35,7 +35,7 @@ public sealed class Player
 		Runtime.Reset();
 		if (platform != null) Runtime.Platform = (RuntimePlatform)Enum.Parse(typeof(RuntimePlatform), platform == "iOS" ? "IPhonePlayer" : platform, true);
 		Runtime.DataPath = dataFolder;
-		Runtime.WebFolder = webFolder;
+		Runtime.WebFolder = webFolder ?? Environment.GetEnvironmentVariable("UNITY_WEB") ?? Path.Combine(AppContext.BaseDirectory, "Web");
 		Runtime.ResourcesFolder = Path.Combine(AppContext.BaseDirectory, "Resources");
 		Runtime.SceneBuilder = BuildScene;
 		Runtime.LoadScene(FirstScene);
@@ -153,6 +153,7 @@ public sealed class Player
 		sb.Append("scene ").Append(Scene).Append(", frame ").Append(Time.frameCount).Append('\n');
 		foreach (GameObject root in Runtime.Roots) Describe(root.transform, 0, sb);
 		foreach (GUIControl c in GUIRecorder.Controls) sb.Append("gui ").Append(c).Append('\n');
+		foreach (string call in AndroidJavaObject.Calls) sb.Append("android ").Append(call).Append('\n');
 		return sb.ToString();
 	}
 

@@ -1,5 +1,8 @@
-// Stand-in for Unity's Android Java bridge (UnityEngine): no Java here; calls do nothing and return default, objects asked for are blank bridges.
+// Stand-in for Unity's Android Java bridge (UnityEngine): no Java here; calls are recorded (the device would show them), runOnUiThread runs
+// its runnable, values come back default and objects asked for are blank bridges.
 using System;
+using System.Collections.Generic;
+using System.Linq;
 namespace UnityEngine
 {
 	public delegate void AndroidJavaRunnable();
@@ -9,7 +12,13 @@ namespace UnityEngine
 		public string className { get; }
 		public AndroidJavaObject(string className, params object[] args) { this.className = className; }
 		static T Blank<T>(string name) => typeof(T) == typeof(AndroidJavaObject) ? (T)(object)new AndroidJavaObject(name) : default(T);
-		public void Call(string methodName, params object[] args) { }
+		/// <summary>The calls made on Java objects, as "method(arg, ...)", for the Player and tests.</summary>
+		public static readonly List<string> Calls = new List<string>();
+		public void Call(string methodName, params object[] args)
+		{
+			if (methodName == "runOnUiThread" && args.Length == 1 && args[0] is AndroidJavaRunnable run) { run(); return; }
+			Calls.Add(methodName + "(" + string.Join(", ", args.Select(a => a is object[] arr ? string.Join(", ", arr) : a)) + ")");
+		}
 		public T Call<T>(string methodName, params object[] args) => Blank<T>(methodName);
 		public void CallStatic(string methodName, params object[] args) { }
 		public T CallStatic<T>(string methodName, params object[] args) => Blank<T>(methodName);

@@ -114,6 +114,8 @@ namespace UnityEngine
 					value = t == null ? null : ft == typeof(GameObject) ? (object)t.gameObject : t.GetComponent(ft);
 				}
 				else if (raw.StartsWith("\"")) value = raw.Substring(1, raw.Length - 2).Replace("\\n", "\n");
+				else if (ft == typeof(AnimationCurve)) value = new AnimationCurve(raw.Split(' ', StringSplitOptions.RemoveEmptyEntries).Select(k => k.Split(':'))
+					.Select(k => new Keyframe(float.Parse(k[0], System.Globalization.CultureInfo.InvariantCulture), float.Parse(k[1], System.Globalization.CultureInfo.InvariantCulture))).ToArray());
 				else value = ft.IsEnum ? Enum.Parse(ft, raw, true) : Convert.ChangeType(raw, ft, System.Globalization.CultureInfo.InvariantCulture);
 				if (index >= 0)
 				{
@@ -177,9 +179,14 @@ namespace UnityEngine
 						if (!(f.GetValue(c) as Object)) f.SetValue(c, depth > 0 ? InSubtree(go, f.Name, ft) : Resolve(go, f.Name, ft, true, outside));
 						continue;
 					}
+					if (ft == typeof(AnimationCurve))
+					{
+						if (f.GetValue(c) == null) f.SetValue(c, new AnimationCurve());
+						continue;
+					}
 					if (IsAsset(ft) && !outside)
 					{
-						if (!(f.GetValue(c) as Object)) { var a = (Object)Activator.CreateInstance(ft); a.name = f.Name; f.SetValue(c, a); }
+						if (!(f.GetValue(c) as Object)) { var a = (Object)Activator.CreateInstance(ft, true); a.name = f.Name; f.SetValue(c, a); }
 						continue;
 					}
 					var elem = Element(ft);

@@ -63,7 +63,7 @@ namespace UnityEngine
 		public static void Reset()
 		{
 			foreach (var g in SceneObjects().ToList()) { g.destroyed = true; g.components.ForEach(c => c.destroyed = true); }
-			roots.Clear(); behaviours.Clear(); pendingAwake.Clear(); pendingDestroy.Clear(); levels.Clear(); OpenedUrls.Clear();
+			roots.Clear(); behaviours.Clear(); pendingAwake.Clear(); pendingDestroy.Clear(); levels.Clear(); OpenedUrls.Clear(); AndroidJavaObject.Calls.Clear();
 			pendingLevel = null; pendingOp = null; deferring = false; QuitRequested = false; defaultData = null;
 			Coroutine.Clear(); Invoker.Clear(); Time.Reset(); Resources.Clear(); PlayerPrefs.Reload(); Caching.Clear();
 			Application.loadedLevelName = ""; Application.loadedLevel = 0; Application.logCallback = null;

@@ -135,6 +135,7 @@ public class GameRoom : MonoBehaviour
 
 		if (bFirst)
 		{
+			UIManager.Inst.DestroyIntro();	// 로딩 화면과 로그인 화면을 닫는다
 			Managers.evnMgr.SettingRoomObject();
 			EntityMgr.Instance.CreateReadyNpcObject();
 			CreateRoomNpc();

@@ -9,9 +9,10 @@ public static class Loom
 	public static Thread StartSingleThread(ThreadStart targetMethod, System.Threading.ThreadPriority priority, bool runInBackground)
 	{
 		MainThreadDispatcher.Ensure();
-		var thread = new Thread(() => MainThreadDispatcher.RunGuarded(() => targetMethod()));
+		var thread = new Thread(() => MainThreadDispatcher.Work(() => targetMethod()));
 		thread.Priority = priority;
 		thread.IsBackground = runInBackground;
+		MainThreadDispatcher.Begin();
 		thread.Start();
 		return thread;
 	}
@@ -32,8 +33,10 @@ public static class Loom
 		MainThreadDispatcher.SleepWhilePausedOrAbort();
 	}
 
+	// in game time, like the frames
 	public static void WaitForSeconds(float seconds)
 	{
-		Thread.Sleep(TimeSpan.FromSeconds(seconds));
+		float end = Time.time + seconds;
+		MainThreadDispatcher.Idle(() => { while (Time.time < end && MainThreadDispatcher.current) Thread.Sleep(1); });
 	}
 }

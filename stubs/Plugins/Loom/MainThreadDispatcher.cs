@@ -15,11 +15,28 @@ namespace Frankfort.Threading
 			public ManualResetEventSlim done;
 		}
 
-		static MainThreadDispatcher current;
+		internal static MainThreadDispatcher current;
 		static int mainThreadId = -1;
 		static volatile bool paused;
 		static volatile bool stopped;
 		static readonly Queue<Call> queue = new Queue<Call>();
+		// worker threads that are running (not waiting): each frame waits for them, so runs repeat frame by frame
+		static int busy;
+
+		internal static void Begin() { Interlocked.Increment(ref busy); }
+
+		internal static void Work(Action work)
+		{
+			try { RunGuarded(work); }
+			finally { Interlocked.Decrement(ref busy); }
+		}
+
+		internal static void Idle(Action wait)
+		{
+			Interlocked.Decrement(ref busy);
+			try { wait(); }
+			finally { Interlocked.Increment(ref busy); }
+		}
 
 		internal static void Ensure()
 		{
@@ -48,7 +65,7 @@ namespace Frankfort.Threading
 			}
 			if (call.done != null)
 			{
-				call.done.Wait();
+				Idle(call.done.Wait);
 				if (stopped)
 					throw new ThreadInterruptedException("Loom: the main loop has stopped");
 			}
@@ -56,8 +73,7 @@ namespace Frankfort.Threading
 
 		internal static void SleepWhilePausedOrAbort()
 		{
-			while (paused && !stopped)
-				Thread.Sleep(50);
+			Idle(() => { while (paused && !stopped) Thread.Sleep(50); });
 			if (stopped)
 				throw new ThreadInterruptedException("Loom: the main loop has stopped");
 		}
@@ -79,6 +95,7 @@ namespace Frankfort.Threading
 
 		void Update()
 		{
+			SpinWait.SpinUntil(() => Volatile.Read(ref busy) <= 0, 10000);
 			while (true)
 			{
 				Call call;

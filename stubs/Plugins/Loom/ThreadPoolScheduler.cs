@@ -31,11 +31,12 @@ namespace Frankfort.Threading
 			foreach (var worker in workerObjects)
 			{
 				var w = worker;
-				ThreadPool.QueueUserWorkItem(_ =>
+				MainThreadDispatcher.Begin();
+				ThreadPool.QueueUserWorkItem(_ => MainThreadDispatcher.Work(() =>
 				{
 					MainThreadDispatcher.RunGuarded(w.ExecuteThreadedWork);
 					lock (finished) finished.Enqueue(w);
-				});
+				}));
 			}
 		}
 
