@@ -70,10 +70,9 @@ public class EventMgr
 		listReady.Add(new EventInfo(pck.dwEventIndex, 0));
 	}
 
+	// 선택지 대화는 EventChoice 에서 이미 진행했다: 서버의 확인은 선택이 바꾼 상태를 다시 받게 한다 (PacketHandler).
 	public void ParserEventChoice(revPck_EventChoice pck)
 	{
-		Managers.uiDialog.answer = pck.byChoice;
-		Managers.uiDialog.NextData();
 	}
 
 	// 무사수행 메뉴: 서버가 정한 다음 스케줄들
@@ -100,7 +99,7 @@ public class EventMgr
 	public bool EventChoice(int num)
 	{
 		if (!IsEventMode())
-			return false;
+			return true;
 
 		sendPck_EventChoice pck = new sendPck_EventChoice();
 		pck.dwEventIndex = m_Excuter.m_ExcuteEvent.m_EventInfo.dwEventIndex;
@@ -125,12 +124,22 @@ public class EventMgr
 		pck.dwEventIndex = info.dwEventIndex;
 		Managers.Packet.sendEventStart(pck);
 
-		Managers.uiDialog.SetDialog("Event_" + info.dwEventIndex);
+		Managers.uiDialog.SetDialog(GetEventDialogType(info));
+	}
+
+	// 대화 이름: "Event001", "Event012" (방), "Event10000_20001" (필드 이벤트_NPC)
+	static string GetEventDialogType(EventInfo info)
+	{
+		if (info.dwEventIndex >= FIELD_EVENT_INDEX)
+			return string.Format("Event{0}_{1}", info.dwEventIndex, info.dwNPCID);
+		return (info.dwEventIndex > 9 ? "Event0" : "Event00") + info.dwEventIndex;
 	}
 
 	// 매 프레임 (Managers): 이벤트 대화가 끝났으면 이벤트를 끝내고, 방에서는 대기 이벤트를 이어서 실행한다.
 	public void Update()
 	{
+		m_QusetMgr.Update();
+
 		if (Managers.uiDialog == null || Managers.uiDialog.active)
 			return;
 

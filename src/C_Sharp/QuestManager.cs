@@ -503,7 +503,7 @@ public class QuestManager
 				startDate = new DateTime(eventInfo.startYear, eventInfo.startMonth, eventInfo.startDay);
 
 			if( eventInfo.endYear != 0)
-				endDate = new DateTime(eventInfo.endYear, eventInfo.endMonth, eventInfo.startDay);
+				endDate = new DateTime(eventInfo.endYear, eventInfo.endMonth, eventInfo.endDay);
 			
 			Instans.AddNewNormalEvent(eventInfo.dwIndex, startDate, endDate);
 

@@ -19,7 +19,7 @@ public class FriendsData
 	public FriendData myData = new FriendData();
 
 	public Dictionary<string, FriendData> dicFriendData = new Dictionary<string, FriendData>();			// 모든 친구
-	public Dictionary<string, FriendData> dicAppFriendData = new Dictionary<string, FriendData>();		// 게임을 하는 친구 (나 포함)
+	public Dictionary<string, FriendData> dicAppFriendData = new Dictionary<string, FriendData>();		// 게임을 하는 친구 (나는 myData)
 	public Dictionary<string, FriendData> dicUnInstallFriendData = new Dictionary<string, FriendData>();	// 게임을 하지 않는 친구
 	public Dictionary<string, FriendData> dicGpsUserData = new Dictionary<string, FriendData>();		// 주변 사용자 (추천 친구)
 	public Dictionary<string, FriendData> dicLastWeekScoreData = new Dictionary<string, FriendData>();
@@ -142,7 +142,10 @@ public class FriendsData
 		info.gender = rv.gender;
 		info.familyGrade = rv.familyGrade;
 		info.prefer = rv.prefer;
-		dicInviteData[rv.strAccount] = info;
+		if (UIManager.Inst.ngFriendInfo != null)
+			UIManager.Inst.ngFriendInfo.panelRecommendFriend.InviteAdd(info);
+		else
+			dicInviteData[rv.strAccount] = info;
 	}
 
 	public void SetInviteCount(short nCount)
@@ -197,10 +200,7 @@ public class FriendsData
 	{
 		FriendData data;
 		if (dicFriendData.TryGetValue(szAccount, out data))
-		{
 			data.byTiaraFlag = byFlag;
-			data.bSendTiara = byFlag != 0;
-		}
 	}
 
 	public void revTiaraFlag(string szAccount, byte byFlag)
@@ -251,12 +251,21 @@ public class FriendsData
 	public void SetRankData()
 	{
 		myData.szUserID = Managers.FamilyData.Userid;
-		dicAppFriendData[myData.szUserID] = myData;
 
 		List<FriendData> list = new List<FriendData>(dicAppFriendData.Values);
+		list.Add(myData);
 		list.Sort((a, b) => b.dwWeeklyScore.CompareTo(a.dwWeeklyScore));
 		for (int i = 0; i < list.Count; ++i)
 			list[i].nTotalOrder = i + 1;
+
+		// 친구 창이 열려 있으면 목록을 새로 한다.
+		NGFriendInfo info = UIManager.Inst != null ? UIManager.Inst.ngFriendInfo : null;
+		if (info == null || !info.IsShow())
+			return;
+		if (info.panelMyFriendGame.gameObject.activeInHierarchy)
+			info.panelMyFriendGame.InitFriendGrid();
+		if (info.panelMyFriendKakao.gameObject.activeInHierarchy)
+			info.panelMyFriendKakao.InitFriendGrid();
 	}
 
 	public void ParserRankScore(revPck_RankScore revPck)

@@ -12,14 +12,23 @@ public sealed class Player
 	/// <summary>The first scene of the build; the code never loads it by name.</summary>
 	public const string FirstScene = "Login";
 
-	/// <summary>For each scene the code loads by name and whose scripts it expects there: "Root" or "Root/Child", then the components.
-	/// Any other scene ("MyRoom", "Empty", "PMO_Start", fields, houses, ...) loads empty.</summary>
+	/// <summary>For each scene the code loads by name and whose scripts it expects there: "Root" or "Root/Child", then the components (with "(field=value; ...)").
+	/// Any other scene ("Empty", "PMO_Start", fields, houses, ...) loads empty.</summary>
 	public static readonly Dictionary<string, string[]> Scenes = new Dictionary<string, string[]>
 	{
 		// KakaoManager keeps its object (the UI root) for good, so UIManager and its camera go on with it.
 		[FirstScene] = new[] { "UI Root: KakaoManager, UIManager", "UI Root/Camera: Camera, UICamera" },
 		// AssetBundleManager keeps itself; AssetBundleLoader starts the download.
 		["BundleLoader"] = new[] { "AssetBundleManager: AssetBundleManager", "AssetBundleLoader: AssetBundleLoader" },
+		// The Kingdom Festival scenes: FestivalLoader puts the scene's prefab (NGPrefab bundle, named after the scene) under itself.
+		["PMO_KF_Lobby"] = new[] { "FestivalLoader: FestivalLoader(KFType=KFLobby)" },
+		["PMO_KF_PangPang"] = new[] { "FestivalLoader: FestivalLoader(KFType=KFPangPang)" },
+		["PMO_KF_Sesese"] = new[] { "FestivalLoader: FestivalLoader(KFType=KFSesese)" },
+		// The adventure field: its main camera (Camera.main), which the field, its camera control and the battle's damage numbers use.
+		["PMO_Field_01"] = new[] { "Main Camera: Camera(tag=MainCamera)" },
+		// The room: Google billing starts once (Managers.PaymentEnable) after the tables are in; its listener follows each visit.
+		// and its main camera (Camera.main), by which the furniture labels are ordered; the furniture slots Slot_0 .. Slot_15 (EnvHouseCommon.HouseSlots).
+		["MyRoom"] = new[] { "Payment: InitializePayment, GoogleIABEventListener", "Main Camera: Camera(tag=MainCamera)" }.Concat(Enumerable.Range(0, 16).Select(i => "Slot_" + i)).ToArray(),
 	};
 
 	/// <summary>Frames run after each input command so that the code reacts.</summary>
@@ -209,11 +218,23 @@ public sealed class Player
 			if (slash >= 0) go.transform.SetParent(made[path.Substring(0, slash)].transform, false);
 			made[path] = go;
 			if (colon < 0) continue;
-			foreach (string name in line.Substring(colon + 1).Split(',').Select(s => s.Trim()).Where(s => s.Length > 0))
+			foreach (string entry in line.Substring(colon + 1).Split(',').Select(s => s.Trim()).Where(s => s.Length > 0))
 			{
+				// "Type(field=value; ...)": the values the scene's inspector holds
+				int paren = entry.IndexOf('(');
+				string name = paren < 0 ? entry : entry.Substring(0, paren).Trim();
 				Type type = FindType(name);
-				if (type == null) Debug.LogError("Player: scene " + scene + ": no component type " + name);
-				else go.AddComponent(type);
+				if (type == null) { Debug.LogError("Player: scene " + scene + ": no component type " + name); continue; }
+				Component c = go.AddComponent(type);
+				if (paren < 0) continue;
+				foreach (string[] kv in entry.Substring(paren + 1).TrimEnd(')').Split(';').Select(v => v.Split('=')))
+				{
+					FieldInfo f = type.GetField(kv[0].Trim());
+					PropertyInfo p = f == null ? type.GetProperty(kv[0].Trim()) : null;
+					Type ft = f != null ? f.FieldType : p.PropertyType;
+					object v = ft.IsEnum ? Enum.Parse(ft, kv[1].Trim()) : Convert.ChangeType(kv[1].Trim(), ft, System.Globalization.CultureInfo.InvariantCulture);
+					if (f != null) f.SetValue(c, v); else p.SetValue(c, v);
+				}
 			}
 		}
 		foreach (GameObject go in made.Values)

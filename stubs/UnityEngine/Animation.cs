@@ -1,4 +1,4 @@
-// Stand-in for Unity's legacy animation (UnityEngine): Animation, AnimationState, AnimationClip, AnimationCurve; states keep time, poses nothing.
+// Stand-in for Unity's legacy animation (UnityEngine): Animation, AnimationState, AnimationClip (read from a .anim file), AnimationCurve; states keep time and fire the clips' events, pose nothing.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -86,6 +86,31 @@ namespace UnityEngine
 			if (curve == null) curves.Remove(key); else curves[key] = curve;
 			len = curves.Values.Select(c => c.length > 0 ? c[c.length - 1].time : 0f).DefaultIfEmpty(0f).Max();
 		}
+		// A .anim file (Unity's YAML): m_Name, m_SampleRate, m_WrapMode, m_StartTime/m_StopTime and the m_Events entries (time, functionName, data, floatParameter, intParameter).
+		internal void Read(string text)
+		{
+			float start = 0f, stop = 0f; AnimationEvent e = null;
+			foreach (var raw in text.Replace("\r", "").Split('\n'))
+			{
+				var line = raw.Trim(); bool item = line.StartsWith("- ");
+				if (item) line = line.Substring(2);
+				int colon = line.IndexOf(':');
+				if (colon < 0) continue;
+				string key = line.Substring(0, colon).Trim(), v = line.Substring(colon + 1).Trim();
+				float.TryParse(v, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out float f);
+				if (item && key == "time") evs.Add(e = new AnimationEvent { time = f });
+				else if (key == "m_Name") name = v;
+				else if (key == "m_SampleRate") frameRate = f;
+				else if (key == "m_WrapMode") wrapMode = (WrapMode)(int)f;
+				else if (key == "m_StartTime") start = f;
+				else if (key == "m_StopTime") stop = f;
+				else if (e != null && key == "functionName") e.functionName = v;
+				else if (e != null && key == "data") e.stringParameter = v;
+				else if (e != null && key == "floatParameter") e.floatParameter = f;
+				else if (e != null && key == "intParameter") e.intParameter = (int)f;
+			}
+			len = Mathf.Max(len, stop - start);
+		}
 		internal AnimationClip CopyRange(string newName, float from, float to)
 		{
 			var c = new AnimationClip { name = newName, frameRate = frameRate, wrapMode = wrapMode };
@@ -123,13 +148,41 @@ namespace UnityEngine
 			WrapMode m = Effective;
 			if (m == WrapMode.Loop || m == WrapMode.PingPong || m == WrapMode.ClampForever) return;
 			float t = time;
-			if ((spd >= 0f && t >= length) || (spd < 0f && t <= 0f)) { on = false; baseTime = 0f; weight = 0f; owner.Finished(this); }
+			if ((spd >= 0f && t >= length) || (spd < 0f && t <= 0f)) { on = false; ended = true; baseTime = 0f; weight = 0f; owner.Finished(this); }
+		}
+
+		// the clip's events passed since the last frame (from the start after Play); a clip that ended in between fires up to its end
+		float fired = -1f; bool ended;
+		internal void Restart() { fired = -1f; ended = false; }
+		internal void FireEvents()
+		{
+			if (!on && !ended || clip == null) return;
+			float len = length, t = on ? Math.Max(0f, time) : len;
+			bool loop = Effective == WrapMode.Loop || Effective == WrapMode.PingPong;
+			if (!loop || len <= 0f) t = Math.Min(t, len);
+			ended = false;
+			var due = new List<AnimationEvent>();
+			for (int k = loop && len > 0f ? (int)(Math.Max(fired, 0f) / len) : 0; k <= (loop && len > 0f ? (int)(t / len) : 0) && due.Count < 100; k++)
+				due.AddRange(clip.events.Where(e => fired < k * len + e.time && k * len + e.time <= t));
+			fired = t;
+			foreach (var e in due) owner.Send(e, this);
 		}
 	}
 
 	public sealed class Animation : Behaviour, IEnumerable
 	{
-		readonly List<AnimationState> states = new List<AnimationState>();
+		readonly List<AnimationState> list = new List<AnimationState>();
+		// the inspector's Animations (in a prefab "m_Animations[i]"): the clips become states on first use, in copies too
+		AnimationClip[] m_Animations;
+		[NonSerialized] bool made;
+		List<AnimationState> states
+		{
+			get
+			{
+				if (!made) { made = true; foreach (var c in m_Animations ?? new AnimationClip[0]) if (c != null) AddClip(c, c.name); }
+				return list;
+			}
+		}
 		readonly List<KeyValuePair<AnimationState, QueueMode>> queue = new List<KeyValuePair<AnimationState, QueueMode>>();
 		public AnimationClip clip { get; set; }
 		public WrapMode wrapMode { get; set; }
@@ -143,6 +196,34 @@ namespace UnityEngine
 			if (clip == null) return;
 			RemoveClip(newName);
 			states.Add(new AnimationState(this, clip, newName));
+			if (clip.events.Length > 0 && !withEvents.Contains(this)) withEvents.Add(this);
+		}
+
+		// each frame after Update: the events of the playing clips go to the scripts on this object, the argument by the method's parameter
+		static readonly List<Animation> withEvents = new List<Animation>();
+		internal static void FireAll()
+		{
+			withEvents.RemoveAll(a => a.destroyed);
+			foreach (var a in withEvents.ToList())
+				if (a.enabled && a.gameObject.activeInHierarchy) foreach (var s in a.states.ToList()) s.FireEvents();
+		}
+		internal static void Clear() => withEvents.Clear();
+		internal void Send(AnimationEvent e, AnimationState s)
+		{
+			e.animationState = s;
+			bool received = false;
+			foreach (var b in gameObject.components.OfType<MonoBehaviour>().Where(b => !b.destroyed).ToList())
+			{
+				var m = b.GetType().GetMethods(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic)
+					.FirstOrDefault(x => x.Name == e.functionName && x.GetParameters().Length <= 1);
+				if (m == null) continue;
+				received = true;
+				Type p = m.GetParameters().Length == 0 ? null : m.GetParameters()[0].ParameterType;
+				object arg = p == null ? null : p == typeof(string) ? e.stringParameter : p == typeof(float) ? e.floatParameter : p == typeof(int) ? e.intParameter
+					: p == typeof(AnimationEvent) ? e : (object)e.objectReferenceParameter;
+				Runtime.Call(b, m, p == null ? null : new[] { arg });
+			}
+			if (!received) Debug.LogError("'" + gameObject.name + "' AnimationEvent '" + e.functionName + "' has no receiver! Are you missing a component?");
 		}
 		public void AddClip(AnimationClip clip, string newName, int firstFrame, int lastFrame) => AddClip(clip, newName, firstFrame, lastFrame, false);
 		public void AddClip(AnimationClip clip, string newName, int firstFrame, int lastFrame, bool addLoopFrame)
@@ -163,7 +244,7 @@ namespace UnityEngine
 			bool was = s.enabled;
 			foreach (var o in states) if (o != s && (mode == PlayMode.StopAll || o.layer == s.layer)) { o.enabled = false; o.time = 0f; }
 			queue.RemoveAll(q => q.Key == s);
-			if (!was) s.time = 0f;
+			if (!was) { s.time = 0f; s.Restart(); }
 			s.enabled = true; s.weight = 1f;
 			return true;
 		}
@@ -172,7 +253,7 @@ namespace UnityEngine
 		public void CrossFade(string name, float fadeLength, PlayMode mode) => Play(name, mode);
 		public void Blend(string name) => Blend(name, 1f, 0.3f);
 		public void Blend(string name, float targetWeight) => Blend(name, targetWeight, 0.3f);
-		public void Blend(string name, float targetWeight, float fadeLength) { var s = this[name]; if (s == null) return; if (!s.enabled) { s.time = 0f; s.enabled = true; } s.weight = targetWeight; }
+		public void Blend(string name, float targetWeight, float fadeLength) { var s = this[name]; if (s == null) return; if (!s.enabled) { s.time = 0f; s.Restart(); s.enabled = true; } s.weight = targetWeight; }
 		public AnimationState PlayQueued(string name) => PlayQueued(name, QueueMode.CompleteOthers, PlayMode.StopSameLayer);
 		public AnimationState PlayQueued(string name, QueueMode queue) => PlayQueued(name, queue, PlayMode.StopSameLayer);
 		public AnimationState PlayQueued(string name, QueueMode qm, PlayMode mode)

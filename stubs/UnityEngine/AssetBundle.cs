@@ -30,13 +30,16 @@ namespace UnityEngine
 						if (b.entries.ContainsKey(key)) continue;
 						using (var s = e.Open()) using (var m = new MemoryStream()) { s.CopyTo(m); b.entries[key] = m.ToArray(); }
 						b.names.Add(new KeyValuePair<string, string>(key, Path.GetExtension(e.Name)));
+						b.original[key] = Path.GetFileNameWithoutExtension(e.Name);
 					}
 				return b;
 			}
 			catch (InvalidDataException) { Debug.LogError("Failed to decompress data for the AssetBundle '" + name + "'."); return null; }
 		}
 
-		public Object mainAsset => names.Count > 0 ? Load(names[0].Key) : null;
+		readonly Dictionary<string, string> original = new Dictionary<string, string>();
+		// the asset keeps its own name (its case), as in Unity
+		public Object mainAsset => names.Count > 0 ? Load(original[names[0].Key]) : null;
 		public Object Load(string name) => Load(name, typeof(Object));
 		public Object Load(string name, Type type)
 		{
@@ -48,7 +51,7 @@ namespace UnityEngine
 			if (o != null) loaded[cacheKey] = o;
 			return o;
 		}
-		public Object[] LoadAll() => names.Select(n => Load(n.Key)).Where(o => o != null).ToArray();
+		public Object[] LoadAll() => names.Select(n => Load(original[n.Key])).Where(o => o != null).ToArray();
 		public AssetBundleRequest LoadAsync(string name, Type type) => new AssetBundleRequest { asset = Load(name, type), done = true };
 
 		public void Unload(bool unloadAllLoadedObjects)
@@ -57,6 +60,7 @@ namespace UnityEngine
 			loaded.Clear();
 			entries.Clear();
 			names.Clear();
+			original.Clear();
 			destroyed = true;
 		}
 

@@ -41,6 +41,7 @@ namespace UnityEngine
 		static Vector3 mousePos, mousePrev;
 		static int Frame => Time.frameCount;
 
+		internal static void Reset() { keyFrame.Clear(); mouseDownFrame = mouseUpFrame = mouseMoveFrame = -10; mouseHeld = false; mousePos = mousePrev = Vector3.zero; }
 		/// <summary>Presses a key: down in the coming frame, up in the one after.</summary>
 		public static void SimulateKey(KeyCode key) { keyFrame[key] = Frame; }
 		/// <summary>Moves the mouse (the first touch on a phone platform) to pos, pressed or not, for the coming frame.</summary>

@@ -53,7 +53,7 @@ namespace UnityEngine
 				Fill(root);
 				return root;
 			}
-			finally { Runtime.creatingAsset = false; }
+			finally { Runtime.creatingAsset = false; empty.Clear(); }
 		}
 
 		// Sibling lines "field[0]", "field[1]", ... name the elements one by one; a lone "field[N]" is N copies.
@@ -85,7 +85,8 @@ namespace UnityEngine
 			return go;
 		}
 
-		// "Type(field=value; field=\"text\"; field=@path)": values the inspector would hold; @path is an object below the root (@ alone: the root).
+		// "Type(field=value; field=\"text\"; field=@path)": values the inspector would hold; @path is an object below the root (@ alone: the root);
+		// an asset field's "text" is its path under Resources; field=null leaves a reference empty.
 		static void SetValues(GameObject root, Component c, string args)
 		{
 			foreach (Match m in Regex.Matches(args, @"(\w+)(?:\[(\d+)\])?\s*=\s*(""[^""]*""|[^;]*)"))
@@ -101,11 +102,12 @@ namespace UnityEngine
 				object value;
 				if (raw.StartsWith("@") && raw.Contains("#"))
 				{
-					// an event handler: "@path#Method" on the script of that object that holds the method
+					// an event handler: "@path#Method" (or "#Script.Method") on the script of that object that holds the method
 					string[] parts = raw.Substring(1).Split('#');
+					string method = parts[1].Substring(parts[1].LastIndexOf('.') + 1), script = parts[1].Contains('.') ? parts[1].Substring(0, parts[1].LastIndexOf('.')) : null;
 					var t = parts[0].Length == 0 ? root.transform : root.transform.Find(parts[0]);
-					var target = t == null ? null : t.gameObject.components.FirstOrDefault(k => k.GetType().GetMethod(parts[1], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic) != null);
-					value = Activator.CreateInstance(ft, target, parts[1]);
+					var target = t == null ? null : t.gameObject.components.FirstOrDefault(k => (script == null || k.GetType().Name == script) && k.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic) != null);
+					value = Activator.CreateInstance(ft, target, method);
 					if (index < 0) index = int.MaxValue;
 				}
 				else if (raw.StartsWith("@"))
@@ -113,6 +115,8 @@ namespace UnityEngine
 					var t = raw.Length == 1 ? root.transform : root.transform.Find(raw.Substring(1));
 					value = t == null ? null : ft == typeof(GameObject) ? (object)t.gameObject : t.GetComponent(ft);
 				}
+				else if (raw == "null") { value = null; empty.Add((c, name)); }
+				else if (raw.StartsWith("\"") && IsAsset(ft)) value = Resources.Load(raw.Substring(1, raw.Length - 2), ft);
 				else if (raw.StartsWith("\"")) value = raw.Substring(1, raw.Length - 2).Replace("\\n", "\n");
 				else if (ft == typeof(AnimationCurve)) value = new AnimationCurve(raw.Split(' ', StringSplitOptions.RemoveEmptyEntries).Select(k => k.Split(':'))
 					.Select(k => new Keyframe(float.Parse(k[0], System.Globalization.CultureInfo.InvariantCulture), float.Parse(k[1], System.Globalization.CultureInfo.InvariantCulture))).ToArray());
@@ -143,6 +147,9 @@ namespace UnityEngine
 		static bool IsAsset(Type t) => typeof(Object).IsAssignableFrom(t) && !IsRef(t) && !t.IsAbstract;
 
 		const BindingFlags Declared = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+
+		// the fields the file leaves empty on purpose ("field=null")
+		static readonly HashSet<(object, string)> empty = new HashSet<(object, string)>();
 
 		static void Fill(GameObject root)
 		{
@@ -176,7 +183,7 @@ namespace UnityEngine
 					var ft = f.FieldType;
 					if (IsRef(ft))
 					{
-						if (!(f.GetValue(c) as Object)) f.SetValue(c, depth > 0 ? InSubtree(go, f.Name, ft) : Resolve(go, f.Name, ft, true, outside));
+						if (!(f.GetValue(c) as Object) && !empty.Contains((c, f.Name))) f.SetValue(c, depth > 0 ? InSubtree(go, f.Name, ft) : Resolve(go, f.Name, ft, true, outside));
 						continue;
 					}
 					if (ft == typeof(AnimationCurve))
@@ -213,7 +220,12 @@ namespace UnityEngine
 						}
 						continue;
 					}
-					if (elem == null || !IsRef(elem)) continue;
+					if (elem == null || !IsRef(elem))
+					{
+						// Unity deserializes a serialized array or list as empty, never null
+						if (elem != null && !outside && f.GetValue(c) == null) f.SetValue(c, ft.IsArray ? Array.CreateInstance(elem, 0) : Activator.CreateInstance(ft));
+						continue;
+					}
 					var old = (IList)f.GetValue(c);
 					int size = Math.Max(old?.Count ?? 0, IndexedCount(go, f.Name));
 					IList list;

@@ -309,7 +309,9 @@ namespace UnityEngine
 	public sealed class GUIText : GUIElement
 	{
 		public string text { get; set; } = "";
-		public Material material { get; set; }
+		Material mat;
+		// never null, as in Unity: the font's material until one is assigned
+		public Material material { get => mat ?? (mat = font != null && font.material != null ? font.material : new Material { name = "Font Material" }); set => mat = value; }
 		public Font font { get; set; }
 		public int fontSize { get; set; }
 		public Color color { get; set; } = Color.white;

@@ -74,6 +74,7 @@ namespace UnityEngine
 			var o = (Object)Activator.CreateInstance(type, true);
 			o.name = name;
 			if (bytes != null) type.GetMethod("LoadImage", new[] { typeof(byte[]) })?.Invoke(o, new object[] { bytes });
+			if (bytes != null && o is AnimationClip clip) clip.Read(Encoding.UTF8.GetString(bytes));
 			return o;
 		}
 	}

@@ -59,13 +59,13 @@ namespace UnityEngine
 		public static IReadOnlyList<GameObject> Roots => roots.ToArray();
 		public static int FrameCount => Time.frameCount;
 
-		/// <summary>A fresh world: every object dropped without callbacks, time, schedulers, caches and prefs reset.</summary>
+		/// <summary>A fresh world: every object dropped without callbacks, time, schedulers, caches, prefs, input and the platform setting reset.</summary>
 		public static void Reset()
 		{
 			foreach (var g in SceneObjects().ToList()) { g.destroyed = true; g.components.ForEach(c => c.destroyed = true); }
 			roots.Clear(); behaviours.Clear(); pendingAwake.Clear(); pendingDestroy.Clear(); levels.Clear(); OpenedUrls.Clear(); AndroidJavaObject.Calls.Clear();
-			pendingLevel = null; pendingOp = null; deferring = false; QuitRequested = false; defaultData = null;
-			Coroutine.Clear(); Invoker.Clear(); Time.Reset(); Resources.Clear(); PlayerPrefs.Reload(); Caching.Clear();
+			pendingLevel = null; pendingOp = null; deferring = false; QuitRequested = false; defaultData = null; platform = null;
+			Coroutine.Clear(); Invoker.Clear(); Animation.Clear(); Time.Reset(); Input.Reset(); Resources.Clear(); PlayerPrefs.Reload(); Caching.Clear();
 			Application.loadedLevelName = ""; Application.loadedLevel = 0; Application.logCallback = null;
 		}
 
@@ -82,6 +82,7 @@ namespace UnityEngine
 			Each("Update");
 			Invoker.Run();
 			Coroutine.Run(false);
+			Animation.FireAll();
 			Each("LateUpdate");
 			GUIRecorder.BeginFrame();
 			Each("OnGUI");

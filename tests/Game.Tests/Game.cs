@@ -40,7 +40,8 @@ public sealed class Game : IDisposable
 	// A fresh data folder whose ForcedServerLogin.config (the code's own setting) names the stand-in's port.
 	public static string DataFor(int port)
 	{
-		typeof(Managers).GetField("familyData", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+		foreach (string kept in new[] { "familyData", "friendsData", "friendRoomData", "gameTable", "profile" })
+			typeof(Managers).GetField(kept, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 		string data = Directory.CreateTempSubdirectory("game-tests-").FullName;
 		Directory.CreateDirectory(Path.Combine(data, "Persistent"));
 		File.WriteAllText(Path.Combine(data, "Persistent", "ForcedServerLogin.config"), "SessionServerIP|127.0.0.1\nSessionServerPort|" + port + "\n");

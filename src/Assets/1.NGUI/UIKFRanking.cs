@@ -32,6 +32,7 @@ public class UIKFRanking : NUIBase
 
 	int nSelectIndex = 0;		// 0:종합 1:팡팡 2:세세샤샤 3:전체
 	bool bTotalRequest = false;
+	bool bMakeRanking = false;
 	int nTotalRankingMin;
 	int nTotalRankingMax;
 
@@ -54,15 +55,36 @@ public class UIKFRanking : NUIBase
 		StartCoroutine(StartLobby());
 	}
 
-	// 같은 오브젝트의 다른 UI 들이 Start 를 마친 다음 프레임에 로비를 연다
+	// 같은 오브젝트의 다른 UI 들이 Start 를 마친 다음 프레임에 로비를 연다 (지난주 랭킹이 있으면 그것 먼저)
 	IEnumerator StartLobby()
 	{
 		yield return null;
 
 		UIKFLoading.Inst.StartCoroutineTextureLoading();
+		uiCharacterInfo.StartInit();
+
+		if (Managers.kingdomFestival.lstLastRanking != null)
+			GetComponent<UIKFLastWeek>().Show(true);
+		else
+			Show(true);
+
+		Managers.kingdomFestival.LoadingImg(false);
+	}
+
+	// 처음 열릴 때 친구 랭킹을 만든다 (정렬 연출은 보이는 목록에서만 돈다)
+	public override void OnOpenEvent()
+	{
+		if (!bMakeRanking)
+		{
+			bMakeRanking = true;
+			StartCoroutine(MakeLobby());
+		}
+	}
+
+	IEnumerator MakeLobby()
+	{
 		eKFGAME playGame = Managers.kingdomFestival.ePlayGame;
 		MakeFriendRanking();
-		uiCharacterInfo.StartInit();
 
 		// 정렬한 목록이 자리를 잡은 뒤 탭을 고른다
 		yield return null;
@@ -75,13 +97,6 @@ public class UIKFRanking : NUIBase
 		else
 			tabAll.value = true;
 		SetTab((int)playGame);
-
-		if (Managers.kingdomFestival.lstLastRanking != null)
-			GetComponent<UIKFLastWeek>().Show(true);
-		else
-			Show(true);
-
-		Managers.kingdomFestival.LoadingImg(false);
 	}
 
 	void MakeFriendRanking()

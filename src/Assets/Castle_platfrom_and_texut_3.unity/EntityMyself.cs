@@ -56,6 +56,7 @@ public class EntityMyself : EntityPlayer
 	public override bool EntityCharBuild(UserIn userinfo)
 	{
 		bool bRet = base.EntityCharBuild(userinfo);
+		UnityEngine.Object.DontDestroyOnLoad(entityGO);	// 방, 필드, 스케줄 씬을 오가도 딸은 남는다
 		m_strAccount = Managers.FamilyData.Userid;
 		SettingRigidbody();
 		mouseFx = entityGO.AddComponent<MouseRClickFx>();

@@ -89,6 +89,7 @@ public class EntityPlayer : Entity
 		data.nCustomFace = userinfo.nFaceType & 0xF;
 		data.nCustomEyeBrowClr = userinfo.nFaceType >> 4;
 		gen.CreateCharacter(data);
+		gen.character.GetComponent<Event_Script>().OwnerEntity = this;
 
 		EntityMgr.Instance.SetEntityHeight(this);
 		IsShapeLoad = true;
@@ -180,6 +181,12 @@ public class EntityPlayer : Entity
 			return;
 		}
 
+		LoadAnimation(aniName, () => PlayAnimation(aniName, bBlend, wrapmode, bMorph));
+	}
+
+	// 클립을 번들에서 읽어 키, 체형을 맞춘 뒤 붙여 둔다 (붙으면 onLoaded).
+	public void LoadAnimation(String aniName, Action onLoaded)
+	{
 		AssetBundleManager.ObjectLoader.LoadObject(aniName, (res, param) =>
 		{
 			AnimationClip clip = res as AnimationClip;
@@ -192,8 +199,8 @@ public class EntityPlayer : Entity
 				a.AddClip(clip, aniName);
 			if (aniName == CharacterCommon.szPlayerIdleAnimation)
 				CharacterCommon.idleClip = clip;
-			if (a.GetClip(aniName) != null)
-				PlayAnimation(aniName, bBlend, wrapmode, bMorph);
+			if (a.GetClip(aniName) != null && onLoaded != null)
+				onLoaded();
 		}, null);
 	}
 

@@ -28,6 +28,7 @@ public class CharacterCustomizing : MonoBehaviour
 		model = new GameObject("CustomizingCharacter");
 		model.transform.parent = transform;
 		gen = model.AddComponent<PMO_CharacterGenerator>();
+		model.AddComponent<LoadMorphBundle>();	// 꾸미기 창이 딸의 얼굴형 표정을 바로 건다
 		if (UIManager.Inst.ngCustomizing != null)
 			UIManager.Inst.ngCustomizing.SetCharacterGenerator(gen);
 

@@ -1,16 +1,27 @@
 using UnityEngine;
 using System.Collections.Generic;
 
-// 턴 전투 상태 (전투 존, 축제의 전투 과목): 서버의 전투 패킷으로 양쪽 HP/MP 와 딸의 동작을 맞춘다.
+// 턴 전투 (필드 전투 상태, 축제의 전투 과목): 딸과 상대의 상태 기계(EntityFSM)를 서버의 전투 패킷대로 움직인다.
+// 공격 결과는 차례로 연출한다: 양쪽이 대기 자세일 때 다음 공격을 시작하고, 피해는 맞는 순간(funcStateEnter) 반영한다.
 public class GameBattle : MonoBehaviour
 {
 	public const int PLAYER = 0;
 	public const int MONSTER = 1;
 
+	protected class BattleTurn
+	{
+		public byte byAttackType;
+		public revPck_BattleAction action;
+		public bool bEnd;
+		public byte byResult;
+	}
+
 	protected BattleInfo[] battleInfo = new BattleInfo[2];
 	protected bool bBattle = false;
-	protected byte byTurnIndex = 0;
-	protected byte byLastResult = 0;
+	protected bool bReady = false;
+	protected bool bFighterDown = false;
+	protected Queue<BattleTurn> turns = new Queue<BattleTurn>();
+	BattleInfo[] pendingInfo;
 
 	protected virtual void Awake()
 	{
@@ -19,12 +30,24 @@ public class GameBattle : MonoBehaviour
 
 	protected virtual void Update()
 	{
-		foreach (Entity en in new List<Entity>(EntityMgr.Instance.Mgr.Values))
-			en.Update();
+		// 상태 컴포넌트일 때만 엔티티를 돌린다 (축제에서는 GameFestival 이 돌린다).
+		if (Managers.Procedure.CurrentComponent == this)
+		{
+			foreach (Entity en in new List<Entity>(EntityMgr.Instance.Mgr.Values))
+				en.Update();
+		}
+
+		if (bBattle && !bReady)
+			bReady = SetupFighters();
+
+		while (turns.Count > 0 && CanPlayNext())
+			PlayTurn(turns.Dequeue());
 	}
 
 	protected virtual void FixedUpdate()
 	{
+		if (Managers.Procedure.CurrentComponent != this)
+			return;
 		foreach (Entity en in new List<Entity>(EntityMgr.Instance.Mgr.Values))
 			en.FixedUpdate();
 	}
@@ -34,78 +57,217 @@ public class GameBattle : MonoBehaviour
 		for (int i = 0; i < battleInfo.Length; ++i)
 			battleInfo[i] = new BattleInfo();
 		bBattle = false;
-		byTurnIndex = 0;
-		byLastResult = 0;
+		bReady = false;
+		bFighterDown = false;
+		turns.Clear();
+		pendingInfo = null;
 	}
 
-	protected void PlayMyAnimation(string szAni, WrapMode wrapMode)
+	protected EntityFSM GetFSM(int index)
+	{
+		Entity en = index == PLAYER ? (Entity)EntityMgr.Instance.GetEntityMySelf() : EntityMgr.Instance.TargetEntity;
+		return en != null ? en.m_OwnerFSM : null;
+	}
+
+	bool HasFighters()
 	{
 		EntityMyself myself = EntityMgr.Instance.GetEntityMySelf();
-		if (myself != null)
-			myself.PlayAnimation(szAni, true, wrapMode, true);
+		Entity target = EntityMgr.Instance.TargetEntity;
+		return myself != null && myself.entityGO != null && target != null && target.m_OwnerFSM != null;
 	}
 
-	// 내 쪽 HP/MP 를 딸 데이터에 반영한다.
+	// 딸에게 상태 기계를 붙이고 두 전투자를 서로의 상대로 잇는다. 그 뒤 전투 창을 연다.
+	bool SetupFighters()
+	{
+		if (!HasFighters())
+			return false;
+
+		EntityMyself myself = EntityMgr.Instance.GetEntityMySelf();
+		bool bWeapon = EntityMgr.Instance.playerInventory.IsWeaponeEquip();
+		foreach (string ani in new string[] { "Gact_Att_Run", bWeapon ? "Gact_Att_Attack01" : "Gact_Att_Attack03", "Gact_Att_Back",
+			"Gact_Att_Damage", "Gact_Att_Block", "Gact_Att_Magic01", "Gact_Att_Groggy", bWeapon ? "Gact_Att_Win" : "Gact_Att_Win_NoWeapon" })
+			myself.LoadAnimation(ani, null);
+
+		if (myself.m_OwnerFSM == null)
+			myself.m_OwnerFSM = myself.entityGO.AddComponent<EntityFSM>();
+		myself.m_OwnerFSM.InitFSM(myself);
+
+		EntityFSM player = myself.m_OwnerFSM;
+		EntityFSM monster = EntityMgr.Instance.TargetEntity.m_OwnerFSM;
+		player.TargetFSM = monster;
+		monster.TargetFSM = player;
+		foreach (EntityFSM fsm in new EntityFSM[] { player, monster })
+		{
+			fsm.funcStateEnter = OnFighterHit;
+			fsm.funcNextTurn = OnNextTurn;
+			fsm.funcBattleEndCheck = OnBattleEndCheck;
+		}
+
+		player.MaxHP = Mathf.Max(battleInfo[PLAYER].dwCurHP, Managers.FamilyData.child.dwMaxHP);
+		GameTableStruct.NPCMOB_TABLE mob;
+		monster.MaxHP = battleInfo[MONSTER].dwCurHP;
+		if (Managers.table.m_tbl_NpcMob.TryGetValue(EntityMgr.Instance.TargetEntity.m_dwNpcTblID, out mob))
+			monster.MaxHP = Mathf.Max(monster.MaxHP, mob.wMaxHP);
+		ApplyInfo(battleInfo);
+
+		if (UIManager.Inst.ngBattle != null)
+			UIManager.Inst.ngBattle.gameObject.SetActive(true);
+		return true;
+	}
+
+	static bool IsIdle(EntityFSM fsm)
+	{
+		return fsm.IsState(PlayerIdle.Instance) || fsm.IsState(MonsterIdle.Instance);
+	}
+
+	bool CanPlayNext()
+	{
+		if (!HasFighters())
+			return true;
+		return bReady && (bFighterDown || IsIdle(GetFSM(PLAYER)) && IsIdle(GetFSM(MONSTER)));
+	}
+
+	void PlayTurn(BattleTurn turn)
+	{
+		FlushInfo();
+		if (turn.bEnd)
+		{
+			Finish(turn.byResult);
+			return;
+		}
+
+		int attacker = (turn.byAttackType == BattleSubID.UserAttack || turn.byAttackType == BattleSubID.UserMagicAttack) ? PLAYER : MONSTER;
+		pendingInfo = turn.action.battleArr;
+		if (NGBattle.Inst != null)
+			NGBattle.Inst.userData[attacker].Critical = turn.action.byCritical;
+
+		EntityFSM fsm = GetFSM(attacker);
+		if (fsm == null || !bReady)
+		{
+			FlushInfo();
+			return;
+		}
+
+		fsm.TargetFSM.nDAMAGE = turn.action.nDamage;
+		fsm.TargetFSM.byHit = turn.action.byHit;
+		switch (turn.byAttackType)
+		{
+			case BattleSubID.UserAttack:		fsm.ChangeState(PlayerDash.Instance); break;
+			case BattleSubID.UserMagicAttack:	fsm.ChangeState(PlayerMagic1.Instance); break;
+			case BattleSubID.NpcAttack:			fsm.AttkType = 1; fsm.ChangeState(MonsterDash.Instance); break;
+			case BattleSubID.NpcMagicAttack:	fsm.ChangeState(MonsterMagic1.Instance); break;
+		}
+	}
+
+	// 맞는 순간(피해, 막기 상태에 들어갈 때): 공격 뒤의 HP/MP 를 반영한다.
+	void OnFighterHit(FSMState<EntityFSM> sender)
+	{
+		FlushInfo();
+	}
+
+	void OnNextTurn()
+	{
+		FlushInfo();
+	}
+
+	// 쓰러지는 연출이 끝났다: 기다리던 전투 종료를 진행한다.
+	bool OnBattleEndCheck()
+	{
+		bFighterDown = true;
+		return turns.Count > 0;
+	}
+
+	void FlushInfo()
+	{
+		if (pendingInfo == null)
+			return;
+		SetBattleInfo(pendingInfo);
+		pendingInfo = null;
+	}
+
+	// 양쪽 HP/MP: 전투자의 상태 기계(전투 창이 읽는다)와 딸 데이터에
 	protected void SetBattleInfo(BattleInfo[] arr)
 	{
 		for (int i = 0; i < battleInfo.Length && arr != null && i < arr.Length; ++i)
 		{
-			if (arr[i] == null)
+			if (arr[i] != null)
+				battleInfo[i] = arr[i];
+		}
+		ApplyInfo(battleInfo);
+	}
+
+	void ApplyInfo(BattleInfo[] arr)
+	{
+		Managers.FamilyData.child.dwHP = arr[PLAYER].dwCurHP;
+		Managers.FamilyData.child.dwMP = arr[PLAYER].dwCurMP;
+		for (int i = 0; i < arr.Length; ++i)
+		{
+			EntityFSM fsm = GetFSM(i);
+			if (fsm == null)
 				continue;
-			battleInfo[i] = arr[i];
-			if (arr[i].dwSid == EntityMgr.Instance.MySocketID || i == PLAYER)
-			{
-				Managers.FamilyData.child.dwHP = arr[i].dwCurHP;
-				Managers.FamilyData.child.dwMP = arr[i].dwCurMP;
-			}
+			fsm.HP = arr[i].dwCurHP;
+			fsm.MP = arr[i].dwCurMP;
 		}
 	}
 
 	public virtual void ParserBattleStart(revPck_BattleStart pck)
 	{
 		bBattle = true;
-		byTurnIndex = 0;
-		if (UIManager.Inst.ngBattle != null)
+		// 세울 전투자가 없는 전투(축제)는 바로 전투 창을 연다.
+		if (!HasFighters() && UIManager.Inst.ngBattle != null)
 			UIManager.Inst.ngBattle.gameObject.SetActive(true);
-		PlayMyAnimation("Gact_Att_Ready", WrapMode.Loop);
 	}
 
 	public virtual void ParserBattleNewState(revPck_BattleNewState pck)
 	{
+		EntityMgr.Instance.BattleType = pck.byBattleType;
 		bBattle = pck.byBattleState == 1;
 		SetBattleInfo(pck.battleArr);
-		if (bBattle)
-			PlayMyAnimation("Gact_Att_Ready", WrapMode.Loop);
 	}
 
 	public virtual void ParserBattleAction(revPck_BattleAction pck, byte attackType)
 	{
-		++byTurnIndex;
-		PlayMyAnimation("Gact_Edu_Fight", WrapMode.Once);
-		if (EntityMgr.Instance.TargetEntity != null)
-			EntityMgr.Instance.TargetEntity.ActionChange("Mact_Damage", true);
+		BattleTurn turn = new BattleTurn();
+		turn.byAttackType = attackType;
+		turn.action = pck;
+		turns.Enqueue(turn);
 	}
 
 	public virtual void ParserBattleItemUse(revPck_BattleItemUse pck)
 	{
 		SetBattleInfo(pck.battleArr);
-		PlayMyAnimation("Gact_Att_Item", WrapMode.Once);
+		EntityFSM fsm = GetFSM(PLAYER);
+		if (fsm != null && bReady)
+			fsm.SetAnimation("Gact_Att_Item", true);
 	}
 
 	public virtual void ParserBattleRestore(int dwHP, int dwMP)
 	{
-		battleInfo[PLAYER].dwCurHP = dwHP;
-		battleInfo[PLAYER].dwCurMP = dwMP;
-		Managers.FamilyData.child.dwHP = dwHP;
-		Managers.FamilyData.child.dwMP = dwMP;
+		BattleInfo info = new BattleInfo();
+		info.dwSid = battleInfo[PLAYER].dwSid;
+		info.dwCurHP = dwHP;
+		info.dwCurMP = dwMP;
+		SetBattleInfo(new BattleInfo[] { info });
 	}
 
-	// 1: 승리
+	// 1: 승리. 앞의 공격 연출이 끝난 뒤에 끝낸다.
 	public virtual void ParserBattleEnd(byte byResult)
 	{
+		BattleTurn turn = new BattleTurn();
+		turn.bEnd = true;
+		turn.byResult = byResult;
+		turns.Enqueue(turn);
+	}
+
+	protected virtual void Finish(byte byResult)
+	{
 		bBattle = false;
-		byLastResult = byResult;
-		PlayMyAnimation(byResult == 1 ? "Gact_Att_Win" : "Gact_FEmo_039_Tired", WrapMode.Once);
+		bReady = false;
+		bFighterDown = false;
+
+		EntityFSM fsm = GetFSM(PLAYER);
+		if (fsm != null && byResult == 1)
+			fsm.ChangeState(PlayerWin.Instance);
 		if (UIManager.Inst.ngBattle != null)
 			UIManager.Inst.ngBattle.gameObject.SetActive(false);
 	}

@@ -5,6 +5,7 @@ public class GameCreate : MonoBehaviour
 {
 	void Start()
 	{
+		UIManager.Inst.DestroyIntro();	// 로딩 화면과 로그인 화면을 닫는다
 		if (UIManager.Inst.ngRoomInput != null)
 			UIManager.Inst.ngRoomInput.Show(false);
 		if (UIManager.Inst.ngCreate != null)

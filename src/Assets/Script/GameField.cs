@@ -75,8 +75,10 @@ public class GameField : MonoBehaviour
 
 	void StartField()
 	{
+		// 전투에서 돌아왔으면 딸은 싸운 자리에 있고, 싸운 몬스터는 다시 세우지 않는다.
+		bool bFromBattle = Managers.Procedure.PreStateType == typeof(GameFieldBattle);
 		EntityMyself myself = EntityMgr.Instance.GetEntityMySelf();
-		if (myself != null && myself.entityGO != null && !bWarpZoneFloor)
+		if (myself != null && myself.entityGO != null && !bWarpZoneFloor && !bFromBattle)
 		{
 			GameTableStruct.ZONE_TABLE zone;
 			Vector3 pos = Managers.evnMgr.servPos;
@@ -89,10 +91,16 @@ public class GameField : MonoBehaviour
 		}
 		bWarpZoneFloor = false;
 
-		EntityMgr.Instance.CreateFieldMonster();
+		if (!bFromBattle)
+			EntityMgr.Instance.CreateFieldMonster();
 		EntityMgr.Instance.CreateReadyNpcObject();
 		CamFieldInit();
 		EnableActionState(1);
+
+		// 미니맵이 있는 존(10xxx, 11xxx): 미리 읽어 둔 미니맵을 이 존의 것으로 복사한다 (필드 메뉴가 연다).
+		int longZoneID = Managers.Procedure.sCurZoneID / 1000;
+		if ((longZoneID == 10 || longZoneID == 11) && UIManager.Inst.ngMinimap == null)
+			UIManager.Inst.CopyMinimapNGUI();
 
 		if (UIManager.Inst.ngEventFade)
 			UIManager.Inst.ngEventFade.SceneInfoEnd();
@@ -212,11 +220,11 @@ public class GameField : MonoBehaviour
 			EnableActionState(1);
 	}
 
-	// 텐트를 쳤다: 남은 하루를 쉰다.
+	// 텐트를 쳤다: 오늘 남은 시간을 쉰다 (텐트를 걷을 때까지 시간이 멈춘다).
 	public void ParserScheduleTent(revPck_Tent pck)
 	{
 		IsTentActive = true;
-		Managers.evnMgr._curRemainTime = 0;
+		Managers.evnMgr._curRemainTime = (Managers.evnMgr.RemainDate - 1) * EvnMgr.DAY_TIME;
 		if (UIManager.Inst.ngFieldMenu != null)
 			UIManager.Inst.ngFieldMenu.TentToggle(true);
 		EnableActionState(1);

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-// 필드에서 몬스터와 만나 벌이는 전투 상태. 끝나면 보상 후 필드로 돌아간다(GameField.AfterBattle).
+// 필드에서 몬스터와 만나 벌이는 전투 상태. 이기면 보상 상자(끝나면 필드로, NGRewardBox), 지면 바로 필드로 돌아간다.
 public class GameFieldBattle : GameBattle
 {
 	// 전투 시작 때 카메라를 전투 자리로 옮길지
@@ -40,14 +40,31 @@ public class GameFieldBattle : GameBattle
 		Managers.Packet.sendBattleStartReq((byte)BattleTypeEnum.eEvent_Battle);
 	}
 
-	public override void ParserBattleEnd(byte byResult)
+	protected override void Finish(byte byResult)
 	{
-		base.ParserBattleEnd(byResult);
+		base.Finish(byResult);
 		bGameBattleFlag = false;
 		GameField.bGameBattleSceneChange = true;
 
 		EntityMyself myself = EntityMgr.Instance.GetEntityMySelf();
 		if (myself != null && myself.CameraCon != null)
 			myself.CameraCon.EventMode = false;
+
+		// 싸운 몬스터는 필드에서 사라진다.
+		Entity target = EntityMgr.Instance.TargetEntity;
+		if (target != null)
+		{
+			EntityMgr.Instance.Mgr.Remove(target.m_dwSocketID);
+			EntityMgr.Instance.RemoveObject(target.m_dwPosTblID);
+		}
+
+		if (byResult == 1 && UIManager.Inst.ngRewardBox != null)
+		{
+			UIManager.Inst.ngRewardBox.RewardRequest(false);
+			return;
+		}
+		GameField field = Managers.Procedure.SetState(typeof(GameField)) as GameField;
+		field.AfterBattle();
+		field.CamFieldInit();
 	}
 }

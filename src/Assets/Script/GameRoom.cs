@@ -43,6 +43,15 @@ public class GameRoom : MonoBehaviour
 		conAnimation = new ConAnimation();
 		uiFestival = new UIFestival();
 		endingDialog = new EndingDialog();
+		// 방 입력의 가운데(딸이 서 있는 자리)를 누르면 딸의 메뉴(표정, 꾸미기, 가구)를 연다.
+		if (UIManager.Inst.ngRoomInput != null)
+			UIEventListener.Get(UIManager.Inst.ngRoomInput.centerListener.gameObject).onClick = OnClickDaughter;
+	}
+
+	void OnClickDaughter(GameObject go)
+	{
+		if (UIManager.Inst.ngEmotion != null && !Managers.uiDialog.active)
+			UIManager.Inst.ngEmotion.SetActive(true);
 	}
 
 	void OnDestroy()
@@ -137,8 +146,12 @@ public class GameRoom : MonoBehaviour
 		{
 			UIManager.Inst.DestroyIntro();	// 로딩 화면과 로그인 화면을 닫는다
 			Managers.evnMgr.SettingRoomObject();
+			if (!Managers.FriendRoomData.bIsFrienRoom)
+				EquipMyHouse();
 			EntityMgr.Instance.CreateReadyNpcObject();
 			CreateRoomNpc();
+			if (!Managers.FriendRoomData.bIsFrienRoom)
+				EntityMgr.Instance.petContainer.InitAllPetPosition();	// 방에 놓아 둔 펫
 
 			if (Managers.FamilyData.child.roomInvite != null && !Managers.FriendRoomData.bIsFrienRoom)
 				Managers.Packet.SendInviteRoomList(Managers.FamilyData.Userid, Managers.FamilyData.child.name);
@@ -178,6 +191,22 @@ public class GameRoom : MonoBehaviour
 		return myself;
 	}
 
+	// 장착한 가구와 벽지, 바닥재를 방의 가구 자리에 놓는다.
+	void EquipMyHouse()
+	{
+		EnvHouseCommon.InitHouseSlots();
+		foreach (KeyValuePair<short, EquipItem> item in EntityMgr.Instance.playerInventory.EquipItemList)
+		{
+			EquipItem equip = item.Value;
+			if (!EnvHouseCommon.IsFurnitureItem(equip.dwItemID) && !EnvHouseCommon.IsInteriorMaterialItem(equip.dwItemID))
+				continue;
+			if (equip.dwExp > 0 || item.Key == (short)UIIconType.WallSlot)
+				EnvHouseCommon.EquipSlotItem((UIIconType)item.Key, equip.dwExp > 0 ? equip.dwExp : equip.dwItemID, equip.byValue, equip.byLevel, equip.dwPosEnchant, equip.dwWallColor);
+			else
+				EnvHouseCommon.EquipSlotItem((UIIconType)item.Key, equip.dwItemID);
+		}
+	}
+
 	// 이 존의 NPC (큐브 등)를 NPC 위치 테이블로 세운다.
 	void CreateRoomNpc()
 	{
@@ -185,8 +214,9 @@ public class GameRoom : MonoBehaviour
 		{
 			if (pos.wZoneID != Managers.Procedure.sCurZoneID || pos.bMOBType == 1)
 				continue;
-			if (EntityMgr.Instance.ObjectMgr.ContainsKey(pos.wID))
-				continue;
+			Entity old;
+			if (EntityMgr.Instance.ObjectMgr.TryGetValue(pos.wID, out old) && old.entityGO != null)
+				continue;	// 다른 씬을 다녀오면 NPC 오브젝트는 씬과 함께 사라졌다: 다시 세운다
 
 			GameTableStruct.NPCMOB_TABLE mob;
 			if (!Managers.table.m_tbl_NpcMob.TryGetValue(pos.wNPCID, out mob))
@@ -370,15 +400,15 @@ public class GameRoom : MonoBehaviour
 
 	void ShowResult(string szDialog)
 	{
-		Managers.uiDialog.SetDialog(szDialog, DialogExcuteType.AddExcute);
+		Managers.uiDialog.SetDialog(szDialog, DialogExcuteType.InsertExcute);
 	}
 
 	public void parserTalk(revPck_Talk pck)					{ ShowResult("Talk_result"); }
-	public void parserCure(revPck_Cure pck)					{ Managers.FamilyData.child.Disease = 0; RefreshCharacter(); ShowResult("Cure_result"); }
+	public void parserCure(revPck_Cure pck)					{ Managers.FamilyData.child.Disease = 0; RefreshCharacter(); ShowResult("Event_Town_Hospital_success"); }
 	public void parserPocketMoney(revPck_PocketMoney pck)	{ ShowResult("PocketMoney_result"); }
 	public void parserPreaching(revPck_Preaching pck)		{ ShowResult("Preaching_result"); }
 	public void parserLove(revPck_Love pck)					{ ShowResult("Love_result"); }
-	public void parserContribution(revPck_ScheduleContribution pck)	{ ShowResult("Contribution_result"); }
+	public void parserContribution(revPck_ScheduleContribution pck)	{ ShowResult("Event_Town_Church_success"); }
 	public void parserTalkManConnection(revPck_TalkManConnection pck)	{ ShowResult("Personal_talk"); }
 
 	public void parserDiet(revPck_Diet pck)

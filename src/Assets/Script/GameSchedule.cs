@@ -72,21 +72,35 @@ public class GameSchedule : MonoBehaviour
 
 		activeSchedule.InitSchedule(npc);
 		if (UIManager.Inst.ngEventFade)
+		{
+			UIManager.Inst.ngEventFade.SetScheduleSceneInfo(false);
 			UIManager.Inst.ngEventFade.SceneInfoEnd();
+		}
 	}
 
 	// 대화 스크립트 명령
 	public void funcStart()		{ activeSchedule.ScheduleStart(); }
 	public void funcNextDay()	{ activeSchedule.ScheduleNextDay(); }
-	public void funcSuccess()	{ activeSchedule.ScheduleSuccess(); }
+	public void funcSuccess()
+	{
+		activeSchedule.ScheduleSuccess();
+		if (UIManager.Inst.ngScheduleMiniGame)
+			UIManager.Inst.ngScheduleMiniGame.AddScheduleMiniGame();
+	}
 	public void funcFail()		{ activeSchedule.ScheduleFail(); }
 	public void funcSunday()	{ activeSchedule.ScheduleSunday(); }
 	public void funcEdu()		{ activeSchedule.ScheduleStart(); }
 
-	// 스케줄이 끝나면 서버에 알리고 방으로 돌아간다.
+	// 스케줄이 끝나면 미니게임에서 얻은 것과 함께 서버에 알리고 방으로 돌아간다.
+	// 달이 바뀌었으면 월말(보상 상자, 월간 결과), 아니면 다음 스케줄을 청한다.
 	public void funcEnd()
 	{
 		activeSchedule.ScheduleEnd();
+		if (UIManager.Inst.ngScheduleMiniGame)
+		{
+			UIManager.Inst.ngScheduleMiniGame.sendPckMiniGameResult();
+			UIManager.Inst.ngScheduleMiniGame.gameObject.SetActive(false);
+		}
 		EntityMyself myself = EntityMgr.Instance.GetEntityMySelf();
 		if (myself != null)
 		{
@@ -95,6 +109,10 @@ public class GameSchedule : MonoBehaviour
 		}
 		Managers.FamilyData.ScheduleEndCheck();
 		Managers.Procedure.ZoneChange((short)ZoneType.FAMILY, 0);
+		if (Managers.FamilyData.child.curDate.Day == 1 && !Managers.FamilyData.bMainQuestIC)
+			EventMgr.ExcuteAfterScheduleNoticeDialog();
+		else
+			Managers.FamilyData.DoNextSchedule();
 	}
 
 	// 하루 지남: 날짜를 nDays(0 이면 1)일 넘긴다.
@@ -141,10 +159,9 @@ public class GameSchedule : MonoBehaviour
 		Time.timeScale = bSpeedUp ? 2.0f : 1.0f;
 	}
 
-	// 스케줄 미니게임 결과
+	// 스케줄 미니게임 결과 (서버가 받았음)
 	public void parserScheduleResultMiniGame(revPck_ScheduleResultMiniGame pck)
 	{
-		Managers.uiDialog.NextData();
 	}
 
 	void OnDestroy()

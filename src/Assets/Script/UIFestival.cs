@@ -12,6 +12,13 @@ public class UIFestival
 		if (Managers.Procedure.CurrentStateType == typeof(GameFestival))
 			return UIManager.Inst.ngFestival != null && UIManager.Inst.ngFestival.funcFestivalEvent(strid);
 
+		// 과목 고르기 창: 고른 과목을 신청하면 서버가 신청 결과(TgCheck)를 보낸다
+		if (strid == "subject")
+		{
+			UIManager.Inst.LoadFestivalSubject(true);
+			return false;
+		}
+
 		byte byType;
 		if (!byte.TryParse(strid, out byType) || byType == 0)
 			return false;
@@ -25,8 +32,11 @@ public class UIFestival
 	{
 		if (byResult != 1)
 		{
+			// 대화로 신청했으면 멈춘 대화를 잇고, 과목 창으로 신청했으면 새 대화를 연다
+			bool bWaiting = Managers.uiDialog.active;
 			Managers.uiDialog.SetDialog("Festival_fail", DialogExcuteType.AddExcute);
-			Managers.uiDialog.NextData();
+			if (bWaiting)
+				Managers.uiDialog.NextData();
 			return;
 		}
 

@@ -5,9 +5,10 @@ public class EvnMgr : MonoBehaviour
 {
 	const string PREF_FLAG = "EvnEventFlag";
 	const float TIME_RATE = 1.0f;		// 필드 1초 = 게임 1시간
+	public const float DAY_TIME = 24.0f;	// 하루
 
-	public float MxaTime = 24.0f;		// 하루 시간
-	public float _curRemainTime = 0;	// 오늘 남은 시간
+	public float MxaTime = DAY_TIME;	// 무사수행 전체 시간 (남은 날짜 x 하루)
+	public float _curRemainTime = 0;	// 무사수행 남은 시간
 	public int RemainDate = 0;			// 무사수행 남은 날짜
 	public Vector3 servPos = Vector3.zero;
 	public Entity targetEntity;
@@ -31,22 +32,20 @@ public class EvnMgr : MonoBehaviour
 
 		if (RemainDate <= 0 || Managers.Procedure.CurrentStateType != typeof(GameField))
 			return;
-		if (Managers.eventMgr.IsEventMode() || Managers.uiDialog.active || GameField.IsTentActive)
-			return;
+		if (!Managers.eventMgr.IsEventMode() && !Managers.uiDialog.active && !GameField.IsTentActive)
+			_curRemainTime -= Time.deltaTime * TIME_RATE;
 
-		_curRemainTime -= Time.deltaTime * TIME_RATE;
-		if (_curRemainTime > 0)
-			return;
-
-		// 하루가 지났다.
-		Managers.FamilyData.child.AddDate();
-		if (--RemainDate > 0)
+		// 하루가 지났다 (시간이 흘러서, 또는 텐트에서 쉬어서).
+		while (RemainDate > 0 && Mathf.Ceil(_curRemainTime / DAY_TIME) < RemainDate)
 		{
-			_curRemainTime = MxaTime;
-			return;
+			Managers.FamilyData.child.AddDate();
+			--RemainDate;
 		}
+		if (RemainDate > 0 && _curRemainTime > 0)
+			return;
 
 		_curRemainTime = 0;
+		RemainDate = 0;
 		Managers.FamilyData.ForceReturnHome();
 	}
 
@@ -54,7 +53,7 @@ public class EvnMgr : MonoBehaviour
 	public void ParserScheduleBattleTrainingStart(revPck_BattleTrainingStart pck)
 	{
 		RemainDate = pck.byRemainDate;
-		_curRemainTime = MxaTime;
+		MxaTime = _curRemainTime = RemainDate * DAY_TIME;
 		servPos = new Vector3(pck.fX, 0.0f, pck.fZ);
 		targetEntity = null;
 		if (pck.dwZoneID != 0)

@@ -149,7 +149,7 @@ public class NGMonthlySchedule : MonoBehaviour
             ngCalendar.ClearAllSchedule();
         }
 
-        gameObject.SetActive(true);
+        ChangeState(eMenuState.None);
         UIManager.Inst.ShowUI(UIManager.NGType.MonthlySchedule, true);
 		UIManager.Inst.SetEscClose(UIManager.NGType.MonthlySchedule, true, EscClose);
 

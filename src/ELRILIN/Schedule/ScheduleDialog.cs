@@ -47,16 +47,15 @@ public class ScheduleDialog
 		return nAge;
 	}
 
-	// 가문 등급(아르바이트 등급, 교육 등급)까지 열린 세부 스케줄의 등급
+	// 세부 스케줄의 kind2: 가문 등급 구간((FamilyRank - 1) * 10) + 진행 횟수가 요구 횟수(byreqcounter)에 닿은 가장 높은 등급
 	public static byte GetScheduleType(byte type, byte bySubType)
 	{
-		int nRank = type == (byte)ScheduleType.Education ? Managers.FamilyData.eduRank : Managers.FamilyData.albaRank;
-		byte byKind = 1;
-		for (int k = 1; k <= Math.Max(1, nRank); ++k)
-		{
-			if (Managers.table.m_tbl_Schedule.ContainsKey(MakeIndex(type, bySubType, k)))
-				byKind = (byte)k;
-		}
+		int nBase = (Managers.FamilyData.FamilyRank - 1) * 10;
+		int nCount = GetScheduleCount(MakeIndex(type, bySubType, 0));
+		byte byKind = (byte)(nBase + 1);
+		SCHEDULE_TABLE tbl;
+		for (int grade = 2; Managers.table.m_tbl_Schedule.TryGetValue(MakeIndex(type, bySubType, nBase + grade), out tbl) && nCount >= tbl.byreqcounter; ++grade)
+			byKind = (byte)(nBase + grade);
 		return byKind;
 	}
 
@@ -82,16 +81,52 @@ public class ScheduleDialog
 		Managers.Procedure.SetState(typeof(GameSchedule));
 	}
 
-	// 스케줄 결과를 받으면 진행 대화를 시작한다.
+	// 스케줄 결과를 받으면 일별 능력치·골드 변화를 상태창에 넘기고, 미니게임을 준비하고, 진행 대화를 시작한다.
 	public void parserScheduleSet(revPck_ScheduleProgress pck)
 	{
 		progress = pck;
 		nDietCost = pck.nDietCost;
 		nDay = 0;
+
+		List<UIAbility> listAbility = new List<UIAbility>();
+		UIAbility gold = new UIAbility(StringDefine.Get(1054), Managers.FamilyData.gold);
+		foreach (ProgressAblility day in pck.ScheduleActList)
+		{
+			byte[] types = { day.byAbilityType1, day.byAbilityType2, day.byAbilityType3, day.byAbilityType4, day.byAbilityType5, day.byAbilityType6 };
+			foreach (byte type in types)
+			{
+				if (type != 0 && listAbility.Find(a => a.byAbilityType == type) == null)
+					listAbility.Add(new UIAbility(new AblilityValue(type, 0f, 100)));
+			}
+		}
+		foreach (ProgressAblility day in pck.ScheduleActList)
+		{
+			foreach (UIAbility ability in listAbility)
+				ability.addDailyValue(DayValue(day, ability.byAbilityType));
+			gold.addDailyValue(day.nMoney);
+		}
+		if (UIManager.Inst.ngStatus != null)
+			UIManager.Inst.ngStatus.SetScheduleData(listAbility, gold);
+
+		SCHEDULE_TABLE tbl;
+		Managers.table.m_tbl_Schedule.TryGetValue(nTableIdx, out tbl);
+		NGScheduleMiniGame.SetMiniGameData(tbl, pck.byMiniGame);
+
 		Managers.uiDialog.SetDialog("Schedule_start", DialogExcuteType.AddExcute);
 	}
 
-	// 대화 "schedule/day": 다음 날의 결과 대화를 넣는다. 날이 끝나면 스케줄 끝 대화.
+	static float DayValue(ProgressAblility day, byte type)
+	{
+		if (day.byAbilityType1 == type) return day.sValue1;
+		if (day.byAbilityType2 == type) return day.sValue2;
+		if (day.byAbilityType3 == type) return day.sValue3;
+		if (day.byAbilityType4 == type) return day.sValue4;
+		if (day.byAbilityType5 == type) return day.sValue5;
+		if (day.byAbilityType6 == type) return day.sValue6;
+		return 0f;
+	}
+
+	// 대화 "schedule/day": 다음 날의 결과 대화를 넣고 그리로 넘어간다. 날이 끝나면 스케줄 끝 대화.
 	public void SetScheduleDialog(string[] ss)
 	{
 		string szCmd = ss.Length > 1 ? ss[1].ToLower() : string.Empty;
@@ -106,6 +141,7 @@ public class ScheduleDialog
 			{
 				Managers.uiDialog.InserNextData("Schedule_end");
 			}
+			return;
 		}
 		Managers.uiDialog.NextData();
 	}

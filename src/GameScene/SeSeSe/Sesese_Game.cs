@@ -38,6 +38,9 @@ public class Sesese_Game : MonoBehaviour
 	{
 		Sesese_StateMobile.Inst.game = this;
 		Managers.kingdomFestival.OnRecv_GameReq = recv_GameReq;
+
+		// 상대의 지난 플레이 기록 (오기 전에 시작하면 준비된 기록으로 겨룬다)
+		Sesese_Packet.Inst.GetUserPlayHistory(Managers.kingdomFestival.strEnemyID);
 	}
 
 	void Start()

@@ -273,7 +273,7 @@ public class NGPetPanel : MonoBehaviour{
         switch(state){
         case ePetMenu.Select:
             ngSelectPanel.UpdatePotion();
-            NGPet ngPet = GetNGPet(slot);
+            NGPet ngPet = byType == 1 ? GetNGPet(slot) : null;
             if(ngPet != null){
                 ngSelectPanel.SetInfo(ngPet);
             }

@@ -520,6 +520,38 @@ public partial class PacketHandler : MonoBehaviour
     }
 
 
+    // 딸 꾸미기 결과: 새 모습을 딸 데이터에 두고 방으로 돌아간다 (방이 그 데이터로 딸을 다시 세운다).
+    public void ParserItemChangeFace(revPacket packet)
+    {
+        revPck_ItemChangeFace pck = new revPck_ItemChangeFace();
+        packet.makeClass(pck);
+
+        if (pck.byResult != 1)
+        {
+            NGMessageBox.Inst.Open(StringDefine.Get(3500), StringDefine.Get(56), NGMessageBox.eMessageBoxType.okey, null);
+            return;
+        }
+
+        ChildData child = Managers.FamilyData.child;
+        child.hairType = pck.byHairType;
+        child.hairColor = pck.byHairColor;
+        child.eyeColor = pck.byEyeColor;
+        child.skinColor = pck.bySkinColor;
+        child.TatooType = pck.byTatooType;
+        child.nCustomEyeShadow = pck.nCustomEyeShadow;
+        child.nCustomEyelashes = pck.nCustomEyelashes;
+        child.nCustomBrush = pck.nCustomBrush;
+        child.nCustomLib = pck.nCustomLib;
+        child.nCustomFace = pck.nFaceType & 0x0f;
+        child.nCustomEyeBrowClr = pck.nFaceType >> 4;
+
+        EntityMyself myself = EntityMgr.Instance.GetEntityMySelf();
+        if (myself != null)
+            EntityMgr.Instance.DeleteEntity(myself.m_dwSocketID);
+        UIManager.Inst.ngCustomizing.gameObject.SetActive(false);
+        Managers.Procedure.ZoneChange((short)ZoneType.FAMILY, 0);
+    }
+
     public void ParserItemChangeAppearanceWall(revPacket packet)
     {
         revPck_ChangeAppearanceWall pck = new revPck_ChangeAppearanceWall();

@@ -37,6 +37,6 @@ public static class Loom
 	public static void WaitForSeconds(float seconds)
 	{
 		float end = Time.time + seconds;
-		MainThreadDispatcher.Idle(() => { while (Time.time < end && MainThreadDispatcher.current) Thread.Sleep(1); });
+		MainThreadDispatcher.Idle(() => { while (Time.time < end && MainThreadDispatcher.Alive) Thread.Sleep(1); });
 	}
 }

@@ -24,9 +24,14 @@ namespace Frankfort.Threading
 		static int busy;
 
 		internal static void Begin() { Interlocked.Increment(ref busy); }
+		internal static bool Alive => owner == null ? (bool)current : (bool)owner && owner == current;
+
+		// the dispatcher a worker thread started under: when it is gone (the game stopped or was reset), the worker ends
+		[ThreadStatic] static MainThreadDispatcher owner;
 
 		internal static void Work(Action work)
 		{
+			owner = current;
 			try { RunGuarded(work); }
 			finally { Interlocked.Decrement(ref busy); }
 		}
@@ -36,6 +41,8 @@ namespace Frankfort.Threading
 			Interlocked.Decrement(ref busy);
 			try { wait(); }
 			finally { Interlocked.Increment(ref busy); }
+			if (owner != null && (!owner || stopped))
+				throw new ThreadInterruptedException("Loom: the main loop has stopped");
 		}
 
 		internal static void Ensure()

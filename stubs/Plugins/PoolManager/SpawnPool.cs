@@ -1,10 +1,12 @@
-// Stand-in for Path-o-logical's SpawnPool: spawns copies of its prefabs (reusing despawned ones) under itself; Despawn deactivates and keeps them.
+// Stand-in for Path-o-logical's SpawnPool: spawns copies of its prefabs (the inspector's list, reusing despawned ones) under itself; Despawn deactivates and keeps them.
 using System.Collections.Generic;
 using UnityEngine;
 
 public class SpawnPool : MonoBehaviour
 {
 	public string poolName = "";
+	// the inspector's per-prefab pool list (here the prefabs alone), keyed in prefabs by name
+	public Transform[] prefabList = new Transform[0];
 	public readonly Dictionary<string, Transform> prefabs = new Dictionary<string, Transform>();
 
 	readonly Dictionary<Transform, Transform> spawned = new Dictionary<Transform, Transform>();
@@ -15,6 +17,8 @@ public class SpawnPool : MonoBehaviour
 		if (string.IsNullOrEmpty(poolName))
 			poolName = gameObject.name;
 		PoolManager.Pools[poolName] = this;
+		foreach (Transform prefab in prefabList)
+			if (prefab != null) prefabs[prefab.name] = prefab;
 	}
 
 	void OnDestroy()

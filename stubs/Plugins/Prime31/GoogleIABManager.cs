@@ -36,10 +36,20 @@ public class GoogleIABManager : MonoBehaviour
 			pending.Dequeue()();
 	}
 
-	internal static void FireBillingSupported() { if (billingSupportedEvent != null) billingSupportedEvent(); }
-	internal static void FireQueryInventorySucceeded(List<GooglePurchase> purchases, List<GoogleSkuInfo> skus) { if (queryInventorySucceededEvent != null) queryInventorySucceededEvent(purchases, skus); }
-	internal static void FirePurchaseSucceeded(GooglePurchase purchase) { if (purchaseSucceededEvent != null) purchaseSucceededEvent(purchase); }
-	internal static void FirePurchaseFailed(string error) { if (purchaseFailedEvent != null) purchaseFailedEvent(error); }
-	internal static void FireConsumePurchaseSucceeded(GooglePurchase purchase) { if (consumePurchaseSucceededEvent != null) consumePurchaseSucceededEvent(purchase); }
-	internal static void FireConsumePurchaseFailed(string error) { if (consumePurchaseFailedEvent != null) consumePurchaseFailedEvent(error); }
+	// A listener destroyed without its OnDisable (the Player restarting the game in one process) hears nothing, as in Unity.
+	static T Live<T>(T handlers) where T : Delegate
+	{
+		if (handlers == null) return null;
+		Delegate live = null;
+		foreach (Delegate d in handlers.GetInvocationList())
+			if (!(d.Target is UnityEngine.Object o) || o) live = Delegate.Combine(live, d);
+		return (T)live;
+	}
+
+	internal static void FireBillingSupported() { Live(billingSupportedEvent)?.Invoke(); }
+	internal static void FireQueryInventorySucceeded(List<GooglePurchase> purchases, List<GoogleSkuInfo> skus) { Live(queryInventorySucceededEvent)?.Invoke(purchases, skus); }
+	internal static void FirePurchaseSucceeded(GooglePurchase purchase) { Live(purchaseSucceededEvent)?.Invoke(purchase); }
+	internal static void FirePurchaseFailed(string error) { Live(purchaseFailedEvent)?.Invoke(error); }
+	internal static void FireConsumePurchaseSucceeded(GooglePurchase purchase) { Live(consumePurchaseSucceededEvent)?.Invoke(purchase); }
+	internal static void FireConsumePurchaseFailed(string error) { Live(consumePurchaseFailedEvent)?.Invoke(error); }
 }

@@ -256,6 +256,7 @@ public class SpecialPurchase : MonoBehaviour
 					}
 				}
 				texture.mainTexture = t;
+				UIManager.Inst.ngSpecialPurchase.Show(true);
 			}
 		}
 	}

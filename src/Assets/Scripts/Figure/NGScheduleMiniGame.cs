@@ -31,6 +31,7 @@ public class NGScheduleMiniGame : MonoBehaviour
 			gameObject.SetActive(true);
 
 		bool blCheerBuf = NGBuff.HaveConcentrationBuff();
+		int[] before = { nMoney, nSpirit, nBoxCount1, nBoxCount2 };
 		if (bBoxCount2 && tbl.dwbminig != 0)
 		{
 			if (IsProbability(tbl.wbgetsize))
@@ -62,6 +63,23 @@ public class NGScheduleMiniGame : MonoBehaviour
 			else
 				nMoney += tbl.woncereward;
 		}
+
+		int[] after = { nMoney, nSpirit, nBoxCount1, nBoxCount2 };
+		for (int i = 0; i < after.Length; i++)
+		{
+			if (after[i] > before[i])
+				AddTouchItem(i, after[i] - before[i], blCheerBuf);
+		}
+	}
+
+	// 이번에 얻은 것을 터치할 수 있는 아이템으로 띄운다
+	private void AddTouchItem(int index, int count, bool concentration)
+	{
+		GameObject go = NGUITools.AddChild(gameObject, baseScheduleMiniGame.gameObject);
+		go.SetActive(true);
+		ScheduleMiniGame item = go.GetComponent<ScheduleMiniGame>();
+		item.Init(index, count, concentration);
+		listScheduleMiniGame.Add(item);
 	}
 
 	/// <summary>

@@ -216,6 +216,12 @@ internal static class ItemSubID
 	public const byte RewardList = 0x35;
 	public const byte RewardSelect1 = 0x36;
 	public const byte RewardSelect2 = 0x37;
+	public const byte Inventory = 0x38;	// notices from the server: the bag, the family storage, one slot, the counts
+	public const byte PetInventory = 0x39;
+	public const byte Update = 0x3a;
+	public const byte MaxInven = 0x3b;
+	public const byte Ruby = 0x3c;
+	public const byte RulletCoin = 0x3d;
 	public const byte FBuffAdd = 0x46;
 	public const byte FBuffRemove = 0x47;
 	public const byte ChangeAppearance = 0x48;

@@ -86,7 +86,7 @@ public partial class PacketHandler : MonoBehaviour
 		// MyInfo
 		AddParser(PacketID.MyInfo, MyInfoSubID.Buff, parserMyInfoBuff);
 		AddParser(PacketID.MyInfo, MyInfoSubID.AchievementValue, ParserAchievementValue);
-		AddParser(PacketID.MyInfo, MyInfoSubID.State, ParserScheduleState);
+		AddParser(PacketID.MyInfo, MyInfoSubID.State, ParserMyInfoState);
 		AddParser(PacketID.MyInfo, MyInfoSubID.DayAchievementValue, ParserDayAchievementValue);
 		AddParser(PacketID.MyInfo, MyInfoSubID.VIPLevel, ParserVIPLevel);
 		AddParser(PacketID.MyInfo, MyInfoSubID.RubyConsume, ParserRubyConsume);
@@ -269,6 +269,7 @@ public partial class PacketHandler : MonoBehaviour
 		AddParser(PacketID.Item, ItemSubID.RewardList, ParserRewardList);
 		AddParser(PacketID.Item, ItemSubID.FBuffAdd, ParserFBuffAdd);
 		AddParser(PacketID.Item, ItemSubID.FBuffRemove, ParserFBuffRemove);
+		AddParser(PacketID.Item, ItemSubID.ChangeFace, ParserItemChangeFace);
 		AddParser(PacketID.Item, ItemSubID.ChangeAppearance, ParserItemChangeAppearance);
 		AddParser(PacketID.Item, ItemSubID.ChangeAppearanceWall, ParserItemChangeAppearanceWall);
 		AddParser(PacketID.Item, ItemSubID.AniRepeatSlot, ParserAniRepeatSlot);
@@ -276,6 +277,17 @@ public partial class PacketHandler : MonoBehaviour
 		AddParser(PacketID.Item, ItemSubID.ChangeStress, ParserChangeStress);
 		AddParser(PacketID.Item, ItemSubID.FamilyChange, ParserFamilyChange);
 		AddParser(PacketID.Item, ItemSubID.FirstPayIndex, ParserFirstPayIndex);
+		AddParser(PacketID.Item, ItemSubID.Inventory, ParserItemInventory);
+		AddParser(PacketID.Item, ItemSubID.PetInventory, ParserItemPetInventory);
+		AddParser(PacketID.Item, ItemSubID.Update, ParserItemUpdate);
+		AddParser(PacketID.Item, ItemSubID.Move, ParserItemMove);
+		AddParser(PacketID.Item, ItemSubID.Breaks, ParserItemBreak);
+		AddParser(PacketID.Item, ItemSubID.MaxInven, ParserItemMaxInven);
+		AddParser(PacketID.Item, ItemSubID.BuyAddMaxInvenSlot, ParserItemAddMaxInvenSlot);
+		AddParser(PacketID.Item, ItemSubID.Ruby, ParserItemRuby);
+		AddParser(PacketID.Item, ItemSubID.RulletCoin, ParserItemRulletCoin);
+		AddParser(PacketID.Item, ItemSubID.RulletStart, ParserItemRullet);
+		AddParser(PacketID.Item, ItemSubID.BuyRulletCoin, ParserItemBuyRulletCoin);
 
 		// Rank
 		AddParser((byte)GAME_PACKET.CMD_RANK, (byte)RANK_SUB_PACKET.REQ_RANK, ParserRankScore);

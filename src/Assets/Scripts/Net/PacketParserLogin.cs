@@ -219,6 +219,36 @@ public partial class PacketHandler : MonoBehaviour
 
 		Managers.Procedure.wZoneID = pck.zoneid;
 		Managers.Procedure.wRoomID = pck.roomid;
+		NGAchievement.SetData(pck.achieveLevel, pck.achieveData);
+	}
+
+	// the daughter's abilities: words 0..81 (arState, arState3, arState4), the body sizes as dwords, obesity and the states
+	public void ParserMyInfoState(revPacket packet)
+	{
+		revPck_MyInfoState pck = new revPck_MyInfoState();
+		packet.makeClass(pck);
+
+		ChildData child = Managers.FamilyData.child;
+		short[] words = new short[pck.arState.Length + pck.arState3.Length + pck.arState4.Length];
+		pck.arState.CopyTo(words, 0);
+		pck.arState3.CopyTo(words, pck.arState.Length);
+		pck.arState4.CopyTo(words, pck.arState.Length + pck.arState3.Length);
+		for (int i = 1; i < words.Length; i++)
+		{
+			object value = i >= AbilityType.Breast && i <= AbilityType.Weight ? (object)pck.arState2[i - AbilityType.Breast] : i == AbilityType.Obesity ? (object)pck.byObesity : (object)words[i];
+			child.ability.SetAbility(i, value);
+			child.abilityBase.SetAbility(i, value);
+		}
+		child.Disease = pck.byDisease;
+		child.Misdeed = pck.byMisdeed;
+		child.Love = pck.byLove;
+
+		EntityMyself myself = EntityMgr.Instance.GetEntityMySelf();
+		if (myself != null && !myself.bSaveStatusUpdate)
+		{
+			myself.SetCharacterState();
+			myself.OnCharacterStateChanged();
+		}
 	}
 
 	public void ParserItemMoney(revPacket packet)
@@ -227,6 +257,7 @@ public partial class PacketHandler : MonoBehaviour
 		packet.makeClass(pck);
 
 		Managers.FamilyData.gold = pck.nMoney;
+		UpdateMoneyInfo();
 	}
 
 	public void ParserZoneChange(revPacket packet)

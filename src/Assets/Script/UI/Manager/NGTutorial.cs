@@ -1,7 +1,7 @@
 using UnityEngine;
 
 // 튜토리얼 안내: 대화 스크립트의 "Tutorial/<단계>/<명령>/..." 줄에 맞춰 그 단계의 안내(버튼 테두리, 손가락)를 보인다.
-// 단계: C0 (앨범 공통), C1 (펫 공통), 7, 8, 9. 명령: Active/<오브젝트>/<x,y,z>, Cursor/<x,y,z>, ShowInfo. "Tutorial/Hide" 는 모두 숨긴다.
+// 단계: C0 (앨범 공통), C1 (펫 공통), 7, 8, 9. 명령: Active/<오브젝트>/<x,y,z> (8, 9 단계는 그 이름의 안내), Cursor/<x,y,z>, ShowInfo. "Tutorial/Hide" 는 모두 숨긴다.
 // 안내를 누르면 단계 스크립트가 다음 대화로 넘긴다.
 public class NGTutorial : MonoBehaviour
 {
@@ -92,6 +92,13 @@ public class NGTutorial : MonoBehaviour
 			((CTutorial01)step).SetActive(szObjName, vPos);
 		else if (step is TutorialStep07)
 			((TutorialStep07)step).SetActive(szObjName, vPos);
+		else
+		{
+			Transform trObj = step.transform.Find(szObjName);
+			if (trObj != null)
+				trObj.gameObject.SetActive(true);
+			CursorMove(step, vPos);
+		}
 	}
 
 	void CursorMove(MonoBehaviour step, Vector3 vPos)

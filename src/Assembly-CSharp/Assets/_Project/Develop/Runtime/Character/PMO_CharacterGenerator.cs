@@ -38,6 +38,8 @@ public class PMO_CharacterGenerator : MonoBehaviour
 		character.transform.localRotation = Quaternion.identity;
 		if (character.GetComponent<Animation>() == null)
 			character.AddComponent<Animation>();
+		if (character.GetComponent<Event_Script>() == null)
+			character.AddComponent<Event_Script>();	// 동작 클립의 이벤트(이펙트, 타격)를 받는다
 		dicPart.Clear();
 		dicEquipGO.Clear();
 
@@ -133,6 +135,10 @@ public class PMO_CharacterGenerator : MonoBehaviour
 		GameObject go = SetPartObject(res as Object, "Equip_" + equip.Key);
 		if (go != null)
 			dicEquipGO[equip.Key] = go;
+
+		// 장착 아이템을 읽을 때마다 알린다 (친구 방은 그 수를 센다).
+		if (OnCharacterLoadComplete != null)
+			OnCharacterLoadComplete();
 	}
 
 	void RemoveEquipObject(short slot)

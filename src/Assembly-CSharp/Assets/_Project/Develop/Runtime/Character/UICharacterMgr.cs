@@ -16,7 +16,7 @@ public class UICharacterMgr
 	public static GameObject CreatePlayerGO()
 	{
 		EntityMyself myself = EntityMgr.Instance.GetEntityMySelf();
-		if (myself == null || myself.gen == null || myself.gen.character == null)
+		if (myself == null || myself.gen == null || myself.gen.character == null || TR_SysCoreManagedFX.FindTransform(myself.gen.character, "Bip01 Head") == null)
 			return null;
 
 		return CreateClone(myself.gen.character, "UIPlayer");
@@ -29,7 +29,7 @@ public class UICharacterMgr
 			return null;
 
 		Entity cuve = EntityMgr.Instance.GetEntity(tbl.szModelName);
-		if (cuve == null || cuve.entityGO == null)
+		if (cuve == null || cuve.entityGO == null || TR_SysCoreManagedFX.FindTransform(cuve.entityGO, "Bip01 Head") == null)
 			return null;
 
 		return CreateClone(cuve.entityGO, "UICuve");

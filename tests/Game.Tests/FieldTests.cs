@@ -1,0 +1,160 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// The adventure field (job 38), its turn battle (job 39) and the fighters' effect scripts (job 40), from the room:
+// a planned adventure starts on the calendar tap, the minimap walks the daughter, a slime meets her and they fight.
+public class FieldTests
+{
+	// A daughter with the adventure "east forest" planned: the calendar goes on with it, the server readies it and starts it in zone 10001.
+	static string ToField(int days) => @"
+on Character Select
+reply Schedule MonthlyScheduleInfo revPck_MonthlySchedule dwSchedule1=30101
+on Schedule DoNextSchedule
+reply Schedule DoNextSchedule revPck_DoNextSchedule byIndex=1 dwScheduleBefore=30101 dwScheduleAfter=30101
+reply Schedule BattleTrainingReady revPck_BattleTrainingReady
+on Schedule BattleTrainingStart
+reply Schedule BattleTrainingStart revPck_BattleTrainingStart dwZoneID=10001 fX=10 fZ=12 byRemainDate=" + days + "\n";
+
+	// The slime the daughter meets agrees (one byte, its level; the parser reads it raw) and the battle starts.
+	const string Meet = @"
+on Schedule MeetMonster
+reply Schedule MeetMonster revPck_BattleEnd byResult=1
+";
+	const string Battle = Meet + @"
+reply Battle NewState revPck_BattleNewState byBattleType=1 byBattleState=1 battleArr[0].dwCurHP=80 battleArr[0].dwCurMP=30 battleArr[1].dwCurHP=50 battleArr[1].dwCurMP=10
+";
+
+	static Game InField(string rules, int days = 5)
+	{
+		EntityMyself.bAutoSchedule = false;
+		GameField.IsTentActive = false;
+		var game = new Game(ToField(days) + rules);
+		game.Do("click CalendarObj");
+		Assert.True(Game.RunUntil(() => Managers.Procedure.CurrentStateType == typeof(GameField) && EntityMgr.Instance.ObjectMgr.Count == 2), game.Log.ToString());
+		game.Do("wait 0.5");
+		return game;
+	}
+
+	static EntityFSM Fighter(int index) => index == 0 ? EntityMgr.Instance.GetEntityMySelf().m_OwnerFSM : EntityMgr.Instance.TargetEntity.m_OwnerFSM;
+
+	// Into the battle and one command sent: the battle panel open once both fighters stand ready.
+	static Game InBattle(string rules, string command = "click btnAttack")
+	{
+		var game = InField(Battle + rules);
+		game.Do("click goMenus[4]", "click Warp_19");
+		Assert.True(Game.RunUntil(() => Player.Find("btnAttack", typeof(UIButton)) != null && Player.Find("btnAttack", null).GetComponent<UIButton>().isEnabled), game.Screen);
+		game.Do(command);
+		return game;
+	}
+
+	[Fact]
+	public void TheMinimapWalksTheDaughterIntoASlimeThatComesToFight()
+	{
+		using (var game = InField(Meet))
+		{
+			string screen = game.Screen;
+			Assert.True(screen.Contains("FieldMenu") && screen.Contains("무사수행 남은 날짜 5일"), screen);
+			Assert.Equal(new Vector3(10, 0, 12), EntityMgr.Instance.GetEntityMySelf().entityGO.transform.position);
+
+			game.Do("click goMenus[4]", "click Warp_19");
+			Assert.True(game.Sent(29, 61), game.Log.ToString());
+			Entity slime = null;
+			Assert.True(Game.RunUntil(() => (slime = EntityMgr.Instance.TargetEntity) != null && slime.m_OwnerFSM.IsState(MonsterBasic.Instance), 5));
+			Vector3 daughter = EntityMgr.Instance.GetEntityMySelf().entityGO.transform.position;
+			Assert.Equal("슬라임", slime.m_strName);
+			Assert.True((slime.entityGO.transform.position - daughter - new Vector3(2.1f, 0, 0)).magnitude < 0.01f);
+			Assert.Equal(EntityMyself.ControllerState.eventMode, EntityMgr.Instance.GetEntityMySelf().MySelfState);
+		}
+	}
+
+	[Fact]
+	public void TheTentRestsTheDayOnlyWhileMoreThanADayRemains()
+	{
+		using (var game = InField("on Schedule Tent\nreply Schedule Tent revPck_Tent\n", 2))
+		{
+			game.Do("click goMenus[0]");
+			Assert.Contains(StringDefine.Get(3002), game.Screen);
+			game.Do("click listenerOK");
+			Assert.True(game.Sent(29, 26));
+			Assert.True(Game.RunUntil(() => GameField.IsTentActive && Player.Find("goMenus[1]", null) != null, 5));
+			game.Do("wait 0.5");
+			Assert.Contains("무사수행 남은 날짜 1일", game.Screen);
+			Assert.Equal(16, Managers.FamilyData.child.curDate.Day);
+			Assert.False(Player.Find("goMenus[1]", null).GetComponent<UIButton>().isEnabled);
+
+			game.Do("click goMenus[3]", "click goMenus[0]");
+			Assert.Contains(StringDefine.Get(3003), game.Screen);
+			Game.RunUntil(() => false, 0.3);
+			Assert.Single(game.Log.ToString().Split('\n'), l => l.Contains("<- 29 26 "));
+		}
+	}
+
+	[Fact]
+	public void AnAttackRunsTheDaughterAndTheSlimeAndTheHitsLandOnTheirHitEvents()
+	{
+		const string Exchange = @"
+on Battle UserAttack
+reply Battle UserAttack revPck_BattleAction byHit=1 byCritical=1 nDamage=20 battleArr[0].dwCurHP=80 battleArr[0].dwCurMP=30 battleArr[1].dwCurHP=30 battleArr[1].dwCurMP=10
+reply Battle NpcAttack revPck_BattleAction byHit=1 nDamage=7 battleArr[0].dwCurHP=73 battleArr[0].dwCurMP=30 battleArr[1].dwCurHP=30 battleArr[1].dwCurMP=10
+";
+		using (var game = InBattle(Exchange))
+		{
+			Assert.True(game.Sent(168, 1));
+			Assert.True(Game.RunUntil(() => Fighter(0).IsState(PlayerAttk1.Instance), 3));
+			Assert.Equal(50, Fighter(1).HP);
+			Assert.True(Game.RunUntil(() => Fighter(1).IsState(MonsterDamage.Instance), 2));
+			Assert.Equal(30, Fighter(1).HP);
+			Assert.NotNull(GameObject.Find("Damage_20"));
+			Assert.Contains(string.Format(StringDefine.Get(11013), 20), game.Screen);
+			Assert.True(Game.RunUntil(() => GameObject.Find("FX_Hit01(Clone)") != null, 1));
+			Assert.True(Game.RunUntil(() => GameObject.Find("FX_Hit01(Clone)") == null, 1));
+
+			Assert.True(Game.RunUntil(() => Fighter(0).IsState(PlayerDamage.Instance), 4));
+			Assert.Equal(73, Fighter(0).HP);
+			Assert.True(Game.RunUntil(() => Fighter(0).IsState(PlayerIdle.Instance) && Fighter(1).IsState(MonsterIdle.Instance), 3));
+			game.Do("wait 1");
+			string screen = game.Screen;
+			Assert.True(screen.Contains("\"73\"") && screen.Contains("\"30\"") && screen.Contains(string.Format(StringDefine.Get(11018), "슬라임", 7)), screen);
+			Assert.True(Player.Find("btnAttack", null).GetComponent<UIButton>().isEnabled);
+		}
+	}
+
+	[Fact]
+	public void TheBattleEndsAfterTheFallWithTheRewardBoxOnAWinAndBackInTheFieldOnALoss()
+	{
+		const string Win = @"
+on Battle AutoAct
+reply Battle UserAttack revPck_BattleAction byHit=1 nDamage=50 battleArr[0].dwCurHP=80 battleArr[1].dwCurHP=0
+reply Battle End revPck_BattleEnd byResult=1
+";
+		using (var game = InBattle(Win, "click btnAuto"))
+		{
+			Assert.True(Game.RunUntil(() => Fighter(1).IsState(MonsterDeath.Instance), 3));
+			Assert.DoesNotContain("<- 89 53 ", game.Log.ToString());
+			Assert.True(game.Sent(89, 53), game.Log.ToString());
+			Assert.True(Fighter(0).IsState(PlayerWin.Instance));
+			Assert.Single(EntityMgr.Instance.ObjectMgr);
+			Assert.DoesNotContain("btnAttack", game.Screen);
+		}
+
+		const string Loss = @"
+on Battle UserAttack
+reply Battle UserAttack revPck_BattleAction byHit=0 battleArr[0].dwCurHP=80 battleArr[1].dwCurHP=50
+reply Battle NpcAttack revPck_BattleAction byHit=1 nDamage=80 battleArr[0].dwCurHP=0 battleArr[1].dwCurHP=50
+reply Battle End revPck_BattleEnd byResult=0
+";
+		using (var game = InBattle(Loss))
+		{
+			Assert.True(Game.RunUntil(() => EntityMgr.Instance.GetEntityMySelf().m_OwnerFSM.IsState(PlayerLose.Instance), 5));
+			Vector3 fallen = EntityMgr.Instance.GetEntityMySelf().entityGO.transform.position;
+			Assert.Equal(typeof(GameFieldBattle), Managers.Procedure.CurrentStateType);
+			Assert.True(Game.RunUntil(() => Managers.Procedure.CurrentStateType == typeof(GameField), 3));
+			game.Do("run 2");
+			Assert.Single(EntityMgr.Instance.ObjectMgr);
+			Assert.True((EntityMgr.Instance.GetEntityMySelf().entityGO.transform.position - fallen).magnitude < 1f);
+			Assert.DoesNotContain("<- 89 53 ", game.Log.ToString());
+			Assert.Contains("FieldMenu", game.Screen);
+		}
+	}
+}

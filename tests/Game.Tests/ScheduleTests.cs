@@ -1,0 +1,160 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// The raising loop from the room: the monthly plan (job 14), its run day by day (15), the tap mini-game (16), the month end (17),
+// the dialog scripts that carry them (18).
+public class ScheduleTests
+{
+	// The daughter's abilities at login, on a day of 1210 (1: the first of January).
+	static string Login(int day = 1)
+	{
+		return @"
+on Character Select
+reply MyInfo State revPck_MyInfoState arState[1]=40 arState[2]=35 arState[3]=30 arState[4]=25 arState[5]=20 arState[10]=12
+	arState2[0]=7800 arState2[1]=8100 arState2[2]=13500 arState2[3]=32000
+reply Schedule DayIndex revPck_DayIndex dwDayIndex=" + day + "\n";
+	}
+	const string Tiara = @"
+on Character Select
+reply Schedule ActingPower revPck_ScheduleActPower wActingPower=5 wMaxActingPower=5
+";
+	// The server takes the plan and runs its first schedule (housework, grade 1 of rank 5): three days, the second one failed.
+	const string Run = @"
+on Schedule MonthlySchedule
+reply Schedule MonthlySchedule revPck_MonthlyScheduleResult byResult=1
+reply Schedule DoNextSchedule revPck_DoNextSchedule byIndex=1 dwScheduleBefore=10141 dwScheduleAfter=10141
+reply Schedule ProgressCheck revPck_ScheduleProgressCheck byResult=1 byType=1 byKind=1 byKind2=41
+on Schedule Progress
+reply Schedule Progress revPck_ScheduleProgress byRealDayCount=3 byDayCount=3 nMoney=16 byMiniGame=1
+	ScheduleActList[0].dwDayIndex=1 ScheduleActList[0].byResult=1 ScheduleActList[0].nMoney=8 ScheduleActList[0].byAbilityType1=1 ScheduleActList[0].sValue1=2 ScheduleActList[0].byAbilityType2=10 ScheduleActList[0].sValue2=1
+	ScheduleActList[1].dwDayIndex=2 ScheduleActList[1].byResult=0 ScheduleActList[1].byAbilityType1=10 ScheduleActList[1].sValue1=2
+	ScheduleActList[2].dwDayIndex=3 ScheduleActList[2].byResult=1 ScheduleActList[2].nMoney=8 ScheduleActList[2].byAbilityType1=1 ScheduleActList[2].sValue1=3 ScheduleActList[2].byAbilityType2=10 ScheduleActList[2].sValue2=1
+on MyInfo State
+reply MyInfo State revPck_MyInfoState arState[1]=45 arState[2]=35 arState[3]=30 arState[4]=25 arState[5]=20 arState[10]=16 arState3[0]=3
+	arState2[0]=7800 arState2[1]=8100 arState2[2]=13500 arState2[3]=32000
+";
+
+	// The month's reward box (gold, Tiara, ruby), the pick, the kingdom's salary.
+	const string MonthEnd = @"
+on Item RewardList
+reply Item RewardList revPck_RewardList byType1=2 dwAmlunt1=300 byType2=1 dwAmlunt2=2 byType3=4 dwAmlunt3=1
+on Item RewardSelect1
+reply Item RewardResult revPck_RewardResult byResult=1 nSlot=-1
+on Schedule Salary
+reply Schedule Salary revPck_Salary byResult=1 dwMoney=500
+";
+
+	static string Talk => UIManager.Inst.ngDialog.labelTalk.text;
+
+	// Housework and the inn from the part-time jobs, science from the lessons: the calendar's three periods.
+	static readonly string[] Plan = { "click CalendarObj", "click btnAlba", "click Alba1", "click Alba3", "click uiSpriteEduQuick", "click Edu2" };
+
+	[Fact]
+	public void AMonthPlannedOnTheCalendarIsSentToTheServer()
+	{
+		using (var game = new Game(Login() + Tiara))
+		{
+			game.Do("click CalendarObj", "click uiBtnClose", "click CalendarObj");
+			Assert.Contains("btnEdu", game.Screen);
+			game.Do(Plan.Skip(1).ToArray());
+			string screen = game.Screen;
+			Assert.True(screen.Contains("sprite Schedule_Housework") && screen.Contains("sprite Schedule_Inn") && screen.Contains("sprite Schedule_Science"), screen);
+			game.Do("click uiBtnConfirm", "click uiBtnStart");
+			Assert.True(game.Sent(29, 86));
+			Assert.Equal((10141, 10341, 20141), (Managers.FamilyData.dwSchedule1, Managers.FamilyData.dwSchedule2, Managers.FamilyData.dwSchedule3));
+			Assert.DoesNotContain("MonthlySchedule_Panel", game.Screen);
+		}
+	}
+
+	[Fact]
+	public void ANearlyEmptyPurseIsNoticedAndNoTiaraStopsTheStart()
+	{
+		using (var game = new Game(Login()))
+		{
+			game.Do("click CalendarObj", "click btnEdu", "click Edu2", "click Edu3", "click Edu4", "click uiBtnConfirm");
+			Assert.Contains("goNoMoneyNotice", game.Screen);
+			game.Do("click btnOk", "click uiBtnStart");
+			Assert.Contains(StringDefine.Get(145), game.Screen);
+			Assert.DoesNotContain("<- 29 86 ", game.Log.ToString());
+		}
+	}
+
+	[Fact]
+	public void TheFirstScheduleRunsDayByDayAndComesHome()
+	{
+		using (var game = new Game(Login() + Tiara + Run))
+		{
+			game.Do(Plan);
+			game.Do("click uiBtnConfirm", "click uiBtnStart");
+			Assert.True(Game.RunUntil(() => Talk == "오늘은 실수를 했어요..."), game.Screen);
+			Assert.Equal(new DateTime(1210, 1, 3), Managers.FamilyData.child.curDate);
+			Assert.Contains("value: label \"42\"", game.Screen);
+			Assert.True(Game.RunUntil(() => Talk == "스케줄이 끝났습니다."));
+			game.Do("click listenerScreen");
+			Assert.Equal(typeof(GameRoom), Managers.Procedure.CurrentStateType);
+			Assert.Equal((new DateTime(1210, 1, 4), 1516, (short)45), (Managers.FamilyData.child.curDate, Managers.FamilyData.gold, (short)Managers.FamilyData.child.ability.GetAbility(1)));
+			Assert.True(game.Sent(29, 42));
+			Assert.True(Game.RunUntil(() => game.Log.ToString().Split("<- 29 87 ").Length == 3), game.Log.ToString());
+			Assert.Equal(typeof(GameRoom), Managers.Procedure.CurrentStateType);
+		}
+	}
+
+	[Fact]
+	public void TappingAMiniGameItemCollectsItAndTheTakeIsSentAtTheEnd()
+	{
+		using (var game = new Game(Login() + Tiara + Run))
+		{
+			game.Do(Plan);
+			game.Do("click uiBtnConfirm", "click uiBtnStart");
+			Assert.True(Game.RunUntil(() => Player.Find("baseScheduleMiniGame(Clone)", null) != null), game.Screen);
+			Assert.Contains("spriteItem: sprite MUI_shopicon01", game.Screen);
+			game.Do("click baseScheduleMiniGame(Clone)");
+			string screen = game.Screen;
+			Assert.True(screen.Contains("baseScheduleMiniGame(Clone): button off") && screen.Contains("goTouch: sprite"), screen);
+			Assert.True(game.Sent(29, 84));
+		}
+	}
+
+	// From the last of September the schedule ends on the first of October: the month end, then the kingdom's salary.
+	[Fact]
+	public void TheMonthEndsWithTheRewardBoxTheReportAndTheSalary()
+	{
+		using (var game = new Game(Login(271) + Tiara + Run + MonthEnd))
+		{
+			game.Do(Plan);
+			game.Do("click uiBtnConfirm", "click uiBtnStart");
+			Assert.True(Game.RunUntil(() => UIManager.Inst.ngRewardBox.box[1].GetComponent<BoxCollider>().enabled && UIManager.Inst.ngRewardBox.gameObject.activeInHierarchy), game.Screen);
+			game.Do("click box[1]");
+			Assert.True(Game.RunUntil(() => UIManager.Inst.ngRewardBox.button[1].activeInHierarchy), game.Screen);
+			Assert.True(game.Screen.Contains("3_amount: label \"300\"") && game.Screen.Contains("box[1]: sprite select"), game.Screen);
+			game.Do("click button[1]", "wait 2");
+			string report = game.Screen;
+			Assert.True(report.Contains("labelTitle: label \"9월 결산\"") && report.Contains("labelIncome: label \"+300\""), report);
+			Assert.True(report.Contains("labelTitle: label \"체력\"") && report.Contains("labelDelta: label \"+5\""), report);
+			game.Do("click btnClose");
+			Assert.Contains("왕궁에서 가문의 봉급이 나왔어요. 받으러 갈까요?", game.Screen);
+			int gold = Managers.FamilyData.gold;
+			game.Do("click 0");
+			Assert.True(Game.RunUntil(() => Talk == "이번 달 급료 500 골드를 받았습니다."), game.Screen);
+			Assert.Equal(gold + 500, Managers.FamilyData.gold);
+		}
+	}
+
+	[Fact]
+	public void PuttingOffTheSalaryQuestionEndsTheDialogWithoutARequest()
+	{
+		using (var game = new Game(Login(271) + Tiara + Run + MonthEnd))
+		{
+			game.Do(Plan);
+			game.Do("click uiBtnConfirm", "click uiBtnStart");
+			Assert.True(Game.RunUntil(() => UIManager.Inst.ngRewardBox.box[1].GetComponent<BoxCollider>().enabled && UIManager.Inst.ngRewardBox.gameObject.activeInHierarchy), game.Screen);
+			game.Do("click box[1]");
+			Assert.True(Game.RunUntil(() => UIManager.Inst.ngRewardBox.button[1].activeInHierarchy), game.Screen);
+			game.Do("click button[1]", "click btnClose", "click 1", "wait 1");
+			Assert.DoesNotContain("NGDialog", game.Screen);
+			Assert.DoesNotContain("<- 29 40 ", game.Log.ToString());
+		}
+	}
+}

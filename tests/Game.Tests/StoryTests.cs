@@ -1,0 +1,260 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+// The town, quests and events, achievements, tutorial, ending and album, prologue and credits (jobs 19-24), from the room.
+public class StoryTests
+{
+	static void Shows(Game game, string text)
+	{
+		Assert.True(Game.RunUntil(() => game.Screen.Contains(text), 10), game.Screen + game.Log);
+	}
+
+	static bool Asked(Game game, int id, int subId) => game.Log.ToString().Contains("<- " + id + " " + subId + " ");
+
+	[Fact]
+	public void TheChurchTakesADonationAndTheHospitalCures()
+	{
+		using (var game = new Game(@"
+on Character Select
+reply MyInfo State revPck_MyInfoState byDisease=3
+on Schedule Contribution
+reply Schedule UpdateAbility revPck_UpdateAbility byType=3 UpdateAbilityList[0].byAbilityIndex=7 UpdateAbilityList[0].sValue=20
+reply Item Ruby revPck_ItemRuby nRubyCount=45
+reply Schedule Contribution revPck_ScheduleContribution
+on Schedule Cure
+reply Item Ruby revPck_ItemRuby nRubyCount=39
+reply Schedule Cure revPck_Cure
+"))
+		{
+			game.Do("click menuTown/go", "wait 1.1", "click btnCathedral/go", "click listenerScreen");
+			Assert.Contains("5루비를 헌금하시겠어요?", game.Screen);
+			game.Do("click gridAnswer/0");
+			Assert.True(game.Sent(29, 49));
+			Shows(game, "신앙이 20 올랐어요!");
+			Assert.Equal((short)20, Managers.FamilyData.child.ability.GetAbility(7));
+			Shows(game, "\"45\"");
+
+			game.Do("click listenerScreen", "wait 1.1", "click btnHospital/go", "click listenerScreen");
+			Assert.Contains("치료비는 6루비예요.", game.Screen);
+			game.Do("click gridAnswer/0");
+			Shows(game, "아픈 곳이 다 나았어요! (질병 3 → 0)");
+			Assert.Equal(0, Managers.FamilyData.child.Disease);
+		}
+	}
+
+	[Fact]
+	public void TheRestaurantServesAMealAndTheMansionOpens()
+	{
+		using (var game = new Game(@"
+on Character Select
+reply MyInfo State revPck_MyInfoState
+on StoreTran Buy
+reply Item OwnedMoney revPck_ItemMoney nMoney=1380 byType=0
+reply StoreTran Buy revdPck_StoreBuyResult byResult=1
+"))
+		{
+			game.Do("click menuTown/go", "wait 1.1", "click btnRestaurent/go", "click listenerScreen", "click 00 2400001");
+			Assert.Contains("labelNeme: label \"비프스테이크\"", game.Screen);
+			game.Do("click _info/listenerBuy");
+			Assert.True(game.Sent(99, 2));
+			Shows(game, "1,380");
+			game.Do("click MessageBox(Clone)/listenerOK", "wait 1", "click colliderAnswer");
+			Assert.Contains("잘 먹었습니다!", game.Screen);
+
+			game.Do("click listenerScreen", "click btnToHome/go");
+			Shows(game, "menuHouse");
+			game.Do("click menuHouse/go");
+			Assert.Contains("labelHouseName: label \"Rosewood\"", game.Screen);
+			game.Do("click btnEnter", "wait 1");
+			Assert.Equal(typeof(GameHouse), Managers.Procedure.CurrentStateType);
+			Assert.Equal("MyHouse_03", Application.loadedLevelName);
+		}
+	}
+
+	const string Quests = @"
+on Character Select
+reply Quest CurrQuest revPck_CurrQuest byType=1 dwQuestIdx=101 byState=1 byState1=1
+on Quest MainQuestComplete
+reply Quest MainQuestStat revPck_MainQuestInfo bySlot=0 byState=99 byType=1 dwCurCnt=1 dwTargetCnt=3 dwTargetIndex=10101 byRewordType=2 dwRewordCnt=200
+";
+
+	[Fact]
+	public void TheQuestPanelListsTheMonthsGoalsAndCompletedQuestsPay()
+	{
+		using (var game = new Game(Quests + @"
+reply Quest CurrQuest revPck_CurrQuest byType=3 dwQuestIdx=101 byState=3 byState1=3 dwValue1=1
+on Quest ConfirmReward
+reply Item OwnedMoney revPck_ItemMoney nMoney=1800 byType=0
+on Quest MainQuestImmediateComplete
+reply Item Ruby revPck_ItemRuby nRubyCount=47
+reply Quest MainQuestStat revPck_MainQuestInfo bySlot=0 byState=3 byType=1 dwCurCnt=3 dwTargetCnt=3 dwTargetIndex=10101 byRewordType=2 dwRewordCnt=200 byCompleteQuestCont=1
+"))
+		{
+			game.Do("wait 1", "click menuQuest/go");
+			Shows(game, "퀘스트를 완료했습니다!");
+			Shows(game, "labelValue: label \"300\"");
+			Assert.True(game.Sent(101, 9));
+			Shows(game, "1,800");
+
+			game.Do("click listenerReward", "wait 1", "click menuQuest/go");
+			Assert.Contains("labelTitle: label \"집안일 스케줄 하기 (1/3)\"", game.Screen);
+			game.Do("click MQ_0/toggleSelect", "click listenerImmediateCompleted");
+			Assert.True(game.Sent(101, 6));
+			Shows(game, "이번 달 완료한 퀘스트 1개");
+			Assert.Contains("labelValue: label \"200\"", game.Screen);
+			Shows(game, "\"47\"");
+		}
+	}
+
+	[Fact]
+	public void ImmediateCompletionNeedsTheRuby()
+	{
+		using (var game = new Game(Quests + "on Character Select\nreply Item Ruby revPck_ItemRuby nRubyCount=2\n"))
+		{
+			game.Do("wait 1", "click menuQuest/go");
+			Shows(game, "MQ_0");
+			game.Do("click MQ_0/toggleSelect", "click listenerImmediateCompleted");
+			Assert.Contains("루비가 부족합니다.", game.Screen);
+			Game.RunUntil(() => false, 0.3);
+			Assert.False(Asked(game, 101, 6));
+		}
+	}
+
+	[Fact]
+	public void AServerEventPlaysItsDialogAndAttendanceAsksForItsReward()
+	{
+		using (var game = new Game(@"
+on Character Select
+reply System AttendInfo revPck_EventAttendInfo UCID=1001 attendCount=3 isReward=0 todayAttend=1
+reply Quest EventList revPck_SystemEventList systemEventInfoDate[0].dwIndex=101
+	systemEventInfoDate[0].startYear=2014 systemEventInfoDate[0].startMonth=5 systemEventInfoDate[0].startDay=1
+	systemEventInfoDate[0].endYear=2014 systemEventInfoDate[0].endMonth=5 systemEventInfoDate[0].endDay=31
+reply 17 8 revPck_EventStart dwEventIndex=1 dwNPCID=0
+"))
+		{
+			Shows(game, "출석 3일째! 오늘의 출석 보상을 받으세요.");
+			Assert.Contains("손님이 찾아왔어요. 떠돌이 점술가래요.", game.Screen);
+			Assert.True(game.Sent(17, 8));
+			game.Do("click btnOk");
+			Assert.True(game.Sent(114, 2));
+			Assert.Contains("루비 상품을 할인 가격에 살 수 있어요!\\n2014.05.01 ~ 2014.05.31", game.Screen);
+			game.Do("click btnClose");
+
+			game.Do("click listenerScreen", "click gridAnswer/0");
+			Assert.True(game.Sent(17, 10));
+			Assert.Contains("올해는 좋은 일이 생길 거래요!", game.Screen);
+			game.Do("click listenerScreen");
+			Assert.True(game.Sent(17, 9));
+			Assert.False(Managers.eventMgr.IsEventMode());
+		}
+	}
+
+	[Fact]
+	public void AchievementsCountTheMenusTheirTableNames()
+	{
+		using (var game = new Game())
+		{
+			Assert.Equal(1, NGAchievement.achieveLevelComplete[2]);
+			game.Do("click menuStorage/go", "wait 0.3");
+			Assert.False(Asked(game, 17, 25));
+			game.Do("click menuTown/go");
+			Assert.True(game.Sent(17, 25));
+		}
+	}
+
+	[Fact]
+	public void TheAlbumAndPetTutorialsShowTheWayOnTheFirstVisit()
+	{
+		using (var game = new Game("on EndingBrowse ReadAlbum\nreply EndingBrowse ReadAlbum revPck_EndingReadAlbum listAlbumInfo[0].endingId=204 listAlbumInfo[0].daughterName=Lily\n"))
+		{
+			game.Do("click menuAlbum/go");
+			Shows(game, "앨범에서는 지금까지의 딸들을 볼 수 있어요.");
+			game.Do("click listenerScreen");
+			Assert.True(game.Screen.Contains("ButtonCollider00: sprite, button"), game.Screen);
+			game.Do("click ButtonCollider00");
+			Shows(game, "labelDaughterName: label \"Lily\"");
+			Assert.Contains("엔딩을 맞은 딸을 고르면", game.Screen);
+			game.Do("click listenerScreen", "click btnClose", "wait 1", "click menuAlbum/go");
+			Assert.False(Managers.uiDialog.active);
+
+			game.Do("click btnClose", "wait 1", "click menuPet/go", "click listenerScreen", "click listenerScreen");
+			Assert.Contains("ButtonCollider03: sprite, button", game.Screen);
+			game.Do("click ButtonCollider03");
+			Assert.False(UIManager.Inst.ngPetPanel.gameObject.activeSelf);
+			Assert.DoesNotContain("tutorialPet", game.Screen);
+		}
+	}
+
+	[Fact]
+	public void ATutorialQuestPointsTheWayToTheHopeGuide()
+	{
+		using (var game = new Game("on Character Select\nreply MyInfo State revPck_MyInfoState\nreply Quest CurrQuest revPck_CurrQuest byType=1 dwQuestIdx=9 byState=1 byState1=1\n"))
+		{
+			Shows(game, "Olive의 희망 직업을 확인해 볼까요?");
+			game.Do("click listenerScreen");
+			Assert.Contains("objHopeGuide: sprite, button", game.Screen);
+			game.Do("click objHopeGuide");
+			Assert.True(UIManager.Inst.ngHopeGuide.gameObject.activeSelf);
+			Assert.Contains("희망 직업에 맞게 스케줄을 짜면 꿈에 가까워져요.", game.Screen);
+			game.Do("click listenerScreen");
+			Assert.False(Managers.uiDialog.active);
+			Assert.DoesNotContain("tutorialStep09", game.Screen);
+		}
+	}
+
+	[Fact]
+	public void TheEndingShowsTheResultSavesTheCardAndOpensItsCollection()
+	{
+		using (var game = new Game(@"
+on Character Select
+reply Ending Schedule revPck_Cure
+on Ending TempEnding_Start
+reply Ending TempEnding_Start revPck_Ending wEndingId=204 wWeddingId=12 nDaughterScore=320 nJobScore=450 nWeddingScore=210 nItemScore=150 nTotalScore=1130
+on EndingBrowse ReadSingleEnding
+reply EndingBrowse ReadBrowse revPck_EndingHighScores szAccount=player1 topRankList[0].familyName=Rosewood topRankList[0].name=Olive topRankList[0].endingIdex=204
+on Ending Start
+reply Ending Start revPck_Cure
+on EndingBrowse ReadCollection
+reply EndingBrowse ReadCollection revPck_ReadCollection listCollection[0].dwEndingIndex=204 listCollection[0].szName=Olive
+"))
+		{
+			Assert.True(Game.RunUntil(() => UIManager.Inst.ngStatus.EndingButtonObj.activeInHierarchy, 10));
+			Assert.True(Managers.FamilyData.bEndingMode);
+			game.Do("click EndingButtonObj");
+			Assert.True(game.Sent(30, 5));
+			Shows(game, "uiLabelScore: label \"1130\"");
+			string screen = game.Screen;
+			foreach (string text in new[] { "\"궁정 요리장\"", "\"성실한 빵집 주인\"", "\"살림 솜씨가 뛰어난 딸\"", "\"320\"", "\"450\"", "\"210\"" })
+				Assert.Contains(text, screen);
+			Assert.True(File.Exists(Path.Combine(game.Data, "Persistent", "capture_for_post_story.png")));
+
+			game.Do("click EndingResult_Panel(Clone)/btnClose");
+			Assert.True(game.Sent(30, 1));
+			Shows(game, "labelCollectionCount: label \"1 / 2\"");
+			Assert.Contains("jobRanks[1]", game.Screen);
+		}
+	}
+
+	[Fact]
+	public void TheOptionsReplayThePrologueAndRollTheCredits()
+	{
+		using (var game = new Game())
+		{
+			game.Do("click System", "click goButton3");
+			Assert.True(UIManager.Inst.ngPrologueManager.goPrologue_1.activeInHierarchy);
+			game.Do("click uiEventListener_1", "click uiEventListener_2");
+			Assert.True(UIManager.Inst.ngPrologueManager.goPrologue_3.activeInHierarchy);
+			game.Do("click uiEventListener_3");
+			Assert.Null(UIManager.Inst.ngPrologueManager);
+
+			game.Do("click goButton6", "wait 0.5");
+			string screen = game.Screen;
+			Assert.Contains("label \"Princess Maker\"", screen);
+			Assert.Contains("label \"Thank you for playing\"", screen);
+			game.Do("click NGCredit(Clone)");
+			Assert.False(UIManager.Inst.ngCredit.gameObject.activeSelf);
+		}
+	}
+}
