@@ -36,6 +36,9 @@ public sealed class Player
 
 	readonly TextWriter output;
 
+	/// <summary>The program's "wait" runs the frames at their pace in real time, so that a server's replies arrive as they would.</summary>
+	public bool RealTime;
+
 	public Player(TextWriter output) { this.output = output ?? TextWriter.Null; }
 
 	/// <summary>Settings left null fall back to UNITY_PLATFORM, UNITY_DATA, UNITY_WEB (Runtime's defaults).</summary>
@@ -77,8 +80,9 @@ public sealed class Player
 				break;
 			case "wait":
 				float seconds;
-				if (float.TryParse(arg, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out seconds)) Runtime.RunSeconds(seconds);
-				else output.WriteLine("? wait <seconds>");
+				if (!float.TryParse(arg, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out seconds)) output.WriteLine("? wait <seconds>");
+				else if (RealTime) for (float end = Time.time + seconds; Time.time < end; System.Threading.Thread.Sleep((int)(Time.deltaTime * 1000))) Runtime.Frame();
+				else Runtime.RunSeconds(seconds);
 				break;
 			case "show": output.Write(Show()); break;
 			case "quit": return false;

@@ -17,7 +17,7 @@ static class Program
 			}
 		}
 		if (args.Length % 2 == 1) { Console.Error.WriteLine("usage: Player [--platform LinuxPlayer|Android|IPhonePlayer] [--data DIR] [--web DIR]"); return 2; }
-		var player = new Player(Console.Out);
+		var player = new Player(Console.Out) { RealTime = true };
 		player.Start(platform, data, web);
 		bool echo = Console.IsInputRedirected;
 		string line;

@@ -1,4 +1,3 @@
-using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -56,6 +55,10 @@ reply Battle NewState revPck_BattleNewState byBattleType=1 byBattleState=1 battl
 			string screen = game.Screen;
 			Assert.True(screen.Contains("FieldMenu") && screen.Contains("무사수행 남은 날짜 5일"), screen);
 			Assert.Equal(new Vector3(10, 0, 12), EntityMgr.Instance.GetEntityMySelf().entityGO.transform.position);
+			game.Do("click goMenus[6]");
+			Assert.Contains("동쪽 숲: 미니맵에서 갈 곳을 고르면", game.Screen);
+			game.Do("click NGHelper(Clone)/goClose");
+			Assert.DoesNotContain("동쪽 숲: 미니맵에서", game.Screen);
 
 			game.Do("click goMenus[4]", "click Warp_19");
 			Assert.True(game.Sent(29, 61), game.Log.ToString());
