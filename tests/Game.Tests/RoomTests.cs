@@ -153,6 +153,8 @@ reply MyInfo State revPck_MyInfoState arState[1]=120 arState[2]=80 arState[3]={0
 		using (var game = new Game(WithAbilities().Replace("arState[10]=20", "arState[10]=60") + pocketMoney))
 		{
 			Assert.True(Game.RunUntil(() => game.Screen.Contains("labelBubble: label \"용돈\"")), game.Screen);
+			Assert.Contains("labelSliderFamilyPoint: label \"200 / 1000\"", game.Screen);
+			Assert.Contains("labelFamilyRank: label \"자작\"", game.Screen);
 			game.Do("click conversationBubble");
 			Assert.Contains("아빠, 용돈 주세요!", game.Screen);
 			game.Do("click gridAnswer/0");

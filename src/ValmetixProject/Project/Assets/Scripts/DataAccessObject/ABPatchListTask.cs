@@ -1,37 +1,8 @@
 using UnityEngine;
 
-// patchlist 번들을 받아 읽고, 새로 받을 번들을 같은 스케줄러에 넣는다.
-public class ABPatchListTask : ABTaskBase
+// patchlist 번들을 받아(ABNormalFileTask 처럼) 읽고, 새로 받을 번들을 같은 스케줄러에 넣는다.
+public class ABPatchListTask : ABNormalFileTask
 {
-	public override void Start()
-	{
-		m_CachedWWW = new WWW(m_URL);
-	}
-
-	public override ABTaskRet Excute()
-	{
-		if (m_CachedWWW.error != null)
-		{
-			if (m_CachedWWW.error.Contains("404") || m_CachedWWW.error.Contains("FileNotFound"))
-				m_ReDownloadCount = MAX_DOWNLOD_ATTEMP;
-
-			m_ReDownloadCount++;
-			m_State = (MAX_DOWNLOD_ATTEMP <= m_ReDownloadCount) ? ABTaskRet.eFailed : ABTaskRet.eReDownLoad;
-			return m_State;
-		}
-
-		if (!m_CachedWWW.isDone)
-		{
-			curDownloadPercent	= m_CachedWWW.progress;
-			m_State				= ABTaskRet.eDownLoading;
-		}
-		else
-		{
-			m_State				= ABTaskRet.eComplete;
-		}
-		return m_State;
-	}
-
 	public override void End()
 	{
 		if (m_CachedWWW == null || m_CachedWWW.error != null)
