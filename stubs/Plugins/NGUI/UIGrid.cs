@@ -49,6 +49,18 @@ public class UIGrid : UIWidgetContainer
 		enabled = false;
 	}
 
+	// the children to place, in order (the inactive ones left out when asked)
+	internal static List<Transform> Children(Transform parent, bool hideInactive)
+	{
+		List<Transform> list = new List<Transform>();
+		for (int i = 0; i < parent.childCount; ++i)
+		{
+			Transform t = parent.GetChild(i);
+			if (!hideInactive || NGUITools.GetActive(t.gameObject)) list.Add(t);
+		}
+		return list;
+	}
+
 	public virtual void Reposition()
 	{
 		if (Application.isPlaying && !mInitDone && NGUITools.GetActive(this))
@@ -58,13 +70,7 @@ public class UIGrid : UIWidgetContainer
 		}
 		if (!mInitDone) Init();
 		mReposition = false;
-		Transform myTrans = transform;
-		List<Transform> list = new List<Transform>();
-		for (int i = 0; i < myTrans.childCount; ++i)
-		{
-			Transform t = myTrans.GetChild(i);
-			if (!hideInactive || NGUITools.GetActive(t.gameObject)) list.Add(t);
-		}
+		List<Transform> list = Children(transform, hideInactive);
 		if (sorting == Sorting.Alphabetic) list.Sort(SortByName);
 		int x = 0, y = 0;
 		foreach (Transform t in list)
@@ -79,7 +85,7 @@ public class UIGrid : UIWidgetContainer
 				++y;
 			}
 		}
-		if (keepWithinPanel && mPanel != null) mPanel.ConstrainTargetToBounds(myTrans, true);
+		if (keepWithinPanel && mPanel != null) mPanel.ConstrainTargetToBounds(transform, true);
 		if (onReposition != null) onReposition();
 	}
 }

@@ -93,18 +93,12 @@ public class UITable : UIWidgetContainer
 		}
 		if (!mInitDone) Init();
 		mReposition = false;
-		Transform myTrans = transform;
-		List<Transform> list = new List<Transform>();
-		for (int i = 0; i < myTrans.childCount; ++i)
-		{
-			Transform t = myTrans.GetChild(i);
-			if (!hideInactive || NGUITools.GetActive(t.gameObject)) list.Add(t);
-		}
+		List<Transform> list = UIGrid.Children(transform, hideInactive);
 		if (sorting == Sorting.Alphabetic) list.Sort(UIGrid.SortByName);
 		if (list.Count > 0) RepositionVariableSize(list);
 		if (keepWithinPanel && mPanel != null)
 		{
-			mPanel.ConstrainTargetToBounds(myTrans, true);
+			mPanel.ConstrainTargetToBounds(transform, true);
 			UIScrollView sv = mPanel.GetComponent<UIScrollView>();
 			if (sv != null) sv.UpdateScrollbars(true);
 		}
