@@ -51,6 +51,8 @@ public sealed class Player
 		Runtime.ResourcesFolder = Path.Combine(AppContext.BaseDirectory, "Resources");
 		Runtime.SceneBuilder = BuildScene;
 		Runtime.LoadScene(FirstScene);
+		// At launch the iPhone app's native side hands KakaoManager the device's id (UnitySendMessage), where Android's Java side answers CallUniqueID.
+		if (Application.platform == RuntimePlatform.IPhonePlayer) KakaoManager.Instance.gameObject.SendMessage("UniqueIDSet", SystemInfo.deviceUniqueIdentifier);
 		Runtime.Run(FramesAfterInput);
 	}
 

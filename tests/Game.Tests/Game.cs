@@ -48,19 +48,23 @@ public sealed class Game : IDisposable
 		return data;
 	}
 
-	// Starts and logs in; with inRoom false it stops at the SessionLogin window. The stand-in answers the new player's
-	// script and the test's own rules (or, with newPlayer false, those rules alone).
-	public Game(string rules = "", bool inRoom = true, bool newPlayer = true)
+	// Starts on the platform given (else UNITY_PLATFORM) and logs in: a desktop by the SessionLogin window (inRoom false stops
+	// there), a phone by its device id. The stand-in answers the new player's script and the test's own rules (or, with
+	// newPlayer false, those rules alone).
+	public Game(string rules = "", bool inRoom = true, bool newPlayer = true, string platform = null)
 	{
 		Server = new GameServer(Log);
 		Data = DataFor(Server.Start((newPlayer ? NewPlayer + "\n" : "") + rules, 0));
-		Player.Start(null, Data, null);
+		Player.Start(platform, Data, null);
 		Do("wait 3", "click listenerAgreeCheck", "click listeneruuidLogin");
 		Assert.True(RunUntil(() => Player.Find("uiEventListener_1", null) != null && !AssetBundleManager.Instance.loadingEnable));
 		for (int i = 1; i <= 3; i++) Do("click uiEventListener_" + i);
-		Assert.True(RunUntil(() => GUIRecorder.Controls.Any(c => c.Name == "pw")), Screen);
-		if (!inRoom) return;
-		Do("type id guest01", "click OK");
+		if (Application.platform == RuntimePlatform.LinuxPlayer)
+		{
+			Assert.True(RunUntil(() => GUIRecorder.Controls.Any(c => c.Name == "pw")), Screen);
+			if (!inRoom) return;
+			Do("type id guest01", "click OK");
+		}
 		Assert.True(RunUntil(() => Managers.Procedure.CurrentStateType == typeof(GameRoom) && GameRoom.Inst != null && UIManager.Inst.ngStatus != null), Log.ToString());
 		Do("wait 1");
 	}

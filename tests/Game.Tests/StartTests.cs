@@ -28,6 +28,13 @@ public class StartTests
 	}
 
 	[Fact]
+	public void AnIPhoneDownloadsFromItsOwnPathAndLogsInByItsDeviceIdIntoTheRoom()
+	{
+		using (var game = new Game(platform: "IPhonePlayer"))
+			Assert.Contains("uiLabel[5]: label \"Olive\"", game.Screen);
+	}
+
+	[Fact]
 	public void AccountTransferRefusesAnEmptyCode()
 	{
 		Player player = StartAtLogin();

@@ -142,7 +142,7 @@ public class AssetBundleManager : MonoBehaviour
     {
         szDownloadDataRoot  = "http://cdn.example/PMMJapan/";
 
-        iDownloadRouteValue = 1;
+        iDownloadRouteValue = Application.platform == RuntimePlatform.IPhonePlayer ? 11 : 1;
         
         CLIENT_VERSION_ANDROID_F    =   1;
         CLIENT_VERSION_ANDROID_M    =   0;
