@@ -1,5 +1,5 @@
 // Stand-in for the game server, not rebuilt: the reply script. For a request (ID, SubID), the packets to send back,
-// each a revPck class of the game with field values, encoded with the game's own sendPacket. Format: see README.md.
+// each a revPck class of the game with field values (or raw values), encoded with the game's own sendPacket. Format: see README.md.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -47,7 +47,7 @@ public sealed class ReplyScript
 						if (current == null) throw new FormatException("reply before any 'on'");
 						if (words.Count < 4) throw new FormatException("reply <ID> <SubID> <revPckClass> field=value ...");
 						last = new Reply { Id = Id(words[1]), SubId = SubId(words[1], words[2]), Line = n };
-						last.Class = Game.GetType(words[3]) ?? throw new FormatException("no class " + words[3] + " in the game");
+						if (words[3] != "raw") last.Class = Game.GetType(words[3]) ?? throw new FormatException("no class " + words[3] + " in the game");
 						AddFields(last, words.Skip(4), n);
 						Encode(last);
 						current.Add(last);
@@ -137,8 +137,19 @@ public sealed class ReplyScript
 	}
 
 	// Builds the revPck object with the script's values and encodes it: ID, SubID, then the fields (sendPacket.makeSendPacket).
+	// A raw reply (for a parser that reads the packet value by value) writes its values in order, each "Type=value" by sendPacket.Insert<Type>.
 	static byte[] Encode(Reply reply)
 	{
+		if (reply.Class == null)
+		{
+			var raw = new sendPacket(reply.Id, reply.SubId);
+			foreach (var kv in reply.Fields)
+			{
+				MethodInfo insert = typeof(sendPacket).GetMethod("Insert" + kv.Key) ?? throw new FormatException("no sendPacket.Insert" + kv.Key);
+				insert.Invoke(raw, new[] { Parse(insert.GetParameters()[0].ParameterType, kv.Value, kv.Key) });
+			}
+			return raw.Data;
+		}
 		object obj = Activator.CreateInstance(reply.Class);
 		var given = new HashSet<string>();
 		foreach (var kv in reply.Fields)

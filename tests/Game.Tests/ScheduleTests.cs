@@ -36,6 +36,12 @@ reply MyInfo State revPck_MyInfoState arState[1]=45 arState[2]=35 arState[3]=30 
 	arState2[0]=7800 arState2[1]=8100 arState2[2]=13500 arState2[3]=32000
 ";
 
+	// The training stages (read raw, a byte each: the stage reached in the east, west, south, north and beyond, the furthest area): the east's second.
+	const string Training = @"
+on Character Select
+reply Schedule BattleTrainingFlag raw BYTE=2 BYTE=0 BYTE=0 BYTE=0 BYTE=0 BYTE=1
+";
+
 	// The month's reward box (gold, Tiara, ruby), the pick, the kingdom's salary.
 	const string MonthEnd = @"
 on Item RewardList
@@ -52,12 +58,16 @@ reply Schedule Salary revPck_Salary byResult=1 dwMoney=500
 	static readonly string[] Plan = { "click CalendarObj", "click btnAlba", "click Alba1", "click Alba3", "click uiSpriteEduQuick", "click Edu2" };
 
 	[Fact]
-	public void AMonthPlannedOnTheCalendarIsSentToTheServer()
+	public void TheFieldTabOpensTheStagesReachedAndAMonthPlannedOnTheCalendarIsSentToTheServer()
 	{
-		using (var game = new Game(Login() + Tiara))
+		using (var game = new Game(Login() + Tiara + Training))
 		{
 			game.Do("click CalendarObj", "click uiBtnClose", "click CalendarObj");
 			Assert.Contains("btnEdu", game.Screen);
+			game.Do("click btnField");
+			Assert.True(Player.Find("Field2/diableSprite", null) == null && Player.Find("Field3/diableSprite", null) != null, game.Screen);
+			Assert.Contains("bossIcon: sprite UIiconboss02", game.Screen);
+			game.Do("click uiBtnBack");
 			game.Do(Plan.Skip(1).ToArray());
 			string screen = game.Screen;
 			Assert.True(screen.Contains("sprite Schedule_Housework") && screen.Contains("sprite Schedule_Inn") && screen.Contains("sprite Schedule_Science"), screen);
