@@ -60,6 +60,22 @@ reply Friend FriendList revPck_FriendList FriendInfoList[0].strAccount=friend01 
 	}
 
 	[Fact]
+	public void TheDanceAndCookingJudgesSpeakAboutTheDaughtersPlace()
+	{
+		foreach (var (subject, start, judge) in new[] { ("Dance", "danceStart", "아깝게 2등이네요. 다음엔 우승할 수 있어요."), ("Cooking", "cookStart", "맛은 훌륭했지만 조금 아쉬웠어요.") })
+		{
+			int type = subject == "Dance" ? 3 : 4;
+			string rules = Picture.Replace("bySuccess=2", "bySuccess=" + type).Replace("byLevel=2", "byLevel=" + type).Replace("artStart", start).Replace("bySelEvent=2", "bySelEvent=" + type);
+			using (var game = new Game(FestivalMonth + rules, true, false))
+			{
+				game.Do("click CalendarObj", "click gridAnswer/0", "click listenerScreen", "click btn" + subject);
+				Assert.True(Game.RunUntil(() => Player.Find("goRanking", null) != null), game.Screen);
+				Assert.Equal(judge, Text("appraiserItems[0]/labelTalk"));
+			}
+		}
+	}
+
+	[Fact]
 	public void AFestivalEntryTheServerRefusesStaysInTheRoom()
 	{
 		using (var game = new Game(FestivalMonth + "on Festival selEvent\nreply Festival TgCheck revPck_ItemPetUpgrade byResult=0 bySuccess=2\n", true, false))

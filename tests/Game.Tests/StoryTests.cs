@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -188,10 +189,23 @@ reply 17 8 revPck_EventStart dwEventIndex=1 dwNPCID=0
 	}
 
 	[Fact]
-	public void ATutorialQuestPointsTheWayToTheHopeGuide()
+	public void TutorialQuestsPointTheWayToTheFieldTheMonthEndAndTheHopeGuide()
 	{
-		using (var game = new Game("on Character Select\nreply MyInfo State revPck_MyInfoState\nreply Quest CurrQuest revPck_CurrQuest byType=1 dwQuestIdx=9 byState=1 byState1=1\n"))
+		string quests = string.Concat(new[] { 7, 8, 9 }.Select(i => "reply Quest CurrQuest revPck_CurrQuest byType=1 dwQuestIdx=" + i + " byState=1 byState1=1\n"));
+		using (var game = new Game("on Character Select\nreply MyInfo State revPck_MyInfoState\n" + quests))
 		{
+			Shows(game, "Olive도 이제 무사수행을 떠날 수 있어요.");
+			game.Do("click listenerScreen");
+			Assert.Contains("tutorialStep07", game.Screen);
+			game.Do("click tutorialStep07/ButtonCollider03");
+			Shows(game, "스케줄에서 무사수행을 고르고");
+			game.Do("click listenerScreen");
+			Shows(game, "월말 결과에서 Olive가 얼마나 자랐는지");
+			game.Do("click listenerScreen");
+			Assert.Contains("tutorialStep08", game.Screen);
+			game.Do("click tutorialStep08/objClose");
+			Shows(game, "다음 달 스케줄도 잘 짜 보세요!");
+			game.Do("click listenerScreen");
 			Shows(game, "Olive의 희망 직업을 확인해 볼까요?");
 			game.Do("click listenerScreen");
 			Assert.Contains("objHopeGuide: sprite, button", game.Screen);
