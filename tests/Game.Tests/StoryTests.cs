@@ -15,7 +15,7 @@ public class StoryTests
 	static bool Asked(Game game, int id, int subId) => game.Log.ToString().Contains("<- " + id + " " + subId + " ");
 
 	[Fact]
-	public void TheChurchTakesADonationAndTheHospitalCures()
+	public void TheChurchTakesADonationTheHospitalCuresAndThePalaceGreets()
 	{
 		using (var game = new Game(@"
 on Character Select
@@ -27,6 +27,8 @@ reply Schedule Contribution revPck_ScheduleContribution
 on Schedule Cure
 reply Item Ruby revPck_ItemRuby nRubyCount=39
 reply Schedule Cure revPck_Cure
+on Schedule EnterManConnection
+reply Schedule EnterManConnection revPck_EnterManConnection byPrince=0
 "))
 		{
 			game.Do("click menuTown/go", "wait 1.1", "click btnCathedral/go", "click listenerScreen");
@@ -42,6 +44,14 @@ reply Schedule Cure revPck_Cure
 			game.Do("click gridAnswer/0");
 			Shows(game, "아픈 곳이 다 나았어요! (질병 3 → 0)");
 			Assert.Equal(0, Managers.FamilyData.child.Disease);
+
+			game.Do("click listenerScreen", "wait 1.1", "click btnRoyalPalace/go", "click listenerScreen");
+			Assert.Matches("labelTalk: label \"[^\"]*왕궁[^\"]*\"", game.Screen);
+			game.Do("click gridAnswer/0");
+			Assert.Contains("Olive와 함께 왕궁에 인사를 드리러 갑니다.", game.Screen);
+			game.Do("click listenerScreen");
+			Assert.True(game.Sent(29, 13));
+			Shows(game, "왕궁 사람들에게 인사한다");
 		}
 	}
 
@@ -132,6 +142,7 @@ reply System AttendInfo revPck_EventAttendInfo UCID=1001 attendCount=3 isReward=
 reply Quest EventList revPck_SystemEventList systemEventInfoDate[0].dwIndex=101
 	systemEventInfoDate[0].startYear=2014 systemEventInfoDate[0].startMonth=5 systemEventInfoDate[0].startDay=1
 	systemEventInfoDate[0].endYear=2014 systemEventInfoDate[0].endMonth=5 systemEventInfoDate[0].endDay=31
+	systemEventInfoDate[1].dwIndex=102
 reply 17 8 revPck_EventStart dwEventIndex=1 dwNPCID=0
 "))
 		{
@@ -141,6 +152,8 @@ reply 17 8 revPck_EventStart dwEventIndex=1 dwNPCID=0
 			game.Do("click btnOk");
 			Assert.True(game.Sent(114, 2));
 			Assert.Contains("루비 상품을 할인 가격에 살 수 있어요!\\n2014.05.01 ~ 2014.05.31", game.Screen);
+			game.Do("click btnClose");
+			Assert.Contains("labelTitle: label \"이벤트\"", game.Screen);
 			game.Do("click btnClose");
 
 			game.Do("click listenerScreen", "click gridAnswer/0");
