@@ -62,9 +62,8 @@ reply Friend FriendList revPck_FriendList FriendInfoList[0].strAccount=friend01 
 	[Fact]
 	public void TheDanceAndCookingJudgesSpeakAboutTheDaughtersPlace()
 	{
-		foreach (var (subject, start, judge) in new[] { ("Dance", "danceStart", "아깝게 2등이네요. 다음엔 우승할 수 있어요."), ("Cooking", "cookStart", "맛은 훌륭했지만 조금 아쉬웠어요.") })
+		foreach (var (subject, type, start, judge) in new[] { ("Dance", 3, "danceStart", "아깝게 2등이네요. 다음엔 우승할 수 있어요."), ("Cooking", 4, "cookStart", "맛은 훌륭했지만 조금 아쉬웠어요.") })
 		{
-			int type = subject == "Dance" ? 3 : 4;
 			string rules = Picture.Replace("bySuccess=2", "bySuccess=" + type).Replace("byLevel=2", "byLevel=" + type).Replace("artStart", start).Replace("bySelEvent=2", "bySelEvent=" + type);
 			using (var game = new Game(FestivalMonth + rules, true, false))
 			{
