@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -14,7 +15,7 @@ public class StoryTests
 	static bool Asked(Game game, int id, int subId) => game.Log.ToString().Contains("<- " + id + " " + subId + " ");
 
 	[Fact]
-	public void TheChurchTakesADonationAndTheHospitalCures()
+	public void TheChurchTakesADonationTheHospitalCuresAndThePalaceGreets()
 	{
 		using (var game = new Game(@"
 on Character Select
@@ -26,6 +27,8 @@ reply Schedule Contribution revPck_ScheduleContribution
 on Schedule Cure
 reply Item Ruby revPck_ItemRuby nRubyCount=39
 reply Schedule Cure revPck_Cure
+on Schedule EnterManConnection
+reply Schedule EnterManConnection revPck_EnterManConnection byPrince=0
 "))
 		{
 			game.Do("click menuTown/go", "wait 1.1", "click btnCathedral/go", "click listenerScreen");
@@ -41,6 +44,14 @@ reply Schedule Cure revPck_Cure
 			game.Do("click gridAnswer/0");
 			Shows(game, "아픈 곳이 다 나았어요! (질병 3 → 0)");
 			Assert.Equal(0, Managers.FamilyData.child.Disease);
+
+			game.Do("click listenerScreen", "wait 1.1", "click btnRoyalPalace/go", "click listenerScreen");
+			Assert.Matches("labelTalk: label \"[^\"]*왕궁[^\"]*\"", game.Screen);
+			game.Do("click gridAnswer/0");
+			Assert.Contains("Olive와 함께 왕궁에 인사를 드리러 갑니다.", game.Screen);
+			game.Do("click listenerScreen");
+			Assert.True(game.Sent(29, 13));
+			Shows(game, "왕궁 사람들에게 인사한다");
 		}
 	}
 
@@ -131,6 +142,7 @@ reply System AttendInfo revPck_EventAttendInfo UCID=1001 attendCount=3 isReward=
 reply Quest EventList revPck_SystemEventList systemEventInfoDate[0].dwIndex=101
 	systemEventInfoDate[0].startYear=2014 systemEventInfoDate[0].startMonth=5 systemEventInfoDate[0].startDay=1
 	systemEventInfoDate[0].endYear=2014 systemEventInfoDate[0].endMonth=5 systemEventInfoDate[0].endDay=31
+	systemEventInfoDate[1].dwIndex=102
 reply 17 8 revPck_EventStart dwEventIndex=1 dwNPCID=0
 "))
 		{
@@ -140,6 +152,8 @@ reply 17 8 revPck_EventStart dwEventIndex=1 dwNPCID=0
 			game.Do("click btnOk");
 			Assert.True(game.Sent(114, 2));
 			Assert.Contains("루비 상품을 할인 가격에 살 수 있어요!\\n2014.05.01 ~ 2014.05.31", game.Screen);
+			game.Do("click btnClose");
+			Assert.Contains("labelTitle: label \"이벤트\"", game.Screen);
 			game.Do("click btnClose");
 
 			game.Do("click listenerScreen", "click gridAnswer/0");
@@ -188,10 +202,23 @@ reply 17 8 revPck_EventStart dwEventIndex=1 dwNPCID=0
 	}
 
 	[Fact]
-	public void ATutorialQuestPointsTheWayToTheHopeGuide()
+	public void TutorialQuestsPointTheWayToTheFieldTheMonthEndAndTheHopeGuide()
 	{
-		using (var game = new Game("on Character Select\nreply MyInfo State revPck_MyInfoState\nreply Quest CurrQuest revPck_CurrQuest byType=1 dwQuestIdx=9 byState=1 byState1=1\n"))
+		string quests = string.Concat(new[] { 7, 8, 9 }.Select(i => "reply Quest CurrQuest revPck_CurrQuest byType=1 dwQuestIdx=" + i + " byState=1 byState1=1\n"));
+		using (var game = new Game("on Character Select\nreply MyInfo State revPck_MyInfoState\n" + quests))
 		{
+			Shows(game, "Olive도 이제 무사수행을 떠날 수 있어요.");
+			game.Do("click listenerScreen");
+			Assert.Contains("tutorialStep07", game.Screen);
+			game.Do("click tutorialStep07/ButtonCollider03");
+			Shows(game, "스케줄에서 무사수행을 고르고");
+			game.Do("click listenerScreen");
+			Shows(game, "월말 결과에서 Olive가 얼마나 자랐는지");
+			game.Do("click listenerScreen");
+			Assert.Contains("tutorialStep08", game.Screen);
+			game.Do("click tutorialStep08/objClose");
+			Shows(game, "다음 달 스케줄도 잘 짜 보세요!");
+			game.Do("click listenerScreen");
 			Shows(game, "Olive의 희망 직업을 확인해 볼까요?");
 			game.Do("click listenerScreen");
 			Assert.Contains("objHopeGuide: sprite, button", game.Screen);
