@@ -1,4 +1,4 @@
-// Stand-in for the Unity player: the scenes' root components, the start, typed commands (click, type, key, run, wait, show, quit) and the screen as text.
+// Stand-in for the Unity player: the scenes' root components, the start, typed commands (click, tap, drag, type, key, run, wait, show, quit) and the screen as text.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -67,6 +67,8 @@ public sealed class Player
 		{
 			case "": break;
 			case "click": Click(arg); break;
+			case "tap": Drag(arg + " 0 0"); break;
+			case "drag": Drag(arg); break;
 			case "type": Type(arg); break;
 			case "key":
 				KeyCode key;
@@ -81,7 +83,7 @@ public sealed class Player
 			case "wait":
 				float seconds;
 				if (!float.TryParse(arg, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out seconds)) output.WriteLine("? wait <seconds>");
-				else if (RealTime) for (float end = Time.time + seconds; Time.time < end; System.Threading.Thread.Sleep((int)(Time.deltaTime * 1000))) Runtime.Frame();
+				else if (RealTime) for (float end = Time.realtimeSinceStartup + seconds; Time.realtimeSinceStartup < end; System.Threading.Thread.Sleep((int)(Time.unscaledDeltaTime * 1000))) Runtime.Frame();
 				else Runtime.RunSeconds(seconds);
 				break;
 			case "show": output.Write(Show()); break;
@@ -95,6 +97,7 @@ public sealed class Player
 	void Click(string target)
 	{
 		GameObject go = Find(target, null);
+		if (go != null && Off(go)) { output.WriteLine("? button off: " + target); return; }
 		if (go != null)
 		{
 			UICamera.Notify(go, "OnPress", true);
@@ -107,9 +110,65 @@ public sealed class Player
 		Runtime.Run(FramesAfterInput);
 	}
 
+	// A real tap doesn't reach an object whose collider is off or whose button is disabled.
+	static bool Off(GameObject go)
+	{
+		UIButton button = go.GetComponent<UIButton>();
+		Collider col = go.GetComponent<Collider>();
+		return button != null && !button.isEnabled || col != null && !col.enabled;
+	}
+
+	/// <summary>Frames over which a drag moves the finger.</summary>
+	public const int DragFrames = 4;
+
+	// "drag <name> <dx> <dy>": a finger pressed on the object moves dx, dy pixels, a step each frame, and lifts ("tap <name>": it doesn't move).
+	// An NGUI object gets NGUI's events: OnPress, OnDrag each step, OnPress off, OnDrop on it where it lands.
+	// Another object is touched through Input, at its collider's place on the screen of Camera.main, so the code's own picking casts the ray.
+	void Drag(string arg)
+	{
+		string[] a = arg.Split(' ');
+		float dx, dy;
+		var inv = System.Globalization.CultureInfo.InvariantCulture;
+		if (a.Length < 3 || !float.TryParse(a[a.Length - 2], System.Globalization.NumberStyles.Float, inv, out dx) || !float.TryParse(a[a.Length - 1], System.Globalization.NumberStyles.Float, inv, out dy))
+		{ output.WriteLine("? drag <name> <dx> <dy>"); return; }
+		string target = string.Join(" ", a.Take(a.Length - 2));
+		GameObject go = Find(target, null);
+		if (go == null) { output.WriteLine("? nothing to touch: " + target); return; }
+		if (Off(go)) { output.WriteLine("? button off: " + target); return; }
+		var step = new Vector2(dx, dy) / DragFrames;
+		bool moves = dx != 0f || dy != 0f;
+		if (go.GetComponentInParent<UIRect>() != null)
+		{
+			UICamera.Notify(go, "OnPress", true);
+			for (int i = 0; moves && i < DragFrames; i++) { Runtime.Run(1); UICamera.Notify(go, "OnDrag", step); }
+			UICamera.Notify(go, "OnPress", false);
+			UICamera.Notify(moves ? UICamera.hoveredObject : go, moves ? "OnDrop" : "OnClick", moves ? go : null);
+		}
+		else
+		{
+			Camera cam = Camera.main;
+			if (cam == null) { output.WriteLine("? no main camera for " + target); return; }
+			Collider col = go.GetComponentInChildren<Collider>();
+			Vector3 at = cam.WorldToScreenPoint(col != null ? col.bounds.center : go.transform.position);
+			at.z = 0f;
+			Input.SimulateMouse(at, true);
+			Runtime.Run(1);
+			for (int i = 0; moves && i < DragFrames; i++) { at += (Vector3)step; Input.SimulateMouse(at, true); Runtime.Run(1); }
+			Input.SimulateMouse(at, false);
+		}
+		Runtime.Run(FramesAfterInput);
+	}
+
 	// "type <name> <text>" (a name with spaces in quotes): the UIInput of that object (tap, value, Submit); else the IMGUI field of that name.
+	// While a touch keyboard is open, it takes the whole text, as a phone's keyboard does, and is done.
 	void Type(string arg)
 	{
+		if (TouchScreenKeyboard.visible)
+		{
+			TouchScreenKeyboard.Current.Finish(arg);
+			Runtime.Run(FramesAfterInput);
+			return;
+		}
 		string name, text;
 		if (arg.StartsWith("\"") && arg.IndexOf('"', 1) > 0) { int q = arg.IndexOf('"', 1); name = arg.Substring(1, q - 1); text = arg.Substring(q + 1).TrimStart(); }
 		else { int sp = arg.IndexOf(' '); name = sp < 0 ? arg : arg.Substring(0, sp); text = sp < 0 ? "" : arg.Substring(sp + 1); }
@@ -203,7 +262,7 @@ public sealed class Player
 		bool clickable = button != null || go.GetComponent<UIEventListener>() != null || go.GetComponent<UIButtonMessage>() != null
 			|| col != null && go.GetComponentInParent<UIRect>() != null;
 		if (clickable && input == null && toggle == null)
-			parts.Add(button != null && !button.isEnabled || col != null && !col.enabled ? "button off" : "button");
+			parts.Add(Off(go) ? "button off" : "button");
 		return string.Join(", ", parts);
 	}
 

@@ -143,10 +143,12 @@ namespace UnityEngine
 		public static bool isSupported => Application.platform == RuntimePlatform.Android || Application.platform == RuntimePlatform.IPhonePlayer;
 		public static bool visible => Current != null && Current.active;
 		public string text { get; set; }
-		public bool done { get; set; }
+		public bool done { get; private set; }
 		public bool wasCanceled { get; set; }
 		public bool active { get; set; }
 		public TouchScreenKeyboardType type { get; private set; }
+		/// <summary>The Player types the text and presses the keyboard's done key: it closes.</summary>
+		public void Finish(string typed) { text = typed; done = true; active = false; }
 		public static TouchScreenKeyboard Open(string text) => Open(text, TouchScreenKeyboardType.Default, true, false, false, false, "");
 		public static TouchScreenKeyboard Open(string text, TouchScreenKeyboardType keyboardType) => Open(text, keyboardType, true, false, false, false, "");
 		public static TouchScreenKeyboard Open(string text, TouchScreenKeyboardType keyboardType, bool autocorrection) => Open(text, keyboardType, autocorrection, false, false, false, "");

@@ -289,10 +289,7 @@ reply Chat ChatIn revPck_chat szAccount=player1 szName=Rosewood dwChannel=7
 			See(game, "message: label \"[0099ff]Ashford[ffff00]님이 [ffff00][0066ff]★x2 봄꽃 드레스[ffff00][-]을(를) 얻었습니다.\", button");
 			Assert.Contains("nickname: label \"[ffffff]Rosewood[ffffff] : \", button\n              message: label \"Hello everyone\"", game.Screen);
 
-			game.Do("click uiChannelBtn", "click uiChangeBtn");
-			TouchScreenKeyboard.Current.text = "7";
-			TouchScreenKeyboard.Current.done = true;
-			game.Do("run 2");
+			game.Do("click uiChannelBtn", "click uiChangeBtn", "type 7");
 			Answered(game, 113, 50);
 			See(game, "채널 7에 들어왔습니다.");
 			Assert.Contains("ChannelText: label \"채널 7\"", game.Screen);
@@ -313,13 +310,14 @@ reply Chat ChatIn revPck_chat szAccount=player1 szName=Rosewood dwChannel=7
 			Answered(game, 2, 5);
 			See(game, "labelMsg2Code: label \"이전 코드 :     K7Q2-9XZ4\"");
 			game.Do("click goBtnOk2", "click toggle[1]");
-			Player.Find("slider[0]", null).GetComponent<UISlider>().value = 0.2f;
+			game.Do("drag slider[0] -30 0");
+			Assert.Contains("slider[0]: slider 0.2", game.Screen);
 			game.Do("click goButtonClose");
 
 			Assert.DoesNotContain("NGOption(Clone)", game.Screen);
 			Assert.False(Managers.FamilyData.option.texQuality);
-			Assert.Equal(0.2f, Managers.FamilyData.option.musicVolume);
-			Assert.Equal(0.2f, Managers.Audio._BGVolume);
+			Assert.Equal(0.2f, Managers.FamilyData.option.musicVolume, 4);
+			Assert.Equal(0.2f, Managers.Audio._BGVolume, 4);
 			Assert.Contains("<texQuality>false</texQuality>", PlayerPrefs.GetString("PMMOption"));
 		}
 	}

@@ -1,4 +1,4 @@
-// Stand-in for NGUI's UISlider with the project's additions (numbers, SetNumber): a progress bar that can show an absolute count within its level.
+// Stand-in for NGUI's UISlider with the project's additions (numbers, SetNumber): a progress bar that can show an absolute count within its level; a drag moves it.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -31,6 +31,12 @@ public class UISlider : UIProgressBar
 			return numbers[i] > low ? Mathf.Clamp01((float)(absolute - low) / (numbers[i] - low)) : 0f;
 		}
 		return 1f;
+	}
+
+	// A finger pressed on the thumb (the foreground's end at the value) moves it along: the drag's pixels over the foreground's width.
+	void OnDrag(Vector2 delta)
+	{
+		if (foregroundWidget != null) value = mValue + delta.x / foregroundWidget.width;
 	}
 
 	void Update()
