@@ -150,6 +150,7 @@ public sealed class Player
 			if (cam == null) { output.WriteLine("? no main camera for " + target); return; }
 			Collider col = go.GetComponentInChildren<Collider>();
 			Vector3 at = cam.WorldToScreenPoint(col != null ? col.bounds.center : go.transform.position);
+			if (at.z <= 0f || at.x < 0f || at.y < 0f || at.x > Screen.width || at.y > Screen.height) { output.WriteLine("? not on the screen: " + target); return; }
 			at.z = 0f;
 			Input.SimulateMouse(at, true);
 			Runtime.Run(1);

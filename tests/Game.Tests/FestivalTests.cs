@@ -122,6 +122,13 @@ reply Friend KFGameTotalRank revPck_KFGameTotalRank KFTotalRankingList[0].dwReal
 			game.Do("click tabPangPang", "click bt_Start");
 			Assert.True(Game.RunUntil(() => Player.Find("uiTutorial", null) != null), game.Screen);
 			game.Do("click uiTutorial", "click uiTutorial", "wait 4");
+			// paused, the game's time stands still; the program's own wait (in real time) still returns
+			game.Do("click bt_Pause");
+			game.Player.RealTime = true;
+			game.Do("wait 0.5");
+			game.Player.RealTime = false;
+			Assert.Contains("label: label \"계속하기\"", game.Screen);
+			game.Do("click Pause/bt_Cancel");
 			// both bows shoot without pause until the bombs hit have used up the hearts
 			for (int i = 0; i < 600 && Player.Find("Result", null) == null; i++) game.Do("key LeftArrow", "key RightArrow");
 			int score = int.Parse(Text("Main/txt_Score"));

@@ -36,7 +36,7 @@ reply Item Egg revPck_ItemEgg byLevel=1 dwExp=20
 	}
 
 	[Fact]
-	public void ThePetPanelListsThePetsAndSummonsOne()
+	public void ThePetPanelListsThePetsSummonsOneAndPlacesAnother()
 	{
 		using (var game = new Game(Pets + @"
 on Item PetSummon
@@ -61,6 +61,13 @@ reply Item PetSummon revPck_ItemPetSummon dwItem=50001 bySlot=0 byResult=1
 			See(game, "uiLabelState: label \"데리고 다니는 중\"");
 			Assert.Equal(0, Managers.FamilyData.byEquipPetSlot);
 			Assert.Contains("uiButtonSell: sprite, button off", game.Screen);
+
+			// the bluebird is dragged into the room: its place is sent and it stays there
+			game.Do("click Pet1", "click uiButtonPosition", "drag positionItem 8 0");
+			Assert.True(game.Sent(89, 15));
+			game.Do("wait 1");
+			Assert.DoesNotContain("Pet_Position(Clone)", game.Screen);
+			Assert.True(EntityMgr.Instance.petContainer.Contains(1));
 		}
 	}
 

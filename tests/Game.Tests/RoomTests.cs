@@ -164,10 +164,10 @@ reply MyInfo State revPck_MyInfoState arState[1]=120 arState[2]=80 arState[3]={0
 	}
 
 	[Fact]
-	public void TheInvitedDaughtersComeIntoTheRoomFromTheServersList()
+	public void TheInvitedDaughtersComeIntoTheRoomAndATappedOneIsSentHome()
 	{
 		const string invited = @"on Friend2 InviteRoomList
-reply Friend2 InviteRoomList revPck_InviteDaughterList InviteList[0].byInviteNum=10 InviteList[0].strAccount=friend1 InviteList[0].strFamilyName=Lilac InviteList[0].strDaughter=Rose InviteList[0].fPoint1=33 InviteList[0].fPoint2=32
+reply Friend2 InviteRoomList revPck_InviteDaughterList InviteList[0].byInviteNum=10 InviteList[0].strAccount=friend1 InviteList[0].strFamilyName=Lilac InviteList[0].strDaughter=Rose InviteList[0].fPoint1=30 InviteList[0].fPoint2=32
 reply Friend2 InviteRoomListFeature revPck_InviteDaughterFeature InviteList[0].byInviteNum=10 InviteList[0].strAccount=friend1 InviteList[0].strName=Rose InviteList[0].dwHeight=14800 InviteList[0].dwWeight=38000
 ";
 		using (var game = new Game(invited))
@@ -175,7 +175,15 @@ reply Friend2 InviteRoomListFeature revPck_InviteDaughterFeature InviteList[0].b
 			Assert.True(Game.RunUntil(() => EntityMgr.Instance.dicInviteChar.ContainsKey(10)));
 			EntityMyself rose = EntityMgr.Instance.dicInviteChar[10];
 			Assert.Equal(("Rose", "friend1", "Lilac"), (rose.entityGO.name, rose.m_strAccount, rose.m_strFamilyName));
-			Assert.Equal(new Vector3(33, 0, 32), rose.entityGO.transform.position);
+			Assert.Equal(new Vector3(30, 0, 32), rose.entityGO.transform.position);
+
+			// tapped, she gets the send buttons; sent home, she leaves the room
+			Assert.DoesNotContain("SendButton(Clone)", game.Screen);
+			game.Do("tap Rose");
+			Assert.Contains("SendButton(Clone)\n      toggle_Active: sprite, toggle off\n      bt_Release: sprite, button\n      bt_Send: sprite, button", game.Screen);
+			game.Do("click bt_Send", "click listenerOK");
+			Assert.False(EntityMgr.Instance.dicInviteChar.ContainsKey(10));
+			Assert.DoesNotContain("SendButton(Clone)", game.Screen);
 		}
 	}
 
