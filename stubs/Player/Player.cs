@@ -16,8 +16,8 @@ public sealed class Player
 	/// Any other scene ("Empty", "PMO_Start", fields, houses, ...) loads empty.</summary>
 	public static readonly Dictionary<string, string[]> Scenes = new Dictionary<string, string[]>
 	{
-		// KakaoManager keeps its object (the UI root) for good, so UIManager and its camera go on with it.
-		[FirstScene] = new[] { "UI Root: KakaoManager, UIManager", "UI Root/Camera: Camera, UICamera" },
+		// KakaoManager keeps its object (the UI root) for good, so UIManager and its camera go on with it; the camera sees the "GUI" layer (8).
+		[FirstScene] = new[] { "UI Root: KakaoManager, UIManager", "UI Root/Camera: Camera(cullingMask=256), UICamera" },
 		// AssetBundleManager keeps itself; AssetBundleLoader starts the download.
 		["BundleLoader"] = new[] { "AssetBundleManager: AssetBundleManager", "AssetBundleLoader: AssetBundleLoader" },
 		// The Kingdom Festival scenes: FestivalLoader puts the scene's prefab (NGPrefab bundle, named after the scene) under itself.
@@ -152,12 +152,19 @@ public sealed class Player
 			Vector3 at = cam.WorldToScreenPoint(col != null ? col.bounds.center : go.transform.position);
 			if (at.z <= 0f || at.x < 0f || at.y < 0f || at.x > Screen.width || at.y > Screen.height) { output.WriteLine("? not on the screen: " + target); return; }
 			at.z = 0f;
-			Input.SimulateMouse(at, true);
+			Touch(at, true);
 			Runtime.Run(1);
-			for (int i = 0; moves && i < DragFrames; i++) { at += (Vector3)step; Input.SimulateMouse(at, true); Runtime.Run(1); }
-			Input.SimulateMouse(at, false);
+			for (int i = 0; moves && i < DragFrames; i++) { at += (Vector3)step; Touch(at, true); Runtime.Run(1); }
+			Touch(at, false);
 		}
 		Runtime.Run(FramesAfterInput);
+	}
+
+	// The finger at a screen point through Input; NGUI casts it through its cameras too, and what it hits (no widget: a 3D object in the open) is its last hit.
+	static void Touch(Vector3 at, bool down)
+	{
+		Input.SimulateMouse(at, down);
+		if (!UICamera.Raycast(at, out UICamera.lastHit)) UICamera.hoveredObject = null;
 	}
 
 	// "type <name> <text>" (a name with spaces in quotes): the UIInput of that object (tap, value, Submit); else the IMGUI field of that name.

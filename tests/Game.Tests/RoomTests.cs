@@ -179,7 +179,7 @@ reply Friend2 InviteRoomListFeature revPck_InviteDaughterFeature InviteList[0].b
 
 			// tapped, she gets the send buttons; sent home, she leaves the room
 			Assert.DoesNotContain("SendButton(Clone)", game.Screen);
-			game.Do("tap Rose");
+			game.Do("click Detail", "click StatusDetail(Clone)/listenerClose", "tap Rose");
 			Assert.Contains("SendButton(Clone)\n      toggle_Active: sprite, toggle off\n      bt_Release: sprite, button\n      bt_Send: sprite, button", game.Screen);
 			game.Do("click bt_Send", "click listenerOK");
 			Assert.False(EntityMgr.Instance.dicInviteChar.ContainsKey(10));
