@@ -1,4 +1,4 @@
-// Stand-in for Unity's Input (UnityEngine): keys, mouse and touches fed by the Player through SimulateKey and SimulateMouse.
+// Stand-in for Unity's Input (UnityEngine): keys, mouse and touches fed by the Player through SimulateKey and SimulateMouse; the touch keyboard it types into.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -17,10 +17,6 @@ namespace UnityEngine
 	{
 		public float latitude { get; set; }
 		public float longitude { get; set; }
-		public float altitude { get; set; }
-		public float horizontalAccuracy { get; set; }
-		public float verticalAccuracy { get; set; }
-		public double timestamp { get; set; }
 	}
 	public sealed class LocationService
 	{
@@ -78,8 +74,6 @@ namespace UnityEngine
 			if (Enum.TryParse(name, true, out KeyCode byName)) return byName;
 			throw new ArgumentException("Input Key named: " + name + " is unknown");
 		}
-		public static bool anyKey => mouseHeld || keyFrame.Values.Any(f => f == Frame);
-		public static bool anyKeyDown => mouseDownFrame == Frame || keyFrame.Values.Any(f => f == Frame);
 
 		public static bool GetMouseButton(int button) => button == 0 && (mouseHeld || mouseDownFrame == Frame);
 		public static bool GetMouseButtonDown(int button) => button == 0 && mouseDownFrame == Frame;
@@ -87,7 +81,6 @@ namespace UnityEngine
 		public static Vector3 mousePosition => mousePos;
 
 		static bool Phone => Application.platform == RuntimePlatform.Android || Application.platform == RuntimePlatform.IPhonePlayer;
-		public static bool multiTouchEnabled { get; set; } = true;
 		public static Touch[] touches
 		{
 			get
@@ -127,7 +120,6 @@ namespace UnityEngine
 				default: throw new ArgumentException("Input Button " + name + " is not setup.");
 			}
 		}
-		public static bool GetButton(string name) => Button(name, GetKey, GetMouseButton);
 		public static bool GetButtonDown(string name) => Button(name, GetKeyDown, GetMouseButtonDown);
 
 		public static Vector3 acceleration => new Vector3(0f, 0f, -1f);
@@ -139,12 +131,9 @@ namespace UnityEngine
 	{
 		/// <summary>The keyboard the code opened last, for the Player to type into.</summary>
 		public static TouchScreenKeyboard Current { get; private set; }
-		public static bool hideInput { get; set; }
-		public static bool isSupported => Application.platform == RuntimePlatform.Android || Application.platform == RuntimePlatform.IPhonePlayer;
 		public static bool visible => Current != null && Current.active;
 		public string text { get; set; }
 		public bool done { get; private set; }
-		public bool wasCanceled { get; set; }
 		public bool active { get; set; }
 		public TouchScreenKeyboardType type { get; private set; }
 		/// <summary>The Player types the text and presses the keyboard's done key: it closes.</summary>
