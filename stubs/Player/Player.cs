@@ -118,11 +118,12 @@ public sealed class Player
 		return button != null && !button.isEnabled || col != null && !col.enabled;
 	}
 
-	/// <summary>Frames over which a drag moves the finger.</summary>
-	public const int DragFrames = 4;
+	// Frames over which a drag moves the finger.
+	const int DragFrames = 4;
 
 	// "drag <name> <dx> <dy>": a finger pressed on the object moves dx, dy pixels, a step each frame, and lifts ("tap <name>": it doesn't move).
-	// An NGUI object gets NGUI's events: OnPress, OnDrag each step, OnPress off, OnDrop on it where it lands.
+	// An NGUI object gets NGUI's events: OnPress, OnDrag each step, OnPress off, then OnDrop to the object under the finger (NGUI's hovered
+	// object: the one pressed, which a drag-drop item carries along).
 	// Another object is touched through Input, at its collider's place on the screen of Camera.main, so the code's own picking casts the ray.
 	void Drag(string arg)
 	{
