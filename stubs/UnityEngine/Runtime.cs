@@ -24,6 +24,8 @@ namespace UnityEngine
 		public static Action<string> SceneBuilder;
 		public static bool QuitRequested { get; internal set; }
 		public static List<string> OpenedUrls { get; } = new List<string>();
+		/// <summary>Raised by Reset, for stand-ins outside the engine that keep state across a start.</summary>
+		public static event Action Resetting;
 
 		static RuntimePlatform? platform;
 		static string dataPath, webFolder, resourcesFolder, defaultData;
@@ -67,6 +69,7 @@ namespace UnityEngine
 			pendingLevel = null; pendingOp = null; deferring = false; QuitRequested = false; defaultData = null; platform = null;
 			Coroutine.Clear(); Invoker.Clear(); Animation.Clear(); Time.Reset(); Input.Reset(); Resources.Clear(); PlayerPrefs.Reload(); Caching.Clear();
 			Application.loadedLevelName = ""; Application.loadedLevel = 0; Application.logCallback = null;
+			Resetting?.Invoke();
 		}
 
 		public static void Frame()

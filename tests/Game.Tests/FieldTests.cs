@@ -124,6 +124,24 @@ reply Battle NpcAttack revPck_BattleAction byHit=1 nDamage=7 battleArr[0].dwCurH
 	}
 
 	[Fact]
+	public void BackInTheFieldTheBarsMeasureHPAndMPAgainstTheDaughtersStaminaAndStrength()
+	{
+		// The login's state: stamina 40 and strength 35, her most HP and MP.
+		const string Lost = @"
+on Battle UserAttack
+reply Battle NpcAttack revPck_BattleAction byHit=1 nDamage=80 battleArr[0].dwCurHP=0 battleArr[0].dwCurMP=14 battleArr[1].dwCurHP=50
+reply Battle End revPck_BattleEnd byResult=0
+";
+		using (var game = InBattle(Lost))
+		{
+			Assert.True(Game.RunUntil(() => Managers.Procedure.CurrentStateType == typeof(GameField), 8));
+			game.Do("wait 2");
+			Assert.Matches("\"HP\"\n.*\"0\"\n(.*delta.*\n)?.*bar: slider 0\n", game.Screen);
+			Assert.Matches("\"MP\"\n.*\"14\"\n(.*delta.*\n)?.*bar: slider 0.4\n", game.Screen);
+		}
+	}
+
+	[Fact]
 	public void TheBattleEndsAfterTheFallWithTheRewardBoxOnAWinAndBackInTheFieldOnALoss()
 	{
 		const string Win = @"

@@ -20,7 +20,7 @@ reply Friend FriendInviteList revPck_FriendInviteList FriendInviteInfoList[0].st
 on Character Select
 reply MyInfo State revPck_MyInfoState arState2[0]=7800 arState2[1]=8200 arState2[2]=14200 arState2[3]=3900
 on Game 5
-reply Game 5 revPck_FriendVisit strAccount=amy01 strName=Ashford bySex=1 byFamilyRank=3 szDName=Lily byAge=12 byMonth=4 byDay=2 dwTargetEnding=1 fPosX=32
+reply Game 5 revPck_FriendVisit strAccount=amy01 strName=Ashford bySex=1 byFamilyRank=3 szDName=Lily byAge=12 byMonth=4 byDay=2 dwTargetEnding=1 fPosX=32 wPersonalConnection=35
 	equipItem[6].dwItemID=1070001 equipItem[12].dwItemID=3130001
 ";
 
@@ -190,6 +190,19 @@ reply Rank 27 revPck_TotalRankUserInfo
 	}
 
 	[Fact]
+	public void TheFriendsDaughtersStatusSheetOpensFromHerRoom()
+	{
+		using (var game = new Game(Visit))
+		{
+			VisitAshford(game);
+			game.Do("click Detail");
+			string screen = game.Screen;
+			Assert.Contains("labelName: label \"Lily\"", screen);
+			Assert.Contains("labelValue: label \"35\"", screen.Substring(screen.IndexOf("itemPersonalConnection")));
+		}
+	}
+
+	[Fact]
 	public void AFriendsHouseLeadsBackToTheFriendsRoom()
 	{
 		using (var game = new Game(Visit))
@@ -321,6 +334,21 @@ reply Chat ChatIn revPck_chat szAccount=player1 szName=Rosewood dwChannel=7
 			Assert.Equal(0.2f, Managers.FamilyData.option.musicVolume);
 			Assert.Equal(0.2f, Managers.Audio._BGVolume);
 			Assert.Contains("<texQuality>false</texQuality>", PlayerPrefs.GetString("PMMOption"));
+		}
+	}
+
+	[Fact]
+	public void LoggingOutLeavesTheLoginScreenAloneAndTheNextLoginReachesTheRoom()
+	{
+		using (var game = new Game())
+		{
+			game.Do("click System", "click Logout", "click goButtonOk", "wait 6");
+			Assert.Contains("gui [button] OK", game.Screen);
+			Assert.DoesNotContain("NGConnect", game.Screen);
+			game.Do("type id guest01", "click OK");
+			See(game, "RoomMenu(Clone)");
+			game.Do("wait 6");
+			Assert.DoesNotContain("NGConnect", game.Screen);
 		}
 	}
 

@@ -226,6 +226,7 @@ public class Managers : MonoBehaviour
 	{
 		bIsReStart = true;
 		ThreadKill();
+		PacketHandler.ConnectCheck = false;
 
 		if (uiDialog != null)
 			uiDialog.active = false;

@@ -11,6 +11,9 @@ public static class GoogleIAB
 
 	public static string publickey { get; private set; } = "";
 
+	// A new start (the engine's reset) finds the store as a new device does: nothing owned.
+	static GoogleIAB() { UnityEngine.Runtime.Resetting += () => { owned.Clear(); orders = 0; }; }
+
 	// For tests only: nothing in the stand-ins or in any start path calls it.
 	public static void TestSetPurchaseSucceeds(bool succeeds) { purchaseSucceeds = succeeds; }
 

@@ -99,7 +99,7 @@ public class FriendRoomData
 		friendChildData.ability.SetAbility((byte)EPARAM_TYPE.HIP, (int)data.dwHip);
 		friendChildData.ability.SetAbility((byte)EPARAM_TYPE.HEIGHT, (int)data.dwHeight);
 		friendChildData.ability.SetAbility((byte)EPARAM_TYPE.WEIGHT, (int)data.dwWeight);
-		friendChildData.ability.SetAbility((byte)EPARAM_TYPE.MISDEED, (int)data.wPersonalConnection);
+		friendChildData.ability.SetAbility((byte)EPARAM_TYPE.MISDEED, (short)data.wPersonalConnection);
 
 		friendChildData.name = data.szDName;
 		friendChildData.age = data.byAge;
@@ -151,7 +151,7 @@ public class FriendRoomData
 		friendChildData.ability.SetAbility((byte)EPARAM_TYPE.HIP, (int)data.dwHip);
 		friendChildData.ability.SetAbility((byte)EPARAM_TYPE.HEIGHT, (int)data.dwHeight);
 		friendChildData.ability.SetAbility((byte)EPARAM_TYPE.WEIGHT, (int)data.dwWeight);
-		friendChildData.ability.SetAbility((byte)EPARAM_TYPE.MISDEED, (int)data.wPersonalConnection);
+		friendChildData.ability.SetAbility((byte)EPARAM_TYPE.MISDEED, (short)data.wPersonalConnection);
 
 		friendChildData.name = data.szDName;
 		friendChildData.age = data.byAge;
