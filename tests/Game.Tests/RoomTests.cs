@@ -164,6 +164,26 @@ reply MyInfo State revPck_MyInfoState arState[1]=120 arState[2]=80 arState[3]={0
 	}
 
 	[Fact]
+	public void TheButlersFirstWordsAndTheMeetingTheDaughterAsksForPlayTheirDialogs()
+	{
+		using (var game = new Game(@"
+on Character Select
+reply Schedule DayIndex revPck_DayIndex dwDayIndex=32
+reply Schedule FirstTalk revPck_First_Talk dwNpcID=10000
+on Schedule EnterManConnection
+reply Schedule EnterManConnection revPck_EnterManConnection byPrince=1
+"))
+		{
+			Assert.Contains("처음 뵙겠습니다. 이 집의 집사 큐브입니다.", game.Screen);
+			game.Do("click listenerScreen", "click listenerScreen");
+			Assert.True(Game.RunUntil(() => game.Screen.Contains("labelBubble: label \"만남\"")), game.Screen);
+			game.Do("click conversationBubble");
+			Assert.True(game.Sent(29, 13));
+			Assert.True(Game.RunUntil(() => game.Screen.Contains("아빠! 오늘 왕자님을 만났어요!")), game.Screen);
+		}
+	}
+
+	[Fact]
 	public void TheInvitedDaughtersComeIntoTheRoomFromTheServersList()
 	{
 		const string invited = @"on Friend2 InviteRoomList

@@ -419,7 +419,7 @@ public class GameRoom : MonoBehaviour
 
 	public void parserEnterManConnection(revPck_EnterManConnection pck)
 	{
-		ShowResult(pck.byPrince != 0 ? "Personal_prince" : "Personal_hi");
+		UIManager.Inst.ngStatus.conversationBubble.parserEnterManConnection(pck.byPrince);
 	}
 
 	public void parserLoveResult(byte byResult)
