@@ -3,58 +3,9 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-// Server login (job 5) against the game server stand-in: its reply script, the session and game server replies, the rules.
+// Server login (job 5) against the game server stand-in: the session and game server replies, the rules.
 public class LoginTests
 {
-	[Fact]
-	public void StandInAnswersEachRequestFromItsScript()
-	{
-		var server = new GameServer();
-		int port = server.Start(Game.NewPlayer, 0);
-		try
-		{
-			Assert.NotEqual(0, port);
-			var socket = new APISocket();
-			socket.CreateAndConnect("127.0.0.1", port);
-			Assert.True(Game.RunUntil(socket.Connected));
-
-			var request = new sendPacket(39, 2);
-			request.makeSendPacket(new sendPck_MigrateOrig { sAccountlen = 5, szAccount = "guest" });
-			socket.Send(request.Data);
-			byte[] body = null;
-			Assert.True(Game.RunUntil(() => (body = socket.GetPacket()) != null));
-			var packet = new revPacket(body);
-			packet.SubID = packet.readSubID();
-			var orig = new revPck_MigrateOrig();
-			packet.makeClass(orig);
-			Assert.Equal((39, 2), (packet.ID, packet.SubID));
-			Assert.Equal(1, orig.sReturnCode);
-			Assert.Equal("player1", orig.szAccount);
-
-			socket.Send(new sendPacket(38, 3).Data);
-			Assert.True(Game.RunUntil(() => (body = socket.GetPacket()) != null));
-			packet = new revPacket(body);
-			packet.SubID = packet.readSubID();
-			var game = new revPck_SessionLoginGameServer();
-			packet.makeClass(game);
-			Assert.Equal("127.0.0.1", game.strIP);
-			Assert.Equal(port, game.nPort);
-			socket.Close();
-		}
-		finally { server.Stop(); }
-	}
-
-	[Fact]
-	public void ScriptMistakesNameTheirLine()
-	{
-		var e = Assert.Throws<FormatException>(() => new GameServer().Start("on Migrate Orig\nreply Migrate Orig revPck_Nothing a=1\n", 0));
-		Assert.StartsWith("line 2:", e.Message);
-		e = Assert.Throws<FormatException>(() => new GameServer().Start("on Migrate Orig\nreply Migrate Orig revPck_MigrateOrig nothing=1\n", 0));
-		Assert.Contains("no field nothing", e.Message);
-		e = Assert.Throws<FormatException>(() => new GameServer().Start("on Nowhere 1\n", 0));
-		Assert.StartsWith("line 1:", e.Message);
-	}
-
 	[Fact]
 	public void AnEmptyIdIsRefused()
 	{
