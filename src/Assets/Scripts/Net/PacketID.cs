@@ -75,7 +75,6 @@ internal static class MyInfoSubID
 
 internal static class UpdateCharacterSubID
 {
-	public const byte ReuseDaughterName = 41;
 }
 
 internal static class NpcInOutSubID
@@ -104,7 +103,6 @@ internal static class ScheduleSubID
 	public const byte Progress = 0x18;
 	public const byte FirstTalk = 0x19;
 	public const byte Tent = 0x1a;
-	public const byte TentReturn = 0x1b;
 	public const byte Love = 0x1c;
 	public const byte BattleTrainingStart = 0x1d;
 	public const byte ProgressCheck = 0x20;
@@ -113,13 +111,11 @@ internal static class ScheduleSubID
 	public const byte Salary = 0x28;
 	public const byte BodyUp = 0x29;
 	public const byte ScheduleEnd = 0x2a;
-	public const byte Warp = 0x30;
 	public const byte Contribution = 0x31;
 	public const byte DataLoad = 0x36;
 	public const byte DataGet = 0x37;
 	public const byte MeetMonster = 0x3d;
 	public const byte GameRoomEnter = 0x45;
-	public const byte GameRoomReward = 0x46;
 	public const byte RubySchedule = 0x47;
 	public const byte BreakAgeLimit = 0x48;
 	public const byte BattleTrainingEnd = 80;
@@ -215,7 +211,6 @@ internal static class ItemSubID
 	public const byte Purchase = 0x34;
 	public const byte RewardList = 0x35;
 	public const byte RewardSelect1 = 0x36;
-	public const byte RewardSelect2 = 0x37;
 	public const byte Inventory = 0x38;	// notices from the server: the bag, the family storage, one slot, the counts
 	public const byte PetInventory = 0x39;
 	public const byte Update = 0x3a;
@@ -226,11 +221,9 @@ internal static class ItemSubID
 	public const byte FBuffRemove = 0x47;
 	public const byte ChangeAppearance = 0x48;
 	public const byte InvenSort = 0x49;
-	public const byte RewardSelect3 = 0x4b;
 	public const byte ChangeAppearanceWall = 0x4c;
 	public const byte AniRepeatSlot = 0x4e;
 	public const byte AniRepeatSet = 0x50;
-	public const byte AniRepeatPlay = 0x52;
 	public const byte ChangeStress = 0x5c;
 	public const byte FamilyChange = 0x5d;
 	public const byte FirstPayIndex = 0x64;
@@ -246,7 +239,6 @@ internal static class RankdSubID
 	public const byte LastWeekPointEnd = 6;
 	public const byte TotalMyinfo = 26;
 	public const byte TotalUserInfo = 27;
-	public const byte SeseseHistorySave = 32;
 	public const byte SeseseHistory = 33;
 	public const byte EndingRank = 37;
 }
@@ -268,7 +260,6 @@ internal static class StoreTranSubID
 
 internal static class QuestSubID
 {
-	public const byte TutorialQuestComplete = 1;
 	public const byte QuestClick = 2;
 	public const byte MainQuestEnding = 3;
 	public const byte MainQuestStat = 4;
