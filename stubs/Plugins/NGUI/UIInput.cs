@@ -16,11 +16,8 @@ public class UIInput : MonoBehaviour
 	public List<EventDelegate> onChange = new List<EventDelegate>();
 
 	[HideInInspector][SerializeField] protected string mValue = "";
-	protected string mDefaultText = "";
+	protected string mDefaultText = "";	// what the label shows while the value is empty: its text when the input starts
 	bool mDoInit = true;
-
-	// What the label shows while the value is empty: its text when the input starts.
-	public string defaultText { get { Init(); return mDefaultText; } set { Init(); mDefaultText = value; UpdateLabel(); } }
 
 	// Setting it passes each character through onValidate and cuts it at characterLimit, then runs onChange if it changed.
 	public string value

@@ -21,7 +21,6 @@ public class UILabel : UIWidget
 	public int fontSize { get { return mFontSize; } set { if (mFontSize != value) { mFontSize = value; ProcessText(); } } }
 	public Font trueTypeFont { get { return mTrueTypeFont; } set { mTrueTypeFont = value; } }
 	public UIFont bitmapFont { get { return mFont; } set { mFont = value; } }
-	public Overflow overflowMethod { get { return mOverflow; } set { mOverflow = value; ProcessText(); } }
 	public Effect effectStyle { get { return mEffectStyle; } set { mEffectStyle = value; } }
 	public Color effectColor { get { return mEffectColor; } set { mEffectColor = value; } }
 	public int spacingX { get { return mSpacingX; } set { mSpacingX = value; ProcessText(); } }

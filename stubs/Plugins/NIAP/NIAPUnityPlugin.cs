@@ -1,13 +1,10 @@
 // Stand-in for Naver's NIAPUnityPlugin (Naver in-app purchase): answers unpaid. The game listens for no Naver result,
-// so a payment request is only kept (nothing is ever paid).
-using System.Collections.Generic;
+// so a payment request does nothing (nothing is ever paid).
 using UnityEngine;
 
 public class NIAPUnityPlugin : MonoBehaviour
 {
 	static NIAPUnityPlugin current;
-
-	public readonly List<string> unpaidRequests = new List<string>();
 
 	public static NIAPUnityPlugin instance
 	{
@@ -23,8 +20,5 @@ public class NIAPUnityPlugin : MonoBehaviour
 		}
 	}
 
-	public void requestPayment(string productCode, int price, string extra)
-	{
-		unpaidRequests.Add(productCode);
-	}
+	public void requestPayment(string productCode, int price, string extra) {}
 }
