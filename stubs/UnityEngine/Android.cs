@@ -7,7 +7,7 @@ namespace UnityEngine
 {
 	public delegate void AndroidJavaRunnable();
 
-	public class AndroidJavaObject : IDisposable
+	public class AndroidJavaObject
 	{
 		public string className { get; }
 		public AndroidJavaObject(string className, params object[] args) { this.className = className; }
@@ -20,13 +20,7 @@ namespace UnityEngine
 			Calls.Add(methodName + "(" + string.Join(", ", args.Select(a => a is object[] arr ? string.Join(", ", arr) : a)) + ")");
 		}
 		public T Call<T>(string methodName, params object[] args) => Blank<T>(methodName);
-		public void CallStatic(string methodName, params object[] args) { }
-		public T CallStatic<T>(string methodName, params object[] args) => Blank<T>(methodName);
-		public T Get<T>(string fieldName) => Blank<T>(fieldName);
-		public void Set<T>(string fieldName, T val) { }
 		public T GetStatic<T>(string fieldName) => Blank<T>(fieldName);
-		public void SetStatic<T>(string fieldName, T val) { }
-		public void Dispose() { }
 	}
 	public class AndroidJavaClass : AndroidJavaObject
 	{

@@ -7,7 +7,6 @@ namespace UnityEngine
 {
 	public enum WrapMode { Default = 0, Once = 1, Clamp = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
 	public enum PlayMode { StopSameLayer = 0, StopAll = 4 }
-	public enum QueueMode { CompleteOthers = 0, PlayNow = 2 }
 
 	public struct Keyframe
 	{
@@ -55,7 +54,6 @@ namespace UnityEngine
 			float t = (valueEnd - valueStart) / (timeEnd - timeStart);
 			return new AnimationCurve(new Keyframe(timeStart, valueStart, 0f, t), new Keyframe(timeEnd, valueEnd, t, 0f));
 		}
-		public static AnimationCurve EaseInOut(float timeStart, float valueStart, float timeEnd, float valueEnd) => new AnimationCurve(new Keyframe(timeStart, valueStart), new Keyframe(timeEnd, valueEnd));
 	}
 
 	public sealed class AnimationEvent
@@ -66,7 +64,6 @@ namespace UnityEngine
 		public float floatParameter { get; set; }
 		public int intParameter { get; set; }
 		public Object objectReferenceParameter { get; set; }
-		public SendMessageOptions messageOptions { get; set; }
 		public AnimationState animationState { get; internal set; }
 	}
 
@@ -79,7 +76,6 @@ namespace UnityEngine
 		public float frameRate { get; set; } = 60f;
 		public WrapMode wrapMode { get; set; }
 		public AnimationEvent[] events { get { return evs.ToArray(); } set { evs.Clear(); if (value != null) evs.AddRange(value); } }
-		public void AddEvent(AnimationEvent e) { evs.Add(e); }
 		public void SetCurve(string relativePath, Type type, string propertyName, AnimationCurve curve)
 		{
 			string key = relativePath + "|" + type + "|" + propertyName;
@@ -111,12 +107,6 @@ namespace UnityEngine
 			}
 			len = Mathf.Max(len, stop - start);
 		}
-		internal AnimationClip CopyRange(string newName, float from, float to)
-		{
-			var c = new AnimationClip { name = newName, frameRate = frameRate, wrapMode = wrapMode };
-			c.len = Mathf.Max(0f, Mathf.Min(to, len) - from);
-			return c;
-		}
 	}
 
 	public class TrackedReference
@@ -141,14 +131,13 @@ namespace UnityEngine
 		public bool enabled { get { Settle(); return on; } set { Rebase(); on = value; } }
 		public float speed { get { return spd; } set { Rebase(); spd = value; } }
 		public float time { get { return on ? baseTime + (Now - anchor) * spd : baseTime; } set { baseTime = value; anchor = Now; } }
-		public float normalizedTime { get { return length > 0f ? time / length : 0f; } set { time = value * length; } }
 		internal void Settle()
 		{
 			if (!on) return;
 			WrapMode m = Effective;
 			if (m == WrapMode.Loop || m == WrapMode.PingPong || m == WrapMode.ClampForever) return;
 			float t = time;
-			if ((spd >= 0f && t >= length) || (spd < 0f && t <= 0f)) { on = false; ended = true; baseTime = 0f; weight = 0f; owner.Finished(this); }
+			if ((spd >= 0f && t >= length) || (spd < 0f && t <= 0f)) { on = false; ended = true; baseTime = 0f; weight = 0f; }
 		}
 
 		// the clip's events passed since the last frame (from the start after Play); a clip that ended in between fires up to its end
@@ -169,7 +158,7 @@ namespace UnityEngine
 		}
 	}
 
-	public sealed class Animation : Behaviour, IEnumerable
+	public sealed class Animation : Behaviour
 	{
 		readonly List<AnimationState> list = new List<AnimationState>();
 		// the inspector's Animations (in a prefab "m_Animations[i]"): the clips become states on first use, in copies too
@@ -183,11 +172,9 @@ namespace UnityEngine
 				return list;
 			}
 		}
-		readonly List<KeyValuePair<AnimationState, QueueMode>> queue = new List<KeyValuePair<AnimationState, QueueMode>>();
 		public AnimationClip clip { get; set; }
 		public WrapMode wrapMode { get; set; }
 		public AnimationState this[string name] => states.FirstOrDefault(s => s.name == name);
-		public IEnumerator GetEnumerator() => states.ToList().GetEnumerator();
 		public bool isPlaying => states.Any(s => s.enabled);
 		public bool IsPlaying(string name) { var s = this[name]; return s != null && s.enabled; }
 		public AnimationClip GetClip(string name) => this[name]?.clip;
@@ -225,13 +212,6 @@ namespace UnityEngine
 			}
 			if (!received) Debug.LogError("'" + gameObject.name + "' AnimationEvent '" + e.functionName + "' has no receiver! Are you missing a component?");
 		}
-		public void AddClip(AnimationClip clip, string newName, int firstFrame, int lastFrame) => AddClip(clip, newName, firstFrame, lastFrame, false);
-		public void AddClip(AnimationClip clip, string newName, int firstFrame, int lastFrame, bool addLoopFrame)
-		{
-			if (clip == null) return;
-			RemoveClip(newName);
-			states.Add(new AnimationState(this, clip.CopyRange(newName, firstFrame / clip.frameRate, lastFrame / clip.frameRate), newName));
-		}
 		public void RemoveClip(string name) { states.RemoveAll(s => s.name == name); }
 		AnimationState Default() { if (clip != null && !states.Any(s => s.clip == clip)) AddClip(clip, clip.name); return states.FirstOrDefault(s => s.clip == clip); }
 		public bool Play() => Play(PlayMode.StopSameLayer);
@@ -243,7 +223,6 @@ namespace UnityEngine
 			if (s == null) { Debug.Log("The animation state " + name + " could not be played because it couldn't be found!"); return false; }
 			bool was = s.enabled;
 			foreach (var o in states) if (o != s && (mode == PlayMode.StopAll || o.layer == s.layer)) { o.enabled = false; o.time = 0f; }
-			queue.RemoveAll(q => q.Key == s);
 			if (!was) { s.time = 0f; s.Restart(); }
 			s.enabled = true; s.weight = 1f;
 			return true;
@@ -251,27 +230,7 @@ namespace UnityEngine
 		public void CrossFade(string name) => CrossFade(name, 0.3f, PlayMode.StopSameLayer);
 		public void CrossFade(string name, float fadeLength) => CrossFade(name, fadeLength, PlayMode.StopSameLayer);
 		public void CrossFade(string name, float fadeLength, PlayMode mode) => Play(name, mode);
-		public void Blend(string name) => Blend(name, 1f, 0.3f);
-		public void Blend(string name, float targetWeight) => Blend(name, targetWeight, 0.3f);
-		public void Blend(string name, float targetWeight, float fadeLength) { var s = this[name]; if (s == null) return; if (!s.enabled) { s.time = 0f; s.Restart(); s.enabled = true; } s.weight = targetWeight; }
-		public AnimationState PlayQueued(string name) => PlayQueued(name, QueueMode.CompleteOthers, PlayMode.StopSameLayer);
-		public AnimationState PlayQueued(string name, QueueMode queue) => PlayQueued(name, queue, PlayMode.StopSameLayer);
-		public AnimationState PlayQueued(string name, QueueMode qm, PlayMode mode)
-		{
-			var s = this[name];
-			if (s == null) return null;
-			if (qm == QueueMode.PlayNow || !isPlaying) { Play(name, mode); return s; }
-			queue.Add(new KeyValuePair<AnimationState, QueueMode>(s, qm));
-			return s;
-		}
-		internal void Finished(AnimationState s)
-		{
-			if (queue.Count == 0 || states.Any(o => o != s && o.enabled)) return;
-			var next = queue[0].Key; queue.RemoveAt(0);
-			Play(next.name);
-		}
-		public void Stop() { queue.Clear(); foreach (var s in states) { s.enabled = false; s.time = 0f; } }
+		public void Stop() { foreach (var s in states) { s.enabled = false; s.time = 0f; } }
 		public void Stop(string name) { var s = this[name]; if (s != null) { s.enabled = false; s.time = 0f; } }
-		public void Sample() { }
 	}
 }

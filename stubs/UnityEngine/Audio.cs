@@ -8,7 +8,6 @@ namespace UnityEngine
 		public int channels { get; private set; } = 1;
 		public int frequency { get; private set; } = 44100;
 		public float length => frequency > 0 ? (float)samples / frequency : 0f;
-		public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool _3D, bool stream) => new AudioClip { name = name, samples = lengthSamples, channels = channels, frequency = frequency };
 	}
 
 	public sealed class AudioSource : Behaviour
@@ -19,12 +18,7 @@ namespace UnityEngine
 		public float volume { get { return vol; } set { vol = Mathf.Clamp01(value); } }
 		public float pitch { get; set; } = 1f;
 		public bool loop { get; set; }
-		public bool mute { get; set; }
-		public bool playOnAwake { get; set; } = true;
-		public int priority { get; set; } = 128;
 		public float pan { get; set; }
-		public float minDistance { get; set; } = 1f;
-		public float maxDistance { get; set; } = 500f;
 		float Elapsed => (Now - start) * Mathf.Abs(pitch);
 		bool Running => playing && clp != null && (loop || Elapsed < clp.length);
 		public bool isPlaying => (paused ? false : Running) || Now < oneShotEnd;
@@ -48,7 +42,6 @@ namespace UnityEngine
 		public void Pause() { if (Running && !paused) { pausedAt = Elapsed; paused = true; } }
 		public void PlayOneShot(AudioClip c) => PlayOneShot(c, 1f);
 		public void PlayOneShot(AudioClip c, float volumeScale) { if (c != null) oneShotEnd = Mathf.Max(oneShotEnd, Now + c.length / Mathf.Max(Mathf.Abs(pitch), 1e-6f)); }
-		public static void PlayClipAtPoint(AudioClip clip, Vector3 position) => PlayClipAtPoint(clip, position, 1f);
 		public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume)
 		{
 			if (clip == null) return;
@@ -63,6 +56,5 @@ namespace UnityEngine
 	public sealed class AudioListener : Behaviour
 	{
 		public static float volume { get; set; } = 1f;
-		public static bool pause { get; set; }
 	}
 }

@@ -20,7 +20,6 @@ namespace UnityEngine
 	{
 		internal bool done;
 		public bool isDone => done;
-		public float progress => done ? 1f : 0f;
 	}
 
 	public sealed class Coroutine : YieldInstruction

@@ -180,7 +180,6 @@ namespace UnityEngine
 		}
 
 		public static string TextField(Rect r, string text) => GUIRecorder.Field("textfield", r, text, -1);
-		public static string TextField(Rect r, string text, int maxLength) => GUIRecorder.Field("textfield", r, text, maxLength);
 		public static string TextArea(Rect r, string text) => GUIRecorder.Field("textarea", r, text, -1);
 		public static string PasswordField(Rect r, string password, char maskChar) => GUIRecorder.Field("password", r, password, -1);
 		public static float HorizontalSlider(Rect r, float value, float leftValue, float rightValue)

@@ -16,10 +16,6 @@ namespace UnityEngine
 	public struct Plane
 	{
 		Vector3 n; float dist;
-		public Plane(Vector3 inNormal, Vector3 inPoint) { n = inNormal.normalized; dist = -Vector3.Dot(n, inPoint); }
-		public Plane(Vector3 inNormal, float d) { n = inNormal.normalized; dist = d; }
-		public Vector3 normal { get { return n; } set { n = value; } }
-		public float distance { get { return dist; } set { dist = value; } }
 		public void SetNormalAndPosition(Vector3 inNormal, Vector3 inPoint) { n = inNormal.normalized; dist = -Vector3.Dot(n, inPoint); }
 		public bool Raycast(Ray ray, out float enter)
 		{
@@ -36,7 +32,6 @@ namespace UnityEngine
 		public Vector3 normal { get; set; }
 		public float distance { get; set; }
 		public Collider collider { get; set; }
-		public Rigidbody rigidbody => collider != null ? collider.attachedRigidbody : null;
 		public Transform transform => collider != null ? collider.transform : null;
 	}
 
@@ -51,7 +46,6 @@ namespace UnityEngine
 			for (int i = 0; i < project.Length; i++) names[8 + i] = project[i];
 		}
 		int mask;
-		public int value { get { return mask; } set { mask = value; } }
 		public static implicit operator int(LayerMask m) => m.mask;
 		public static implicit operator LayerMask(int i) => new LayerMask { mask = i };
 		public static int NameToLayer(string layerName) => Array.IndexOf(names, layerName);

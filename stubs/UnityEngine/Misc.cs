@@ -1,4 +1,4 @@
-// Stand-in for Unity's Handheld and Profiler (UnityEngine): movies and vibration are recorded, profiling answers sizes.
+// Stand-in for Unity's Handheld and Profiler (UnityEngine): movies are recorded, profiling answers sizes.
 using System.Collections.Generic;
 namespace UnityEngine
 {
@@ -6,14 +6,7 @@ namespace UnityEngine
 	{
 		/// <summary>Paths of the movies the code played, in order.</summary>
 		public static List<string> PlayedMovies { get; } = new List<string>();
-		public static int Vibrations { get; private set; }
-		public static bool PlayFullScreenMovie(string path) => PlayFullScreenMovie(path, Color.black, FullScreenMovieControlMode.Full, FullScreenMovieScalingMode.AspectFit);
-		public static bool PlayFullScreenMovie(string path, Color bgColor) => PlayFullScreenMovie(path, bgColor, FullScreenMovieControlMode.Full, FullScreenMovieScalingMode.AspectFit);
-		public static bool PlayFullScreenMovie(string path, Color bgColor, FullScreenMovieControlMode controlMode) => PlayFullScreenMovie(path, bgColor, controlMode, FullScreenMovieScalingMode.AspectFit);
 		public static bool PlayFullScreenMovie(string path, Color bgColor, FullScreenMovieControlMode controlMode, FullScreenMovieScalingMode scalingMode) { PlayedMovies.Add(path); return true; }
-		public static void Vibrate() { Vibrations++; }
-		public static void StartActivityIndicator() { }
-		public static void StopActivityIndicator() { }
 	}
 
 	public sealed class Profiler

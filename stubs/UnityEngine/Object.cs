@@ -12,7 +12,6 @@ namespace UnityEngine
 		string objName;
 
 		public virtual string name { get => objName; set => objName = value; }
-		public int GetInstanceID() => instanceId;
 		internal Object ShallowCopy() { var o = (Object)MemberwiseClone(); o.instanceId = ++nextId; return o; }
 		public override int GetHashCode() => instanceId;
 		public override bool Equals(object o) => o is Object other ? this == other : o == null && destroyed;

@@ -37,17 +37,13 @@ namespace UnityEngine
 		static T Get<T>(string key, T defaultValue) => Prefs.TryGetValue(key, out var v) && v is T t ? t : defaultValue;
 
 		public static void SetInt(string key, int value) => Set(key, value);
-		public static void SetFloat(string key, float value) => Set(key, value);
 		public static void SetString(string key, string value) => Set(key, value);
 		public static int GetInt(string key) => Get(key, 0);
 		public static int GetInt(string key, int defaultValue) => Get(key, defaultValue);
-		public static float GetFloat(string key) => Get(key, 0f);
-		public static float GetFloat(string key, float defaultValue) => Get(key, defaultValue);
 		public static string GetString(string key) => Get(key, "");
 		public static string GetString(string key, string defaultValue) => Get(key, defaultValue);
 		public static bool HasKey(string key) => Prefs.ContainsKey(key);
 		public static void DeleteKey(string key) { Prefs.Remove(key); Save(); }
-		public static void DeleteAll() { Prefs.Clear(); Save(); }
 
 		public static void Save() => File.WriteAllLines(FilePath, Prefs.Select(kv =>
 			(kv.Value is int ? "i" : kv.Value is float ? "f" : "s") + "\t" + Uri.EscapeDataString(kv.Key) + "\t"

@@ -13,17 +13,12 @@ namespace UnityEngine
 		public float y { get { return my; } set { my = value; } }
 		public float width { get { return mw; } set { mw = value; } }
 		public float height { get { return mh; } set { mh = value; } }
-		public Vector2 position { get { return new Vector2(mx, my); } set { mx = value.x; my = value.y; } }
-		public Vector2 size { get { return new Vector2(mw, mh); } set { mw = value.x; mh = value.y; } }
 		public Vector2 center { get { return new Vector2(mx + mw / 2f, my + mh / 2f); } set { mx = value.x - mw / 2f; my = value.y - mh / 2f; } }
 		public float xMin { get { return mx; } set { float xm = xMax; mx = value; mw = xm - mx; } }
 		public float yMin { get { return my; } set { float ym = yMax; my = value; mh = ym - my; } }
 		public float xMax { get { return mx + mw; } set { mw = value - mx; } }
 		public float yMax { get { return my + mh; } set { mh = value - my; } }
-		public Vector2 min { get { return new Vector2(xMin, yMin); } set { xMin = value.x; yMin = value.y; } }
-		public Vector2 max { get { return new Vector2(xMax, yMax); } set { xMax = value.x; yMax = value.y; } }
 		public bool Contains(Vector2 p) => p.x >= xMin && p.x < xMax && p.y >= yMin && p.y < yMax;
-		public bool Contains(Vector3 p) => Contains((Vector2)p);
 		public static bool operator ==(Rect a, Rect b) => a.Equals(b);
 		public static bool operator !=(Rect a, Rect b) => !a.Equals(b);
 		public bool Equals(Rect o) => mx.Equals(o.mx) && my.Equals(o.my) && mw.Equals(o.mw) && mh.Equals(o.mh);

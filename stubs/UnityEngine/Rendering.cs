@@ -8,8 +8,6 @@ namespace UnityEngine
 {
 	public enum TextureFormat { Alpha8 = 1, ARGB4444 = 2, RGB24 = 3, RGBA32 = 4, ARGB32 = 5, RGB565 = 7, DXT1 = 10, DXT5 = 12, RGBA4444 = 13, BGRA32 = 14, PVRTC_RGB2 = 30, PVRTC_RGBA2 = 31, PVRTC_RGB4 = 32, PVRTC_RGBA4 = 33, ETC_RGB4 = 34, ATC_RGB4 = 35, ATC_RGBA8 = 36 }
 	public enum RenderTextureFormat { ARGB32 = 0, Depth = 1, ARGBHalf = 2, Shadowmap = 3, RGB565 = 4, ARGB4444 = 5, ARGB1555 = 6, Default = 7, ARGB2101010 = 8, DefaultHDR = 9, ARGBFloat = 11, RGFloat = 12, RGHalf = 13, RFloat = 14, RHalf = 15, R8 = 16 }
-	public enum TextureWrapMode { Repeat = 0, Clamp = 1 }
-	public enum FilterMode { Point = 0, Bilinear = 1, Trilinear = 2 }
 	public enum CameraClearFlags { Skybox = 1, Color = 2, SolidColor = 2, Depth = 3, Nothing = 4 }
 
 	public class Renderer : Component
@@ -17,10 +15,6 @@ namespace UnityEngine
 		Material[] shared = new Material[0];
 		bool instanced;
 		public bool enabled { get; set; } = true;
-		public bool castShadows { get; set; } = true;
-		public bool receiveShadows { get; set; } = true;
-		public int sortingOrder { get; set; }
-		public bool isVisible => enabled && gameObject != null && gameObject.activeInHierarchy;
 		public virtual Bounds bounds
 		{
 			get
@@ -48,23 +42,16 @@ namespace UnityEngine
 	{
 		public Mesh sharedMesh { get; set; }
 		public Transform[] bones { get; set; } = new Transform[0];
-		public Bounds localBounds { get; set; }
 		public override Bounds bounds => sharedMesh != null ? new Bounds(transform.TransformPoint(sharedMesh.bounds.center), Vector3.Scale(sharedMesh.bounds.size, transform.lossyScale)) : base.bounds;
 	}
 	public class MeshFilter : Component
 	{
-		Mesh shared; bool instanced;
-		public Mesh sharedMesh { get { return shared; } set { shared = value; instanced = false; } }
-		public Mesh mesh
-		{
-			get { if (!instanced) { shared = shared != null ? shared.Copy() : new Mesh(); instanced = true; } return shared; }
-			set { shared = value; instanced = true; }
-		}
+		Mesh shared;
+		public Mesh sharedMesh { get { return shared; } set { shared = value; } }
 	}
 	public sealed class Mesh : Object
 	{
 		public Bounds bounds { get; set; }
-		internal Mesh Copy() { var m = (Mesh)MemberwiseClone(); m.name = name; return m; }
 	}
 
 	public class Shader : Object
@@ -83,7 +70,6 @@ namespace UnityEngine
 	{
 		readonly Dictionary<string, object> props = new Dictionary<string, object>();
 		Shader sh; int queue = -1;
-		public Material(Shader shader) { sh = shader; name = shader != null ? shader.name : ""; }
 		public Material(Material source) { sh = source.sh; queue = source.queue; name = source.name; foreach (var kv in source.props) props[kv.Key] = kv.Value; }
 		internal Material() { name = ""; }
 		public Shader shader { get { return sh; } set { sh = value; } }
@@ -95,7 +81,6 @@ namespace UnityEngine
 		public void SetColor(string n, Color c) { props[n] = c; }
 		public Color GetColor(string n) => Get(n, Color.white);
 		public void SetFloat(string n, float f) { props[n] = f; }
-		public float GetFloat(string n) => Get(n, 0f);
 		public void SetTexture(string n, Texture t) { props[n] = t; }
 		public Texture GetTexture(string n) => Get<Texture>(n, null);
 		public void SetTextureOffset(string n, Vector2 v) { props[n + "_ST_offset"] = v; }
@@ -107,8 +92,6 @@ namespace UnityEngine
 		protected int w, h;
 		public virtual int width { get { return w; } set { w = value; } }
 		public virtual int height { get { return h; } set { h = value; } }
-		public TextureWrapMode wrapMode { get; set; }
-		public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
 	}
 
 	public class Texture2D : Texture
@@ -117,19 +100,11 @@ namespace UnityEngine
 		internal Texture2D() : this(2, 2) { }
 		public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true) { }
 		public Texture2D(int width, int height, TextureFormat format, bool mipmap) { w = width; h = height; this.format = format; mipmapCount = mipmap ? 1 + (int)Math.Log(Math.Max(1, Math.Max(width, height)), 2) : 1; px = new Color[w * h]; }
-		public Texture2D(int width, int height, TextureFormat format, bool mipmap, bool linear) : this(width, height, format, mipmap) { }
 		public TextureFormat format { get; private set; }
 		public int mipmapCount { get; private set; }
 		public Color GetPixel(int x, int y) => px.Length == 0 ? Color.clear : px[Math.Min(Math.Max(y, 0), h - 1) * w + Math.Min(Math.Max(x, 0), w - 1)];
 		public void SetPixel(int x, int y, Color c) { if (x >= 0 && y >= 0 && x < w && y < h) px[y * w + x] = c; }
-		public Color[] GetPixels() => (Color[])px.Clone();
-		public Color[] GetPixels(int x, int y, int bw, int bh) { var r = new Color[bw * bh]; for (int j = 0; j < bh; j++) for (int i = 0; i < bw; i++) r[j * bw + i] = GetPixel(x + i, y + j); return r; }
-		public void SetPixels(Color[] colors) { Array.Copy(colors, px, Math.Min(colors.Length, px.Length)); }
-		public void SetPixels(int x, int y, int bw, int bh, Color[] colors) { for (int j = 0; j < bh; j++) for (int i = 0; i < bw; i++) SetPixel(x + i, y + j, colors[j * bw + i]); }
 		public void Apply() { }
-		public void Apply(bool updateMipmaps) { }
-		public void Apply(bool updateMipmaps, bool makeNoLongerReadable) { }
-		public bool Resize(int width, int height) { w = width; h = height; px = new Color[w * h]; return true; }
 		public void ReadPixels(Rect source, int destX, int destY) => ReadPixels(source, destX, destY, true);
 		public void ReadPixels(Rect source, int destX, int destY, bool recalculateMipMaps)
 		{
@@ -219,11 +194,8 @@ namespace UnityEngine
 		public int depth { get; set; }
 		public RenderTextureFormat format { get; set; }
 		public bool isCreated { get; private set; }
-		public bool Create() { isCreated = true; return true; }
 		public void Release() { isCreated = false; }
 		public static RenderTexture GetTemporary(int width, int height) => new RenderTexture(width, height, 0);
-		public static RenderTexture GetTemporary(int width, int height, int depth) => new RenderTexture(width, height, depth);
-		public static RenderTexture GetTemporary(int width, int height, int depth, RenderTextureFormat format) => new RenderTexture(width, height, depth, format);
 	}
 
 	public class Camera : Behaviour
@@ -313,26 +285,19 @@ namespace UnityEngine
 		// never null, as in Unity: the font's material until one is assigned
 		public Material material { get => mat ?? (mat = font != null && font.material != null ? font.material : new Material { name = "Font Material" }); set => mat = value; }
 		public Font font { get; set; }
-		public int fontSize { get; set; }
-		public Color color { get; set; } = Color.white;
 	}
 	public sealed class TextMesh : Component
 	{
 		public string text { get; set; } = "";
-		public Font font { get; set; }
-		public int fontSize { get; set; }
-		public Color color { get; set; } = Color.white;
 	}
 
 	public sealed class RenderSettings
 	{
 		public static bool fog { get; set; }
-		public static Color ambientLight { get; set; } = new Color(0.2f, 0.2f, 0.2f, 1f);
 	}
 	public static class Gizmos
 	{
 		public static Color color { get; set; } = Color.white;
-		public static Matrix4x4 matrix { get; set; } = Matrix4x4.identity;
 		public static void DrawWireSphere(Vector3 center, float radius) { }
 	}
 }

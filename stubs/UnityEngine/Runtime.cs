@@ -57,7 +57,6 @@ namespace UnityEngine
 		}
 
 		public static IReadOnlyList<GameObject> Roots => roots.ToArray();
-		public static int FrameCount => Time.frameCount;
 
 		/// <summary>A fresh world: every object dropped without callbacks, time, schedulers, caches, prefs, input and the platform setting reset.</summary>
 		public static void Reset()

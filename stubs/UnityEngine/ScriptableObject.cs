@@ -13,7 +13,6 @@ namespace UnityEngine
 			Runtime.CallMagic(o, "OnEnable");
 			return o;
 		}
-		public static ScriptableObject CreateInstance(string className) => CreateInstance(Runtime.FindType(className));
 		public static T CreateInstance<T>() where T : ScriptableObject => (T)CreateInstance(typeof(T));
 	}
 }
