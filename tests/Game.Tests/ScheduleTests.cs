@@ -117,17 +117,23 @@ reply Schedule Salary revPck_Salary byResult=1 dwMoney=500
 		}
 	}
 
+	// The planned month run to its end, where the second of the month's reward boxes is picked.
+	static void PickTheSecondRewardBox(Game game)
+	{
+		game.Do(Plan);
+		game.Do("click uiBtnConfirm", "click uiBtnStart");
+		Assert.True(Game.RunUntil(() => UIManager.Inst.ngRewardBox.box[1].GetComponent<BoxCollider>().enabled && UIManager.Inst.ngRewardBox.gameObject.activeInHierarchy), game.Screen);
+		game.Do("click box[1]");
+		Assert.True(Game.RunUntil(() => UIManager.Inst.ngRewardBox.button[1].activeInHierarchy), game.Screen);
+	}
+
 	// From the last of September the schedule ends on the first of October: the month end, then the kingdom's salary.
 	[Fact]
 	public void TheMonthEndsWithTheRewardBoxTheReportAndTheSalary()
 	{
 		using (var game = new Game(Login(271) + Tiara + Run + MonthEnd))
 		{
-			game.Do(Plan);
-			game.Do("click uiBtnConfirm", "click uiBtnStart");
-			Assert.True(Game.RunUntil(() => UIManager.Inst.ngRewardBox.box[1].GetComponent<BoxCollider>().enabled && UIManager.Inst.ngRewardBox.gameObject.activeInHierarchy), game.Screen);
-			game.Do("click box[1]");
-			Assert.True(Game.RunUntil(() => UIManager.Inst.ngRewardBox.button[1].activeInHierarchy), game.Screen);
+			PickTheSecondRewardBox(game);
 			Assert.True(game.Screen.Contains("3_amount: label \"300\"") && game.Screen.Contains("box[1]: sprite select"), game.Screen);
 			game.Do("click button[1]", "wait 2");
 			string report = game.Screen;
@@ -147,11 +153,7 @@ reply Schedule Salary revPck_Salary byResult=1 dwMoney=500
 	{
 		using (var game = new Game(Login(271) + Tiara + Run + MonthEnd))
 		{
-			game.Do(Plan);
-			game.Do("click uiBtnConfirm", "click uiBtnStart");
-			Assert.True(Game.RunUntil(() => UIManager.Inst.ngRewardBox.box[1].GetComponent<BoxCollider>().enabled && UIManager.Inst.ngRewardBox.gameObject.activeInHierarchy), game.Screen);
-			game.Do("click box[1]");
-			Assert.True(Game.RunUntil(() => UIManager.Inst.ngRewardBox.button[1].activeInHierarchy), game.Screen);
+			PickTheSecondRewardBox(game);
 			game.Do("click button[1]", "click btnClose", "click 1", "wait 1");
 			Assert.DoesNotContain("NGDialog", game.Screen);
 			Assert.DoesNotContain("<- 29 40 ", game.Log.ToString());
