@@ -102,15 +102,15 @@ reply Item Breaks revPck_ItemBreak sSlot=1 nItemID=2005003 sItemCount=1 byType=0
 "))
 		{
 			OpenPets(game);
-			game.Do("click Pet0", "click PetSelectObj/uiButtonEnchant");
+			game.Do("click Pet0", "click btnTooltip", "click btnReturn", "click Pet0", "click PetSelectObj/uiButtonEnchant");
 			Assert.True(game.Screen.Contains("uiLabelSuccessRate: label \"성공 확률 75% (+0%)\""), game.Screen);
 			game.Do("click ngEnchantPanel/uiButtonEnchant");
 			Assert.True(game.Sent(89, 13));
 			Answered(game, 89, 3);
 			See(game, "uiLabelEnchant: label \"+2\"");
-			string result = Part(game.Screen, "ngResultPanel");
+			string result = Part(game.Screen, "ngSelectPanel");
 			Assert.Contains("successObj", result);
-			Assert.Contains("uiLabelName: label \"하얀 강아지\"\n          uiLabelLevel: label \"Lv.3\"\n          uiLabelEnchant: label \"+2\"", result);
+			Assert.Contains("uiLabelName: label \"하얀 강아지\"\n        uiLabelLevel: label \"Lv.3\"\n        uiLabelEnchant: label \"+2\"", result);
 
 			game.Do("click successObj/btnConfirm");
 			Assert.Contains("uiLabelSuccessRate: label \"성공 확률 60% (+0%)\"", game.Screen);

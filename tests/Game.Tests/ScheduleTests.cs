@@ -98,6 +98,9 @@ reply Schedule Salary revPck_Salary byResult=1 dwMoney=500
 			Assert.True(game.Sent(29, 42));
 			Assert.True(Game.RunUntil(() => game.Log.ToString().Split("<- 29 87 ").Length == 3), game.Log.ToString());
 			Assert.Equal(typeof(GameRoom), Managers.Procedure.CurrentStateType);
+			// the days' "+N" labels have flown off the HUD
+			game.Do("wait 1");
+			Assert.DoesNotContain("delta:", game.Screen);
 		}
 	}
 
