@@ -31,6 +31,8 @@ reply Friend FriendList revPck_FriendList FriendInfoList[0].strAccount=friend01 
 	// KFGameReq's reply is the game type (DWORD) and the result (BYTE).
 	static string GameReq(int type) => "on Friend KFGameReq\nreply Friend KFGameReq revPck_BuyItemPay dwIndex=" + type + " byResult=1\n";
 
+	static int Marked() => Enumerable.Range(0, 25).Count(i => Player.Find("goGamePanel/Cube" + i, null).GetComponent<UISprite>().spriteName == "cube20");
+
 	static string Text(string name) => Player.Find(name, typeof(UILabel))?.GetComponent<UILabel>().text;
 
 	static void EnterLobby(Game game)
@@ -152,8 +154,23 @@ reply Friend KFGameTotalRank revPck_KFGameTotalRank KFTotalRankingList[0].dwReal
 			game.Do("click goGamePanel/" + cube.name);
 			Assert.Equal("176", Text("Game/txtScore"));
 			Assert.Equal("cube20", cube.GetComponent<UISprite>().spriteName);
+			// more goal pictures until a line is done: that tap scores its combo (176 for taps 1-5, 344 for 6-10...) and the line bonus
+			int taps = 1, score, marked;
+			do
+			{
+				string[] goals = { Player.Find("sprGoal[0]", null).GetComponent<UISprite>().spriteName, Player.Find("sprGoal[1]", null).GetComponent<UISprite>().spriteName };
+				cube = Enumerable.Range(0, 25).Select(i => Player.Find("goGamePanel/Cube" + i, null)).First(c => goals.Contains(c.GetComponent<UISprite>().spriteName));
+				(score, marked) = (int.Parse(Text("Game/txtScore").Replace(",", "")), Marked());
+				game.Do("click goGamePanel/" + cube.name);
+			} while (++taps < 25 && Marked() > marked);
+			Assert.Contains(int.Parse(Text("Game/txtScore").Replace(",", "")) - score - new[] { 176, 344, 776, 1456, 2453 }[(taps - 1) / 5], new[] { 5600, 17600 });
+			string final = Text("Game/txtScore");
+			// the opponent's line sends a missile at the player's board: the aim shows, the missile lands and the aim leaves
+			Assert.True(Game.RunUntil(() => Player.Find("Game/sprTarget", null) != null, 60), game.Screen);
+			game.Do("wait 1.5");
+			Assert.Null(Player.Find("Game/sprTarget", null));
 			game.Do("wait 61");
-			Assert.Equal("176", Text("panelResult/txtMyScore"));
+			Assert.Equal(final, Text("panelResult/txtMyScore"));
 			Assert.True(game.Sent(74, 107) && game.Sent(94, 32));
 		}
 	}
