@@ -89,15 +89,25 @@ namespace UnityEngine
 		// an asset field's "text" is its path under Resources; field=null leaves a reference empty.
 		static void SetValues(GameObject root, Component c, string args)
 		{
-			foreach (Match m in Regex.Matches(args, @"(\w+)(?:\[(\d+)\])?\s*=\s*(""[^""]*""|[^;]*)"))
+			foreach (Match m in Regex.Matches(args, @"(\w+)(?:\[(\d+)\](?:\.(\w+))?)?\s*=\s*(""[^""]*""|[^;]*)"))
 			{
-				string name = m.Groups[1].Value, raw = m.Groups[3].Value.Trim();
+				string name = m.Groups[1].Value, raw = m.Groups[4].Value.Trim();
 				int index = m.Groups[2].Success ? int.Parse(m.Groups[2].Value) : -1;
 				var f = c.GetType().GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.FlattenHierarchy);
 				var p = f == null ? c.GetType().GetProperty(name) : null;
 				Type ft = f?.FieldType ?? p?.PropertyType;
 				if (ft == null) { Debug.LogWarning("Prefab " + root.name + ": " + c.GetType().Name + " has no field " + name); continue; }
 				var whole = ft;
+				if (m.Groups[3].Success)
+				{
+					// "list[i].member=value": a member of an element of a list of plain items (an atlas's mSprites[0].name=...)
+					var items = (IList)(f != null ? f.GetValue(c) : p.GetValue(c)) ?? (IList)Activator.CreateInstance(whole);
+					while (items.Count <= index) items.Add(Activator.CreateInstance(Element(whole)));
+					var mf = items[index].GetType().GetField(m.Groups[3].Value);
+					mf.SetValue(items[index], raw.StartsWith("\"") ? raw.Substring(1, raw.Length - 2) : Convert.ChangeType(raw, mf.FieldType, System.Globalization.CultureInfo.InvariantCulture));
+					if (f != null) f.SetValue(c, items); else p.SetValue(c, items);
+					continue;
+				}
 				if (index >= 0 || (ft.IsGenericType && raw.Contains("#"))) ft = Element(ft);
 				object value;
 				if (raw.StartsWith("@") && raw.Contains("#"))

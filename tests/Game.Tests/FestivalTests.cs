@@ -24,6 +24,8 @@ reply Item OwnedMoney revPck_ItemMoney nMoney=2000 byType=0
 ";
 
 	const string Tiara = "on Character Select\nreply Schedule ActingPower revPck_ScheduleActPower wMaxActingPower=5 wActingPower=3 wRemainSec=0\n";
+	// Estimates that give PangPang reward level 3 (stage time and combo bonus, xml/PMMBene).
+	const string RewardLevel = "on Character Select\nreply MyInfo State revPck_MyInfoState arState[17]=120 arState[18]=90 arState[19]=60 arState[20]=50\n";
 	const string Friend = @"
 on Character Select
 reply Friend FriendList revPck_FriendList FriendInfoList[0].strAccount=friend01 FriendInfoList[0].strFamilyName=Maple FriendInfoList[0].dwKFGame2_Score=5000 FriendInfoList[0].strKFGame2DaughterName=Ivy
@@ -118,7 +120,7 @@ reply Friend KFGameTotalRank revPck_KFGameTotalRank KFTotalRankingList[0].dwReal
 	[Fact]
 	public void PangPangScoresHitClaysAndRecordsTheBestScore()
 	{
-		using (var game = new Game(Tiara + GameReq(1)))
+		using (var game = new Game(Tiara + RewardLevel + GameReq(1)))
 		{
 			EnterLobby(game);
 			game.Do("click tabPangPang", "click bt_Start");
@@ -129,6 +131,7 @@ reply Friend KFGameTotalRank revPck_KFGameTotalRank KFTotalRankingList[0].dwReal
 			int score = int.Parse(Text("Main/txt_Score"));
 			Assert.True(score > 0 && Player.Find("spr_Hp1", null) == null, game.Screen);
 			Assert.True(Game.RunUntil(() => Player.Find("Result/bt_Quit", null).GetComponent<UIButton>().isEnabled), game.Screen);
+			Assert.True(game.Screen.Contains("sprite iconCombo10") && game.Screen.Contains("sprite iconStage5"), game.Screen);
 			Assert.Equal(score.ToString("N0"), Text("Result/txt_TotalScore"));
 			Assert.True(game.Sent(74, 107));
 			game.Do("click Result/bt_Quit");

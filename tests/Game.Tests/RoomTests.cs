@@ -260,6 +260,26 @@ reply Item FamilyChange revPck_FamilyChange byResult={0} szName=Maple byMonth=2 
 	}
 
 	[Fact]
+	public void EachClothesButtonChangesThatPartsDesignForRuby()
+	{
+		string clothes = Game.NewPlayer.Replace("byEquipPetSlot=100", "byEquipPetSlot=100 EquipList[0].sSlot=8 EquipList[0].dwItemID=1080101 EquipList[1].sSlot=3 EquipList[1].dwItemID=1030001"
+			+ " EquipList[2].sSlot=7 EquipList[2].dwItemID=1070001 EquipList[3].sSlot=4 EquipList[3].dwItemID=1040001")
+			+ "on Item ChangeAppearance\nreply Item ChangeAppearance revPck_ChangeAppearance byResult=1\n";
+		using (var game = new Game(clothes, true, false))
+		{
+			int changes = 0;
+			foreach (var (button, design) in new[] { ("ChangeCloth01", "장미 드레스"), ("ChangeCloth02", "리본 모자"), ("ChangeCloth03", "레이스 캐미솔"), ("ChangeCloth04", "별 안경") })
+			{
+				game.Do("click Center", "click " + button, "click " + design, "click ChangeWnd/listenerOK", "run 5", "click MessageBox(Clone)/listenerOK");
+				changes++;
+				Assert.True(Game.RunUntil(() => game.Log.ToString().Split("<- 89 72 ").Length == changes + 1, 5), game.Screen);
+				Assert.True(Game.RunUntil(() => game.Screen.Contains("labelText: label \"" + StringDefine.Get(1077) + "\"")), game.Screen);
+				game.Do("click MessageBox(Clone)/listenerOK", "click Center");
+			}
+		}
+	}
+
+	[Fact]
 	public void TheBedsDesignIsChangedForRubyFromTheFurnitureLabels()
 	{
 		string bed = Game.NewPlayer.Replace("byEquipPetSlot=100", "byEquipPetSlot=100 EquipList[0].sSlot=13 EquipList[0].dwItemID=3130002 EquipList[0].sItemCount=1")
