@@ -24,12 +24,16 @@ reply Item OwnedMoney revPck_ItemMoney nMoney=2000 byType=0
 ";
 
 	const string Tiara = "on Character Select\nreply Schedule ActingPower revPck_ScheduleActPower wMaxActingPower=5 wActingPower=3 wRemainSec=0\n";
+	// Estimates that give PangPang reward level 3 (stage time and combo bonus, xml/PMMBene).
+	const string RewardLevel = "on Character Select\nreply MyInfo State revPck_MyInfoState arState[17]=120 arState[18]=90 arState[19]=60 arState[20]=50\n";
 	const string Friend = @"
 on Character Select
 reply Friend FriendList revPck_FriendList FriendInfoList[0].strAccount=friend01 FriendInfoList[0].strFamilyName=Maple FriendInfoList[0].dwKFGame2_Score=5000 FriendInfoList[0].strKFGame2DaughterName=Ivy
 ";
 	// KFGameReq's reply is the game type (DWORD) and the result (BYTE).
 	static string GameReq(int type) => "on Friend KFGameReq\nreply Friend KFGameReq revPck_BuyItemPay dwIndex=" + type + " byResult=1\n";
+
+	static int Marked() => Enumerable.Range(0, 25).Count(i => Player.Find("goGamePanel/Cube" + i, null).GetComponent<UISprite>().spriteName == "cube20");
 
 	static string Text(string name) => Player.Find(name, typeof(UILabel))?.GetComponent<UILabel>().text;
 
@@ -131,7 +135,7 @@ reply Friend KFGameTotalRank revPck_KFGameTotalRank KFTotalRankingList[0].dwReal
 	[Fact]
 	public void PangPangScoresHitClaysAndRecordsTheBestScore()
 	{
-		using (var game = new Game(Tiara + GameReq(1)))
+		using (var game = new Game(Tiara + RewardLevel + GameReq(1)))
 		{
 			EnterLobby(game);
 			game.Do("click tabPangPang", "click bt_Start");
@@ -149,6 +153,7 @@ reply Friend KFGameTotalRank revPck_KFGameTotalRank KFTotalRankingList[0].dwReal
 			int score = int.Parse(Text("Main/txt_Score"));
 			Assert.True(score > 0 && Player.Find("spr_Hp1", null) == null, game.Screen);
 			Assert.True(Game.RunUntil(() => Player.Find("Result/bt_Quit", null).GetComponent<UIButton>().isEnabled), game.Screen);
+			Assert.True(game.Screen.Contains("sprite iconCombo10") && game.Screen.Contains("sprite iconStage5"), game.Screen);
 			Assert.Equal(score.ToString("N0"), Text("Result/txt_TotalScore"));
 			Assert.True(game.Sent(74, 107));
 			game.Do("click Result/bt_Quit");
@@ -174,8 +179,23 @@ reply Friend KFGameTotalRank revPck_KFGameTotalRank KFTotalRankingList[0].dwReal
 			game.Do("click goGamePanel/" + cube.name);
 			Assert.Equal("176", Text("Game/txtScore"));
 			Assert.Equal("cube20", cube.GetComponent<UISprite>().spriteName);
+			// more goal pictures until a line is done: that tap scores its combo (176 for taps 1-5, 344 for 6-10...) and the line bonus
+			int taps = 1, score, marked;
+			do
+			{
+				string[] goals = { Player.Find("sprGoal[0]", null).GetComponent<UISprite>().spriteName, Player.Find("sprGoal[1]", null).GetComponent<UISprite>().spriteName };
+				cube = Enumerable.Range(0, 25).Select(i => Player.Find("goGamePanel/Cube" + i, null)).First(c => goals.Contains(c.GetComponent<UISprite>().spriteName));
+				(score, marked) = (int.Parse(Text("Game/txtScore").Replace(",", "")), Marked());
+				game.Do("click goGamePanel/" + cube.name);
+			} while (++taps < 25 && Marked() > marked);
+			Assert.Contains(int.Parse(Text("Game/txtScore").Replace(",", "")) - score - new[] { 176, 344, 776, 1456, 2453 }[(taps - 1) / 5], new[] { 5600, 17600 });
+			string final = Text("Game/txtScore");
+			// the opponent's line sends a missile at the player's board: the aim shows, the missile lands and the aim leaves
+			Assert.True(Game.RunUntil(() => Player.Find("Game/sprTarget", null) != null, 60), game.Screen);
+			game.Do("wait 1.5");
+			Assert.Null(Player.Find("Game/sprTarget", null));
 			game.Do("wait 61");
-			Assert.Equal("176", Text("panelResult/txtMyScore"));
+			Assert.Equal(final, Text("panelResult/txtMyScore"));
 			Assert.True(game.Sent(74, 107) && game.Sent(94, 32));
 		}
 	}
