@@ -9,6 +9,19 @@ namespace UnityEngine
 		public int frequency { get; private set; } = 44100;
 		public float length => frequency > 0 ? (float)samples / frequency : 0f;
 		public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool _3D, bool stream) => new AudioClip { name = name, samples = lengthSamples, channels = channels, frequency = frequency };
+
+		// a .wav file: its length from the RIFF header (format chunk, data chunk size)
+		internal void Read(byte[] b)
+		{
+			if (b.Length < 12 || System.Text.Encoding.ASCII.GetString(b, 0, 4) != "RIFF") return;
+			int bytesPerFrame = 0;
+			for (int at = 12; at + 8 <= b.Length; at += 8 + ((System.BitConverter.ToInt32(b, at + 4) + 1) & ~1))
+			{
+				string id = System.Text.Encoding.ASCII.GetString(b, at, 4);
+				if (id == "fmt ") { channels = System.BitConverter.ToInt16(b, at + 10); frequency = System.BitConverter.ToInt32(b, at + 12); bytesPerFrame = System.BitConverter.ToInt16(b, at + 20); }
+				else if (id == "data" && bytesPerFrame > 0) samples = System.BitConverter.ToInt32(b, at + 4) / bytesPerFrame;
+			}
+		}
 	}
 
 	public sealed class AudioSource : Behaviour

@@ -75,6 +75,7 @@ namespace UnityEngine
 			o.name = name;
 			if (bytes != null) type.GetMethod("LoadImage", new[] { typeof(byte[]) })?.Invoke(o, new object[] { bytes });
 			if (bytes != null && o is AnimationClip clip) clip.Read(Encoding.UTF8.GetString(bytes));
+			if (bytes != null && o is AudioClip audio) audio.Read(bytes);
 			return o;
 		}
 	}

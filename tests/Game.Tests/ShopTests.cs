@@ -49,7 +49,9 @@ on Item Use
 reply Item Breaks revPck_ItemBreak sSlot=0 nItemID=2035001 sItemCount=0 byType=0
 "))
 		{
-			game.Do("click menuStorage/go", "click Slot_000");
+			game.Do("click menuStorage/go");
+			Assert.True(UnityEngine.Object.FindObjectOfType<CharacterCustomizingEx>().GetComponentInChildren<Animation>().IsPlaying("Gact_Basic"));
+			game.Do("click Slot_000");
 			Assert.Contains("봄꽃 드레스", game.Screen);
 			game.Do("click btnEquip");
 			Until(game, () => Inventory.EquipItemList.ContainsKey(8));
