@@ -123,6 +123,39 @@ reply Battle NpcAttack revPck_BattleAction byHit=1 nDamage=7 battleArr[0].dwCurH
 		}
 	}
 
+	// With a sword: the swing sounds and leaves the blade's trail; the fireball flies to the slime and its hit lands the damage.
+	[Fact]
+	public void TheSwingAndTheFireballPlayTheirSoundsTrailAndMissile()
+	{
+		const string Sword = @"
+on Character Select
+reply Item Update revPck_ItemUpdate byType=20 sSlot=1 dwItemID=1010501 sItemCount=1
+on Battle UserAttack
+reply Battle UserAttack revPck_BattleAction byHit=1 nDamage=20 battleArr[0].dwCurHP=80 battleArr[0].dwCurMP=30 battleArr[1].dwCurHP=30 battleArr[1].dwCurMP=10
+on Battle UserMagicAttack
+reply Battle UserMagicAttack revPck_BattleAction byHit=1 nDamage=15 battleArr[0].dwCurHP=80 battleArr[0].dwCurMP=20 battleArr[1].dwCurHP=15 battleArr[1].dwCurMP=10
+";
+		using (var game = InBattle(Sword))
+		{
+			WeaponTrail trail = null;
+			Assert.True(Game.RunUntil(() => (trail = Object.FindObjectOfType<WeaponTrail>()) != null, 4), game.Screen);
+			Assert.Equal("Equip_1", trail.transform.parent.name);
+			Assert.Equal(0.85f, trail.height);
+			Assert.True(Game.RunUntil(() => GameObject.Find("Audio: Swing_Sword")?.GetComponent<AudioSource>().isPlaying == true, 1));
+			Assert.True(Game.RunUntil(() => Fighter(0).IsState(PlayerIdle.Instance) && Fighter(1).IsState(MonsterIdle.Instance), 4));
+			Assert.Null(Object.FindObjectOfType<WeaponTrail>());
+
+			game.Do("wait 0.5", "click btnMagic");
+			Assert.True(Game.RunUntil(() => GameObject.Find("FX_Fireball(Clone)") != null, 3), game.Screen);
+			Assert.True(Game.RunUntil(() => GameObject.Find("Audio: Skill_Fireball_Cast")?.GetComponent<AudioSource>().isPlaying == true, 1));
+			Assert.Equal(30, Fighter(1).HP);
+			Assert.True(Game.RunUntil(() => Fighter(1).IsState(MonsterDamage.Instance), 2));
+			Assert.Equal(15, Fighter(1).HP);
+			Assert.Null(GameObject.Find("FX_Fireball(Clone)"));
+			Assert.True(Game.RunUntil(() => GameObject.Find("FX_Fireball_hit(Clone)") != null, 1));
+		}
+	}
+
 	[Fact]
 	public void TheBattleEndsAfterTheFallWithTheRewardBoxOnAWinAndBackInTheFieldOnALoss()
 	{

@@ -89,6 +89,7 @@ public class AssetBundleLoader : MonoBehaviour
 
         AssetBundleManager.Instance.curLoading = string.Empty;
         AudioManager.Instance.LoadAudioClip();
+        WeaponLocusData.LocusDataInit();
         yield return null;
 
         UnsetRef();
