@@ -15,12 +15,12 @@ reply Friend FriendList revPck_FriendList
 reply Friend FriendInviteList revPck_FriendInviteList FriendInviteInfoList[0].strAccount=cara03 FriendInviteInfoList[0].strFamilyName=Carlisle FriendInviteInfoList[0].familyGrade=1
 ";
 
-	// Ashford's room (a bed to tidy) and the daughter's sizes, which going home reads.
+	// Ashford's room (a bed to tidy; her daughter hopes to be a lady, ending 103) and the daughter's sizes, which going home reads.
 	const string Visit = Friends + @"
 on Character Select
 reply MyInfo State revPck_MyInfoState arState2[0]=7800 arState2[1]=8200 arState2[2]=14200 arState2[3]=3900
 on Game 5
-reply Game 5 revPck_FriendVisit strAccount=amy01 strName=Ashford bySex=1 byFamilyRank=3 szDName=Lily byAge=12 byMonth=4 byDay=2 dwTargetEnding=1 fPosX=32
+reply Game 5 revPck_FriendVisit strAccount=amy01 strName=Ashford bySex=1 byFamilyRank=3 szDName=Lily byAge=12 byMonth=4 byDay=2 dwTargetEnding=103 fPosX=32
 	equipItem[6].dwItemID=1070001 equipItem[12].dwItemID=3130001
 ";
 
@@ -175,6 +175,9 @@ reply Rank 27 revPck_TotalRankUserInfo
 			Assert.Contains("labelUserName: label \"Lily\"", screen);
 			Assert.DoesNotContain("RoomMenu(Clone)", screen);
 			Assert.True(Managers.FriendRoomData.bIsFrienRoom);
+			game.Do("click Detail");
+			Assert.Contains("labelHope: label \"사교 평가\"\n      labelJob: label \"귀부인\"", game.Screen);
+			game.Do("click StatusDetail(Clone)/listenerClose");
 
 			game.Do("click 침대/spriteWork");
 			Answered(game, 73, 3);
@@ -263,9 +266,13 @@ reply Friend GuestBookNoticeWrite revPck_GuestBookNoticeWrite byResult=1 szNotic
 	[Fact]
 	public void AFriendAlreadyPesteredCannotBePesteredAgain()
 	{
-		using (var game = new Game(Visit.Replace("reply Friend FriendInviteList", "reply Friend PesterList revPck_PesterList PesterList[0].szAccount=amy01\nreply Friend FriendInviteList")))
+		using (var game = new Game(Visit.Replace("reply Friend FriendInviteList", "reply Friend PesterList revPck_PesterList PesterList[0].szAccount=amy01\nreply Friend FriendInviteList")
+			.Replace("dwTargetEnding=103", "dwTargetEnding=7")))
 		{
 			VisitAshford(game);
+			game.Do("click Detail");
+			Assert.Contains("labelJob: label \"마을 아가씨\"", game.Screen);
+			game.Do("click StatusDetail(Clone)/listenerClose");
 			game.Do("click goButtonPester");
 			Assert.Contains("btnPesterTiara: sprite, button off", game.Screen);
 			Assert.Contains("btnPesterRuby: sprite, button off", game.Screen);

@@ -260,9 +260,10 @@ reply Item FamilyChange revPck_FamilyChange byResult={0} szName=Maple byMonth=2 
 	}
 
 	[Fact]
-	public void TheBedsDesignIsChangedForRubyFromTheFurnitureLabels()
+	public void TheBedsDesignAndTheWallsColourAreChangedForRubyFromTheFurnitureLabels()
 	{
-		string bed = Game.NewPlayer.Replace("byEquipPetSlot=100", "byEquipPetSlot=100 EquipList[0].sSlot=13 EquipList[0].dwItemID=3130002 EquipList[0].sItemCount=1")
+		string bed = Game.NewPlayer.Replace("byEquipPetSlot=100", "byEquipPetSlot=100 EquipList[0].sSlot=13 EquipList[0].dwItemID=3130002 EquipList[0].sItemCount=1"
+			+ " EquipList[1].sSlot=11 EquipList[1].dwItemID=3110001 EquipList[1].sItemCount=1")
 			+ "on Item ChangeAppearance\nreply Item ChangeAppearance revPck_ChangeAppearance byResult=1\n";
 		using (var game = new Game(bed, true, false))
 		{
@@ -276,6 +277,18 @@ reply Item FamilyChange revPck_FamilyChange byResult={0} szName=Maple byMonth=2 
 			Assert.True(game.Sent(89, 72));
 			Assert.True(Game.RunUntil(() => game.Screen.Contains("labelText: label \"" + StringDefine.Get(1077) + "\"")));
 			Assert.DoesNotContain("ChangeWnd", game.Screen);
+
+			game.Do("click MessageBox(Clone)/listenerOK", "click 벽지");
+			Assert.Contains("labelTitle: label \"벽지\"", game.Screen);
+			Assert.Contains("MyRoom_Wall_02: button", game.Screen);
+			Color wall = EnvHouseCommon.cColorWall;
+			game.Do("click toggle[0]", "click selColor");
+			Assert.Contains("objColorWheel", game.Screen);
+			Assert.NotEqual(wall, EnvHouseCommon.cColorWall);
+			game.Do("click ChangeWnd/listenerOK", "run 5");
+			Assert.Contains("벽지의 모양을 루비 5개로 바꾸시겠습니까?", game.Screen);
+			game.Do("click MessageBox(Clone)/listenerOK");
+			Assert.True(game.Sent(89, 76));
 		}
 	}
 }

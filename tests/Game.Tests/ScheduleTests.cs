@@ -142,17 +142,20 @@ reply Schedule Salary revPck_Salary byResult=1 dwMoney=500
 		}
 	}
 
+	// A box of ruby this time: the report lists it; putting off the salary question sends nothing.
 	[Fact]
-	public void PuttingOffTheSalaryQuestionEndsTheDialogWithoutARequest()
+	public void ARubyBoxIsReportedAndPuttingOffTheSalaryEndsTheDialogWithoutARequest()
 	{
-		using (var game = new Game(Login(271) + Tiara + Run + MonthEnd))
+		using (var game = new Game(Login(271) + Tiara + Run + MonthEnd.Replace("byType1=2 dwAmlunt1=300", "byType1=4 dwAmlunt1=3")))
 		{
 			game.Do(Plan);
 			game.Do("click uiBtnConfirm", "click uiBtnStart");
 			Assert.True(Game.RunUntil(() => UIManager.Inst.ngRewardBox.box[1].GetComponent<BoxCollider>().enabled && UIManager.Inst.ngRewardBox.gameObject.activeInHierarchy), game.Screen);
 			game.Do("click box[1]");
 			Assert.True(Game.RunUntil(() => UIManager.Inst.ngRewardBox.button[1].activeInHierarchy), game.Screen);
-			game.Do("click button[1]", "click btnClose", "click 1", "wait 1");
+			game.Do("click button[1]", "wait 2");
+			Assert.Contains("labelTitle: label \"루비\"\n            labelValue: label \"3\"", game.Screen);
+			game.Do("click btnClose", "click 1", "wait 1");
 			Assert.DoesNotContain("NGDialog", game.Screen);
 			Assert.DoesNotContain("<- 29 40 ", game.Log.ToString());
 		}

@@ -37,6 +37,7 @@ reply Item Inventory revPck_Inventory dwGold=1500
 	public void StorageEquipsSellsAndUsesTheBagsItems()
 	{
 		using (var game = new Game(Bag + @"
+reply Item Update revPck_ItemUpdate byType=0 sSlot=2 dwItemID=1160001 sItemCount=1
 on Item Move
 reply Item Move revPck_ItemMove fromType=0 fromSlot=0 fromItemID=1080101 toType=20 toSlot=8
 on StoreTran Sell
@@ -63,6 +64,11 @@ reply Item Breaks revPck_ItemBreak sSlot=0 nItemID=2035001 sItemCount=0 byType=0
 			game.Do("click MessageBox(Clone)/listenerOK");
 			Shows(game, "labelGold: label \"1,550\"");
 			Until(game, () => Inventory.InvenList[1].sItemCount == 1);
+
+			game.Do("click Slot_002", "click btnSell");
+			Assert.Contains("labelInfoInven: label \"가죽 구두\\n[FFFFFF]판매 가격: 50골드\"", game.Screen);
+			game.Do("click MessageBox(Clone)/listenerOK");
+			Until(game, () => Asked(game, 99, 3) == 2);
 
 			game.Do("click objAlignItem");
 			Until(game, () => Inventory.InvenList.ContainsKey(0));
@@ -187,7 +193,7 @@ reply MyInfo VIPLevel revPck_EventPicture byValue=1
 reply Item RulletCoin revPck_ItemRulletCoin nCoin=1
 on Item RulletStart
 reply Item RulletCoin revPck_ItemRulletCoin nCoin=0
-reply Item RulletStart revPck_ItemRullet byResult=5
+reply Item RulletStart revPck_ItemRullet byResult=12
 on Item BuyRulletCoin
 reply Item Ruby revPck_ItemRuby nRubyCount=47
 reply Item RulletCoin revPck_ItemRulletCoin nCoin=1
@@ -200,8 +206,8 @@ reply Item BuyRulletCoin revPck_ItemBuyRulletCoin bySuccess=1
 			Shows(game, "labelRouletteCoin: label \"0\"");
 			Assert.Contains("uiButtonStart: sprite, button off", game.Screen);
 			Shows(game, "룰렛 보상");
-			Assert.Equal(1800, Managers.FamilyData.gold);
-			Assert.Contains("labelGold: label \"1,800\"", game.Screen);
+			Assert.Equal(53, Managers.FamilyData.ruby);
+			Assert.Contains("labelTitle: label \"루비\"\n            labelValue: label \"3\"", game.Screen);
 
 			game.Do("click listenerReward", "click btnRouletteCoin", "click uiChargeType1", "click btnChargeOk");
 			Shows(game, "labelRouletteCoin: label \"1\"");

@@ -167,7 +167,12 @@ reply 17 8 revPck_EventStart dwEventIndex=1 dwNPCID=0
 	[Fact]
 	public void TheAlbumAndPetTutorialsShowTheWayOnTheFirstVisit()
 	{
-		using (var game = new Game("on EndingBrowse ReadAlbum\nreply EndingBrowse ReadAlbum revPck_EndingReadAlbum listAlbumInfo[0].endingId=204 listAlbumInfo[0].daughterName=Lily\n"))
+		using (var game = new Game(@"
+on EndingBrowse ReadAlbum
+reply EndingBrowse ReadAlbum revPck_EndingReadAlbum listAlbumInfo[0].endingId=103 listAlbumInfo[0].daughterName=Lily
+on EndingBrowse ReadSingleEnding
+reply EndingBrowse ReadBrowse revPck_EndingHighScores szAccount=player1 topRankList[0].familyName=Rosewood topRankList[0].name=Lily topRankList[0].endingIdex=103 topRankList[0].jobScore=520
+"))
 		{
 			game.Do("click menuAlbum/go");
 			Shows(game, "앨범에서는 지금까지의 딸들을 볼 수 있어요.");
@@ -176,7 +181,11 @@ reply 17 8 revPck_EventStart dwEventIndex=1 dwNPCID=0
 			game.Do("click ButtonCollider00");
 			Shows(game, "labelDaughterName: label \"Lily\"");
 			Assert.Contains("엔딩을 맞은 딸을 고르면", game.Screen);
-			game.Do("click listenerScreen", "click btnClose", "wait 1", "click menuAlbum/go");
+			Assert.Contains("labelTitle: label \"귀부인\"", game.Screen);
+			game.Do("click listenerScreen", "click baseAlbumCardItem(Clone)", "click btnResult");
+			Shows(game, "uiLabelEstimate: label \"귀부인\"");
+			Shows(game, "uiLabelScore: label \"520\"\n        uiSpriteGrade: sprite MUI_grademark03");
+			game.Do("click EndingResult_Panel(Clone)/btnClose", "click btnClose", "wait 1", "click menuAlbum/go");
 			Assert.False(Managers.uiDialog.active);
 
 			game.Do("click btnClose", "wait 1", "click menuPet/go", "click listenerScreen", "click listenerScreen");
@@ -228,11 +237,13 @@ reply EndingBrowse ReadCollection revPck_ReadCollection listCollection[0].dwEndi
 			string screen = game.Screen;
 			foreach (string text in new[] { "\"궁정 요리장\"", "\"성실한 빵집 주인\"", "\"살림 솜씨가 뛰어난 딸\"", "\"320\"", "\"450\"", "\"210\"" })
 				Assert.Contains(text, screen);
+			Assert.Contains("uiLabelScore: label \"320\"\n        uiSpriteGrade: sprite MUI_grademark02", screen);
+			Assert.Contains("uiLabelScore: label \"450\"\n        uiSpriteGrade: sprite MUI_grademark04", screen);
 			Assert.True(File.Exists(Path.Combine(game.Data, "Persistent", "capture_for_post_story.png")));
 
 			game.Do("click EndingResult_Panel(Clone)/btnClose");
 			Assert.True(game.Sent(30, 1));
-			Shows(game, "labelCollectionCount: label \"1 / 2\"");
+			Shows(game, "labelCollectionCount: label \"1 / 6\"");
 			Assert.Contains("jobRanks[1]", game.Screen);
 		}
 	}
