@@ -61,6 +61,8 @@ reply Item PetSummon revPck_ItemPetSummon dwItem=50001 bySlot=0 byResult=1
 			See(game, "uiLabelState: label \"데리고 다니는 중\"");
 			Assert.Equal(0, Managers.FamilyData.byEquipPetSlot);
 			Assert.Contains("uiButtonSell: sprite, button off", game.Screen);
+			game.Do("click btnPetCount");
+			Assert.Contains("루비 5개로 펫 자리를 하나 늘리시겠습니까?", game.Screen);
 		}
 	}
 
@@ -123,7 +125,9 @@ reply Item Breaks revPck_ItemBreak sSlot=1 nItemID=2005003 sItemCount=1 byType=0
 		using (var game = new Game(Pets.Replace("EquipList[1].dwItemID=2005003", "EquipList[1].dwItemID=1080101")))
 		{
 			OpenPets(game);
-			game.Do("click Pet0", "click PetSelectObj/uiButtonEnchant", "click ngEnchantPanel/uiButtonEnchant");
+			game.Do("click Pet1", "click PetSelectObj/uiButtonEnchant");
+			Assert.Contains("uiLabelSuccessRate: label \"성공 확률 90% (+0%)\"", game.Screen);
+			game.Do("click ngEnchantPanel/uiButtonEnchant");
 			Assert.Contains("신석이 없습니다. 상점으로 가시겠습니까?", game.Screen);
 			game.Do("click MessageBox(Clone)/listenerOK", "wait 1.5");
 			Assert.DoesNotContain("<- 89 13 ", game.Log.ToString());

@@ -135,6 +135,9 @@ reply MyInfo State revPck_MyInfoState arState[1]=120 arState[2]=80 arState[3]={0
 			{
 				game.Do("click menuHopeGuide/go");
 				Assert.Contains("지능 300 이상", game.Screen);
+				game.Do("click grid[1]/AbilityItem(Clone)");
+				Assert.Contains("labelhelpInfo: label \"마법 수업을 들으면 마법기술이 올라요.\"", game.Screen);
+				game.Do("click grid[1]/AbilityItem(Clone)");
 				game.Do("click immEnding", "click listenerOK", "wait 0.3");
 				if (expected != null)
 				{

@@ -240,8 +240,9 @@ reply Item Gacha revPck_ItemGacha wSlot=2 gachaItemList[0].dwItemID=1080101
 	{
 		using (var game = new Game(Bag + @"
 reply Game 13 revPck_LoadLetter byType=1
-	LetterList[0].dwID=7 LetterList[0].strSenderAccount=friend02 LetterList[0].strSenderName=Daisy LetterList[0].wType=1
-	LetterList[0].dwItem1=2035001 LetterList[0].wItem1Count=2 LetterList[0].dwExpireTime=4380
+	LetterList[0].dwID=6 LetterList[0].strSenderAccount=friend02 LetterList[0].strSenderName=Daisy LetterList[0].wType=4 LetterList[0].dwRuby=3 LetterList[0].dwExpireTime=4380
+	LetterList[1].dwID=7 LetterList[1].strSenderAccount=friend02 LetterList[1].strSenderName=Daisy LetterList[1].wType=1
+	LetterList[1].dwItem1=2035001 LetterList[1].wItem1Count=2 LetterList[1].dwExpireTime=4380
 reply Game 13 revPck_LoadLetter byType=2
 	LetterList[0].dwID=9 LetterList[0].strSenderAccount=friend02 LetterList[0].strSenderName=Daisy LetterList[0].wType=100
 	LetterList[0].byNotice=1 LetterList[0].strMsg=""내일 놀러 갈게!"" LetterList[0].dwExpireTime=600
@@ -255,6 +256,7 @@ reply Game 15 revPck_SendLetter byResult=0
 		{
 			game.Do("click goMail");
 			Assert.Contains("Daisy님이 보낸 선물", game.Screen);
+			Assert.Contains("Daisy님이 루비 3개를 보냈습니다.", game.Screen);
 			game.Do("click baseMailItem(Clone)");
 			Until(game, () => !game.Screen.Contains("Daisy님이 보낸 선물"));
 			Assert.Equal(5, Inventory.InvenList[1].sItemCount);
