@@ -281,7 +281,9 @@ reply Item FamilyChange revPck_FamilyChange byResult={0} szName=Maple byMonth=2 
 			Assert.True(Game.RunUntil(() => game.Screen.Contains("labelText: label \"" + StringDefine.Get(1077) + "\"")));
 			Assert.DoesNotContain("ChangeWnd", game.Screen);
 
-			game.Do("click MessageBox(Clone)/listenerOK", "click 벽지");
+			game.Do("click MessageBox(Clone)/listenerOK", "click 벽난로");
+			Assert.Contains("벽돌 벽난로: button", game.Screen);
+			game.Do("click ChangeWnd/listenerClose", "click 벽지");
 			Assert.Contains("labelTitle: label \"벽지\"", game.Screen);
 			Assert.Contains("MyRoom_Wall_02: button", game.Screen);
 			Color wall = EnvHouseCommon.cColorWall;
