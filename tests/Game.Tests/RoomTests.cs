@@ -135,6 +135,9 @@ reply MyInfo State revPck_MyInfoState arState[1]=120 arState[2]=80 arState[3]={0
 			{
 				game.Do("click menuHopeGuide/go");
 				Assert.Contains("지능 300 이상", game.Screen);
+				game.Do("click grid[1]/AbilityItem(Clone)");
+				Assert.Contains("labelhelpInfo: label \"마법 수업을 들으면 마법기술이 올라요.\"", game.Screen);
+				game.Do("click grid[1]/AbilityItem(Clone)");
 				game.Do("click immEnding", "click listenerOK", "wait 0.3");
 				if (expected != null)
 				{
@@ -308,9 +311,10 @@ reply Item FamilyChange revPck_FamilyChange byResult={0} szName=Maple byMonth=2 
 	}
 
 	[Fact]
-	public void TheBedsDesignIsChangedForRubyFromTheFurnitureLabels()
+		public void TheBedsDesignAndTheWallsColourAreChangedForRubyFromTheFurnitureLabels()
 	{
-		string bed = Game.NewPlayer.Replace("byEquipPetSlot=100", "byEquipPetSlot=100 EquipList[0].sSlot=13 EquipList[0].dwItemID=3130002 EquipList[0].sItemCount=1")
+		string bed = Game.NewPlayer.Replace("byEquipPetSlot=100", "byEquipPetSlot=100 EquipList[0].sSlot=13 EquipList[0].dwItemID=3130002 EquipList[0].sItemCount=1"
+			+ " EquipList[1].sSlot=11 EquipList[1].dwItemID=3110001 EquipList[1].sItemCount=1")
 			+ "on Item ChangeAppearance\nreply Item ChangeAppearance revPck_ChangeAppearance byResult=1\n";
 		using (var game = new Game(bed, true, false))
 		{
@@ -324,6 +328,20 @@ reply Item FamilyChange revPck_FamilyChange byResult={0} szName=Maple byMonth=2 
 			Assert.True(game.Sent(89, 72));
 			Assert.True(Game.RunUntil(() => game.Screen.Contains("labelText: label \"" + StringDefine.Get(1077) + "\"")));
 			Assert.DoesNotContain("ChangeWnd", game.Screen);
+
+			game.Do("click MessageBox(Clone)/listenerOK", "click 벽난로");
+			Assert.Contains("벽돌 벽난로: button", game.Screen);
+			game.Do("click ChangeWnd/listenerClose", "click 벽지");
+			Assert.Contains("labelTitle: label \"벽지\"", game.Screen);
+			Assert.Contains("MyRoom_Wall_02: button", game.Screen);
+			Color wall = EnvHouseCommon.cColorWall;
+			game.Do("click toggle[0]", "click selColor");
+			Assert.Contains("objColorWheel", game.Screen);
+			Assert.NotEqual(wall, EnvHouseCommon.cColorWall);
+			game.Do("click ChangeWnd/listenerOK", "run 5");
+			Assert.Contains("벽지의 모양을 루비 5개로 바꾸시겠습니까?", game.Screen);
+			game.Do("click MessageBox(Clone)/listenerOK");
+			Assert.True(game.Sent(89, 76));
 		}
 	}
 }
