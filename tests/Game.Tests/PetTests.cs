@@ -61,6 +61,9 @@ reply Item PetSummon revPck_ItemPetSummon dwItem=50001 bySlot=0 byResult=1
 			See(game, "uiLabelState: label \"데리고 다니는 중\"");
 			Assert.Equal(0, Managers.FamilyData.byEquipPetSlot);
 			Assert.Contains("uiButtonSell: sprite, button off", game.Screen);
+			game.Do("click btnPetCount");
+			Assert.Contains("루비 5개로 펫 자리를 하나 늘리시겠습니까?", game.Screen);
+			game.Do("click MessageBox(Clone)/listenerCancel");
 
 			// the bluebird is dragged into the room: its place is sent and it stays there
 			game.Do("click Pet1", "click uiButtonPosition", "drag positionItem 8 0");
@@ -68,8 +71,6 @@ reply Item PetSummon revPck_ItemPetSummon dwItem=50001 bySlot=0 byResult=1
 			game.Do("wait 1");
 			Assert.DoesNotContain("Pet_Position(Clone)", game.Screen);
 			Assert.True(EntityMgr.Instance.petContainer.Contains(1));
-			game.Do("click btnPetCount");
-			Assert.Contains("루비 5개로 펫 자리를 하나 늘리시겠습니까?", game.Screen);
 		}
 	}
 

@@ -51,7 +51,7 @@ reply Schedule EnterManConnection revPck_EnterManConnection byPrince=0
 			Assert.Contains("Olive와 함께 왕궁에 인사를 드리러 갑니다.", game.Screen);
 			game.Do("click listenerScreen");
 			Assert.True(game.Sent(29, 13));
-			Shows(game, "왕궁 사람들에게 인사한다");
+			Shows(game, "아빠를 만나서 정말 기뻤어요.");
 		}
 	}
 
