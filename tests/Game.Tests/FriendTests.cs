@@ -255,7 +255,7 @@ reply Friend GuestBookNoticeWrite revPck_GuestBookNoticeWrite byResult=1 szNotic
 			game.Do("type inputNotice Open house today");
 			Answered(game, 74, 118);
 			See(game, "labelTextNotice: label \"Open house today\"");
-			Assert.Equal("Open house today", Managers.FamilyData.szGuestBookNotice);
+			Assert.True(Game.RunUntil(() => Managers.FamilyData.szGuestBookNotice == "Open house today", 5), Managers.FamilyData.szGuestBookNotice);
 		}
 	}
 
