@@ -105,6 +105,16 @@ reply MyInfo State revPck_MyInfoState arState[1]=120 arState[2]=80 arState[3]={0
 		}
 	}
 
+	// A blessing the server gives shows its icon and its count beside the HUD's equipment.
+	[Fact]
+	public void ABuffFromTheServerShowsItsIconAndCountOnTheHUD()
+	{
+		using (var game = new Game("on Character Select\nreply MyInfo Buff revPck_MyInfoBuff byType=1 dwBuffID=3 byCnt=2\n"))
+		{
+			Assert.True(Game.RunUntil(() => game.Screen.Contains("image: sprite MUI_buff03\n          label: label \"2\"")), game.Screen);
+		}
+	}
+
 	[Fact]
 	public void TheStatusSheetAndTheFamilySheetShowTheDaughterAndTheFamily()
 	{
