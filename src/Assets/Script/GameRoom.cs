@@ -183,7 +183,8 @@ public class GameRoom : MonoBehaviour
 		user.nCustomLib = (int)child.nCustomLib;
 		user.nFaceType = (int)child.nCustomFace | ((int)child.nCustomEyeBrowClr << 4);
 		foreach (EquipItem item in EntityMgr.Instance.playerInventory.EquipItemList.Values)
-			user.EquipList.Add(item);
+			if (!EnvHouseCommon.IsFurnitureItem(item.dwItemID) && !EnvHouseCommon.IsInteriorMaterialItem(item.dwItemID))
+				user.EquipList.Add(item);
 
 		EntityMyself myself = new EntityMyself();
 		myself.EntityCharBuild(user);
