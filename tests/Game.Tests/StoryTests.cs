@@ -196,6 +196,7 @@ reply EndingBrowse ReadBrowse revPck_EndingHighScores szAccount=player1 topRankL
 			Shows(game, "labelDaughterName: label \"Lily\"");
 			Assert.Contains("엔딩을 맞은 딸을 고르면", game.Screen);
 			Assert.Contains("labelTitle: label \"귀부인\"", game.Screen);
+			Shows(game, "texture: texture EndingAtlas_20");
 			game.Do("click listenerScreen", "click baseAlbumCardItem(Clone)", "click btnResult");
 			Shows(game, "uiLabelEstimate: label \"귀부인\"");
 			Shows(game, "uiLabelScore: label \"520\"\n        uiSpriteGrade: sprite MUI_grademark03");
@@ -247,13 +248,13 @@ reply EndingBrowse ReadBrowse revPck_EndingHighScores szAccount=player1 topRankL
 on Character Select
 reply Ending Schedule revPck_Cure
 on Ending TempEnding_Start
-reply Ending TempEnding_Start revPck_Ending wEndingId=204 wWeddingId=12 nDaughterScore=320 nJobScore=450 nWeddingScore=210 nItemScore=150 nTotalScore=1130
+reply Ending TempEnding_Start revPck_Ending wEndingId=203 wWeddingId=1 nDaughterScore=320 nJobScore=450 nWeddingScore=210 nItemScore=150 nTotalScore=1130
 on EndingBrowse ReadSingleEnding
-reply EndingBrowse ReadBrowse revPck_EndingHighScores szAccount=player1 topRankList[0].familyName=Rosewood topRankList[0].name=Olive topRankList[0].endingIdex=204
+reply EndingBrowse ReadBrowse revPck_EndingHighScores szAccount=player1 topRankList[0].familyName=Rosewood topRankList[0].name=Olive topRankList[0].endingIdex=203
 on Ending Start
 reply Ending Start revPck_Cure
 on EndingBrowse ReadCollection
-reply EndingBrowse ReadCollection revPck_ReadCollection listCollection[0].dwEndingIndex=204 listCollection[0].szName=Olive
+reply EndingBrowse ReadCollection revPck_ReadCollection listCollection[0].dwEndingIndex=203 listCollection[0].szName=Olive
 "))
 		{
 			Assert.True(Game.RunUntil(() => UIManager.Inst.ngStatus.EndingButtonObj.activeInHierarchy, 10));
@@ -262,7 +263,7 @@ reply EndingBrowse ReadCollection revPck_ReadCollection listCollection[0].dwEndi
 			Assert.True(game.Sent(30, 5));
 			Shows(game, "uiLabelScore: label \"1130\"");
 			string screen = game.Screen;
-			foreach (string text in new[] { "\"궁정 요리장\"", "\"성실한 빵집 주인\"", "\"살림 솜씨가 뛰어난 딸\"", "\"320\"", "\"450\"", "\"210\"" })
+			foreach (string text in new[] { "\"왕비\"", "\"왕자님\"", "\"사교계의 꽃인 딸\"", "\"320\"", "\"450\"", "\"210\"" })
 				Assert.Contains(text, screen);
 			Assert.Contains("uiLabelScore: label \"320\"\n        uiSpriteGrade: sprite MUI_grademark02", screen);
 			Assert.Contains("uiLabelScore: label \"450\"\n        uiSpriteGrade: sprite MUI_grademark04", screen);
