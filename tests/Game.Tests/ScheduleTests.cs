@@ -60,7 +60,7 @@ reply Schedule Salary revPck_Salary byResult=1 dwMoney=500
 	[Fact]
 	public void TheFieldTabOpensTheStagesReachedAndAMonthPlannedOnTheCalendarIsSentToTheServer()
 	{
-		using (var game = new Game(Login() + Tiara + Training))
+		using (var game = new Game(Login() + Tiara + Training + "reply Friend FriendList revPck_FriendList FriendInfoList[0].strAccount=amy01 FriendInfoList[0].strFamilyName=Ashford FriendInfoList[0].familyGrade=3\n"))
 		{
 			game.Do("click CalendarObj", "click uiBtnClose", "click CalendarObj");
 			Assert.Contains("btnEdu", game.Screen);
@@ -71,7 +71,9 @@ reply Schedule Salary revPck_Salary byResult=1 dwMoney=500
 			game.Do(Plan.Skip(1).ToArray());
 			string screen = game.Screen;
 			Assert.True(screen.Contains("sprite Schedule_Housework") && screen.Contains("sprite Schedule_Inn") && screen.Contains("sprite Schedule_Science"), screen);
-			game.Do("click uiBtnConfirm", "click uiBtnStart");
+			game.Do("click uiBtnConfirm");
+			Assert.Contains("Tooltip: label \"도움을 받으면 이번 달 스케줄 성공이 2번 늘어납니다.\"", game.Screen);
+			game.Do("click uiBtnStart");
 			Assert.True(game.Sent(29, 86));
 			Assert.Equal((10141, 10341, 20141), (Managers.FamilyData.dwSchedule1, Managers.FamilyData.dwSchedule2, Managers.FamilyData.dwSchedule3));
 			Assert.DoesNotContain("MonthlySchedule_Panel", game.Screen);
