@@ -128,6 +128,19 @@ reply Item Move revPck_ItemMove fromType=0 fromSlot=2 fromItemID=1080101 toType=
 	}
 
 	[Fact]
+	public void TheFurnitureTabSellsAFloorForGold()
+	{
+		using (var game = new Game(Bag))
+		{
+			game.Do("click menuShop/go", "click tabFurniture");
+			game.Do("click 06 3120001");
+			Assert.Contains("따뜻한 느낌의 나무 바닥.", game.Screen);
+			game.Do("click listenerBuy");
+			Until(game, () => Asked(game, 99, 2) == 1);
+		}
+	}
+
+	[Fact]
 	public void TheShopRefusesWhatTheMoneyTheBagOrTheEventLimitCannotCover()
 	{
 		using (var game = new Game(Bag + @"
