@@ -235,6 +235,10 @@ reply Item BuyRulletCoin revPck_ItemBuyRulletCoin bySuccess=1
 	{
 		using (var game = new Game(Bag + @"
 reply Item Update revPck_ItemUpdate byType=0 sSlot=2 dwItemID=2038001 sItemCount=2
+reply Item MaxInven revPck_ItemMaxInven nMaxInvenCount=2
+on Item BuyAddMaxInvenSlot
+reply Item MaxInven revPck_ItemMaxInven nMaxInvenCount=3
+reply Item BuyAddMaxInvenSlot revPck_ItemAddMaxInvenSlot byResult=1
 on Item Gacha
 reply Item Breaks revPck_ItemBreak sSlot=2 nItemID=2038001 sItemCount=1 byType=0
 reply Item Update revPck_ItemUpdate byType=0 sSlot=3 dwItemID=1080101 sItemCount=1
@@ -242,6 +246,12 @@ reply Item Gacha revPck_ItemGacha wSlot=2 gachaItemList[0].dwItemID=1080101
 "))
 		{
 			game.Do("click menuStorage/go", "click Slot_002", "click btnEquip");
+			Assert.Contains("가방에 빈 칸이 1개 더 필요합니다.", game.Screen);
+			game.Do("click MessageBox(Clone)/listenerOK");
+			Shows(game, "btnOK");
+			game.Do("click btnOK");
+			Until(game, () => Managers.FamilyData.maxInvenSlot == 3);
+			game.Do("click Slot_002", "click btnEquip");
 			Shows(game, "gui [texture]");
 			Shows(game, "가챠 결과");
 			Assert.Contains("labelTitle: label \"봄꽃 드레스\"", game.Screen);
