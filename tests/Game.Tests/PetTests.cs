@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 using Xunit;
 
-// Pets (job 37) from the room: the pet panel, summoning, the egg's tonics, enchanting, selling, the tooltip.
+// Pets (job 37) from the room: the pet panel, summoning, the egg's tonics, enchanting, merging, selling, the tooltip.
 public class PetTests
 {
 	// At login: egg tonics and a pet stone in the bag, a white puppy (Lv.3 +1) and a bluebird, and the egg (Lv.1).
@@ -124,6 +124,21 @@ reply Item Breaks revPck_ItemBreak sSlot=1 nItemID=2005003 sItemCount=1 byType=0
 
 			game.Do("click successObj/btnConfirm");
 			Assert.Contains("uiLabelSuccessRate: label \"성공 확률 60% (+0%)\"", game.Screen);
+		}
+	}
+
+	[Fact]
+	public void TwoFullyRaisedBluebirdsAreMergedForGold()
+	{
+		string birds = Pets.Replace("dwItemID=50001", "dwItemID=50002").Replace("byLevel=3", "byLevel=20").Replace("dwPosEnchant=1", "dwPosEnchant=5")
+			.Replace("EquipList[1].byLevel=1 ", "EquipList[1].byLevel=20 EquipList[1].dwPosEnchant=5 ") + "on Character Select\nreply Item OwnedMoney revPck_ItemMoney nMoney=6000\n";
+		using (var game = new Game(birds))
+		{
+			OpenPets(game);
+			game.Do("click Pet0", "click uiButtonMerge", "click Pet1");
+			Assert.True(game.Screen.Contains("uiLabelMatName: label \"파랑새\"") && game.Screen.Contains("uiLabelBottomInfo: label \"합성 비용 5,000골드\""), game.Screen);
+			game.Do("click ngEnchantPanel/uiButtonEnchant", "wait 1.5");
+			Assert.True(game.Sent(89, 14));
 		}
 	}
 
