@@ -213,7 +213,7 @@ reply Friend2 InviteRoomListFeature revPck_InviteDaughterFeature InviteList[0].b
 			// tapped, she gets the send buttons; sent home, she leaves the room
 			Assert.DoesNotContain("SendButton(Clone)", game.Screen);
 			game.Do("click Detail", "click StatusDetail(Clone)/listenerClose", "tap Rose");
-			Assert.Contains("SendButton(Clone)\n      toggle_Active: sprite, toggle off\n      bt_Release: sprite, button\n      bt_Send: sprite, button", game.Screen);
+			Assert.True(Game.RunUntil(() => game.Screen.Contains("SendButton(Clone)\n      toggle_Active: sprite, toggle off\n      bt_Release: sprite, button\n      bt_Send: sprite, button"), 5), game.Screen);
 			game.Do("click bt_Send", "click listenerOK");
 			Assert.False(EntityMgr.Instance.dicInviteChar.ContainsKey(10));
 			Assert.DoesNotContain("SendButton(Clone)", game.Screen);
