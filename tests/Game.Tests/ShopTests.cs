@@ -52,6 +52,7 @@ reply Item Breaks revPck_ItemBreak sSlot=0 nItemID=2035001 sItemCount=0 byType=0
 		{
 			game.Do("click menuStorage/go");
 			Assert.True(UnityEngine.Object.FindObjectOfType<CharacterCustomizingEx>().GetComponentInChildren<Animation>().IsPlaying("Gact_Basic"));
+			Assert.Contains("labelPreviewArmorDress: label \"갑옷\"", game.Screen);
 			game.Do("click Slot_000");
 			Assert.Contains("봄꽃 드레스", game.Screen);
 			game.Do("click btnEquip");
@@ -62,7 +63,7 @@ reply Item Breaks revPck_ItemBreak sSlot=0 nItemID=2035001 sItemCount=0 byType=0
 			game.Do("click Slot_001", "click btnSell", "click numberBox/listenerLeft");
 			Assert.Contains("input \"2\"", game.Screen);
 			game.Do("click numberBox/listenerOK");
-			Assert.Contains("아이템을 판매하시겠습니까?\\n판매 가격: 50골드", game.Screen);
+			Assert.Contains("labelTitle: label \"알림\"\n      labelText: label \"아이템을 판매하시겠습니까?\\n판매 가격: 50골드", game.Screen);
 			game.Do("click MessageBox(Clone)/listenerOK");
 			Shows(game, "labelGold: label \"1,550\"");
 			Until(game, () => Inventory.InvenList[1].sItemCount == 1);

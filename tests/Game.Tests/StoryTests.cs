@@ -111,6 +111,7 @@ reply Quest MainQuestStat revPck_MainQuestInfo bySlot=0 byState=3 byType=1 dwCur
 
 			game.Do("click listenerReward", "wait 1", "click menuQuest/go");
 			Assert.Contains("labelTitle: label \"집안일 스케줄 하기 (1/3)\"", game.Screen);
+			Assert.Contains("labelSubinfo: label \"체력 [0000ff](상승)[ffffff]\"", game.Screen);
 			game.Do("click MQ_0/toggleSelect", "click listenerImmediateCompleted");
 			Assert.True(game.Sent(101, 6));
 			Shows(game, "이번 달 완료한 퀘스트 1개");
