@@ -268,6 +268,13 @@ reply EndingBrowse ReadCollection revPck_ReadCollection listCollection[0].dwEndi
 			Assert.Contains("uiLabelScore: label \"320\"\n        uiSpriteGrade: sprite MUI_grademark02", screen);
 			Assert.Contains("uiLabelScore: label \"450\"\n        uiSpriteGrade: sprite MUI_grademark04", screen);
 			Assert.True(File.Exists(Path.Combine(game.Data, "Persistent", "capture_for_post_story.png")));
+			// the details: the daughter's own sheet, then the total measures each part on its own scale
+			game.Do("click btHelp[0]");
+			Assert.Contains("labelTitle: label \"딸 평가\"", game.Screen);
+			Assert.Contains("labelProgressTotalScore: label \"320/500\"", game.Screen);
+			game.Do("click btnDetailClose", "click btHelp[4]");
+			Assert.Contains("labelDesc1: label \"딸 평가\"\n              labelDesc2: label \"\"\n              progressBar: slider 0.64", game.Screen);
+			game.Do("click btnDetailClose");
 
 			game.Do("click EndingResult_Panel(Clone)/btnClose");
 			Assert.True(game.Sent(30, 1));
