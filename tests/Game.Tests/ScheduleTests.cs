@@ -83,9 +83,13 @@ reply Schedule Salary revPck_Salary byResult=1 dwMoney=500
 	{
 		using (var game = new Game(Login()))
 		{
-			game.Do("click CalendarObj", "click btnEdu", "click Edu2", "click Edu3", "click Edu4", "click uiBtnConfirm");
+			game.Do("click CalendarObj", "click btnEdu", "click Edu2/uiListenerTooltip");
+			Assert.Contains("tooltipFamily[4]\n          uiLabel: label \"자작\"\n          goSelect: sprite", game.Screen);
+			game.Do("click ngScheduleTooltip", "click Edu2", "click Edu3", "click Edu4", "click uiBtnConfirm");
 			Assert.Contains("goNoMoneyNotice", game.Screen);
-			game.Do("click btnOk", "click uiBtnStart");
+			game.Do("click btnOk");
+			Assert.Contains("noFriendObj: label \"도와줄 친구가 없습니다.\"", game.Screen);
+			game.Do("click uiBtnStart");
 			Assert.Contains(StringDefine.Get(145), game.Screen);
 			Assert.DoesNotContain("<- 29 86 ", game.Log.ToString());
 		}
@@ -136,6 +140,7 @@ reply Schedule Salary revPck_Salary byResult=1 dwMoney=500
 		game.Do(Plan);
 		game.Do("click uiBtnConfirm", "click uiBtnStart");
 		Assert.True(Game.RunUntil(() => UIManager.Inst.ngRewardBox.box[1].GetComponent<BoxCollider>().enabled && UIManager.Inst.ngRewardBox.gameObject.activeInHierarchy), game.Screen);
+		Assert.Contains("text: label \"상자를 하나 고르세요.\"", game.Screen);
 		game.Do("click box[1]");
 		Assert.True(Game.RunUntil(() => UIManager.Inst.ngRewardBox.button[1].activeInHierarchy), game.Screen);
 	}
