@@ -111,6 +111,7 @@ reply Quest MainQuestStat revPck_MainQuestInfo bySlot=0 byState=3 byType=1 dwCur
 
 			game.Do("click listenerReward", "wait 1", "click menuQuest/go");
 			Assert.Contains("labelTitle: label \"집안일 스케줄 하기 (1/3)\"", game.Screen);
+			Assert.Contains("labelSubinfo: label \"체력 [0000ff](상승)[ffffff]\"", game.Screen);
 			game.Do("click MQ_0/toggleSelect", "click listenerImmediateCompleted");
 			Assert.True(game.Sent(101, 6));
 			Shows(game, "이번 달 완료한 퀘스트 1개");
@@ -268,6 +269,13 @@ reply EndingBrowse ReadCollection revPck_ReadCollection listCollection[0].dwEndi
 			Assert.Contains("uiLabelScore: label \"320\"\n        uiSpriteGrade: sprite MUI_grademark02", screen);
 			Assert.Contains("uiLabelScore: label \"450\"\n        uiSpriteGrade: sprite MUI_grademark04", screen);
 			Assert.True(File.Exists(Path.Combine(game.Data, "Persistent", "capture_for_post_story.png")));
+			// the details: the daughter's own sheet, then the total measures each part on its own scale
+			game.Do("click btHelp[0]");
+			Assert.Contains("labelTitle: label \"딸 평가\"", game.Screen);
+			Assert.Contains("labelProgressTotalScore: label \"320/500\"", game.Screen);
+			game.Do("click btnDetailClose", "click btHelp[4]");
+			Assert.Contains("labelDesc1: label \"딸 평가\"\n              labelDesc2: label \"\"\n              progressBar: slider 0.64", game.Screen);
+			game.Do("click btnDetailClose");
 
 			game.Do("click EndingResult_Panel(Clone)/btnClose");
 			Assert.True(game.Sent(30, 1));
