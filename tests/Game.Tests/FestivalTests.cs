@@ -58,8 +58,7 @@ reply Friend FriendList revPck_FriendList FriendInfoList[0].strAccount=friend01 
 			Assert.True(Game.RunUntil(() => Text("NGDialog(Clone)/labelTalk") == "수확제 상을 받았어요!"), game.Screen);
 			Assert.True(game.Sent(169, 11));
 			game.Do("click listenerScreen");
-			Assert.Equal(typeof(GameRoom), Managers.Procedure.CurrentStateType);
-			Assert.Equal(2000, Managers.FamilyData.gold);
+			Assert.True(Game.RunUntil(() => Managers.Procedure.CurrentStateType == typeof(GameRoom) && Managers.FamilyData.gold == 2000, 5), game.Screen);
 		}
 	}
 
