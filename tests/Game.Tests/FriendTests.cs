@@ -168,7 +168,8 @@ reply Rank 27 revPck_TotalRankUserInfo
 	[Fact]
 	public void InAFriendsRoomTheDaughterHelpsOutAndGoesHome()
 	{
-		using (var game = new Game(Visit + "on Extra 3\nreply Extra 3 revPck_HelpOut strAccount=amy01 byType=13 byResult=1 byFamilyPoint=2 byTiara=1\n"))
+		using (var game = new Game(Visit + "on Extra 3\nreply Extra 3 revPck_HelpOut strAccount=amy01 byType=13 byResult=1 byFamilyPoint=2 byTiara=1\n"
+			+ "on StoreTran Present\nreply StoreTran Present raw BYTE=1 BYTE=1\n"))
 		{
 			VisitAshford(game);
 			string screen = game.Screen;
@@ -184,6 +185,16 @@ reply Rank 27 revPck_TotalRankUserInfo
 			See(game, "Ashford 가문의 침대를 정리해 주었습니다.");
 			Assert.Contains("labelFamilyPoint: label \"+2\"", game.Screen);
 			Assert.Equal(new byte[] { 13, 0, 0 }, Managers.FriendRoomData.GetSendHelpList("amy01").ToArray());
+
+			// Her bed is the room's, not a part of Lily; a gift of tiaras is bought with rubies for Ashford.
+			game.Do("key Backslash", "click Console");
+			Assert.DoesNotContain("Bed_3130_00", game.Screen);
+			game.Do("click X", "click goButtonGift", "click tabGiftTiara", "click 00 5020101", "click listenerBuy");
+			Assert.Contains("labelTitle: label \"선물하기\"\n      labelText: label \"Ashford 가문에 선물하시겠습니까?\"", game.Screen);
+			game.Do("click MessageBox(Clone)/listenerOK");
+			Answered(game, 99, 4);
+			See(game, "labelText: label \"선물을 보냈습니다.\"");
+			game.Do("click MessageBox(Clone)/listenerOK", "click Shop(Clone)/panelShop/listenerClose");
 
 			game.Do("click goButtonGoHome");
 			Assert.True(Shows(game, "RoomMenu(Clone)"), game.Screen);

@@ -104,6 +104,8 @@ public class PMO_CharacterGenerator : MonoBehaviour
 
 	public void EquipItem(short slot, int itemID)
 	{
+		if (EnvHouseCommon.IsFurnitureInventory(slot))
+			return;	// 방의 가구 자리는 딸이 입는 것이 아니다
 		if (itemID == 0)
 		{
 			UnEquipItem(slot);
