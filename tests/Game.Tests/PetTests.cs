@@ -88,6 +88,7 @@ reply Item Breaks revPck_ItemBreak sSlot=0 nItemID=2005002 sItemCount=2 byType=0
 			string select = Part(game.Screen, "ngSelectPanel");
 			Assert.Contains("uiLabelEggPotion_1: label \"알 영양제 3개\"", select);
 			Assert.Contains("uiButtonPotion_2: sprite, button off", select);
+			Assert.DoesNotContain("uiButtonEat", select);	// the egg takes tonics, not food
 
 			game.Do("click uiButtonPotion_1");
 			Answered(game, 89, 3);
