@@ -65,8 +65,10 @@ reply Item PetSummon revPck_ItemPetSummon dwItem=50001 bySlot=0 byResult=1
 			Assert.Contains("루비 5개로 펫 자리를 하나 늘리시겠습니까?", game.Screen);
 			game.Do("click MessageBox(Clone)/listenerCancel");
 
-			// the bluebird is dragged into the room: its place is sent and it stays there
-			game.Do("click Pet1", "click uiButtonPosition", "drag positionItem 8 0");
+			// the bluebird, not yet in the room, is fed there only; then it is dragged into the room: its place is sent and it stays there
+			game.Do("click Pet1", "click uiButtonEat");
+			Assert.Contains("labelText: label \"펫을 방에 배치해야 먹이를 줄 수 있습니다.\"", game.Screen);
+			game.Do("click MessageBox(Clone)/listenerOK", "click uiButtonPosition", "drag positionItem 8 0");
 			Assert.True(game.Sent(89, 15));
 			game.Do("wait 1");
 			Assert.DoesNotContain("Pet_Position(Clone)", game.Screen);
