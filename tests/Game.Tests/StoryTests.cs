@@ -258,7 +258,9 @@ reply EndingBrowse ReadCollection revPck_ReadCollection listCollection[0].dwEndi
 		{
 			Assert.True(Game.RunUntil(() => UIManager.Inst.ngStatus.EndingButtonObj.activeInHierarchy, 10));
 			Assert.True(Managers.FamilyData.bEndingMode);
-			game.Do("click EndingButtonObj");
+			game.Do("click menuFriend/go");	// no visits while the ending runs
+			Assert.Contains("labelText: label \"엔딩 중에는 이용할 수 없습니다.\"", game.Screen);
+			game.Do("click MessageBox(Clone)/listenerOK", "click EndingButtonObj");
 			Assert.True(game.Sent(30, 5));
 			Shows(game, "uiLabelScore: label \"1130\"");
 			string screen = game.Screen;
