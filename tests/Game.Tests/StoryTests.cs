@@ -109,7 +109,9 @@ reply Quest MainQuestStat revPck_MainQuestInfo bySlot=0 byState=3 byType=1 dwCur
 			Assert.True(game.Sent(101, 9));
 			Shows(game, "1,800");
 
-			game.Do("click listenerReward", "wait 1", "click menuQuest/go");
+			game.Do("click listenerReward", "wait 1");
+			Assert.Contains("label: label \"[ffff00]보상: 골드 300 증가\"", game.Screen);	// the chat's line for the reward
+			game.Do("click menuQuest/go");
 			Assert.Contains("labelTitle: label \"집안일 스케줄 하기 (1/3)\"", game.Screen);
 			game.Do("click MQ_0/toggleSelect", "click listenerImmediateCompleted");
 			Assert.True(game.Sent(101, 6));
