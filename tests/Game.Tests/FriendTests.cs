@@ -314,6 +314,7 @@ reply Chat ChatMsg revPck_chatMsg szAccount=player1 szName=Rosewood szMsg=""Hell
 reply Chat ChatAllMsg revPck_chatAllMsg szAccount=amy01 szName=Ashford bySex=1 byType=1 dwIndex=1080101
 on Chat ChatIn
 reply Chat ChatIn revPck_chat szAccount=player1 szName=Rosewood dwChannel=7
+reply Chat Notice revPck_ChatNotice strChat=""The castle gate opens at dawn""
 "))
 		{
 			game.Do("click Chat", "type ChattingInput Hello everyone");
@@ -325,6 +326,7 @@ reply Chat ChatIn revPck_chat szAccount=player1 szName=Rosewood dwChannel=7
 			See(game, "채널 7에 들어왔습니다.");
 			Assert.Contains("ChannelText: label \"채널 7\"", game.Screen);
 			Assert.Equal(7, Managers.FamilyData.nChannel);
+			See(game, "labelTitle: label \"공지\"\n      labelText: label \"The castle gate opens at dawn\"");
 		}
 	}
 
