@@ -65,8 +65,10 @@ reply Item PetSummon revPck_ItemPetSummon dwItem=50001 bySlot=0 byResult=1
 			Assert.Contains("루비 5개로 펫 자리를 하나 늘리시겠습니까?", game.Screen);
 			game.Do("click MessageBox(Clone)/listenerCancel");
 
-			// the bluebird is dragged into the room: its place is sent and it stays there
-			game.Do("click Pet1", "click uiButtonPosition", "drag positionItem 8 0");
+			// the bluebird, not yet in the room, is fed there only; then it is dragged into the room: its place is sent and it stays there
+			game.Do("click Pet1", "click uiButtonEat");
+			Assert.Contains("labelText: label \"펫을 방에 배치해야 먹이를 줄 수 있습니다.\"", game.Screen);
+			game.Do("click MessageBox(Clone)/listenerOK", "click uiButtonPosition", "drag positionItem 8 0");
 			Assert.True(game.Sent(89, 15));
 			game.Do("wait 1");
 			Assert.DoesNotContain("Pet_Position(Clone)", game.Screen);
@@ -88,6 +90,7 @@ reply Item Breaks revPck_ItemBreak sSlot=0 nItemID=2005002 sItemCount=2 byType=0
 			string select = Part(game.Screen, "ngSelectPanel");
 			Assert.Contains("uiLabelEggPotion_1: label \"알 영양제 3개\"", select);
 			Assert.Contains("uiButtonPotion_2: sprite, button off", select);
+			Assert.DoesNotContain("uiButtonEat", select);	// the egg takes tonics, not food
 
 			game.Do("click uiButtonPotion_1");
 			Answered(game, 89, 3);

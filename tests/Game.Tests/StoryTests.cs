@@ -109,9 +109,11 @@ reply Quest MainQuestStat revPck_MainQuestInfo bySlot=0 byState=3 byType=1 dwCur
 			Assert.True(game.Sent(101, 9));
 			Shows(game, "1,800");
 
-			game.Do("click listenerReward", "wait 1", "click menuQuest/go");
+			game.Do("click listenerReward", "wait 1");
+			Assert.Contains("label: label \"[ffff00]보상: 골드 300 증가\"", game.Screen);	// the chat's line for the reward
+			game.Do("click menuQuest/go");
 			Assert.Contains("labelTitle: label \"집안일 스케줄 하기 (1/3)\"", game.Screen);
-			Assert.Contains("labelSubinfo: label \"체력 [0000ff](상승)[ffffff]\"", game.Screen);
+			Assert.Contains("labelSubinfo: label \"체력 [0000ff](증가)[ffffff]\"", game.Screen);
 			game.Do("click MQ_0/toggleSelect", "click listenerImmediateCompleted");
 			Assert.True(game.Sent(101, 6));
 			Shows(game, "이번 달 완료한 퀘스트 1개");
@@ -260,7 +262,9 @@ reply EndingBrowse ReadCollection revPck_ReadCollection listCollection[0].dwEndi
 		{
 			Assert.True(Game.RunUntil(() => UIManager.Inst.ngStatus.EndingButtonObj.activeInHierarchy, 10));
 			Assert.True(Managers.FamilyData.bEndingMode);
-			game.Do("click EndingButtonObj");
+			game.Do("click menuFriend/go");	// no visits while the ending runs
+			Assert.Contains("labelText: label \"엔딩 중에는 이용할 수 없습니다.\"", game.Screen);
+			game.Do("click MessageBox(Clone)/listenerOK", "click EndingButtonObj");
 			Assert.True(game.Sent(30, 5));
 			Shows(game, "uiLabelScore: label \"1130\"");
 			string screen = game.Screen;
