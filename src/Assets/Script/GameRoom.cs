@@ -183,8 +183,7 @@ public class GameRoom : MonoBehaviour
 		user.nCustomLib = (int)child.nCustomLib;
 		user.nFaceType = (int)child.nCustomFace | ((int)child.nCustomEyeBrowClr << 4);
 		foreach (EquipItem item in EntityMgr.Instance.playerInventory.EquipItemList.Values)
-			if (!EnvHouseCommon.IsFurnitureItem(item.dwItemID) && !EnvHouseCommon.IsInteriorMaterialItem(item.dwItemID))
-				user.EquipList.Add(item);
+			user.EquipList.Add(item);
 
 		EntityMyself myself = new EntityMyself();
 		myself.EntityCharBuild(user);
