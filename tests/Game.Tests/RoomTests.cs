@@ -309,9 +309,11 @@ reply Item FamilyChange revPck_FamilyChange byResult={0} szName=Maple byMonth=2 
 		using (var game = new Game(clothes, true, false))
 		{
 			int changes = 0;
-			foreach (var (button, design) in new[] { ("ChangeCloth01", "장미 드레스"), ("ChangeCloth02", "리본 모자"), ("ChangeCloth03", "레이스 캐미솔"), ("ChangeCloth04", "별 안경") })
+			foreach (var (button, design, part) in new[] { ("ChangeCloth01", "장미 드레스", "드레스"), ("ChangeCloth02", "리본 모자", "모자"), ("ChangeCloth03", "레이스 캐미솔", "속옷"), ("ChangeCloth04", "별 안경", "안경") })
 			{
-				game.Do("click Center", "click " + button, "click " + design, "click ChangeWnd/listenerOK", "run 5", "click MessageBox(Clone)/listenerOK");
+				game.Do("click Center", "click " + button, "click " + design, "click ChangeWnd/listenerOK", "run 5");
+				Assert.Contains("labelText: label \"" + part + "의 모양을 루비", game.Screen);
+				game.Do("click MessageBox(Clone)/listenerOK");
 				changes++;
 				Assert.True(Game.RunUntil(() => game.Log.ToString().Split("<- 89 72 ").Length == changes + 1, 5), game.Screen);
 				Assert.True(Game.RunUntil(() => game.Screen.Contains("labelText: label \"" + StringDefine.Get(1077) + "\"")), game.Screen);
@@ -344,9 +346,11 @@ reply Item FamilyChange revPck_FamilyChange byResult={0} szName=Maple byMonth=2 
 			game.Do("click ChangeWnd/listenerClose", "click 벽지");
 			Assert.Contains("labelTitle: label \"벽지\"", game.Screen);
 			Assert.Contains("MyRoom_Wall_02: button", game.Screen);
+			Assert.Contains("MyRoom_Patt_19: button", game.Screen);
 			Color wall = EnvHouseCommon.cColorWall;
 			game.Do("click toggle[0]", "click selColor");
 			Assert.Contains("objColorWheel", game.Screen);
+			Assert.DoesNotContain("MyRoom_Patt_19", game.Screen);
 			Assert.NotEqual(wall, EnvHouseCommon.cColorWall);
 			game.Do("click ChangeWnd/listenerOK", "run 5");
 			Assert.Contains("벽지의 모양을 루비 5개로 바꾸시겠습니까?", game.Screen);
