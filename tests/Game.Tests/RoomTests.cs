@@ -231,6 +231,8 @@ reply Friend2 InviteRoomListFeature revPck_InviteDaughterFeature InviteList[0].b
 			Assert.Contains("ruby: label \"x10\"", game.Screen);
 			game.Do("click button[0]", "click Grid[0]/2");
 			Assert.Contains("text[1]: label \"포니테일\"", game.Screen);
+			game.Do("click button[11]", "click Grid[9]/1");
+			Assert.True(Game.RunUntil(() => Object.FindObjectsOfType<Animation>().Any(a => a.GetClip("Gact_Basic_Face001") != null)), "the round face shows");
 			game.Do("click button[9]");
 			Assert.Contains("이 모습으로 꾸미시겠습니까?", game.Screen);
 			game.Do("click listenerOK");
@@ -308,6 +310,8 @@ reply Item FamilyChange revPck_FamilyChange byResult={0} szName=Maple byMonth=2 
 			+ "on Item ChangeAppearance\nreply Item ChangeAppearance revPck_ChangeAppearance byResult=1\n";
 		using (var game = new Game(clothes, true, false))
 		{
+			GameObject daughter = EntityMgr.Instance.GetEntityMySelf().entityGO;
+			Assert.True(Game.RunUntil(() => daughter.GetComponentsInChildren<Transform>().Count(t => t.name == "Equip_3" || t.name == "Equip_4") == 2), "she wears her hat and glasses");
 			int changes = 0;
 			foreach (var (button, design, part) in new[] { ("ChangeCloth01", "장미 드레스", "드레스"), ("ChangeCloth02", "리본 모자", "모자"), ("ChangeCloth03", "레이스 캐미솔", "속옷"), ("ChangeCloth04", "별 안경", "안경") })
 			{
