@@ -280,7 +280,8 @@ reply Item FamilyChange revPck_FamilyChange byResult={0} szName=Maple byMonth=2 
 	[Fact]
 	public void AFamilyChangeTicketRenamesTheFamily()
 	{
-		using (var game = new Game(string.Format(Ticket.Replace("\r", ""), 1)))
+		// she wears glasses, which the storage's preview of her puts on too
+		using (var game = new Game(Game.NewPlayer.Replace("byEquipPetSlot=100", "byEquipPetSlot=100 EquipList[0].sSlot=4 EquipList[0].dwItemID=1040001") + string.Format(Ticket.Replace("\r", ""), 1), true, false))
 		{
 			ChangeTheFamily(game);
 			Assert.True(Game.RunUntil(() => game.Screen.Contains("가문 정보를 변경하였습니다.")));

@@ -110,6 +110,10 @@ public class PMO_CharacterGenerator : MonoBehaviour
 			return;
 		}
 
+		int nCurID;
+		if (dicEquip.TryGetValue(slot, out nCurID) && nCurID == itemID && dicEquipGO.ContainsKey(slot))
+			return;	// 이미 입고 있다 (다시 읽으면 완료 알림이 되풀이된다)
+
 		dicEquip[slot] = itemID;
 		if (character != null && nLoading <= 0)
 			LoadEquipObject(slot, itemID);
