@@ -19,6 +19,7 @@ public class PMO_CharacterGenerator : MonoBehaviour
 	Dictionary<string, GameObject> dicPart = new Dictionary<string, GameObject>();
 	Color[] makeupColor = new Color[10];
 	int nLoading;
+	int nEquipLoaded;
 	bool bLoadDone = false;
 
 	public void CreateCharacter(CharData data)
@@ -77,6 +78,10 @@ public class PMO_CharacterGenerator : MonoBehaviour
 	// 파츠가 다 읽히면 다음 프레임에 완료를 알린다 (만든 쪽이 같은 프레임에 완료 함수를 정할 수 있게).
 	void Update()
 	{
+		for (; nEquipLoaded > 0; nEquipLoaded--)
+			if (OnCharacterLoadComplete != null)
+				OnCharacterLoadComplete();
+
 		if (!bLoadDone || character == null)
 			return;
 		bLoadDone = false;
@@ -110,10 +115,6 @@ public class PMO_CharacterGenerator : MonoBehaviour
 			return;
 		}
 
-		int nCurID;
-		if (dicEquip.TryGetValue(slot, out nCurID) && nCurID == itemID && dicEquipGO.ContainsKey(slot))
-			return;	// 이미 입고 있다 (다시 읽으면 완료 알림이 되풀이된다)
-
 		dicEquip[slot] = itemID;
 		if (character != null && nLoading <= 0)
 			LoadEquipObject(slot, itemID);
@@ -140,9 +141,8 @@ public class PMO_CharacterGenerator : MonoBehaviour
 		if (go != null)
 			dicEquipGO[equip.Key] = go;
 
-		// 장착 아이템을 읽을 때마다 알린다 (친구 방은 그 수를 센다).
-		if (OnCharacterLoadComplete != null)
-			OnCharacterLoadComplete();
+		// 장착 아이템을 읽을 때마다 다음 프레임에 알린다 (친구 방은 그 수를 센다; 알림 안에서 입힌 것이 바로 다시 알리지 않게).
+		nEquipLoaded++;
 	}
 
 	void RemoveEquipObject(short slot)
