@@ -231,6 +231,8 @@ reply Friend2 InviteRoomListFeature revPck_InviteDaughterFeature InviteList[0].b
 			Assert.Contains("ruby: label \"x10\"", game.Screen);
 			game.Do("click button[0]", "click Grid[0]/2");
 			Assert.Contains("text[1]: label \"포니테일\"", game.Screen);
+			game.Do("click button[11]", "click Grid[9]/1");
+			Assert.True(Game.RunUntil(() => Object.FindObjectsOfType<Animation>().Any(a => a.GetClip("Gact_Basic_Face001") != null)), "the round face shows");
 			game.Do("click button[9]");
 			Assert.Contains("이 모습으로 꾸미시겠습니까?", game.Screen);
 			game.Do("click listenerOK");
@@ -278,7 +280,8 @@ reply Item FamilyChange revPck_FamilyChange byResult={0} szName=Maple byMonth=2 
 	[Fact]
 	public void AFamilyChangeTicketRenamesTheFamily()
 	{
-		using (var game = new Game(string.Format(Ticket.Replace("\r", ""), 1)))
+		// she wears glasses, which the storage's preview of her puts on too
+		using (var game = new Game(Game.NewPlayer.Replace("byEquipPetSlot=100", "byEquipPetSlot=100 EquipList[0].sSlot=4 EquipList[0].dwItemID=1040001") + string.Format(Ticket.Replace("\r", ""), 1), true, false))
 		{
 			ChangeTheFamily(game);
 			Assert.True(Game.RunUntil(() => game.Screen.Contains("가문 정보를 변경하였습니다.")));
@@ -308,12 +311,13 @@ reply Item FamilyChange revPck_FamilyChange byResult={0} szName=Maple byMonth=2 
 			+ "on Item ChangeAppearance\nreply Item ChangeAppearance revPck_ChangeAppearance byResult=1\n";
 		using (var game = new Game(clothes, true, false))
 		{
+			GameObject daughter = EntityMgr.Instance.GetEntityMySelf().entityGO;
+			Assert.True(Game.RunUntil(() => daughter.GetComponentsInChildren<Transform>().Count(t => t.name == "Equip_3" || t.name == "Equip_4") == 2), "she wears her hat and glasses");
 			int changes = 0;
-			foreach (var (button, design, part) in new[] { ("ChangeCloth01", "장미 드레스", "드레스"), ("ChangeCloth02", "리본 모자", null), ("ChangeCloth03", "레이스 캐미솔", "속옷"), ("ChangeCloth04", "별 안경", null) })
+			foreach (var (button, design, part) in new[] { ("ChangeCloth01", "장미 드레스", "드레스"), ("ChangeCloth02", "리본 모자", "모자"), ("ChangeCloth03", "레이스 캐미솔", "속옷"), ("ChangeCloth04", "별 안경", "안경") })
 			{
 				game.Do("click Center", "click " + button, "click " + design, "click ChangeWnd/listenerOK", "run 5");
-				if (part != null)
-					Assert.True(game.Screen.Contains("labelTitle: label \"" + part + "\"") && game.Screen.Contains("labelText: label \"" + part + "의 모양을 루비"), game.Screen);
+				Assert.True(game.Screen.Contains("labelTitle: label \"" + part + "\"") && game.Screen.Contains("labelText: label \"" + part + "의 모양을 루비"), game.Screen);
 				game.Do("click MessageBox(Clone)/listenerOK");
 				changes++;
 				Assert.True(Game.RunUntil(() => game.Log.ToString().Split("<- 89 72 ").Length == changes + 1, 5), game.Screen);
@@ -324,7 +328,7 @@ reply Item FamilyChange revPck_FamilyChange byResult={0} szName=Maple byMonth=2 
 	}
 
 	[Fact]
-		public void TheBedsDesignAndTheWallsColourAreChangedForRubyFromTheFurnitureLabels()
+	public void TheBedsDesignAndTheWallsColourAreChangedForRubyFromTheFurnitureLabels()
 	{
 		string bed = Game.NewPlayer.Replace("byEquipPetSlot=100", "byEquipPetSlot=100 EquipList[0].sSlot=13 EquipList[0].dwItemID=3130002 EquipList[0].sItemCount=1"
 			+ " EquipList[1].sSlot=11 EquipList[1].dwItemID=3110001 EquipList[1].sItemCount=1")
@@ -347,9 +351,11 @@ reply Item FamilyChange revPck_FamilyChange byResult={0} szName=Maple byMonth=2 
 			game.Do("click ChangeWnd/listenerClose", "click 벽지");
 			Assert.Contains("labelTitle: label \"벽지\"", game.Screen);
 			Assert.Contains("MyRoom_Wall_02: button", game.Screen);
+			Assert.Contains("MyRoom_Patt_19: button", game.Screen);
 			Color wall = EnvHouseCommon.cColorWall;
 			game.Do("click toggle[0]", "click selColor");
 			Assert.Contains("objColorWheel", game.Screen);
+			Assert.DoesNotContain("MyRoom_Patt_19", game.Screen);
 			Assert.NotEqual(wall, EnvHouseCommon.cColorWall);
 			game.Do("click ChangeWnd/listenerOK", "run 5");
 			Assert.Contains("벽지의 모양을 루비 5개로 바꾸시겠습니까?", game.Screen);
