@@ -26,8 +26,6 @@ reply Battle NewState revPck_BattleNewState byBattleType=1 byBattleState=1 battl
 
 	static Game InField(string rules, int days = 5)
 	{
-		EntityMyself.bAutoSchedule = false;
-		GameField.IsTentActive = false;
 		var game = new Game(ToField(days) + rules);
 		game.Do("click CalendarObj");
 		Assert.True(Game.RunUntil(() => Managers.Procedure.CurrentStateType == typeof(GameField) && EntityMgr.Instance.ObjectMgr.Count == 2), game.Log.ToString());

@@ -43,6 +43,9 @@ public sealed class Game : IDisposable
 		foreach (string kept in new[] { "familyData", "friendsData", "friendRoomData", "gameTable", "profile" })
 			typeof(Managers).GetField(kept, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 		Managers.bIsReStart = false;	// a new program, not a restart after a logout
+		EntityMyself.bAutoSchedule = false;	// nor a walk to a warp that the last program's field left
+		EntityMyself.destIndex = -1;
+		GameField.IsTentActive = false;
 		string data = Directory.CreateTempSubdirectory("game-tests-").FullName;
 		Directory.CreateDirectory(Path.Combine(data, "Persistent"));
 		File.WriteAllText(Path.Combine(data, "Persistent", "ForcedServerLogin.config"), "SessionServerIP|127.0.0.1\nSessionServerPort|" + port + "\n");

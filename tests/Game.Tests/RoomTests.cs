@@ -212,12 +212,8 @@ reply Friend2 InviteRoomListFeature revPck_InviteDaughterFeature InviteList[0].b
 
 			// tapped, she gets the send buttons; sent home, she leaves the room
 			Assert.DoesNotContain("SendButton(Clone)", game.Screen);
-			game.Do("click Detail", "click StatusDetail(Clone)/listenerClose");
-			// a tap that misses her (the family's own daughter walks the room) is made again, as a user would
-			const string buttons = "SendButton(Clone)\n      toggle_Active: sprite, toggle off\n      bt_Release: sprite, button\n      bt_Send: sprite, button";
-			for (int i = 0; i < 5 && !game.Screen.Contains(buttons); i++)
-				game.Do("tap Rose", "wait 0.5");
-			Assert.Contains(buttons, game.Screen);
+			game.Do("click Detail", "click StatusDetail(Clone)/listenerClose", "tap Rose");
+			Assert.True(Game.RunUntil(() => game.Screen.Contains("SendButton(Clone)\n      toggle_Active: sprite, toggle off\n      bt_Release: sprite, button\n      bt_Send: sprite, button"), 5), game.Screen);
 			game.Do("click bt_Send", "click listenerOK");
 			Assert.False(EntityMgr.Instance.dicInviteChar.ContainsKey(10));
 			Assert.DoesNotContain("SendButton(Clone)", game.Screen);

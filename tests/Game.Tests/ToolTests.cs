@@ -100,8 +100,6 @@ reply ZoneChange 0 revPck_ZoneChange zoneID=1 targetX=32 targetY=0 targetZ=31.99
 	[Fact]
 	public void EachStateShowsItsOwnMenus()
 	{
-		EntityMyself.bAutoSchedule = false;
-		GameField.IsTentActive = false;
 		using (var game = new Game(FieldAndHome))
 		{
 			game.Do("key Backslash", "click Test", "type field0 /mt 10001", "click send", "click X");
