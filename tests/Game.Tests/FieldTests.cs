@@ -121,6 +121,55 @@ reply Battle NpcAttack revPck_BattleAction byHit=1 nDamage=7 battleArr[0].dwCurH
 		}
 	}
 
+	// The login's bag holds healing potions and bombs, chosen in the battle panel by their type: a potion heals her at once, a
+	// thrown bomb hurts the slime as it lands, and the slime's turn follows each; with none in the bag there is nothing to use.
+	[Fact]
+	public void APotionHealsTheDaughterAndAThrownBombHurtsTheSlime()
+	{
+		const string Potion = @"
+on Battle ItemUse
+reply Battle ItemUse revPck_BattleItemUse battleArr[0].dwCurHP=95 battleArr[0].dwCurMP=30 battleArr[1].dwCurHP=50 battleArr[1].dwCurMP=10
+reply Battle NpcAttack revPck_BattleAction byHit=1 nDamage=7 battleArr[0].dwCurHP=88 battleArr[0].dwCurMP=30 battleArr[1].dwCurHP=50 battleArr[1].dwCurMP=10
+";
+		using (var game = InBattle(Potion, "click btnPotion"))
+		{
+			Assert.True(game.Sent(168, 3));
+			Assert.True(Game.RunUntil(() => Fighter(0).IsState(PlayerItem.Instance), 3));
+			Assert.Equal(2033001, PlayerItem.Instance.dwItemId);
+			Assert.Equal(95, Fighter(0).HP);
+			Assert.True(Game.RunUntil(() => GameObject.Find("FX_Item_HP(Clone)") != null, 1));
+			Assert.True(Game.RunUntil(() => Fighter(0).IsState(PlayerDamage.Instance), 5));
+			Assert.Equal(88, Fighter(0).HP);
+		}
+
+		// A bag of one bomb, used up by the throw.
+		const string Bomb = @"
+on Character Select
+reply Item Inventory revPck_Inventory dwGold=1500 EquipList[0].sSlot=4 EquipList[0].dwItemID=2034001 EquipList[0].sItemCount=1
+on Battle ItemUse
+reply Battle ItemUse revPck_BattleItemUse battleArr[0].dwCurHP=80 battleArr[0].dwCurMP=30 battleArr[1].dwCurHP=30 battleArr[1].dwCurMP=10
+reply Item Update revPck_ItemUpdate byType=0 sSlot=4 dwItemID=0 sItemCount=0
+reply Battle NpcAttack revPck_BattleAction byHit=1 nDamage=7 battleArr[0].dwCurHP=73 battleArr[0].dwCurMP=30 battleArr[1].dwCurHP=30 battleArr[1].dwCurMP=10
+";
+		using (var game = InBattle(Bomb, "click btnPotion"))
+		{
+			Game.RunUntil(() => false, 0.3);
+			Assert.DoesNotContain("<- 168 3 ", game.Log.ToString());
+			game.Do("click btnBomb");
+			Assert.True(game.Sent(168, 3));
+			Assert.True(Game.RunUntil(() => Fighter(0).IsState(PlayerUseBomb.Instance), 3));
+			Assert.Equal(2034001, PlayerUseBomb.Instance.dwItemId);
+			Assert.True(Game.RunUntil(() => GameObject.Find("FX_Item_ThrowBomb(Clone)") != null, 1));
+			Assert.Equal(50, Fighter(1).HP);
+			Assert.True(Game.RunUntil(() => Fighter(1).IsState(MonsterDamage.Instance), 3));
+			Assert.Equal(30, Fighter(1).HP);
+			Assert.True(Game.RunUntil(() => GameObject.Find("Damage_20") != null, 1));
+			Assert.True(Game.RunUntil(() => Fighter(0).IsState(PlayerDamage.Instance), 5));
+			Assert.True(Game.RunUntil(() => Player.Find("btnAttack", null).GetComponent<UIButton>().isEnabled, 5));
+			Assert.False(Player.Find("btnBomb", null).GetComponent<UIButton>().isEnabled);
+		}
+	}
+
 	// With a sword: the swing sounds and leaves the blade's trail; the fireball flies to the slime and its hit lands the damage.
 	[Fact]
 	public void TheSwingAndTheFireballPlayTheirSoundsTrailAndMissile()

@@ -14,6 +14,7 @@ public class GameBattle : MonoBehaviour
 		public revPck_BattleAction action;
 		public bool bEnd;
 		public byte byResult;
+		public int dwItemID;
 	}
 
 	protected BattleInfo[] battleInfo = new BattleInfo[2];
@@ -85,7 +86,7 @@ public class GameBattle : MonoBehaviour
 		EntityMyself myself = EntityMgr.Instance.GetEntityMySelf();
 		bool bWeapon = EntityMgr.Instance.playerInventory.IsWeaponeEquip();
 		foreach (string ani in new string[] { "Gact_Att_Run", bWeapon ? "Gact_Att_Attack01" : "Gact_Att_Attack03", "Gact_Att_Back",
-			"Gact_Att_Damage", "Gact_Att_Block", "Gact_Att_Magic01", "Gact_Att_Groggy", bWeapon ? "Gact_Att_Win" : "Gact_Att_Win_NoWeapon" })
+			"Gact_Att_Damage", "Gact_Att_Block", "Gact_Att_Magic01", "Gact_Att_Item", "Gact_Att_Groggy", bWeapon ? "Gact_Att_Win" : "Gact_Att_Win_NoWeapon" })
 			myself.LoadAnimation(ani, null);
 
 		if (myself.m_OwnerFSM == null)
@@ -136,7 +137,7 @@ public class GameBattle : MonoBehaviour
 			return;
 		}
 
-		int attacker = (turn.byAttackType == BattleSubID.UserAttack || turn.byAttackType == BattleSubID.UserMagicAttack) ? PLAYER : MONSTER;
+		int attacker = (turn.byAttackType == BattleSubID.UserAttack || turn.byAttackType == BattleSubID.UserMagicAttack || turn.byAttackType == BattleSubID.ItemUse) ? PLAYER : MONSTER;
 		pendingInfo = turn.action.battleArr;
 		if (NGBattle.Inst != null)
 			NGBattle.Inst.userData[attacker].Critical = turn.action.byCritical;
@@ -156,7 +157,23 @@ public class GameBattle : MonoBehaviour
 			case BattleSubID.UserMagicAttack:	fsm.ChangeState(PlayerMagic1.Instance); break;
 			case BattleSubID.NpcAttack:			fsm.AttkType = 1; fsm.ChangeState(MonsterDash.Instance); break;
 			case BattleSubID.NpcMagicAttack:	fsm.ChangeState(MonsterMagic1.Instance); break;
+			case BattleSubID.ItemUse:			UseItem(fsm, turn); break;
 		}
+	}
+
+	// 아이템은 종류대로: 폭탄은 던져서 상대가 맞는 순간에 (HP 가 준 만큼의 피해), 물약은 바로 HP/MP 를 반영한다.
+	void UseItem(EntityFSM fsm, BattleTurn turn)
+	{
+		if (TableHelper.GetItemType(turn.dwItemID) == (byte)UIIconType.Bomb)
+		{
+			fsm.TargetFSM.nDAMAGE = battleInfo[MONSTER].dwCurHP - pendingInfo[MONSTER].dwCurHP;
+			PlayerUseBomb.Instance.dwItemId = turn.dwItemID;
+			fsm.ChangeState(PlayerUseBomb.Instance);
+			return;
+		}
+		FlushInfo();
+		PlayerItem.Instance.dwItemId = turn.dwItemID;
+		fsm.ChangeState(PlayerItem.Instance);
 	}
 
 	// 맞는 순간(피해, 막기 상태에 들어갈 때): 공격 뒤의 HP/MP 를 반영한다.
@@ -233,12 +250,15 @@ public class GameBattle : MonoBehaviour
 		turns.Enqueue(turn);
 	}
 
+	// 보낸 아이템(전투 창이 적어 둔)의 사용: 공격처럼 차례가 오면 연출한다.
 	public virtual void ParserBattleItemUse(revPck_BattleItemUse pck)
 	{
-		SetBattleInfo(pck.battleArr);
-		EntityFSM fsm = GetFSM(PLAYER);
-		if (fsm != null && bReady)
-			fsm.SetAnimation("Gact_Att_Item", true);
+		BattleTurn turn = new BattleTurn();
+		turn.byAttackType = BattleSubID.ItemUse;
+		turn.action = new revPck_BattleAction();
+		turn.action.battleArr = pck.battleArr;
+		turn.dwItemID = NGBattle.Inst != null ? NGBattle.Inst.dwUseItemID : 0;
+		turns.Enqueue(turn);
 	}
 
 	public virtual void ParserBattleRestore(int dwHP, int dwMP)

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-// 턴 전투 패널: 딸의 공격/마법/자동 명령을 서버로 보내고, 양쪽의 HP/MP/전투력을 (NGStatus 가 그리는) 표시 값으로 따라간다.
+// 턴 전투 패널: 딸의 공격/마법/자동/아이템(가방의 물약, 폭탄) 명령을 서버로 보내고, 양쪽의 HP/MP/전투력을 (NGStatus 가 그리는) 표시 값으로 따라간다.
 // 값은 두 전투자의 EntityFSM 에서 읽는다. 치명타(Critical)는 전투 동작을 받는 쪽이 적는다.
 public class NGBattle : MonoBehaviour
 {
@@ -26,6 +26,11 @@ public class NGBattle : MonoBehaviour
 	public UIButton btnAttack;
 	public UIButton btnMagic;
 	public UIButton btnAuto;
+	public UIButton btnPotion;
+	public UIButton btnBomb;
+
+	// 마지막으로 쓴 아이템: 그 응답(ParserBattleItemUse)이 종류대로 연출한다
+	public int dwUseItemID;
 
 	public UserData[] userData = new UserData[2];
 
@@ -42,6 +47,8 @@ public class NGBattle : MonoBehaviour
 		EventDelegate.Set(btnAttack.onClick, OnAttack);
 		EventDelegate.Set(btnMagic.onClick, OnMagic);
 		EventDelegate.Set(btnAuto.onClick, OnAuto);
+		EventDelegate.Set(btnPotion.onClick, OnPotion);
+		EventDelegate.Set(btnBomb.onClick, OnBomb);
 	}
 
 	void OnEnable()
@@ -124,11 +131,24 @@ public class NGBattle : MonoBehaviour
 		btnAttack.isEnabled = bEnable;
 		btnMagic.isEnabled = bEnable;
 		btnAuto.isEnabled = bEnable;
+		btnPotion.isEnabled = bEnable && FindItem(UIIconType.Potion) != null;
+		btnBomb.isEnabled = bEnable && FindItem(UIIconType.Bomb) != null;
 	}
 
-	void SendCommand(byte attackType)
+	// 가방에서 그 종류의 첫 아이템
+	static EquipItem FindItem(UIIconType type)
 	{
-		if (bCommandSent)
+		foreach (EquipItem item in EntityMgr.Instance.playerInventory.InvenList.Values)
+		{
+			if (item.sItemCount > 0 && TableHelper.GetItemType(item.dwItemID) == (byte)type)
+				return item;
+		}
+		return null;
+	}
+
+	void SendCommand(byte attackType, EquipItem item = null)
+	{
+		if (bCommandSent || attackType == BattleSubID.ItemUse && item == null)
 			return;
 
 		Managers.Audio.PushButtonSnd();
@@ -137,7 +157,12 @@ public class NGBattle : MonoBehaviour
 		bCommandSent = true;
 		bActionSeen = false;
 
-		if (attackType == BattleSubID.AutoAct)
+		if (item != null)
+		{
+			dwUseItemID = item.dwItemID;
+			Managers.Packet.sendBattleItemUse(byTurnIndex, EntityMgr.Instance.BattleType, item.sSlot, item.dwItemID);
+		}
+		else if (attackType == BattleSubID.AutoAct)
 			Managers.Packet.sendBattleAutoAct(byTurnIndex, EntityMgr.Instance.BattleType);
 		else
 			Managers.Packet.sendBattleAction(attackType, byTurnIndex, EntityMgr.Instance.BattleType);
@@ -157,5 +182,15 @@ public class NGBattle : MonoBehaviour
 	void OnAuto()
 	{
 		SendCommand(BattleSubID.AutoAct);
+	}
+
+	void OnPotion()
+	{
+		SendCommand(BattleSubID.ItemUse, FindItem(UIIconType.Potion));
+	}
+
+	void OnBomb()
+	{
+		SendCommand(BattleSubID.ItemUse, FindItem(UIIconType.Bomb));
 	}
 }
