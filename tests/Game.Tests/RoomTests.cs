@@ -214,7 +214,9 @@ reply Friend2 InviteRoomListFeature revPck_InviteDaughterFeature InviteList[0].b
 			Assert.DoesNotContain("SendButton(Clone)", game.Screen);
 			game.Do("click Detail", "click StatusDetail(Clone)/listenerClose", "tap Rose");
 			Assert.True(Game.RunUntil(() => game.Screen.Contains("SendButton(Clone)\n      toggle_Active: sprite, toggle off\n      bt_Release: sprite, button\n      bt_Send: sprite, button"), 5), game.Screen);
-			game.Do("click bt_Send", "click listenerOK");
+			game.Do("click bt_Send");
+			Assert.Contains("labelText: label \"초대한 딸을 집으로 돌려보내시겠습니까?\"", game.Screen);
+			game.Do("click listenerOK");
 			Assert.False(EntityMgr.Instance.dicInviteChar.ContainsKey(10));
 			Assert.DoesNotContain("SendButton(Clone)", game.Screen);
 		}
