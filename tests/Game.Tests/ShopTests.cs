@@ -37,7 +37,7 @@ reply Item Inventory revPck_Inventory dwGold=1500
 	public void StorageEquipsSellsAndUsesTheBagsItems()
 	{
 		using (var game = new Game(Bag + @"
-reply Item Update revPck_ItemUpdate byType=0 sSlot=2 dwItemID=1160001 sItemCount=1
+reply Item Update revPck_ItemUpdate byType=0 sSlot=2 dwItemID=1030001 sItemCount=1
 on Item Move
 reply Item Move revPck_ItemMove fromType=0 fromSlot=0 fromItemID=1080101 toType=20 toSlot=8
 on StoreTran Sell
@@ -53,6 +53,7 @@ reply Item Breaks revPck_ItemBreak sSlot=0 nItemID=2035001 sItemCount=0 byType=0
 			game.Do("click menuStorage/go");
 			Assert.True(UnityEngine.Object.FindObjectOfType<CharacterCustomizingEx>().GetComponentInChildren<Animation>().IsPlaying("Gact_Basic"));
 			Assert.Contains("labelPreviewArmorDress: label \"갑옷\"", game.Screen);
+			Assert.Contains("labelSellCheck: label \"일괄 판매\"", game.Screen);
 			game.Do("click Slot_000");
 			Assert.Contains("봄꽃 드레스", game.Screen);
 			game.Do("click btnEquip");
@@ -69,7 +70,7 @@ reply Item Breaks revPck_ItemBreak sSlot=0 nItemID=2035001 sItemCount=0 byType=0
 			Until(game, () => Inventory.InvenList[1].sItemCount == 1);
 
 			game.Do("click Slot_002", "click btnSell");
-			Assert.Contains("labelInfoInven: label \"가죽 구두\\n[FFFFFF]판매 가격: 50골드\"", game.Screen);
+			Assert.Contains("labelInfoInven: label \"밀짚모자\\n[FFFFFF]판매 가격: 25골드\"", game.Screen);
 			game.Do("click MessageBox(Clone)/listenerOK");
 			Until(game, () => Asked(game, 99, 3) == 2);
 
