@@ -200,7 +200,9 @@ reply EndingBrowse ReadBrowse revPck_EndingHighScores szAccount=player1 topRankL
 			Assert.Contains("엔딩을 맞은 딸을 고르면", game.Screen);
 			Assert.Contains("labelTitle: label \"귀부인\"", game.Screen);
 			Shows(game, "texture: texture EndingAtlas_20");
-			game.Do("click listenerScreen", "click baseAlbumCardItem(Clone)", "click btnResult");
+			game.Do("click listenerScreen", "click baseAlbumCardItem(Clone)", "click btnCloseSlot");
+			Assert.Contains("labelText: label \"Lily을(를) 앨범에서 내리시겠습니까?\"", game.Screen);
+			game.Do("click MessageBox(Clone)/listenerCancel", "click btnResult");
 			Shows(game, "uiLabelEstimate: label \"귀부인\"");
 			Shows(game, "uiLabelScore: label \"520\"\n        uiSpriteGrade: sprite MUI_grademark03");
 			game.Do("click EndingResult_Panel(Clone)/btnClose", "click btnClose", "wait 1", "click menuAlbum/go");
@@ -279,12 +281,18 @@ reply EndingBrowse ReadCollection revPck_ReadCollection listCollection[0].dwEndi
 			Assert.Contains("labelProgressTotalScore: label \"320/500\"", game.Screen);
 			game.Do("click btnDetailClose", "click btHelp[4]");
 			Assert.Contains("labelDesc1: label \"딸 평가\"\n              labelDesc2: label \"\"\n              progressBar: slider 0.64", game.Screen);
+			game.Do("click btnDetailClose", "click btHelp[2]");
+			Assert.Contains("labelJobName: label \"왕비\"\n            labelJobRank: label \"B등급\"", game.Screen);
 			game.Do("click btnDetailClose");
 
 			game.Do("click EndingResult_Panel(Clone)/btnClose");
 			Assert.True(game.Sent(30, 1));
 			Shows(game, "labelCollectionCount: label \"1 / 6\"");
 			Assert.Contains("jobRanks[1]", game.Screen);
+			// her line of jobs, from the lady's C grade up to the queen's S
+			screen = game.Screen;
+			foreach (var (grade, job) in new[] { (4, "귀부인"), (3, "왕비"), (1, "여왕") })
+				Assert.Contains("spriteGrade: sprite MUI_grademark0" + grade + "\n              labelTitle: label \"" + job + "\"", screen);
 		}
 	}
 
