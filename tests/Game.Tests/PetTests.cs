@@ -138,7 +138,11 @@ reply Item Breaks revPck_ItemBreak sSlot=1 nItemID=2005003 sItemCount=1 byType=0
 		using (var game = new Game(birds))
 		{
 			OpenPets(game);
-			game.Do("click Pet0", "click uiButtonMerge", "click Pet1");
+			game.Do("click Pet0", "click btnTooltip");
+			string screen = game.Screen;
+			Assert.Contains("uiLabelTop_1: label \"지능\"\n          uiLabelTop_1_value: label \"+3\"", screen);
+			Assert.Contains("uiLabelMid: label \"집안일을 도와 스트레스를 줄여 준다.\"", screen);
+			game.Do("click btnReturn", "click Pet0", "click uiButtonMerge", "click Pet1");
 			Assert.True(game.Screen.Contains("uiLabelMatName: label \"파랑새\"") && game.Screen.Contains("uiLabelBottomInfo: label \"합성 비용 5,000골드\""), game.Screen);
 			game.Do("click ngEnchantPanel/uiButtonEnchant", "wait 1.5");
 			Assert.True(game.Sent(89, 14));
@@ -148,7 +152,12 @@ reply Item Breaks revPck_ItemBreak sSlot=1 nItemID=2005003 sItemCount=1 byType=0
 	[Fact]
 	public void WithoutAPetStoneThereIsNoEnchanting()
 	{
-		using (var game = new Game(Pets.Replace("EquipList[1].dwItemID=2005003", "EquipList[1].dwItemID=1080101")))
+		using (var game = new Game(Pets.Replace("EquipList[1].dwItemID=2005003", "EquipList[1].dwItemID=1080101") + @"
+on StoreTran Buy
+reply Item OwnedMoney revPck_ItemMoney nMoney=1000
+reply Item Update revPck_ItemUpdate byType=0 sSlot=2 dwItemID=2005003 sItemCount=1
+reply StoreTran Buy revdPck_StoreBuyResult byResult=1
+"))
 		{
 			OpenPets(game);
 			game.Do("click Pet1", "click PetSelectObj/uiButtonEnchant");
@@ -157,6 +166,15 @@ reply Item Breaks revPck_ItemBreak sSlot=1 nItemID=2005003 sItemCount=1 byType=0
 			Assert.Contains("신석이 없습니다. 상점으로 가시겠습니까?", game.Screen);
 			game.Do("click MessageBox(Clone)/listenerOK", "wait 1.5");
 			Assert.DoesNotContain("<- 89 13 ", game.Log.ToString());
+
+			// the shop opens on its consumables, where the stone is sold
+			Assert.Contains("tabConsumption: sprite, toggle on", game.Screen);
+			game.Do("click 01 2005003");
+			Assert.Contains("labelPrice: label \"가격: 500골드\"", game.Screen);
+			game.Do("click listenerBuy", "click numberBox/listenerOK");
+			Assert.True(game.Sent(99, 2));
+			See(game, "구입했습니다.");
+			Assert.Equal(2005003, EntityMgr.Instance.playerInventory.InvenList[2].dwItemID);
 		}
 	}
 
