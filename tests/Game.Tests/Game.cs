@@ -15,7 +15,7 @@ public sealed class Game : IDisposable
 	public static readonly string Repo = FindRepo();
 	public static readonly string NewPlayer = File.ReadAllText(Path.Combine(Repo, "stubs/GameServer/new-player.script"));
 	public readonly Player Player = new Player(null);
-	public readonly StringWriter Log = new StringWriter();
+	public readonly StringWriter Log = new ServerLog();
 	public readonly GameServer Server;
 	public readonly string Data;
 
@@ -71,6 +71,12 @@ public sealed class Game : IDisposable
 		}
 		Assert.True(RunUntil(() => Managers.Procedure.CurrentStateType == typeof(GameRoom) && GameRoom.Inst != null && UIManager.Inst.ngStatus != null), Log.ToString());
 		Do("wait 1");
+	}
+
+	// The server's log, read while its threads write to it (under a lock on it).
+	sealed class ServerLog : StringWriter
+	{
+		public override string ToString() { lock (this) return base.ToString(); }
 	}
 
 	public string Screen => Player.Show();
