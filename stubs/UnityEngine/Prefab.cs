@@ -14,7 +14,7 @@ namespace UnityEngine
 		{
 			public string name;
 			public int count = -1;
-			public bool inactive;
+			public bool inactive, apart;
 			public string[] types = new string[0];
 			public readonly List<Node> kids = new List<Node>();
 		}
@@ -32,6 +32,7 @@ namespace UnityEngine
 				var content = line.Trim();
 				int colon = content.IndexOf(':');
 				var node = new Node { name = (colon < 0 ? content : content.Substring(0, colon)).Trim() };
+				if (node.name.StartsWith("*")) { node.apart = true; node.name = node.name.Substring(1).Trim(); }
 				if (node.name.StartsWith("-")) { node.inactive = true; node.name = node.name.Substring(1).Trim(); }
 				if (colon >= 0) node.types = Regex.Matches(content.Substring(colon + 1), @"[^,(]+(\((?:""[^""]*""|[^)])*\))?").Select(x => x.Value.Trim()).Where(x => x.Length > 0).ToArray();
 				var m = Regex.Match(node.name, @"^(.*)\[(\d+)\]$");
@@ -51,9 +52,11 @@ namespace UnityEngine
 				if (!string.IsNullOrEmpty(name)) root.name = name;
 				foreach (var v in values) SetValues(root, v.Key, v.Value);
 				Fill(root);
+				// "*Name": an asset of its own that the prefab's fields name (a template whose copies are live), not a child
+				foreach (var g in apart) g.transform.SetParent(null, false);
 				return root;
 			}
-			finally { Runtime.creatingAsset = false; empty.Clear(); }
+			finally { Runtime.creatingAsset = false; empty.Clear(); apart.Clear(); }
 		}
 
 		// Sibling lines "field[0]", "field[1]", ... name the elements one by one; a lone "field[N]" is N copies.
@@ -82,6 +85,7 @@ namespace UnityEngine
 				if (kid.count < 0) Build(kid, kid.name, asset, go.transform, values);
 				else for (int i = 0; i < kid.count; i++) Build(kid, kid.name + "[" + i + "]", asset, go.transform, values);
 			if (node.inactive) go.SetActive(false);
+			if (node.apart) apart.Add(go);
 			return go;
 		}
 
@@ -160,6 +164,8 @@ namespace UnityEngine
 
 		// the fields the file leaves empty on purpose ("field=null")
 		static readonly HashSet<(object, string)> empty = new HashSet<(object, string)>();
+		// the objects built apart ("*Name")
+		static readonly List<GameObject> apart = new List<GameObject>();
 
 		static void Fill(GameObject root)
 		{

@@ -72,7 +72,9 @@ reply Friend FriendList revPck_FriendList FriendInfoList[0].strAccount=friend01 
 			{
 				game.Do("click CalendarObj", "click gridAnswer/0", "click listenerScreen", "click btn" + subject);
 				Assert.True(Game.RunUntil(() => Player.Find("goRanking", null) != null), game.Screen);
-				Assert.Equal(judge, Text("appraiserItems[0]/labelTalk"));
+				Assert.Equal(judge, Text("appraiserItems[0]/tweenAlpha/labelTalk"));
+				// the judge's words fade in after her delay
+				Assert.True(Game.RunUntil(() => game.Screen.Contains("labelTalk: label \"" + judge + "\""), 5), game.Screen);
 			}
 		}
 	}
@@ -164,7 +166,10 @@ reply Friend KFGameTotalRank revPck_KFGameTotalRank KFTotalRankingList[0].dwReal
 	public void SeseseAgainstAFriendMarksTheGoalPictureAndSavesTheRecord()
 	{
 		const string feature = "on Friend KFFriendFeature\nreply Friend KFFriendFeature revPck_KFFriendFeature strAccount=friend01 strName=Ivy nWarrior=100 nMagic=50 nSocial=80 nHousework=60\n";
-		using (var game = new Game(Tiara + Friend + feature + GameReq(2)))
+		// her recorded games (cube, second, hundredths): from 10 s on she marks her top row over and over, a line each 3 s
+		string record = "WORD=450 " + string.Join(" ", Enumerable.Range(0, 150).Select(k => "BYTE=" + k % 5 + " BYTE=" + (100 + 6 * k) / 10 + " BYTE=" + 6 * k % 10 * 10));
+		string history = "on Rank RankdSubID.SeseseHistory\nreply Rank RankdSubID.SeseseHistory raw BYTE=3" + string.Concat(Enumerable.Repeat(" DWORD=9000 " + record, 3)) + "\n";
+		using (var game = new Game(Tiara + Friend + feature + history + GameReq(2)))
 		{
 			EnterLobby(game);
 			game.Do("click tabSesese", "click bt_Start");
@@ -187,12 +192,17 @@ reply Friend KFGameTotalRank revPck_KFGameTotalRank KFTotalRankingList[0].dwReal
 				(score, marked) = (int.Parse(Text("Game/txtScore").Replace(",", "")), Marked());
 				game.Do("click goGamePanel/" + cube.name);
 			} while (++taps < 25 && Marked() > marked);
+			// the line sends the player's missile at the opponent
+			Assert.NotNull(Player.Find("fxUser_Missile(Clone)", null));
 			Assert.Contains(int.Parse(Text("Game/txtScore").Replace(",", "")) - score - new[] { 176, 344, 776, 1456, 2453 }[(taps - 1) / 5], new[] { 5600, 17600 });
 			string final = Text("Game/txtScore");
 			// the opponent's line sends a missile at the player's board: the aim shows, the missile lands and the aim leaves
 			Assert.True(Game.RunUntil(() => Player.Find("Game/sprTarget", null) != null, 60), game.Screen);
+			Assert.NotNull(Player.Find("fxEnemy_Missile(Clone)", null));
 			game.Do("wait 1.5");
 			Assert.Null(Player.Find("Game/sprTarget", null));
+			// the opponent's lines go on landing as ice, oil, a scratch or smoke; oil, scratch and smoke cover the board
+			Assert.True(Game.RunUntil(() => new[] { "Oil", "Scratch", "Smoke" }.Any(a => Player.Find("fxAttack_" + a + "(Clone)", null) != null)), game.Screen);
 			game.Do("wait 61");
 			Assert.Equal(final, Text("panelResult/txtMyScore"));
 			Assert.True(game.Sent(74, 107) && game.Sent(94, 32));
