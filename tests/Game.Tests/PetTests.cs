@@ -195,6 +195,7 @@ reply Item Breaks revPck_ItemBreak sSlot=1 nItemID=2005004 sItemCount=1 byType=0
 			Assert.Contains("uiLabelLevel: label \"Lv.3\"\n      uiLabelExp: label \"(25%)\"", screen);
 			Assert.Contains("listEventListener[0]: sprite, button\n        label: label \"일반 먹이 (2개)\"", screen);
 			Assert.Contains("listEventListener[1]: sprite, button off", screen);
+			Assert.Contains("listEventListener[3]: sprite, button\n        label: label \"닫기\"", screen);
 
 			game.Do("click listEventListener[0]");
 			Assert.True(game.Sent(75, 6));

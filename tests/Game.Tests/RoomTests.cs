@@ -231,7 +231,9 @@ reply Friend2 InviteRoomListFeature revPck_InviteDaughterFeature InviteList[0].b
 			Assert.Contains("ruby: label \"x10\"", game.Screen);
 			game.Do("click button[0]", "click Grid[0]/2");
 			Assert.Contains("text[1]: label \"포니테일\"", game.Screen);
-			game.Do("click button[11]", "click Grid[9]/1");
+			game.Do("click button[11]");
+			Assert.Contains("commentL: label \"얼굴형을 누르면 미리 볼 수 있어요.\"", game.Screen);
+			game.Do("click Grid[9]/1");
 			Assert.True(Game.RunUntil(() => Object.FindObjectsOfType<Animation>().Any(a => a.GetClip("Gact_Basic_Face001") != null)), "the round face shows");
 			game.Do("click button[9]");
 			Assert.Contains("이 모습으로 꾸미시겠습니까?", game.Screen);
@@ -255,6 +257,10 @@ reply Friend2 InviteRoomListFeature revPck_InviteDaughterFeature InviteList[0].b
 			Assert.Contains("루비가 부족합니다. 루비를 구입하시겠습니까?", game.Screen);
 			game.Do("click listenerOK");
 			Assert.Contains("tabRuby: sprite, toggle on", game.Screen);
+			Assert.True(Game.RunUntil(() => game.Screen.Contains("labelItemName: label \"루비 10개\""), 5), game.Screen);
+			// the second time, the shop opens on the ruby list again
+			game.Do("click Shop(Clone)/panelShop/listenerClose", "click button[9]", "click listenerOK");
+			Assert.True(Game.RunUntil(() => game.Screen.Contains("labelItemName: label \"루비 10개\""), 5), game.Screen);
 			Assert.DoesNotContain("<- 89 7 ", game.Log.ToString());
 		}
 	}
@@ -356,6 +362,9 @@ reply Item FamilyChange revPck_FamilyChange byResult={0} szName=Maple byMonth=2 
 			game.Do("click toggle[0]", "click selColor");
 			Assert.Contains("objColorWheel", game.Screen);
 			Assert.DoesNotContain("MyRoom_Patt_19", game.Screen);
+			Assert.NotEqual(wall, EnvHouseCommon.cColorWall);
+			wall = EnvHouseCommon.cColorWall;
+			game.Do("drag ColorSlider -30 0");
 			Assert.NotEqual(wall, EnvHouseCommon.cColorWall);
 			game.Do("click ChangeWnd/listenerOK", "run 5");
 			Assert.Contains("벽지의 모양을 루비 5개로 바꾸시겠습니까?", game.Screen);

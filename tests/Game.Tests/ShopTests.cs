@@ -53,6 +53,7 @@ reply Item Breaks revPck_ItemBreak sSlot=0 nItemID=2035001 sItemCount=0 byType=0
 			game.Do("click menuStorage/go");
 			Assert.True(UnityEngine.Object.FindObjectOfType<CharacterCustomizingEx>().GetComponentInChildren<Animation>().IsPlaying("Gact_Basic"));
 			Assert.Contains("labelPreviewArmorDress: label \"갑옷\"", game.Screen);
+			Assert.Contains("btnEquip: sprite, button off\n        labelBtnEquip: label \"장착\"", game.Screen);
 			game.Do("click Slot_000");
 			Assert.Contains("봄꽃 드레스", game.Screen);
 			game.Do("click btnEquip");
@@ -61,6 +62,7 @@ reply Item Breaks revPck_ItemBreak sSlot=0 nItemID=2035001 sItemCount=0 byType=0
 			Assert.False(Inventory.InvenList.ContainsKey(0));
 
 			game.Do("click Slot_001", "click btnSell", "click numberBox/listenerLeft");
+			Assert.Contains("labelPriceTitle: label \"판매 가격\"", game.Screen);
 			Assert.Contains("input \"2\"", game.Screen);
 			game.Do("click numberBox/listenerOK");
 			Assert.Contains("labelTitle: label \"알림\"\n      labelText: label \"아이템을 판매하시겠습니까?\\n판매 가격: 50골드", game.Screen);
@@ -133,7 +135,10 @@ reply Item Move revPck_ItemMove fromType=0 fromSlot=2 fromItemID=1080101 toType=
 	{
 		using (var game = new Game(Bag))
 		{
-			game.Do("click menuShop/go", "click tabFurniture");
+			// a tonic's count is asked first, beside its price
+			game.Do("click menuShop/go", "click tabConsumption", "click 00 2035001", "click listenerBuy");
+			Assert.Contains("labelPriceTitle: label \"가격\"\n        labelPrice: label \"100\"", game.Screen);
+			game.Do("click numberBox/listenerCancel", "click tabFurniture");
 			game.Do("click 06 3120001");
 			Assert.Contains("따뜻한 느낌의 나무 바닥.", game.Screen);
 			game.Do("click listenerBuy");
