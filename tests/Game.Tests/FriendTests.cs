@@ -174,6 +174,9 @@ reply Rank 27 revPck_TotalRankUserInfo
 			VisitAshford(game);
 			string screen = game.Screen;
 			Assert.Contains("labelUserName: label \"Lily\"", screen);
+			// her calendar only: not one's own, nor one's own daughter's bars and bubble
+			Assert.Contains("labelMonthNum: label \"4월\"", screen);
+			Assert.True(!screen.Contains("CalendarObj") && !screen.Contains("otherData[0]") && !screen.Contains("conversationBubble"), screen);
 			Assert.DoesNotContain("RoomMenu(Clone)", screen);
 			Assert.True(Managers.FriendRoomData.bIsFrienRoom);
 			game.Do("click Detail");
@@ -198,6 +201,7 @@ reply Rank 27 revPck_TotalRankUserInfo
 
 			game.Do("click goButtonGoHome");
 			Assert.True(Shows(game, "RoomMenu(Clone)"), game.Screen);
+			Assert.Contains("CalendarObj", game.Screen);
 			Assert.False(Managers.FriendRoomData.bIsFrienRoom);
 			Assert.DoesNotContain("FriendMenu(Clone)", game.Screen);
 		}
