@@ -20,6 +20,7 @@ public class StartTests
 	public void GuestLoginNeedsTheTermsThenReachesBundleLoader()
 	{
 		Player player = StartAtLogin();
+		Assert.Contains("listenerAgreeText: label \"이용약관\", button", player.Show());
 		player.Execute("click listeneruuidLogin");
 		Assert.Equal("Login", player.Scene);
 		player.Execute("click listenerAgreeCheck");
@@ -39,11 +40,12 @@ public class StartTests
 	{
 		Player player = StartAtLogin();
 		player.Execute("click listenermoveAccount");
+		Assert.Contains("labelMsg: label \"계정과 이전 코드를 입력하세요.\"", player.Show());
 		player.Execute("type inputID 12345678");
 		player.Execute("click goMsg1btnOk");
 		string screen = player.Show();
 		Assert.DoesNotContain("goMsg[0]", screen);
-		Assert.Contains("goMsg3btnOk", screen);
+		Assert.Contains("labelMsg: label \"계정 이전 코드를 확인해 주세요.\"\n          goMsg3btnOk", screen);
 		Assert.Equal("Login", player.Scene);
 	}
 }

@@ -139,7 +139,7 @@ reply ZoneChange 0 revPck_ZoneChange zoneID=1 targetX=32 targetY=0 targetZ=31.99
 		{
 			Player player = Transfer(server, log, "revPck_MigrateCheck sReturnCode=1 szAccount=player7 szFamilyName=Rosewood");
 			string screen = player.Show();
-			Assert.True(screen.Contains("goMsg[1]") && screen.Contains("\"player7\"") && screen.Contains("\"Rosewood\""), screen);
+			Assert.True(screen.Contains("goMsg[1]") && screen.Contains("이 계정을 이 기기로 이전하시겠습니까?") && screen.Contains("\"player7\"") && screen.Contains("\"Rosewood\""), screen);
 			player.Execute("click goMsg2btnOk");
 			Assert.True(Game.RunUntil(() => log.ToString().Contains("<- 39 3") && player.Scene == "BundleLoader"), log.ToString());
 			Assert.Equal("player7", NGLogin.szID);
