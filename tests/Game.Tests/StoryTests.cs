@@ -252,6 +252,7 @@ reply EndingBrowse ReadBrowse revPck_EndingHighScores szAccount=player1 topRankL
 		using (var game = new Game(@"
 on Character Select
 reply Ending Schedule revPck_Cure
+reply Friend FriendList revPck_FriendList FriendInfoList[0].strAccount=amy01 FriendInfoList[0].strFamilyName=Ashford
 on Ending TempEnding_Start
 reply Ending TempEnding_Start revPck_Ending wEndingId=203 wWeddingId=1 nDaughterScore=320 nJobScore=450 nWeddingScore=210 nItemScore=150 nTotalScore=1130
 on EndingBrowse ReadSingleEnding
@@ -260,6 +261,8 @@ on Ending Start
 reply Ending Start revPck_Cure
 on EndingBrowse ReadCollection
 reply EndingBrowse ReadCollection revPck_ReadCollection listCollection[0].dwEndingIndex=203 listCollection[0].szName=Olive
+on Rank RankdSubID.EndingRank
+reply Rank RankdSubID.EndingRank revPck_EndingRank byLast=1 listEndingRank[0].szAccount=amy01 listEndingRank[0].dwScore=1500 listEndingRank[1].szAccount=player1 listEndingRank[1].dwScore=1130
 "))
 		{
 			Assert.True(Game.RunUntil(() => UIManager.Inst.ngStatus.EndingButtonObj.activeInHierarchy, 10));
@@ -273,6 +276,12 @@ reply EndingBrowse ReadCollection revPck_ReadCollection listCollection[0].dwEndi
 			foreach (string text in new[] { "\"왕비\"", "\"왕자님\"", "\"사교계의 꽃인 딸\"", "\"320\"", "\"450\"", "\"210\"" })
 				Assert.Contains(text, screen);
 			Assert.Contains("uiLabelScore: label \"320\"\n        uiSpriteGrade: sprite MUI_grademark02", screen);
+			// her friends' ranking for this ending, over the result; closing it tells of the new collection
+			Assert.Contains("labelTitle: label \"[ffc000]왕비 [ffff00]친구 랭킹\"", screen);
+			Assert.Matches("rankmark02\n(.*\n){5}.*\"Rosewood\"\n.*\"1,130\"\n(.*\n){2}.*rankmark01\n(.*\n){5}.*\"Ashford\"\n.*\"1,500\"", screen);
+			game.Do("click EndingRank(Clone)/CloseBtn[0]");
+			Assert.DoesNotContain("EndingRank(Clone)", game.Screen);
+			Assert.Contains("새 컬렉션 왕비을(를) 얻었습니다!", game.Screen);
 			Assert.Contains("uiLabelScore: label \"450\"\n        uiSpriteGrade: sprite MUI_grademark04", screen);
 			Assert.True(File.Exists(Path.Combine(game.Data, "Persistent", "capture_for_post_story.png")));
 			// the details: the daughter's own sheet, then the total measures each part on its own scale

@@ -303,6 +303,7 @@ public class NGEndingResult : MonoBehaviour
 		ngEstimate_4.SetDescription(StringDefine.Get(200104));
 		ngEstimate_5.SetDescription(StringDefine.Get(200105));
 		Show(true);
+		UIManager.Inst.ngEndingRank.Show(endIndex);
 		Queue<EstimateData> queue = new Queue<EstimateData>();
 		GameTableStruct.PMO_ENDING_TABLE value;
 		string message = string.Empty;
