@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
@@ -37,6 +38,9 @@ reply Game 5 revPck_FriendVisit strAccount=amy01 strName=Ashford bySex=1 byFamil
 
 	// The screen comes to show the text (replies are read on the socket's thread).
 	static void See(Game game, string text) => Assert.True(Shows(game, text), game.Screen);
+
+	// The panels on the screen (the UI camera's children that show something).
+	static string[] Panels(Game game) => game.Screen.Split('\n').Where(l => l.StartsWith("    ") && l[4] != ' ').Select(l => l.Trim()).ToArray();
 
 	static void Answered(Game game, int id, int subId)
 	{
@@ -331,7 +335,7 @@ reply Chat Notice revPck_ChatNotice strChat=""The castle gate opens at dawn""
 	}
 
 	[Fact]
-	public void OptionsIssueATransferCodeAndKeepTheSettings()
+	public void OptionsIssueATransferCodeKeepTheSettingsAndEnterACodeAtTheLoginScreen()
 	{
 		using (var game = new Game("on DBAccess MigrateCode\nreply DBAccess MigrateCode revPck_MigrateCode sReturnCode=1 szAccount=player1 szCode=K7Q2-9XZ4\n"))
 		{
@@ -352,6 +356,11 @@ reply Chat Notice revPck_ChatNotice strChat=""The castle gate opens at dawn""
 			Assert.Equal(0.2f, Managers.FamilyData.option.musicVolume, 4);
 			Assert.Equal(0.2f, Managers.Audio._BGVolume, 4);
 			Assert.Contains("<texQuality>false</texQuality>", PlayerPrefs.GetString("PMMOption"));
+
+			// Entering a code restarts at the login screen's transfer window, with nothing of the room left to tap.
+			game.Do("click System", "click goButtonInput", "wait 5");
+			Assert.Equal(new[] { "NGLogin(Clone)" }, Panels(game));
+			Assert.Contains("inputCODE: sprite, input", game.Screen);
 		}
 	}
 
@@ -362,10 +371,13 @@ reply Chat Notice revPck_ChatNotice strChat=""The castle gate opens at dawn""
 		{
 			game.Do("click System", "click Logout", "click goButtonOk", "wait 6");
 			Assert.Contains("gui [button] OK", game.Screen);
+			Assert.Equal(new[] { "NGLogin(Clone)", "NGIntro(Clone)" }, Panels(game));
 			Assert.DoesNotContain("NGConnect", game.Screen);
 			game.Do("type id guest01", "click OK");
 			See(game, "RoomMenu(Clone)");
 			game.Do("wait 6");
+			Assert.Contains("RoomInput(Clone)", game.Screen);
+			Assert.Contains("Status_Anchor(Clone)", game.Screen);
 			Assert.DoesNotContain("NGConnect", game.Screen);
 		}
 	}

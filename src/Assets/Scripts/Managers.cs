@@ -240,6 +240,14 @@ public class Managers : MonoBehaviour
 		}
 		FriendRoomData.bIsFrienRoom = false;
 
+		// 방의 UI 를 닫는다. (로그인 화면만 남긴다)
+		if (UIManager.Inst != null)
+		{
+			UIManager.restartCloseUI();
+			if (UIManager.Inst.ngRoomInput)
+				UIManager.Inst.ngRoomInput.Show(false);
+		}
+
 		KakaoManager kakao = KakaoManager.Instance;
 		if (kakao != null)
 		{
