@@ -1,5 +1,5 @@
 // Stand-in for Unity's Android Java bridge (UnityEngine): no Java here; calls are recorded (the device would show them), runOnUiThread runs
-// its runnable, values come back default and objects asked for are blank bridges.
+// its runnable, the device's id is answered, other values come back default and objects asked for are blank bridges.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -19,7 +19,8 @@ namespace UnityEngine
 			if (methodName == "runOnUiThread" && args.Length == 1 && args[0] is AndroidJavaRunnable run) { run(); return; }
 			Calls.Add(methodName + "(" + string.Join(", ", args.Select(a => a is object[] arr ? string.Join(", ", arr) : a)) + ")");
 		}
-		public T Call<T>(string methodName, params object[] args) => Blank<T>(methodName);
+		// The game's activity answers CallUniqueID with the device's id, as the iPhone's native side hands it over.
+		public T Call<T>(string methodName, params object[] args) => methodName == "CallUniqueID" && typeof(T) == typeof(string) ? (T)(object)SystemInfo.deviceUniqueIdentifier : Blank<T>(methodName);
 		public T GetStatic<T>(string fieldName) => Blank<T>(fieldName);
 	}
 	public class AndroidJavaClass : AndroidJavaObject

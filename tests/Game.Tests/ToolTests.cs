@@ -144,6 +144,7 @@ reply ZoneChange 0 revPck_ZoneChange zoneID=1 targetX=32 targetY=0 targetZ=31.99
 			Assert.True(Game.RunUntil(() => log.ToString().Contains("<- 39 3") && player.Scene == "BundleLoader"), log.ToString());
 			Assert.Equal("player7", NGLogin.szID);
 			Assert.Equal("ABCD1234", NGLogin.szCode);
+			Assert.Contains("<- 39 3 (53 bytes)", log.ToString());	// the account moves to this phone's id (40 characters, from the Java side)
 		}
 		finally { server.Stop(); }
 	}
