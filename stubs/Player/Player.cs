@@ -16,8 +16,9 @@ public sealed class Player
 	/// Any other scene ("Empty", "PMO_Start", fields, houses, ...) loads empty.</summary>
 	public static readonly Dictionary<string, string[]> Scenes = new Dictionary<string, string[]>
 	{
-		// KakaoManager keeps its object (the UI root) for good, so UIManager and its camera go on with it; the camera sees the "GUI" layer (8).
-		[FirstScene] = new[] { "UI Root: KakaoManager, UIManager", "UI Root/Camera: Camera(cullingMask=256), UICamera" },
+		// KakaoManager keeps its object (the UI root) for good, so UIManager and its camera go on with it; the camera sees the "GUI" layer (8),
+		// orthographic, its size kept by AspectRatio to the screen (360 for 720 lines high: the UI's units are pixels, as PositionStretch reads it).
+		[FirstScene] = new[] { "UI Root: KakaoManager, UIManager", "UI Root/Camera: Camera(cullingMask=256; orthographic=true), UICamera, AspectRatio" },
 		// AssetBundleManager keeps itself; AssetBundleLoader starts the download.
 		["BundleLoader"] = new[] { "AssetBundleManager: AssetBundleManager", "AssetBundleLoader: AssetBundleLoader" },
 		// The Kingdom Festival scenes: FestivalLoader puts the scene's prefab (NGPrefab bundle, named after the scene) under itself.
@@ -27,8 +28,11 @@ public sealed class Player
 		// The adventure field: its main camera (Camera.main), which the field, its camera control and the battle's damage numbers use.
 		["PMO_Field_01"] = new[] { "Main Camera: Camera(tag=MainCamera)" },
 		// The room: Google billing starts once (Managers.PaymentEnable) after the tables are in; its listener follows each visit.
-		// and its main camera (Camera.main), by which the furniture labels are ordered; the furniture slots Slot_0 .. Slot_15 (EnvHouseCommon.HouseSlots).
-		["MyRoom"] = new[] { "Payment: InitializePayment, GoogleIABEventListener", "Main Camera: Camera(tag=MainCamera)" }.Concat(Enumerable.Range(0, 16).Select(i => "Slot_" + i)).ToArray(),
+		// and its main camera (Camera.main), by which the furniture labels are ordered and the daughters are tapped: at the room's middle (x 32, where
+		// a visit home puts it back), in front and above, looking down on the floor over the butler (33.5, 31.5), far enough that a phone's screen
+		// holds the whole room (InvitedDaughters' bounds: x from the widest room's wall, 18, to 34; z 31 to 33); the furniture slots Slot_0 .. Slot_15
+		// (EnvHouseCommon.HouseSlots).
+		["MyRoom"] = new[] { "Payment: InitializePayment, GoogleIABEventListener", "Main Camera: Camera(tag=MainCamera), Transform(position=32 12 20; eulerAngles=42 0 0)" }.Concat(Enumerable.Range(0, 16).Select(i => "Slot_" + i)).ToArray(),
 	};
 
 	/// <summary>Frames run after each input command so that the code reacts.</summary>
@@ -102,6 +106,7 @@ public sealed class Player
 		if (go != null && Off(go)) { output.WriteLine("? button off: " + target); return; }
 		if (go != null)
 		{
+			Input.SimulateMouse(OnScreen(go), false);
 			UICamera.Notify(go, "OnPress", true);
 			UICamera.Notify(go, "OnPress", false);
 			UICamera.Notify(go, "OnClick", null);
@@ -125,7 +130,8 @@ public sealed class Player
 
 	// "drag <name> <dx> <dy>": a finger pressed on the object moves dx, dy pixels, a step each frame, and lifts ("tap <name>": it doesn't move).
 	// An NGUI object gets NGUI's events: OnPress, OnDrag each step, OnPress off, then OnDrop to the object under the finger (NGUI's hovered
-	// object: the one pressed, which a drag-drop item carries along).
+	// object: the one pressed, which a drag-drop item carries along); the touch point (Input.mousePosition) is at the object's place on the
+	// screen and moves with the finger. A bare widget (a colour ring's thumb) takes no touch: its events go to the collider under it, its parent's.
 	// Another object is touched through Input, at its collider's place on the screen of Camera.main, so the code's own picking casts the ray.
 	void Drag(string arg)
 	{
@@ -142,8 +148,12 @@ public sealed class Player
 		bool moves = dx != 0f || dy != 0f;
 		if (go.GetComponentInParent<UIRect>() != null)
 		{
+			Vector3 at = OnScreen(go);
+			if (go.GetComponents<Component>().All(c => c is Transform || c is UIWidget) && go.transform.parent != null && go.transform.parent.GetComponentInParent<Collider>() != null)
+				go = go.transform.parent.GetComponentInParent<Collider>().gameObject;
+			Input.SimulateMouse(at, false);
 			UICamera.Notify(go, "OnPress", true);
-			for (int i = 0; moves && i < DragFrames; i++) { Runtime.Run(1); UICamera.Notify(go, "OnDrag", step); }
+			for (int i = 0; moves && i < DragFrames; i++) { Runtime.Run(1); at += (Vector3)step; Input.SimulateMouse(at, false); UICamera.Notify(go, "OnDrag", step); }
 			UICamera.Notify(go, "OnPress", false);
 			UICamera.Notify(moves ? UICamera.hoveredObject : go, moves ? "OnDrop" : "OnClick", moves ? go : null);
 		}
@@ -151,7 +161,7 @@ public sealed class Player
 		{
 			Camera cam = Camera.main;
 			if (cam == null) { output.WriteLine("? no main camera for " + target); return; }
-			Collider col = go.GetComponentInChildren<Collider>();
+			Collider col = go.GetComponentInChildren<Collider>() ?? go.GetComponentInParent<Collider>();
 			Vector3 at = cam.WorldToScreenPoint(col != null ? col.bounds.center : go.transform.position);
 			if (at.z <= 0f || at.x < 0f || at.y < 0f || at.x > Screen.width || at.y > Screen.height) { output.WriteLine("? not on the screen: " + target); return; }
 			at.z = 0f;
@@ -161,6 +171,15 @@ public sealed class Player
 			Touch(at, false);
 		}
 		Runtime.Run(FramesAfterInput);
+	}
+
+	// Where an NGUI object lies on the screen of the UI camera that shows it (the one it lies under, else NGUI's for its layer).
+	static Vector3 OnScreen(GameObject go)
+	{
+		UICamera ui = go.GetComponentInParent<UICamera>() ?? UICamera.FindCameraForLayer(go.layer) ?? UICamera.list.FirstOrDefault();
+		Vector3 at = ui != null ? ui.cachedCamera.WorldToScreenPoint(go.transform.position) : Input.mousePosition;
+		at.z = 0f;
+		return at;
 	}
 
 	// The finger at a screen point through Input; NGUI casts it through its cameras too, and what it hits (no widget: a 3D object in the open) is its last hit.
@@ -186,6 +205,7 @@ public sealed class Player
 		GameObject go = Find(name, typeof(UIInput));
 		if (go != null)
 		{
+			Input.SimulateMouse(OnScreen(go), false);
 			UICamera.Notify(go, "OnPress", true);
 			UICamera.Notify(go, "OnPress", false);
 			UICamera.Notify(go, "OnClick", null);
@@ -299,14 +319,15 @@ public sealed class Player
 				string name = paren < 0 ? entry : entry.Substring(0, paren).Trim();
 				Type type = FindType(name);
 				if (type == null) { Debug.LogError("Player: scene " + scene + ": no component type " + name); continue; }
-				Component c = go.AddComponent(type);
+				Component c = go.GetComponent(type) ?? go.AddComponent(type);
 				if (paren < 0) continue;
 				foreach (string[] kv in entry.Substring(paren + 1).TrimEnd(')').Split(';').Select(v => v.Split('=')))
 				{
 					FieldInfo f = type.GetField(kv[0].Trim());
 					PropertyInfo p = f == null ? type.GetProperty(kv[0].Trim()) : null;
 					Type ft = f != null ? f.FieldType : p.PropertyType;
-					object v = ft.IsEnum ? Enum.Parse(ft, kv[1].Trim()) : Convert.ChangeType(kv[1].Trim(), ft, System.Globalization.CultureInfo.InvariantCulture);
+					float[] xyz = ft == typeof(Vector3) ? kv[1].Trim().Split(' ').Select(n => float.Parse(n, System.Globalization.CultureInfo.InvariantCulture)).ToArray() : null;
+					object v = ft.IsEnum ? Enum.Parse(ft, kv[1].Trim()) : xyz != null ? new Vector3(xyz[0], xyz[1], xyz[2]) : Convert.ChangeType(kv[1].Trim(), ft, System.Globalization.CultureInfo.InvariantCulture);
 					if (f != null) f.SetValue(c, v); else p.SetValue(c, v);
 				}
 			}

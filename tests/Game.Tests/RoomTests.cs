@@ -32,6 +32,9 @@ reply MyInfo State revPck_MyInfoState arState[1]=120 arState[2]=80 arState[3]={0
 		return string.Format(Abilities.Replace("\r", ""), intelligence, magicSkill, magicPower);
 	}
 
+	// A colour to three places, as the colour picker's results are compared.
+	static (float, float, float) Rgb(Color c) => ((float)System.Math.Round(c.r, 3), (float)System.Math.Round(c.g, 3), (float)System.Math.Round(c.b, 3));
+
 	static Game NewAccount(int familyNameTaken = 0)
 	{
 		string script = Regex.Replace(Game.NewPlayer, @"on Character Load\n(.*\n)+?(?=on Character Select)", string.Format(NoFamily.Replace("\r", ""), familyNameTaken))
@@ -200,7 +203,7 @@ reply Schedule EnterManConnection revPck_EnterManConnection byPrince=1
 	public void TheInvitedDaughtersComeIntoTheRoomAndATappedOneIsSentHome()
 	{
 		const string invited = @"on Friend2 InviteRoomList
-reply Friend2 InviteRoomList revPck_InviteDaughterList InviteList[0].byInviteNum=10 InviteList[0].strAccount=friend1 InviteList[0].strFamilyName=Lilac InviteList[0].strDaughter=Rose InviteList[0].fPoint1=30 InviteList[0].fPoint2=32
+reply Friend2 InviteRoomList revPck_InviteDaughterList InviteList[0].byInviteNum=10 InviteList[0].strAccount=friend1 InviteList[0].strFamilyName=Lilac InviteList[0].strDaughter=Rose InviteList[0].fPoint1=33.5 InviteList[0].fPoint2=32.5
 reply Friend2 InviteRoomListFeature revPck_InviteDaughterFeature InviteList[0].byInviteNum=10 InviteList[0].strAccount=friend1 InviteList[0].strName=Rose InviteList[0].dwHeight=14800 InviteList[0].dwWeight=38000
 ";
 		using (var game = new Game(invited))
@@ -208,7 +211,7 @@ reply Friend2 InviteRoomListFeature revPck_InviteDaughterFeature InviteList[0].b
 			Assert.True(Game.RunUntil(() => EntityMgr.Instance.dicInviteChar.ContainsKey(10)));
 			EntityMyself rose = EntityMgr.Instance.dicInviteChar[10];
 			Assert.Equal(("Rose", "friend1", "Lilac"), (rose.entityGO.name, rose.m_strAccount, rose.m_strFamilyName));
-			Assert.Equal(new Vector3(30, 0, 32), rose.entityGO.transform.position);
+			Assert.Equal(new Vector3(33.5f, 0, 32.5f), rose.entityGO.transform.position);
 
 			// tapped, she gets the send buttons; sent home, she leaves the room
 			Assert.DoesNotContain("SendButton(Clone)", game.Screen);
@@ -357,6 +360,13 @@ reply Item FamilyChange revPck_FamilyChange byResult={0} szName=Maple byMonth=2 
 			Assert.Contains("objColorWheel", game.Screen);
 			Assert.DoesNotContain("MyRoom_Patt_19", game.Screen);
 			Assert.NotEqual(wall, EnvHouseCommon.cColorWall);
+			// a finger on the hue ring's thumb takes it round to the ring's top (the hue there), then one on the colour square to its lower right
+			// corner picks that hue itself; a tap on the square's middle, halfway to grey
+			Vector3 thumb = Player.Find("detailColor/goThumb", null).transform.localPosition;
+			game.Do(System.FormattableString.Invariant($"drag detailColor/goThumb {-thumb.x} {135 - thumb.y}"), "drag selColor 60 -60");
+			Assert.Equal((0.429f, 1f, 0f), Rgb(EnvHouseCommon.cColorWall));
+			game.Do("tap selColor");
+			Assert.Equal((0.572f, 1f, 0.25f), Rgb(EnvHouseCommon.cColorWall));
 			game.Do("click ChangeWnd/listenerOK", "run 5");
 			Assert.Contains("벽지의 모양을 루비 5개로 바꾸시겠습니까?", game.Screen);
 			game.Do("click MessageBox(Clone)/listenerOK");
