@@ -155,6 +155,10 @@ public class NGAlbum : MonoBehaviour
 
 	public void ReceiveReadAlbum()
 	{
+		// 닫혀 있으면 (엔딩 중) 카드는 앨범을 열 때 다시 읽어 만든다.
+		if (!gameObject.activeInHierarchy)
+			return;
+
 		foreach (AlbumCardItem item in listAlbumCard)
 			DestroyImmediate(item.gameObject);
 		listAlbumCard.Clear();
