@@ -236,6 +236,8 @@ reply Friend2 InviteRoomListFeature revPck_InviteDaughterFeature InviteList[0].b
 			Assert.Contains("ruby: label \"x10\"", game.Screen);
 			game.Do("click button[0]", "click Grid[0]/2");
 			Assert.Contains("text[1]: label \"포니테일\"", game.Screen);
+			game.Do("click button[10]");
+			Assert.Contains("commentR: label \"눌러서 고르면 미리 볼 수 있어요.\"", game.Screen);
 			game.Do("click button[11]");
 			Assert.Contains("commentL: label \"얼굴형을 누르면 미리 볼 수 있어요.\"", game.Screen);
 			game.Do("click Grid[9]/1");
