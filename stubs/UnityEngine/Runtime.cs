@@ -74,14 +74,10 @@ namespace UnityEngine
 		public static void Frame()
 		{
 			FlushAwake();
-			for (bool any = true; any;)
-			{
-				any = false;
-				foreach (var b in behaviours.ToList())
-					if (b.live && !b.started && !b.destroyed) { b.started = any = true; CallMagic(b, "Start"); }
-			}
+			StartPending();
 			Each("FixedUpdate");
 			Each("Update");
+			StartPending();	// what became live in Update starts before the frame's Invokes, coroutines and LateUpdate
 			Invoker.Run();
 			Coroutine.Run(false);
 			Animation.FireAll();
@@ -106,6 +102,16 @@ namespace UnityEngine
 				op.done = true;
 			}
 			Time.Advance();
+		}
+
+		static void StartPending()
+		{
+			for (bool any = true; any;)
+			{
+				any = false;
+				foreach (var b in behaviours.ToList())
+					if (b.live && !b.started && !b.destroyed) { b.started = any = true; CallMagic(b, "Start"); }
+			}
 		}
 
 		public static void Run(int frames) { for (int i = 0; i < frames; i++) Frame(); }

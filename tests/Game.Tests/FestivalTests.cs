@@ -73,8 +73,8 @@ reply Friend FriendList revPck_FriendList FriendInfoList[0].strAccount=friend01 
 				game.Do("click CalendarObj", "click gridAnswer/0", "click listenerScreen", "click btn" + subject);
 				Assert.True(Game.RunUntil(() => Player.Find("goRanking", null) != null), game.Screen);
 				Assert.Equal(judge, Text("appraiserItems[0]/tweenAlpha/labelTalk"));
-				// the judge's words fade in after her delay
-				Assert.True(Game.RunUntil(() => game.Screen.Contains("labelTalk: label \"" + judge + "\""), 5), game.Screen);
+				// each judge's words fade in after her delay, the first one's at once
+				Assert.True(Game.RunUntil(() => Enumerable.Range(0, 3).All(i => Player.Find("appraiserItems[" + i + "]/tweenAlpha/labelTalk", null).GetComponent<UILabel>().alpha == 1f), 5), game.Screen);
 			}
 		}
 	}

@@ -52,6 +52,9 @@ reply Battle NewState revPck_BattleNewState byBattleType=1 byBattleState=1 battl
 		{
 			string screen = game.Screen;
 			Assert.True(screen.Contains("FieldMenu") && screen.Contains("무사수행 남은 날짜 5일") && screen.Contains("uiLabel[14]: label \"동부 지방\""), screen);
+			// she sets out with the HP and MP her stamina and strength give, before any battle
+			Assert.Contains("label: label \"HP\"\n            value: label \"40\"\n            bar: slider 1", screen);
+			Assert.Contains("label: label \"MP\"\n            value: label \"35\"\n            bar: slider 1", screen);
 			Assert.Equal(new Vector3(10, 0, 12), EntityMgr.Instance.GetEntityMySelf().entityGO.transform.position);
 			game.Do("click goMenus[6]");
 			Assert.Contains("동쪽 숲: 미니맵에서 갈 곳을 고르면", game.Screen);

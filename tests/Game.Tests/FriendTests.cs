@@ -368,21 +368,43 @@ reply Chat Notice revPck_ChatNotice strChat=""The castle gate opens at dawn""
 		}
 	}
 
+	// Logging out from a friend's room leaves nothing of hers: only the login screen, then one's own room.
 	[Fact]
 	public void LoggingOutLeavesTheLoginScreenAloneAndTheNextLoginReachesTheRoom()
 	{
-		using (var game = new Game())
+		using (var game = new Game(Visit))
 		{
-			game.Do("click System", "click Logout", "click goButtonOk", "wait 6");
+			VisitAshford(game);
+			game.Do("click System", "click Logout", "click goButtonOk", "run 3");
+			Assert.Equal(new[] { "NGLogin(Clone)" }, Panels(game));
+			game.Do("wait 6");
 			Assert.Contains("gui [button] OK", game.Screen);
 			Assert.Equal(new[] { "NGLogin(Clone)", "NGIntro(Clone)" }, Panels(game));
 			Assert.DoesNotContain("NGConnect", game.Screen);
 			game.Do("type id guest01", "click OK");
 			See(game, "RoomMenu(Clone)");
 			game.Do("wait 6");
-			Assert.Contains("RoomInput(Clone)", game.Screen);
-			Assert.Contains("Status_Anchor(Clone)", game.Screen);
-			Assert.DoesNotContain("NGConnect", game.Screen);
+			Assert.Equal(new[] { "Status_Anchor(Clone)", "RoomInput(Clone)", "RoomMenu(Clone)" }, Panels(game));
+		}
+	}
+
+	// A restart with the daughter's conversation open and an invited daughter selected: the room's menu, the conversation
+	// and the send buttons are gone from the login screen and from the room after logging in again.
+	[Fact]
+	public void LoggingOutInTheMiddleOfTheRoomLeavesOnlyTheLoginScreen()
+	{
+		using (var game = new Game(RoomTests.Invited + "on Character Select\nreply MyInfo State revPck_MyInfoState arState[10]=60\n"))
+		{
+			Assert.True(Game.RunUntil(() => EntityMgr.Instance.dicInviteChar.ContainsKey(10) && game.Screen.Contains("labelBubble: label \"용돈\"")), game.Screen);
+			game.Do("click Detail", "click StatusDetail(Clone)/listenerClose", "tap Rose", "click conversationBubble");
+			See(game, "SendButton(Clone)");
+			See(game, "아빠, 용돈 주세요!");
+			game.Do("click System", "click Logout", "click goButtonOk", "run 3");
+			Assert.Equal(new[] { "NGLogin(Clone)" }, Panels(game));
+			game.Do("wait 6", "type id guest01", "click OK");
+			See(game, "RoomMenu(Clone)");
+			game.Do("wait 6");
+			Assert.Equal(new[] { "Status_Anchor(Clone)", "RoomInput(Clone)", "RoomMenu(Clone)" }, Panels(game));
 		}
 	}
 

@@ -171,6 +171,7 @@ reply StoreTran Buy revdPck_StoreBuyResult byResult=1
 			Assert.Contains("tabConsumption: sprite, toggle on", game.Screen);
 			game.Do("click 01 2005003");
 			Assert.Contains("labelPrice: label \"가격: 500골드\"", game.Screen);
+			Assert.Contains("labelInfo: label \"[FFFFFF]펫을 강화할 때 쓰는 신비한 돌.\"", game.Screen);
 			game.Do("click listenerBuy", "click numberBox/listenerOK");
 			Assert.True(game.Sent(99, 2));
 			See(game, "구입했습니다.");

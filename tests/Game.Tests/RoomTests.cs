@@ -199,14 +199,16 @@ reply Schedule EnterManConnection revPck_EnterManConnection byPrince=1
 		}
 	}
 
-	[Fact]
-	public void TheInvitedDaughtersComeIntoTheRoomAndATappedOneIsSentHome()
-	{
-		const string invited = @"on Friend2 InviteRoomList
+	// A friend's daughter, Rose, invited into the room.
+	internal const string Invited = @"on Friend2 InviteRoomList
 reply Friend2 InviteRoomList revPck_InviteDaughterList InviteList[0].byInviteNum=10 InviteList[0].strAccount=friend1 InviteList[0].strFamilyName=Lilac InviteList[0].strDaughter=Rose InviteList[0].fPoint1=33.5 InviteList[0].fPoint2=32.5
 reply Friend2 InviteRoomListFeature revPck_InviteDaughterFeature InviteList[0].byInviteNum=10 InviteList[0].strAccount=friend1 InviteList[0].strName=Rose InviteList[0].dwHeight=14800 InviteList[0].dwWeight=38000
 ";
-		using (var game = new Game(invited))
+
+	[Fact]
+	public void TheInvitedDaughtersComeIntoTheRoomAndATappedOneIsSentHome()
+	{
+		using (var game = new Game(Invited))
 		{
 			Assert.True(Game.RunUntil(() => EntityMgr.Instance.dicInviteChar.ContainsKey(10)));
 			EntityMyself rose = EntityMgr.Instance.dicInviteChar[10];

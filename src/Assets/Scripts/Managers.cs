@@ -232,13 +232,15 @@ public class Managers : MonoBehaviour
 			uiDialog.active = false;
 		if (eventMgr != null)
 			eventMgr.ClearAll();
+		if (GameRoom.Inst != null)
+			GameRoom.Inst.SetSelectPlayer(null);	// 초대한 딸의 선택(보내기 버튼)을 푼다.
 		if (EntityMgr.CheckInstance())
 		{
 			EntityMgr.Instance.DelInviteChar();
 			EntityMgr.Instance.RemoveObjects();
 			EntityMgr.Instance.RemoveEntityAll();
 		}
-		FriendRoomData.bIsFrienRoom = false;
+		FriendRoomData.InitFriendRoomData();
 
 		// 방의 UI 를 닫는다. (로그인 화면만 남긴다)
 		if (UIManager.Inst != null)
@@ -246,7 +248,12 @@ public class Managers : MonoBehaviour
 			UIManager.restartCloseUI();
 			if (UIManager.Inst.ngRoomInput)
 				UIManager.Inst.ngRoomInput.Show(false);
+			if (UIManager.Inst.ngHelpOut)
+				UIManager.Inst.ngHelpOut.gameObject.SetActive(false);
 		}
+		// 방(필드)의 상태를 떠난다: UI 가 그 상태의 메뉴를 다시 켜지 않는다.
+		if (Procedure != null)
+			Procedure.SetState(typeof(ServerSelect));
 
 		KakaoManager kakao = KakaoManager.Instance;
 		if (kakao != null)

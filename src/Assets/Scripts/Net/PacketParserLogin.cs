@@ -239,8 +239,8 @@ public partial class PacketHandler : MonoBehaviour
 			child.ability.SetAbility(i, value);
 			child.abilityBase.SetAbility(i, value);
 		}
-		child.dwMaxHP = words[AbilityType.SaveHp];
-		child.dwMaxMP = words[AbilityType.SaveMp];
+		child.dwHP = child.dwMaxHP = words[AbilityType.SaveHp];
+		child.dwMP = child.dwMaxMP = words[AbilityType.SaveMp];
 		child.Disease = pck.byDisease;
 		child.Misdeed = pck.byMisdeed;
 		child.Love = pck.byLove;
