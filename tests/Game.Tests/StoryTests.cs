@@ -241,8 +241,60 @@ reply EndingBrowse ReadBrowse revPck_EndingHighScores szAccount=player1 topRankL
 			Assert.True(UIManager.Inst.ngHopeGuide.gameObject.activeSelf);
 			Assert.Contains("희망 직업에 맞게 스케줄을 짜면 꿈에 가까워져요.", game.Screen);
 			game.Do("click listenerScreen");
-			Assert.False(Managers.uiDialog.active);
 			Assert.DoesNotContain("tutorialStep09", game.Screen);
+			Shows(game, "엔딩을 맞을 때가 되었어요.");	// then her ending, for a family at step 9 (next test)
+		}
+	}
+
+	[Fact]
+	public void AtTutorialStep9TheGuideLeadsFromTheHopeGuideThroughHerEnding()
+	{
+		string family = Game.NewPlayer.Replace("childAge=10", "childAge=18").Replace("byTutorialStep=11", "byTutorialStep=9");
+		using (var game = new Game(family + @"
+on Character Select
+reply Quest CurrQuest revPck_CurrQuest byType=1 dwQuestIdx=9 byState=1 byState1=1
+on Ending TempEnding_Start
+reply Ending TempEnding_Start revPck_Ending wEndingId=75 nDaughterScore=280 nJobScore=300 nTotalScore=850
+on EndingBrowse ReadSingleEnding
+reply EndingBrowse ReadBrowse revPck_EndingHighScores szAccount=player1 topRankList[0].familyName=Rosewood topRankList[0].name=Olive topRankList[0].endingIdex=75
+on Rank RankdSubID.EndingRank
+reply Rank RankdSubID.EndingRank revPck_EndingRank byLast=1 listEndingRank[0].szAccount=player1 listEndingRank[0].dwScore=850
+on Ending Start
+reply Ending Start revPck_Cure
+on EndingBrowse ReadCollection
+reply EndingBrowse ReadCollection revPck_ReadCollection listCollection[0].dwEndingIndex=75 listCollection[0].szName=Olive
+on Quest TutorialStep
+reply Quest TutorialStep revPck_TutorialStepResult
+on Ending Scene
+reply Ending Scene revPck_Cure
+", true, false))
+		{
+			Shows(game, "objHopeGuide: sprite, button");
+			// each object the guide points at, then the line it leads to: a tap elsewhere does nothing, a tap on it goes on
+			foreach (var (obj, next) in new[] { ("objHopeGuide", "엔딩을 맞을 때가 되었어요."), ("objEnding", "친구들 사이에서 몇 등인지도"),
+				("objRank", "결과를 닫아 볼까요?"), ("objResult", "엔딩 카드는 컬렉션에 모여요."), ("objCard", "앨범에서 다시 만날 수 있어요."),
+				("objAlbum", "확인을 눌러 볼까요?"), ("objOkBtn", "펫을 데려가 볼까요?"), ("objPet", "새로운 딸을 맞이하러 가요."), ("objClosePetWnd", null) })
+			{
+				int line = Managers.uiDialog.curIndex;
+				game.Do("click tutorialStep09/collider");
+				Assert.Equal(line, Managers.uiDialog.curIndex);
+				Assert.Contains(obj + ": sprite, button", game.Screen);
+				game.Do("click " + obj);
+				if (obj == "objHopeGuide")
+					game.Do("click listenerScreen");
+				if (obj == "objEnding")
+					Shows(game, "labelTitle: label \"[ffc000]간호사 [ffff00]친구 랭킹\"");
+				if (obj == "objResult")
+				{
+					Assert.True(game.Sent(101, 18));	// CompleteTutorialStep(9)
+					Shows(game, "labelCollectionCount: label \"1 / 6\"");
+				}
+				if (next == null)
+					break;
+				Shows(game, next);
+				game.Do("click listenerScreen");
+			}
+			Assert.True(game.Sent(30, 2));	// the ending ends
 		}
 	}
 

@@ -86,6 +86,7 @@ public class TutorialStep09 : MonoBehaviour {
 		objAlbum.SetActive(false);
 
 		UIManager.Inst.ngAlbum.OnClose();
+		Managers.uiDialog.NextData();
 	}
 
 	void funcHopeGuideClick(GameObject obj){
