@@ -16,4 +16,5 @@ public static class StringKey
 	public const int AlbumInviteFull = 15047;			// 방에 초대할 자리가 없다
 	public const int AlbumCloseSlot = 15048;			// {0} 을(를) 앨범에서 내릴까?
 	public const int AlbumNewCollection = 15049;		// 새 컬렉션 {0}
+	public const int EndingNurture = 15050;			// 엔딩 점수로 알을 키운다
 }

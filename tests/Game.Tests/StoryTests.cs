@@ -251,6 +251,9 @@ reply EndingBrowse ReadBrowse revPck_EndingHighScores szAccount=player1 topRankL
 	{
 		string family = Game.NewPlayer.Replace("childAge=10", "childAge=18").Replace("byTutorialStep=11", "byTutorialStep=9");
 		using (var game = new Game(family + @"
+on Character Load
+reply Item PetInventory revPck_PetInventory EquipList[0].sSlot=0 EquipList[0].dwItemID=50001 EquipList[0].sItemCount=1 EquipList[0].byLevel=1
+reply Item Egg revPck_ItemEgg byLevel=1 dwExp=20
 on Character Select
 reply Quest CurrQuest revPck_CurrQuest byType=1 dwQuestIdx=9 byState=1 byState1=1
 on Ending TempEnding_Start
@@ -289,11 +292,17 @@ reply Ending Scene revPck_Cure
 					Assert.True(game.Sent(101, 18));	// CompleteTutorialStep(9)
 					Shows(game, "labelCollectionCount: label \"1 / 6\"");
 				}
+				if (obj == "objAlbum")
+					Assert.Contains("labelText: label \"딸의 엔딩 점수만큼 가문의 알이 자랍니다.\"", game.Screen);
+				if (obj == "objOkBtn")
+					Assert.True(UIManager.Inst.ngPetPanel.ngPetHatching.gameObject.activeInHierarchy);
 				if (next == null)
 					break;
 				Shows(game, next);
 				game.Do("click listenerScreen");
 			}
+			Assert.True(game.Sent(89, 17));	// her puppy is summoned
+			Assert.False(UIManager.Inst.ngPetPanel.gameObject.activeSelf);
 			Assert.True(game.Sent(30, 2));	// the ending ends
 		}
 	}
@@ -354,6 +363,17 @@ reply Rank RankdSubID.EndingRank revPck_EndingRank byLast=1 listEndingRank[0].sz
 			screen = game.Screen;
 			foreach (var (grade, job) in new[] { (4, "귀부인"), (3, "왕비"), (1, "여왕") })
 				Assert.Contains("spriteGrade: sprite MUI_grademark0" + grade + "\n              labelTitle: label \"" + job + "\"", screen);
+
+			// her card closed, then the album: her score feeds the family's egg, it hatches, she says goodbye and the ending ends
+			game.Do("click NGAlbum(Clone)/btnClose");
+			Assert.Contains("labelCollectionCount", game.Screen);
+			game.Do("click NGAlbum(Clone)/btnClose");
+			Assert.Contains("labelText: label \"딸의 엔딩 점수만큼 가문의 알이 자랍니다.\"", game.Screen);
+			game.Do("click MessageBox(Clone)/listenerOK");
+			Assert.True(UIManager.Inst.ngPetPanel.ngPetHatching.gameObject.activeInHierarchy);
+			Shows(game, "아빠, 저는 이제 제 길을 찾아 떠나요.");
+			game.Do("click listenerScreen", "click listenerScreen");
+			Assert.True(game.Sent(30, 2));
 		}
 	}
 

@@ -106,10 +106,26 @@ public class NGAlbum : MonoBehaviour
 		return gameObject.activeSelf;
 	}
 
+	// 컬렉션의 직업 카드를 보고 있으면 카드를 닫고, 아니면 앨범을 닫는다.
+	// 엔딩 중에 앨범을 닫으면 엔딩 점수로 알을 키운다 (확인 -> NGEndDirect.Nurture, 펫 부화).
 	public void OnClose()
 	{
+		if (ngAlbumCollection.goJobRank.activeSelf)
+		{
+			ngAlbumCollection.SetActive_JobRank(false);
+			ngAlbumCollection.goCollection.SetActive(true);
+			return;
+		}
+
 		nJobCollectionEnding = 0;
 		Show(false);
+
+		if (Managers.FamilyData.bIsEndDirect)
+		{
+			NGMessageBox.Inst.Open(string.Empty, StringDefine.Get(StringKey.EndingNurture), NGMessageBox.eMessageBoxType.okey, (param) => UIManager.Inst.ngEndDirect.Nurture());
+			if (Managers.FamilyData.IsTutorial(11))
+				Managers.uiDialog.NextData();
+		}
 	}
 
 	public void OnToAlbum()

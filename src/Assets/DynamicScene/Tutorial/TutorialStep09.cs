@@ -86,7 +86,6 @@ public class TutorialStep09 : MonoBehaviour {
 		objAlbum.SetActive(false);
 
 		UIManager.Inst.ngAlbum.OnClose();
-		Managers.uiDialog.NextData();
 	}
 
 	void funcHopeGuideClick(GameObject obj){
