@@ -242,7 +242,7 @@ reply EndingBrowse ReadBrowse revPck_EndingHighScores szAccount=player1 topRankL
 			Assert.Contains("희망 직업에 맞게 스케줄을 짜면 꿈에 가까워져요.", game.Screen);
 			game.Do("click listenerScreen");
 			Assert.DoesNotContain("tutorialStep09", game.Screen);
-			Shows(game, "엔딩을 맞을 때가 되었어요.");	// then her ending, for a family at step 9 (next test)
+			Shows(game, "어떤 어른이 될지 볼 수 있어요.");	// then her ending, for a family at step 9 (next test)
 		}
 	}
 
@@ -274,7 +274,7 @@ reply Ending Scene revPck_Cure
 		{
 			Shows(game, "objHopeGuide: sprite, button");
 			// each object the guide points at, then the line it leads to: a tap elsewhere does nothing, a tap on it goes on
-			foreach (var (obj, next) in new[] { ("objHopeGuide", "엔딩을 맞을 때가 되었어요."), ("objEnding", "친구들 사이에서 몇 등인지도"),
+			foreach (var (obj, next) in new[] { ("objHopeGuide", "어떤 어른이 될지 볼 수 있어요."), ("objEnding", "친구들 사이에서 몇 등인지도"),
 				("objRank", "결과를 닫아 볼까요?"), ("objResult", "엔딩 카드는 컬렉션에 모여요."), ("objCard", "앨범에서 다시 만날 수 있어요."),
 				("objAlbum", "확인을 눌러 볼까요?"), ("objOkBtn", "펫을 데려가 볼까요?"), ("objPet", "새로운 딸을 맞이하러 가요."), ("objClosePetWnd", null) })
 			{
