@@ -338,11 +338,26 @@ reply Chat Notice revPck_ChatNotice strChat=""The castle gate opens at dawn""
 		}
 	}
 
+	// What a login fills: her buff, the month's goals (asked for when the quest window opens), a chat line, a pet placed in the room.
+	const string LoginFills = @"
+on Character Load
+reply Item PetInventory revPck_PetInventory EquipList[0].sSlot=0 EquipList[0].dwItemID=50001 EquipList[0].sItemCount=1 EquipList[0].byLevel=3 EquipList[0].dwPosEnchant=3200001
+on Character Select
+reply MyInfo Buff revPck_MyInfoBuff byType=1 dwBuffID=2 byCnt=2
+reply Quest CurrQuest revPck_CurrQuest byType=1 dwQuestIdx=101 byState=1 byState1=1
+reply Chat ChatAllMsg revPck_chatAllMsg szAccount=amy01 szName=Ashford bySex=1 byType=1 dwIndex=1080101
+on Quest MainQuestComplete
+reply Quest MainQuestStat revPck_MainQuestInfo bySlot=0 byState=99 byType=1 dwCurCnt=1 dwTargetCnt=3 dwTargetIndex=10101 byRewordType=2 dwRewordCnt=200
+";
+
+	static int Count(string text, string part) => (text.Length - text.Replace(part, "").Length) / part.Length;
+
 	[Fact]
 	public void OptionsIssueATransferCodeKeepTheSettingsAndEnterACodeAtTheLoginScreen()
 	{
-		using (var game = new Game("on DBAccess MigrateCode\nreply DBAccess MigrateCode revPck_MigrateCode sReturnCode=1 szAccount=player1 szCode=K7Q2-9XZ4\n"))
+		using (var game = new Game(LoginFills + "on DBAccess MigrateCode\nreply DBAccess MigrateCode revPck_MigrateCode sReturnCode=1 szAccount=player1 szCode=K7Q2-9XZ4\n"))
 		{
+			See(game, "Pet_SNG(Clone)(Clone)");
 			game.Do("click System");
 			Assert.Contains("labelVersion: label \"버전: ", game.Screen);
 			game.Do("click goButtonPublish");
@@ -365,6 +380,25 @@ reply Chat Notice revPck_ChatNotice strChat=""The castle gate opens at dawn""
 			game.Do("click System", "click goButtonInput", "wait 5");
 			Assert.Equal(new[] { "NGLogin(Clone)" }, Panels(game));
 			Assert.Contains("inputCODE: sprite, input", game.Screen);
+
+			// The other account (a new player's replies) shows nothing of the first one's buff, goals, chat or pet.
+			game.Server.Stop();
+			var other = new GameServer();
+			try
+			{
+				other.Start(Game.NewPlayer.Replace("player1", "player7").Replace("Olive", "Daisy"), game.Server.Port);
+				game.Do("type inputID player7", "type inputCODE HW7-42QZ", "click goMsg1btnOk");
+				See(game, "labelID: label \"player7\"");
+				game.Do("click goMsg2btnOk", "wait 5", "type id player7", "click OK");
+				See(game, "uiLabel[5]: label \"Daisy\"");
+				game.Do("wait 3", "click Chat");
+				string screen = game.Screen;
+				foreach (string first in new[] { "buffSlots", "menuQuest", "Pet_SNG", "message: label" })
+					Assert.DoesNotContain(first, screen);
+				game.Do("click menuPet/go");
+				Assert.DoesNotContain("Pet0:", game.Screen);
+			}
+			finally { other.Stop(); }
 		}
 	}
 
@@ -393,9 +427,10 @@ reply Chat Notice revPck_ChatNotice strChat=""The castle gate opens at dawn""
 	[Fact]
 	public void LoggingOutInTheMiddleOfTheRoomLeavesOnlyTheLoginScreen()
 	{
-		using (var game = new Game(RoomTests.Invited + "on Character Select\nreply MyInfo State revPck_MyInfoState arState[10]=60\n"))
+		using (var game = new Game(RoomTests.Invited + "on Character Select\nreply MyInfo State revPck_MyInfoState arState[10]=60\n" + LoginFills))
 		{
 			Assert.True(Game.RunUntil(() => EntityMgr.Instance.dicInviteChar.ContainsKey(10) && game.Screen.Contains("labelBubble: label \"용돈\"")), game.Screen);
+			game.Do("click menuQuest/go", "click questUI/listenerClose");
 			game.Do("click Detail", "click StatusDetail(Clone)/listenerClose", "tap Rose", "click conversationBubble");
 			See(game, "SendButton(Clone)");
 			See(game, "아빠, 용돈 주세요!");
@@ -404,7 +439,16 @@ reply Chat Notice revPck_ChatNotice strChat=""The castle gate opens at dawn""
 			game.Do("wait 6", "type id guest01", "click OK");
 			See(game, "RoomMenu(Clone)");
 			game.Do("wait 6");
-			Assert.Equal(new[] { "Status_Anchor(Clone)", "RoomInput(Clone)", "RoomMenu(Clone)" }, Panels(game));
+			Assert.Equal(new[] { "Status_Anchor(Clone)", "Chat_Panel(Clone)", "RoomInput(Clone)", "RoomMenu(Clone)", "Pet_SNG(Clone)(Clone)" }, Panels(game));
+
+			// The second login shows what its own replies give, once: her buff, the month's goals (asked for again), the chat line.
+			game.Do("click menuQuest/go");
+			Assert.True(Game.RunUntil(() => Count(game.Log.ToString(), "<- 101 5 ") == 2, 10));
+			See(game, "labelTitle: label \"집안일 스케줄 하기 (1/3)\"");
+			Assert.Equal(1, Count(game.Screen, "집안일 스케줄 하기"));
+			game.Do("click questUI/listenerClose", "click Chat");
+			Assert.Equal(1, Count(game.Screen, "buffSlots"));
+			Assert.Equal(1, Count(game.Screen, "message: label"));
 		}
 	}
 

@@ -364,14 +364,13 @@ reply Rank RankdSubID.EndingRank revPck_EndingRank byLast=1 listEndingRank[0].sz
 			foreach (var (grade, job) in new[] { (4, "귀부인"), (3, "왕비"), (1, "여왕") })
 				Assert.Contains("spriteGrade: sprite MUI_grademark0" + grade + "\n              labelTitle: label \"" + job + "\"", screen);
 
-			// her card closed, then the album: her score feeds the family's egg, it hatches, she says goodbye and the ending ends
-			game.Do("click NGAlbum(Clone)/btnClose");
-			Assert.Contains("labelCollectionCount", game.Screen);
-			game.Do("click NGAlbum(Clone)/btnClose");
+			// on the album tab (her card left open in the collection) one close closes the album: her score feeds the family's
+			// egg, it hatches, she says goodbye and the ending ends
+			game.Do("click btnAlbumTab", "click NGAlbum(Clone)/btnClose");
 			Assert.Contains("labelText: label \"딸의 엔딩 점수만큼 가문의 알이 자랍니다.\"", game.Screen);
 			game.Do("click MessageBox(Clone)/listenerOK");
 			Assert.True(UIManager.Inst.ngPetPanel.ngPetHatching.gameObject.activeInHierarchy);
-			Shows(game, "아빠, 저는 이제 제 길을 찾아 떠나요.");
+			Shows(game, "labelName: label \"Olive\"\n      labelTalk: label \"아빠, 저는 이제 제 길을 찾아 떠나요.\"");
 			game.Do("click listenerScreen", "click listenerScreen");
 			Assert.True(game.Sent(30, 2));
 		}

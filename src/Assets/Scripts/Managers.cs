@@ -232,6 +232,7 @@ public class Managers : MonoBehaviour
 			uiDialog.active = false;
 		if (eventMgr != null)
 			eventMgr.ClearAll();
+		FamilyData.bUpdateMainQuestReq = true;	// 이번 달 목표는 다음 로그인이 다시 받는다.
 		if (GameRoom.Inst != null)
 			GameRoom.Inst.SetSelectPlayer(null);	// 초대한 딸의 선택(보내기 버튼)을 푼다.
 		if (EntityMgr.CheckInstance())
@@ -239,13 +240,31 @@ public class Managers : MonoBehaviour
 			EntityMgr.Instance.DelInviteChar();
 			EntityMgr.Instance.RemoveObjects();
 			EntityMgr.Instance.RemoveEntityAll();
+			if (EntityMgr.Instance.petContainer != null)
+				EntityMgr.Instance.petContainer.ClearAllPetObjs();	// 방에 놓은 펫과 그 말풍선
+			EntityMgr.Instance.playerInventory = new PlayerItemContainer();	// 가방과 펫은 다음 로그인이 다시 채운다.
 		}
 		FriendRoomData.InitFriendRoomData();
+		FamilyData.child = new ChildData();	// 딸의 데이터(버프 등)는 다음 로그인이 다시 채운다.
 
 		// 방의 UI 를 닫는다. (로그인 화면만 남긴다)
 		if (UIManager.Inst != null)
 		{
 			UIManager.restartCloseUI();
+			// 닫으며 멈춘 방 메뉴와 상태창의 주기 점검을 다시 건다: 다음 로그인의 방에서 돈다 (방 상태가 아니면 아무것도 켜지 않는다).
+			if (UIManager.Inst.ngRoomMenu)
+			{
+				UIManager.Inst.ngRoomMenu.InvokeRepeating("InvokeUpdate", 1.0f, 1.0f);
+				UIManager.Inst.ngRoomMenu.InvokeRepeating("InvokeActiveFullMode", 5.0f, 2.0f);
+			}
+			if (UIManager.Inst.ngStatus)
+				UIManager.Inst.ngStatus.InvokeRepeating("InvokeActiveFullMode", 5f, 2f);
+			if (UIManager.Inst.ngQuest)
+				UIManager.Inst.ngQuest.DeleteQuestItemAll();	// 퀘스트 창의 줄과 퀘스트 목록
+			if (UIManager.Inst.ngChatting)
+				UIManager.Inst.ngChatting.ClearMessage();
+			if (UIManager.Inst.ngPetPanel)
+				UIManager.Inst.ngPetPanel.InitPetData();	// 비운 가방의 펫 (알만 남는다)
 			if (UIManager.Inst.ngRoomInput)
 				UIManager.Inst.ngRoomInput.Show(false);
 			if (UIManager.Inst.ngHelpOut)

@@ -110,7 +110,7 @@ public class NGAlbum : MonoBehaviour
 	// 엔딩 중에 앨범을 닫으면 엔딩 점수로 알을 키운다 (확인 -> NGEndDirect.Nurture, 펫 부화).
 	public void OnClose()
 	{
-		if (ngAlbumCollection.goJobRank.activeSelf)
+		if (ngAlbumCollection.gameObject.activeSelf && ngAlbumCollection.goJobRank.activeSelf)
 		{
 			ngAlbumCollection.SetActive_JobRank(false);
 			ngAlbumCollection.goCollection.SetActive(true);

@@ -501,6 +501,17 @@ public class NGChatting : MonoBehaviour
 		reposition();
 	}
 
+	// 재시작: 지난 접속의 대화를 지운다.
+	public void ClearMessage()
+	{
+		foreach (GameObject chatobj in queChatData)
+			Destroy(chatobj);
+		queChatData.Clear();
+		dicInfoData.Clear();
+		inlineChatSystem.Init();
+		inlineChatNormal.Init();
+	}
+
 	public void reposition()
 	{
 		MsgGrid.repositionNow = true;
