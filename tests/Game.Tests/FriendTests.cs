@@ -344,11 +344,8 @@ on Character Load
 reply Item PetInventory revPck_PetInventory EquipList[0].sSlot=0 EquipList[0].dwItemID=50001 EquipList[0].sItemCount=1 EquipList[0].byLevel=3 EquipList[0].dwPosEnchant=3200001
 on Character Select
 reply MyInfo Buff revPck_MyInfoBuff byType=1 dwBuffID=2 byCnt=2
-reply Quest CurrQuest revPck_CurrQuest byType=1 dwQuestIdx=101 byState=1 byState1=1
 reply Chat ChatAllMsg revPck_chatAllMsg szAccount=amy01 szName=Ashford bySex=1 byType=1 dwIndex=1080101
-on Quest MainQuestComplete
-reply Quest MainQuestStat revPck_MainQuestInfo bySlot=0 byState=99 byType=1 dwCurCnt=1 dwTargetCnt=3 dwTargetIndex=10101 byRewordType=2 dwRewordCnt=200
-";
+" + StoryTests.Quests;
 
 	static int Count(string text, string part) => (text.Length - text.Replace(part, "").Length) / part.Length;
 

@@ -84,7 +84,7 @@ reply StoreTran Buy revdPck_StoreBuyResult byResult=1
 		}
 	}
 
-	const string Quests = @"
+	internal const string Quests = @"
 on Character Select
 reply Quest CurrQuest revPck_CurrQuest byType=1 dwQuestIdx=101 byState=1 byState1=1
 on Quest MainQuestComplete
