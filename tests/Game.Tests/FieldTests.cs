@@ -72,6 +72,23 @@ reply Battle NewState revPck_BattleNewState byBattleType=1 byBattleState=1 battl
 		}
 	}
 
+	// The field's storage: the healing potion is drunk there, the bomb is kept for battle, the bed for home.
+	[Fact]
+	public void TheFieldsStorageUsesAPotionAndKeepsTheBombForBattleAndTheBedForHome()
+	{
+		using (var game = InField("reply Item Update revPck_ItemUpdate byType=0 sSlot=2 dwItemID=3130001 sItemCount=1\non Item Use\n"))
+		{
+			game.Do("click goMenus[2]", "click Slot_002");
+			Assert.Contains("btnEquip: sprite, button off", game.Screen);
+			game.Do("click Slot_000", "click btnEquip");
+			Assert.True(game.Sent(89, 4));
+			game.Do("click Slot_001", "click btnEquip");
+			Assert.Contains("이곳에서는 사용할 수 없는 아이템입니다.", game.Screen);
+			Game.RunUntil(() => false, 0.3);
+			Assert.Equal(2, game.Log.ToString().Split("<- 89 4 ").Length);
+		}
+	}
+
 	[Fact]
 	public void TheTentRestsTheDayOnlyWhileMoreThanADayRemains()
 	{

@@ -352,7 +352,8 @@ reply Chat ChatAllMsg revPck_chatAllMsg szAccount=amy01 szName=Ashford bySex=1 b
 	[Fact]
 	public void OptionsIssueATransferCodeKeepTheSettingsAndEnterACodeAtTheLoginScreen()
 	{
-		using (var game = new Game(LoginFills + "on DBAccess MigrateCode\nreply DBAccess MigrateCode revPck_MigrateCode sReturnCode=1 szAccount=player1 szCode=K7Q2-9XZ4\n"))
+		using (var game = new Game(LoginFills + "on Character Select\nreply Chat ChatIn revPck_chat szAccount=player1 szName=Rosewood dwChannel=7\n"
+			+ "on DBAccess MigrateCode\nreply DBAccess MigrateCode revPck_MigrateCode sReturnCode=1 szAccount=player1 szCode=K7Q2-9XZ4\n"))
 		{
 			See(game, "Pet_SNG(Clone)(Clone)");
 			game.Do("click System");
@@ -392,6 +393,7 @@ reply Chat ChatAllMsg revPck_chatAllMsg szAccount=amy01 szName=Ashford bySex=1 b
 				string screen = game.Screen;
 				foreach (string first in new[] { "buffSlots", "menuQuest", "Pet_SNG", "message: label" })
 					Assert.DoesNotContain(first, screen);
+				Assert.Contains("ChannelText: label \"채널 0\"", screen);
 				game.Do("click menuPet/go");
 				Assert.DoesNotContain("Pet0:", game.Screen);
 			}

@@ -84,6 +84,49 @@ reply Item Breaks revPck_ItemBreak sSlot=0 nItemID=2035001 sItemCount=0 byType=0
 		}
 	}
 
+	// A daughter in her spring dress with a bag of each kind: shoes, a bed, a wallpaper, a package, bread, a hat, a healing potion.
+	[Fact]
+	public void StoragePutsOnPlacesAndOpensEachKindForItsOwnSlotOrUse()
+	{
+		string dressed = Game.NewPlayer.Replace("byEquipPetSlot=100", "byEquipPetSlot=100 EquipList[0].sSlot=8 EquipList[0].dwItemID=1080101 EquipList[0].sItemCount=1");
+		using (var game = new Game(dressed + @"
+on Character Select
+reply Item Inventory revPck_Inventory dwGold=1500
+	EquipList[0].sSlot=0 EquipList[0].dwItemID=2033001 EquipList[0].sItemCount=3 EquipList[1].sSlot=1 EquipList[1].dwItemID=1160001 EquipList[1].sItemCount=1
+	EquipList[2].sSlot=2 EquipList[2].dwItemID=3130001 EquipList[2].sItemCount=1 EquipList[3].sSlot=3 EquipList[3].dwItemID=3110002 EquipList[3].sItemCount=1
+	EquipList[4].sSlot=4 EquipList[4].dwItemID=2040001 EquipList[4].sItemCount=1 EquipList[5].sSlot=5 EquipList[5].dwItemID=2030001 EquipList[5].sItemCount=1
+	EquipList[6].sSlot=6 EquipList[6].dwItemID=1030002 EquipList[6].sItemCount=1
+on Item Move
+reply Item Move revPck_ItemMove fromType=0 fromSlot=2 fromItemID=3130001 toType=20 toSlot=13
+on Item Use
+reply Item Breaks revPck_ItemBreak sSlot=4 nItemID=2040001 sItemCount=0 byType=0
+reply Item Update revPck_ItemUpdate byType=0 sSlot=4 dwItemID=2035001 sItemCount=3
+", true, false))
+		{
+			game.Do("click menuStorage/go", "click Slot_000");
+			Assert.Contains("btnEquip: sprite, button off", game.Screen);
+			for (int slot = 1; slot <= 6; slot++)
+			{
+				game.Do("click Slot_00" + slot);
+				Assert.Contains("btnEquip: sprite, button\n", game.Screen);
+			}
+			// the shoes would take the dress's place
+			game.Do("click Slot_001");
+			Assert.Contains("labelInfoEquip: label \"봄꽃 드레스", game.Screen);
+
+			game.Do("click Slot_002", "click btnEquip");
+			Assert.True(Game.RunUntil(() => EnvHouseCommon.EquipHouseItems[(int)EnvHouseCommon.HouseSlot.BedSlot] != null), game.Screen);
+			Assert.StartsWith("Prefab_Bed_3130_00", EnvHouseCommon.EquipHouseItems[(int)EnvHouseCommon.HouseSlot.BedSlot].name);
+			Assert.False(Inventory.InvenList.ContainsKey(2));
+
+			game.Do("click Slot_004", "click btnEquip");
+			Until(game, () => Inventory.InvenList.TryGetValue(4, out EquipItem tonic) && tonic.dwItemID == 2035001);
+			game.Do("click Slot_005", "click btnEquip");
+			Until(game, () => Asked(game, 89, 4) == 2);
+			Assert.Equal(1, Asked(game, 89, 2));
+		}
+	}
+
 	[Fact]
 	public void TheBagGrowsForRubyAndNotWithoutIt()
 	{

@@ -233,6 +233,7 @@ public class Managers : MonoBehaviour
 		if (eventMgr != null)
 			eventMgr.ClearAll();
 		FamilyData.bUpdateMainQuestReq = true;	// 이번 달 목표는 다음 로그인이 다시 받는다.
+		FamilyData.nChannel = 0;	// 채팅 채널은 다음 로그인에서 다시 들어간다.
 		if (GameRoom.Inst != null)
 			GameRoom.Inst.SetSelectPlayer(null);	// 초대한 딸의 선택(보내기 버튼)을 푼다.
 		if (EntityMgr.CheckInstance())
