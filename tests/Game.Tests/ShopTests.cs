@@ -84,7 +84,7 @@ reply Item Breaks revPck_ItemBreak sSlot=0 nItemID=2035001 sItemCount=0 byType=0
 		}
 	}
 
-	// A daughter in her spring dress with a bag of each kind: shoes, a bed, a wallpaper, a package, bread, a hat, a healing potion.
+	// A daughter in her spring dress with a bag of each kind: a healing potion, shoes, a bed, a wallpaper, a package, bread, a hat, a cake.
 	[Fact]
 	public void StoragePutsOnPlacesAndOpensEachKindForItsOwnSlotOrUse()
 	{
@@ -95,7 +95,7 @@ reply Item Inventory revPck_Inventory dwGold=1500
 	EquipList[0].sSlot=0 EquipList[0].dwItemID=2033001 EquipList[0].sItemCount=3 EquipList[1].sSlot=1 EquipList[1].dwItemID=1160001 EquipList[1].sItemCount=1
 	EquipList[2].sSlot=2 EquipList[2].dwItemID=3130001 EquipList[2].sItemCount=1 EquipList[3].sSlot=3 EquipList[3].dwItemID=3110002 EquipList[3].sItemCount=1
 	EquipList[4].sSlot=4 EquipList[4].dwItemID=2040001 EquipList[4].sItemCount=1 EquipList[5].sSlot=5 EquipList[5].dwItemID=2030001 EquipList[5].sItemCount=1
-	EquipList[6].sSlot=6 EquipList[6].dwItemID=1030002 EquipList[6].sItemCount=1
+	EquipList[6].sSlot=6 EquipList[6].dwItemID=1030002 EquipList[6].sItemCount=1 EquipList[7].sSlot=7 EquipList[7].dwItemID=2400002 EquipList[7].sItemCount=1
 on Item Move
 reply Item Move revPck_ItemMove fromType=0 fromSlot=2 fromItemID=3130001 toType=20 toSlot=13
 on Item Use
@@ -105,7 +105,7 @@ reply Item Update revPck_ItemUpdate byType=0 sSlot=4 dwItemID=2035001 sItemCount
 		{
 			game.Do("click menuStorage/go", "click Slot_000");
 			Assert.Contains("btnEquip: sprite, button off", game.Screen);
-			for (int slot = 1; slot <= 6; slot++)
+			for (int slot = 1; slot <= 7; slot++)
 			{
 				game.Do("click Slot_00" + slot);
 				Assert.Contains("btnEquip: sprite, button\n", game.Screen);
@@ -124,6 +124,10 @@ reply Item Update revPck_ItemUpdate byType=0 sSlot=4 dwItemID=2035001 sItemCount
 			game.Do("click Slot_005", "click btnEquip");
 			Until(game, () => Asked(game, 89, 4) == 2);
 			Assert.Equal(1, Asked(game, 89, 2));
+			// the strawberry cake lowers stress, which a new daughter has none of
+			game.Do("click Slot_007", "click btnEquip");
+			Assert.Contains("스트레스 수치가 이미 0이라 사용할 수 없습니다.", game.Screen);
+			Assert.Equal(2, Asked(game, 89, 4));
 		}
 	}
 
