@@ -46,6 +46,7 @@ public sealed class Game : IDisposable
 		EntityMyself.bAutoSchedule = false;	// nor a walk to a warp that the last program's field left
 		EntityMyself.destIndex = -1;
 		GameField.IsTentActive = false;
+		EnvHouseCommon.nPattIndex = 0;	// nor the last room's wall pattern
 		string data = Directory.CreateTempSubdirectory("game-tests-").FullName;
 		Directory.CreateDirectory(Path.Combine(data, "Persistent"));
 		File.WriteAllText(Path.Combine(data, "Persistent", "ForcedServerLogin.config"), "SessionServerIP|127.0.0.1\nSessionServerPort|" + port + "\n");

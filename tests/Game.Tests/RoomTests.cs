@@ -352,6 +352,7 @@ reply Item FamilyChange revPck_FamilyChange byResult={0} szName=Maple byMonth=2 
 		{
 			game.Do("click Center", "click goFurniture");
 			Assert.Contains("labelItemName: label \"캐노피 침대\"", game.Screen);
+			Assert.Contains("labelBuy: label \"벽난로\\n(구입하기)\"", game.Screen);
 			game.Do("click 침대");
 			Assert.Contains("공주님 침대", game.Screen);
 			game.Do("click 통나무 침대", "click ChangeWnd/listenerOK", "run 5");

@@ -168,13 +168,14 @@ reply Schedule Salary revPck_Salary byResult=1 dwMoney=500
 		}
 	}
 
-	// A box of ruby this time: the report lists it; putting off the salary question sends nothing.
+	// A box of ruby this time, which the server puts in the mailbox (slot 249): the report lists it; putting off the salary question sends nothing.
 	[Fact]
 	public void ARubyBoxIsReportedAndPuttingOffTheSalaryEndsTheDialogWithoutARequest()
 	{
-		using (var game = new Game(Login(271) + Tiara + Run + MonthEnd.Replace("byType1=2 dwAmlunt1=300", "byType1=4 dwAmlunt1=3")))
+		using (var game = new Game(Login(271) + Tiara + Run + MonthEnd.Replace("byType1=2 dwAmlunt1=300", "byType1=4 dwAmlunt1=3").Replace("nSlot=-1", "nSlot=249")))
 		{
 			PickTheSecondRewardBox(game);
+			Assert.True(Game.RunUntil(() => game.Screen.Contains("labelOptionMsg: label \"보상을 우편함으로 보냈습니다.\"")), game.Screen);
 			game.Do("click button[1]", "wait 2");
 			Assert.Contains("labelTitle: label \"루비\"\n            labelValue: label \"3\"", game.Screen);
 			game.Do("click btnClose", "click 1", "wait 1");

@@ -113,6 +113,9 @@ reply Item Update revPck_ItemUpdate byType=0 sSlot=4 dwItemID=2035001 sItemCount
 			// the shoes would take the dress's place
 			game.Do("click Slot_001");
 			Assert.Contains("labelInfoEquip: label \"봄꽃 드레스", game.Screen);
+			// a bed after the dress: its own line, the family it needs
+			game.Do("click Slot_002");
+			Assert.Contains("labelInfoInvenAge: label \"[FFFFFF](평민 패밀리 필요)[-]\"", game.Screen);
 
 			game.Do("click Slot_002", "click btnEquip");
 			Assert.True(Game.RunUntil(() => EnvHouseCommon.EquipHouseItems[(int)EnvHouseCommon.HouseSlot.BedSlot] != null), game.Screen);
@@ -154,17 +157,20 @@ reply Item BuyAddMaxInvenSlot revPck_ItemAddMaxInvenSlot byResult=1
 		}
 	}
 
+	// The server sells the item (the gold left, the bag's slot 2) and, on "equip now", moves it to the equipment slot given.
+	static string SellsAndPutsOn(int item, int gold, int slot) => Bag + $@"
+on StoreTran Buy
+reply Item OwnedMoney revPck_ItemMoney nMoney={gold}
+reply Item Update revPck_ItemUpdate byType=0 sSlot=2 dwItemID={item} sItemCount=1
+reply StoreTran Buy revdPck_StoreBuyResult byResult=1
+on Item Move
+reply Item Move revPck_ItemMove fromType=0 fromSlot=2 fromItemID={item} toType=20 toSlot={slot}
+";
+
 	[Fact]
 	public void TheShopSellsADressAndPutsItOn()
 	{
-		using (var game = new Game(Bag + @"
-on StoreTran Buy
-reply Item OwnedMoney revPck_ItemMoney nMoney=300
-reply Item Update revPck_ItemUpdate byType=0 sSlot=2 dwItemID=1080101 sItemCount=1
-reply StoreTran Buy revdPck_StoreBuyResult byResult=1
-on Item Move
-reply Item Move revPck_ItemMove fromType=0 fromSlot=2 fromItemID=1080101 toType=20 toSlot=8
-"))
+		using (var game = new Game(SellsAndPutsOn(1080101, 300, 8)))
 		{
 			game.Do("click menuShop/go", "click 01 1080101");
 			Assert.Contains("가격: 1200골드", game.Screen);
@@ -175,6 +181,21 @@ reply Item Move revPck_ItemMove fromType=0 fromSlot=2 fromItemID=1080101 toType=
 			game.Do("click MessageBox(Clone)/listenerOK");
 			Until(game, () => Inventory.EquipItemList.ContainsKey(8));
 			Assert.False(Inventory.InvenList.ContainsKey(2));
+		}
+	}
+
+	// A wallpaper put up by "equip now" has the wall's default pattern, so its colour alone can be changed at once.
+	[Fact]
+	public void AWallpaperPutUpByEquipNowTakesAColourOnlyChange()
+	{
+		using (var game = new Game(SellsAndPutsOn(3110001, 500, 11)))
+		{
+			game.Do("click menuShop/go", "click tabFurniture", "click 04 3110001", "click listenerBuy");
+			Shows(game, "구입했습니다. 바로 장착하시겠습니까?");
+			game.Do("click MessageBox(Clone)/listenerOK");
+			Until(game, () => Inventory.EquipItemList.ContainsKey(11));
+			game.Do("click panelShop/listenerClose", "click Center", "click goFurniture", "click 벽지", "click toggle[0]", "click selColor", "click ChangeWnd/listenerOK", "run 5");
+			Assert.Contains("벽지의 모양을 루비 5개로 바꾸시겠습니까?", game.Screen);
 		}
 	}
 
@@ -189,6 +210,7 @@ reply Item Move revPck_ItemMove fromType=0 fromSlot=2 fromItemID=1080101 toType=
 			game.Do("click numberBox/listenerCancel", "click tabFurniture");
 			game.Do("click 06 3120001");
 			Assert.Contains("따뜻한 느낌의 나무 바닥.", game.Screen);
+			Assert.Contains("labelAge: label \"[FFFFFF]패밀리: 평민 이상\"", game.Screen);
 			game.Do("click listenerBuy");
 			Until(game, () => Asked(game, 99, 2) == 1);
 		}
@@ -201,6 +223,7 @@ reply Item Move revPck_ItemMove fromType=0 fromSlot=2 fromItemID=1080101 toType=
 reply Item OwnedMoney revPck_ItemMoney nMoney=100
 reply Item Ruby revPck_ItemRuby nRubyCount=2
 reply Item MaxInven revPck_ItemMaxInven nMaxInvenCount=1
+reply Schedule ActingPower revPck_ScheduleActPower wActingPower=5 wMaxActingPower=5
 on StoreTran Open
 reply StoreTran PrivateLimitCount revdPck_StoreOpen byType=0 byCount=1  # limit index, bought
 reply StoreTran Open revPck_StoreTranOpen
@@ -217,6 +240,8 @@ reply StoreTran Open revPck_StoreTranOpen
 			Shows(game, "sprite MUI_SoldOut01");
 			game.Do("click 00 2038001", "click listenerBuy");
 			Assert.Contains("판매가 끝난 상품입니다.", game.Screen);
+			game.Do("click MessageBox(Clone)/listenerOK", "click tabTiara", "click 00 5020101", "click listenerBuy");
+			Assert.Contains("티아라가 이미 최대(5개)라 더 살 수 없습니다.", game.Screen);
 			Assert.Equal(0, Asked(game, 99, 2));
 		}
 	}

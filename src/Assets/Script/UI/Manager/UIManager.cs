@@ -1992,7 +1992,7 @@ public class UIManager : MonoBehaviour
 		if(Inst.ngCustomizing)
             Inst.ngCustomizing.gameObject.SetActive(false);
 		
-		if(Inst.ngChatting) Inst.ngChatting.SetVisibleChat(false);
+		if(Inst.ngChatting) Inst.ngChatting.funcClickClose(null);
 		
 		if(Inst.ngGuestBook) Inst.ngGuestBook.Show(false);
 		

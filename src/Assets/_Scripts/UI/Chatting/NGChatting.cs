@@ -199,7 +199,7 @@ public class NGChatting : MonoBehaviour
 		ChannelText.text = string.Format(StringDefine.Get(81), nChannel);
 	}
 
-	void funcClickClose(GameObject go)
+	public void funcClickClose(GameObject go)
 	{
 		if (Managers.Audio != null)
 			Managers.Audio.PushButtonSnd();
