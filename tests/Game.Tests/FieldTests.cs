@@ -56,6 +56,8 @@ reply Battle NewState revPck_BattleNewState byBattleType=1 byBattleState=1 battl
 			Assert.Contains("label: label \"HP\"\n            value: label \"40\"\n            bar: slider 1", screen);
 			Assert.Contains("label: label \"MP\"\n            value: label \"35\"\n            bar: slider 1", screen);
 			Assert.Equal(new Vector3(10, 0, 12), EntityMgr.Instance.GetEntityMySelf().entityGO.transform.position);
+			// the scene card that came before the adventure had its two lines
+			Assert.Equal("몬스터를 물리치면 아이템을 얻을 수 있어요.", UIManager.Inst.ngEventFade.labelNotice[1].text);
 			game.Do("click goMenus[6]");
 			Assert.Contains("동쪽 숲: 미니맵에서 갈 곳을 고르면", game.Screen);
 			game.Do("click NGHelper(Clone)/goClose");

@@ -433,7 +433,7 @@ reply Chat ChatAllMsg revPck_chatAllMsg szAccount=amy01 szName=Ashford bySex=1 b
 			game.Do("click Detail", "click StatusDetail(Clone)/listenerClose", "tap Rose", "click conversationBubble");
 			See(game, "SendButton(Clone)");
 			See(game, "아빠, 용돈 주세요!");
-			game.Do("click Chat", "click uiChannelBtn", "click uiChangeBtn", "type 1234");
+			game.Do("click Chat", "click uiChannelBtn", "click uiChangeBtn", "type 1234", "type MessageInput 99");
 			Assert.Contains("채널 비밀번호(4자리)를 입력하세요.", game.Screen);
 			game.Do("click System", "click Logout", "click goButtonOk", "run 3");
 			Assert.Equal(new[] { "NGLogin(Clone)" }, Panels(game));
@@ -451,6 +451,10 @@ reply Chat ChatAllMsg revPck_chatAllMsg szAccount=amy01 szName=Ashford bySex=1 b
 			Assert.Equal(1, Count(game.Screen, "buffSlots"));
 			Assert.Equal(1, Count(game.Screen, "message: label"));
 			Assert.DoesNotContain("4자리", game.Screen);
+			// the password box comes back as its Cancel leaves it: empty
+			game.Do("click uiChannelBtn", "click uiChangeBtn", "type 1234");
+			Assert.Contains("4자리", game.Screen);
+			Assert.Empty(Player.Find("MessageInput/label", null).GetComponent<UILabel>().text);
 		}
 	}
 

@@ -184,18 +184,23 @@ reply Item Move revPck_ItemMove fromType=0 fromSlot=2 fromItemID={item} toType=2
 		}
 	}
 
-	// A wallpaper put up by "equip now" has the wall's default pattern, so its colour alone can be changed at once.
+	// A wallpaper bought from the room's empty wall slot and put up by "equip now" has the wall's default pattern, so the still
+	// open window takes a change of its colour alone at once; the slot's list keeps the shop's family lock (a 평민 family).
 	[Fact]
-	public void AWallpaperPutUpByEquipNowTakesAColourOnlyChange()
+	public void AWallpaperBoughtFromTheEmptyWallSlotTakesAColourOnlyChangeAndTheLockHolds()
 	{
-		using (var game = new Game(SellsAndPutsOn(3110001, 500, 11)))
+		using (var game = new Game(Game.NewPlayer.Replace("byFamilyRanking=5", "byFamilyRanking=1") + SellsAndPutsOn(3110001, 500, 11), true, false))
 		{
-			game.Do("click menuShop/go", "click tabFurniture", "click 04 3110001", "click listenerBuy");
+			game.Do("click Center", "click goFurniture", "click 침대", "click 공주님 침대", "click ChangeWnd/listenerOK");
+			Assert.Contains("패밀리 등급이 낮아 아직 살 수 없습니다.", game.Screen);
+			Assert.DoesNotContain("panelShop", game.Screen);
+			game.Do("click MessageBox(Clone)/listenerOK", "click ChangeWnd/listenerClose", "click 벽지", "click 하얀 벽지", "click ChangeWnd/listenerOK", "click listenerBuy");
 			Shows(game, "구입했습니다. 바로 장착하시겠습니까?");
 			game.Do("click MessageBox(Clone)/listenerOK");
 			Until(game, () => Inventory.EquipItemList.ContainsKey(11));
-			game.Do("click panelShop/listenerClose", "click Center", "click goFurniture", "click 벽지", "click toggle[0]", "click selColor", "click ChangeWnd/listenerOK", "run 5");
+			game.Do("click panelShop/listenerClose", "click toggle[0]", "click selColor", "click ChangeWnd/listenerOK", "run 5");
 			Assert.Contains("벽지의 모양을 루비 5개로 바꾸시겠습니까?", game.Screen);
+			Assert.Equal(1, Asked(game, 99, 2));
 		}
 	}
 

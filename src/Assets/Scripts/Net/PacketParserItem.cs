@@ -88,7 +88,11 @@ public partial class PacketHandler : MonoBehaviour
 		else if (myself != null && pck.fromType == (byte)eSlotType.equipType && to == null)
 			myself.UnEquipItem(pck.fromSlot);
 		if (pck.toType == (byte)eSlotType.equipType && EnvHouseCommon.IsFurnitureInventory(pck.toSlot))
+		{
 			EnvHouseCommon.EquipSlotItem((UIIconType)pck.toSlot, from.dwExp > 0 ? from.dwExp : from.dwItemID, from.byValue, from.byLevel, from.dwPosEnchant, from.dwWallColor);	// 방의 가구 자리: 가구, 벽지, 바닥재를 방에 놓는다
+			if (UIManager.Inst.ngChangingAppearance.ChangeWnd.activeSelf)
+				UIManager.Inst.ngChangingAppearance.ChangeWnd.GetComponent<CAWindow>().RefreshRateIcon(from.dwItemID);
+		}
 
 		if (UIManager.Inst.ngStorage != null)
 		{

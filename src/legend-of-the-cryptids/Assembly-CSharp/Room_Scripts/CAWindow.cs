@@ -125,7 +125,7 @@ public class CAWindow : MonoBehaviour
 		grid.Reposition();
 	}
 
-	// 빈 칸에 산 아이템이 장착되면 그 등급으로 디자인 목록을 다시 보여 준다.
+	// 빈 칸에 산 아이템이 장착되면 그 등급으로 디자인 목록을 다시 보여 주고, 방에 놓이면 (ParserItemMove) 놓인 모습을 고른다.
 	public void RefreshRateIcon(int itemID)
 	{
 		if (TableHelper.GetItemType(itemID) != bySlot)
@@ -139,6 +139,18 @@ public class CAWindow : MonoBehaviour
 		}
 		byGrade = Managers.table.m_tbl_Item[itemID].bItemRate;
 		SetGradeIcon();
+		if (bySlot != (byte)UIIconType.WallSlot)
+		{
+			return;
+		}
+		// 벽지가 방에 놓였으면 놓인 무늬를 누른 것처럼 고른다.
+		foreach (Transform child in panelWallPatt.objGrid.transform)
+		{
+			if (child.gameObject.activeSelf && child.GetComponent<CAItemIcon>().GetRate() == EnvHouseCommon.nPattIndex)
+			{
+				UIEventListener.Get(child.gameObject).onClick(child.gameObject);
+			}
+		}
 	}
 
 	public void DeleteItem(bool bRestore)
@@ -238,6 +250,12 @@ public class CAWindow : MonoBehaviour
 			ITEM_TABLE value;
 			if (selectIcon != null && Managers.table.m_tbl_Item.TryGetValue(selectIcon.nID, out value))
 			{
+				// 상점의 가구 상품처럼, 패밀리 등급이 모자라면 살 수 없다 (ShopItem 의 잠금)
+				if (IsFurniture() && Managers.table.m_tbl_Family.ContainsKey(value.bFamilyIndex) && value.bFamilyIndex > Managers.FamilyData.FamilyRank)
+				{
+					NGMessageBox.Inst.Open(StringDefine.Get(3500), StringDefine.Get(4122), NGMessageBox.eMessageBoxType.okey, null);
+					return;
+				}
 				UIManager.Inst.ngShop.Show(IsFurniture() ? NGShop.eShopTab.Furniture : NGShop.eShopTab.Dress);
 				UIManager.Inst.ngShop.panelItemInfo.SetItemInfo(value);
 			}

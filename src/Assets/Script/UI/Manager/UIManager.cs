@@ -1992,7 +1992,7 @@ public class UIManager : MonoBehaviour
 		if(Inst.ngCustomizing)
             Inst.ngCustomizing.gameObject.SetActive(false);
 		
-		if(Inst.ngChatting) Inst.ngChatting.funcClickClose(null);
+		if(Inst.ngChatting) { Inst.ngChatting.EscClose(); Inst.ngChatting.funcClickClose(null); }	// 열린 입력 상자는 취소하듯 비운다
 		
 		if(Inst.ngGuestBook) Inst.ngGuestBook.Show(false);
 		
