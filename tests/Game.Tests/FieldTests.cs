@@ -8,9 +8,9 @@ public class FieldTests
 	// A daughter with the adventure "east forest" planned: the calendar goes on with it, the server readies it and starts it in zone 10001.
 	static string ToField(int days) => @"
 on Character Select
-reply Schedule MonthlyScheduleInfo revPck_MonthlySchedule dwSchedule1=30101
+reply Schedule MonthlyScheduleInfo revPck_MonthlySchedule dwSchedule1=50001
 on Schedule DoNextSchedule
-reply Schedule DoNextSchedule revPck_DoNextSchedule byIndex=1 dwScheduleBefore=30101 dwScheduleAfter=30101
+reply Schedule DoNextSchedule revPck_DoNextSchedule byIndex=1 dwScheduleBefore=50001 dwScheduleAfter=50001
 reply Schedule BattleTrainingReady revPck_BattleTrainingReady
 on Schedule BattleTrainingStart
 reply Schedule BattleTrainingStart revPck_BattleTrainingStart dwZoneID=10001 fX=10 fZ=12 byRemainDate=" + days + "\n";
@@ -56,8 +56,9 @@ reply Battle NewState revPck_BattleNewState byBattleType=1 byBattleState=1 battl
 			Assert.Contains("label: label \"HP\"\n            value: label \"40\"\n            bar: slider 1", screen);
 			Assert.Contains("label: label \"MP\"\n            value: label \"35\"\n            bar: slider 1", screen);
 			Assert.Equal(new Vector3(10, 0, 12), EntityMgr.Instance.GetEntityMySelf().entityGO.transform.position);
-			// the scene card that came before the adventure had its two lines
-			Assert.Equal("몬스터를 물리치면 아이템을 얻을 수 있어요.", UIManager.Inst.ngEventFade.labelNotice[1].text);
+			// the scene card that came before the adventure had its name and its two lines
+			NGEventFade card = UIManager.Inst.ngEventFade;
+			Assert.Equal(("무사수행 동쪽 숲", "생각했던 것보다 일이 힘들어요...", "몬스터를 물리치면 아이템을 얻을 수 있어요."), (card.labelTop.text, card.labelNotice[0].text, card.labelNotice[1].text));
 			game.Do("click goMenus[6]");
 			Assert.Contains("동쪽 숲: 미니맵에서 갈 곳을 고르면", game.Screen);
 			game.Do("click NGHelper(Clone)/goClose");

@@ -120,6 +120,25 @@ reply Schedule Salary revPck_Salary byResult=1 dwMoney=500
 		}
 	}
 
+	// A month of rest at home from the rest tab: its days run in the rest's scene, and her stress falls.
+	[Fact]
+	public void ARestAtHomeRunsDayByDayAndLowersHerStress()
+	{
+		string rest = Run.Replace("10141", "30041").Replace("byType=1 byKind=1", "byType=3 byKind=0").Replace("ScheduleActList[1].byResult=0", "ScheduleActList[1].byResult=1")
+			.Replace("arState[10]=16", "arState[10]=7");
+		using (var game = new Game(Login() + Tiara + rest))
+		{
+			game.Do("click CalendarObj", "click btnRest", "click Rest1", "click Rest1", "click Rest1", "click uiBtnConfirm", "click btnOk", "click uiBtnStart");
+			Assert.True(Game.RunUntil(() => UIManager.Inst.ngEventFade.labelTop.text == "집에서 쉬기"), game.Screen);
+			Assert.Equal("푹 쉬고 나면 스트레스가 풀려요.", UIManager.Inst.ngEventFade.labelNotice[1].text);
+			Assert.True(Game.RunUntil(() => Talk == "오늘은 잘 해냈어요!"), game.Screen);
+			Assert.True(Game.RunUntil(() => Talk == "스케줄이 끝났습니다."), game.Screen);
+			game.Do("click listenerScreen");
+			Assert.Equal(typeof(GameRoom), Managers.Procedure.CurrentStateType);
+			Assert.True(Game.RunUntil(() => (short)Managers.FamilyData.child.ability.GetAbility(10) == 7), game.Log.ToString());
+		}
+	}
+
 	[Fact]
 	public void TappingAMiniGameItemCollectsItAndTheTakeIsSentAtTheEnd()
 	{

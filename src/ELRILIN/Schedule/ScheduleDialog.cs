@@ -72,9 +72,6 @@ public class ScheduleDialog
 		pck.byKind2 = byKind2;
 		Managers.Packet.sendReqSchedule(pck);
 
-		if (scheduleType == ScheduleType.Dungeon)
-			return;
-
 		SCHEDULE_TABLE tbl;
 		if (Managers.table.m_tbl_Schedule.TryGetValue(nTableIdx, out tbl) && !string.IsNullOrEmpty(tbl.szScene))
 			AssetBundleManager.Instance.LoadScene(tbl.szScene);

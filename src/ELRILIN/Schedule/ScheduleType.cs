@@ -4,5 +4,5 @@ public enum ScheduleType
 	None = 0,
 	Arbeit = 1,		// 아르바이트
 	Education = 2,	// 교육
-	Dungeon = 3,	// 무사수행 (필드)
+	Dungeon = 3,	// 휴식 (바캉스, 요양: SCHEDULE_TABLE.bytype 3)
 }
