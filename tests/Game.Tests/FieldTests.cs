@@ -92,6 +92,43 @@ reply Battle NewState revPck_BattleNewState byBattleType=1 byBattleState=1 battl
 		}
 	}
 
+	// A day's adventure planned from the field tab before two lessons: the days run out while the minimap's walk is on, and the
+	// day-end's dialog ends the training (its scene command trainingend): she stops, the training's and the schedule's ends go
+	// out and the next period, a lesson, is asked for and runs without a tap.
+	[Fact]
+	public void TheLastDayEndsTheTrainingStopsHerWalkAndRunsTheNextPeriod()
+	{
+		const string Month = @"
+on Character Select
+reply Schedule ActingPower revPck_ScheduleActPower wActingPower=5 wMaxActingPower=5
+reply Schedule BattleTrainingFlag raw BYTE=1 BYTE=0 BYTE=0 BYTE=0 BYTE=0 BYTE=1
+on Schedule MonthlySchedule
+reply Schedule DoNextSchedule revPck_DoNextSchedule byIndex=1 dwScheduleBefore=50001 dwScheduleAfter=50001
+reply Schedule BattleTrainingReady revPck_BattleTrainingReady
+on Schedule BattleTrainingStart
+reply Schedule BattleTrainingStart revPck_BattleTrainingStart dwZoneID=10001 fX=10 fZ=12 byRemainDate=1
+on Schedule DoNextSchedule
+reply Schedule DoNextSchedule revPck_DoNextSchedule byIndex=2 dwScheduleBefore=20141 dwScheduleAfter=20141
+reply Schedule ProgressCheck revPck_ScheduleProgressCheck byResult=1 byType=2 byKind=1 byKind2=41
+";
+		using (var game = new Game(Month))
+		{
+			game.Do("click CalendarObj", "click btnField", "click Field1", "click uiBtnBack", "click btnEdu", "click Edu2", "click Edu2", "click uiBtnConfirm", "click uiBtnStart");
+			Assert.True(Game.RunUntil(() => Managers.Procedure.CurrentStateType == typeof(GameField) && EntityMgr.Instance.ObjectMgr.Count == 2), game.Log.ToString());
+			game.Do("wait 0.5", "click goMenus[4]", "click Warp_19");
+			Assert.True(EntityMyself.bAutoSchedule);
+			Assert.True(Game.RunUntil(() => UIManager.Inst.ngDialog.labelTalk.text == "무사수행이 끝났습니다.", 60), game.Screen);
+			Assert.True(game.Sent(29, 80) && game.Sent(29, 42), game.Log.ToString());
+			Assert.False(EntityMyself.bAutoSchedule);
+			Vector3 stood = EntityMgr.Instance.GetEntityMySelf().entityGO.transform.position;
+			Assert.True(Game.RunUntil(() => Managers.Procedure.CurrentStateType == typeof(GameSchedule)), game.Log.ToString());
+			Assert.Equal(20141, Managers.FamilyData.dwCurSchedule);
+			Assert.True(game.Sent(29, 24));
+			Assert.Equal(stood, EntityMgr.Instance.GetEntityMySelf().entityGO.transform.position);
+			Assert.DoesNotContain("<- 20 0 ", game.Log.ToString());
+		}
+	}
+
 	[Fact]
 	public void TheTentRestsTheDayOnlyWhileMoreThanADayRemains()
 	{

@@ -128,7 +128,10 @@ reply Schedule Salary revPck_Salary byResult=1 dwMoney=500
 			.Replace("arState[10]=16", "arState[10]=7");
 		using (var game = new Game(Login() + Tiara + rest))
 		{
-			game.Do("click CalendarObj", "click btnRest", "click Rest1", "click Rest1", "click Rest1", "click uiBtnConfirm", "click btnOk", "click uiBtnStart");
+			// a vacation's tooltip has the price its row shows (rank 5, age 10)
+			game.Do("click CalendarObj", "click btnRest", "click Rest3/uiListenerTooltip");
+			Assert.Equal("280", UIManager.Inst.ngMonthlySchedule.ngScheduleTooltip.uiLabelCost.text);
+			game.Do("click ngScheduleTooltip", "click Rest1", "click Rest1", "click Rest1", "click uiBtnConfirm", "click btnOk", "click uiBtnStart");
 			Assert.True(Game.RunUntil(() => UIManager.Inst.ngEventFade.labelTop.text == "집에서 쉬기"), game.Screen);
 			Assert.Equal("푹 쉬고 나면 스트레스가 풀려요.", UIManager.Inst.ngEventFade.labelNotice[1].text);
 			Assert.True(Game.RunUntil(() => Talk == "오늘은 잘 해냈어요!"), game.Screen);

@@ -46,7 +46,7 @@ public class EvnMgr : MonoBehaviour
 
 		_curRemainTime = 0;
 		RemainDate = 0;
-		Managers.FamilyData.ForceReturnHome();
+		Managers.uiDialog.SetDialog("Training_end", DialogExcuteType.AddExcute);	// 장면 명령 trainingend 가 무사수행을 끝낸다
 	}
 
 	// 무사수행 시작: 남은 날짜, 시작 위치, 필드 존

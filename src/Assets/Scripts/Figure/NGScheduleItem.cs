@@ -103,7 +103,7 @@ public class NGScheduleItem : MonoBehaviour
 			SetName(tblSchedule.szName);
 			if (tblSchedule.bytype == (byte)ScheduleType.Dungeon)
 			{
-				SetCost(tblSchedule.wcost, index);
+				SetCost(uiLabelCost, tblSchedule.wcost, index);
 			}
 			else
 			{
@@ -143,7 +143,7 @@ public class NGScheduleItem : MonoBehaviour
 		}
 	}
 
-	private void SetCost(ushort cost, int index)
+	public static void SetCost(UILabel uiLabelCost, ushort cost, int index)
 	{
 		if (uiLabelCost != null)
 		{

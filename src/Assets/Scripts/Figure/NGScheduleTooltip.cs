@@ -23,7 +23,10 @@ public class NGScheduleTooltip : MonoBehaviour
 		}
 
 		uiLabelName.text = tbl.szName;
-		uiLabelCost.text = (tbl.wcost * Mathf.Max(nDays, 1)).ToString();
+		if (tbl.bytype == (byte)ScheduleType.Dungeon)
+			NGScheduleItem.SetCost(uiLabelCost, tbl.wcost, index);	// 휴식·바캉스는 목록의 줄과 같은 값
+		else
+			uiLabelCost.text = (tbl.wcost * Mathf.Max(nDays, 1)).ToString();
 
 		SetAbility(0, tbl.byability1, tbl.nminvalue1, tbl.nmaxvalue1);
 		SetAbility(1, tbl.byability2, tbl.nminvalue2, tbl.nmaxvalue2);
