@@ -24,6 +24,13 @@ reply Schedule MeetMonster revPck_BattleEnd byResult=1
 reply Battle NewState revPck_BattleNewState byBattleType=1 byBattleState=1 battleArr[0].dwCurHP=80 battleArr[0].dwCurMP=30 battleArr[1].dwCurHP=50 battleArr[1].dwCurMP=10
 ";
 
+	// Her attack answered by the slime's blow that fells her: the battle is lost.
+	const string Lost = @"
+on Battle UserAttack
+reply Battle NpcAttack revPck_BattleAction byHit=1 nDamage=80 battleArr[0].dwCurHP=0 battleArr[0].dwCurMP=14 battleArr[1].dwCurHP=50
+reply Battle End revPck_BattleEnd byResult=0
+";
+
 	static Game InField(string rules, int days = 5)
 	{
 		var game = new Game(ToField(days) + rules);
@@ -36,9 +43,9 @@ reply Battle NewState revPck_BattleNewState byBattleType=1 byBattleState=1 battl
 	static EntityFSM Fighter(int index) => index == 0 ? EntityMgr.Instance.GetEntityMySelf().m_OwnerFSM : EntityMgr.Instance.TargetEntity.m_OwnerFSM;
 
 	// Into the battle and one command sent: the battle panel open once both fighters stand ready.
-	static Game InBattle(string rules, string command = "click btnAttack")
+	static Game InBattle(string rules, string command = "click btnAttack", int days = 5)
 	{
-		var game = InField(Battle + rules);
+		var game = InField(Battle + rules, days);
 		game.Do("click goMenus[4]", "click Warp_19");
 		Assert.True(Game.RunUntil(() => Player.Find("btnAttack", typeof(UIButton)) != null && Player.Find("btnAttack", null).GetComponent<UIButton>().isEnabled), game.Screen);
 		game.Do(command);
@@ -126,6 +133,23 @@ reply Schedule ProgressCheck revPck_ScheduleProgressCheck byResult=1 byType=2 by
 			Assert.True(game.Sent(29, 24));
 			Assert.Equal(stood, EntityMgr.Instance.GetEntityMySelf().entityGO.transform.position);
 			Assert.DoesNotContain("<- 20 0 ", game.Log.ToString());
+		}
+	}
+
+	// Two adventure periods in the east forest, the first lost to a slime met on the minimap's walk: the second enters the field
+	// that is still up as the first did, with her at the start, the slimes standing and the full menu, so her walk meets one again.
+	[Fact]
+	public void TheNextPeriodInTheSameFieldStartsAsTheFirstAfterABattle()
+	{
+		using (var game = InBattle(Lost, days: 1))
+		{
+			Assert.True(Game.RunUntil(() => game.Log.ToString().Contains("<- 29 80 ") && Managers.evnMgr.RemainDate > 0 && ((GameField)Managers.Procedure.CurrentComponent).GetState() == GameField.State.None, 60), game.Log.ToString());
+			Assert.Equal(new Vector3(10, 0, 12), EntityMgr.Instance.GetEntityMySelf().entityGO.transform.position);
+			Assert.Equal(2, EntityMgr.Instance.ObjectMgr.Count);
+			Assert.All(EntityMgr.Instance.ObjectMgr.Values, slime => Assert.True(slime.entityGO != null));
+			Assert.True(Game.RunUntil(() => Player.Find("goMenus[4]", null) != null, 5), game.Screen);
+			game.Do("click goMenus[4]", "click Warp_19");
+			Assert.True(Game.RunUntil(() => game.Log.ToString().Split("<- 29 61 ").Length == 3, 10), game.Screen);
 		}
 	}
 
@@ -267,11 +291,6 @@ reply Battle UserMagicAttack revPck_BattleAction byHit=1 nDamage=15 battleArr[0]
 	public void BackInTheFieldTheBarsMeasureHPAndMPAgainstTheDaughtersStaminaAndStrength()
 	{
 		// The login's state: stamina 40 and strength 35, her most HP and MP.
-		const string Lost = @"
-on Battle UserAttack
-reply Battle NpcAttack revPck_BattleAction byHit=1 nDamage=80 battleArr[0].dwCurHP=0 battleArr[0].dwCurMP=14 battleArr[1].dwCurHP=50
-reply Battle End revPck_BattleEnd byResult=0
-";
 		using (var game = InBattle(Lost))
 		{
 			Assert.True(Game.RunUntil(() => Managers.Procedure.CurrentStateType == typeof(GameField), 8));

@@ -287,6 +287,12 @@ public class EntityMyself : EntityPlayer
 			MySelfState = ControllerState.none;
 		StopMove();
 		AnimationUpdate();
+
+		// 필드 메뉴와 미니맵도 걷기 전으로 돌린다.
+		if (UIManager.Inst.ngFieldMenu != null)
+			UIManager.Inst.ngFieldMenu.SetIcon_AutoPlay(false);
+		if (UIManager.Inst.ngMinimap != null)
+			UIManager.Inst.ngMinimap.UnSelectAllIcon();
 	}
 	#endregion
 

@@ -68,6 +68,7 @@ public class GameProcedure : MonoBehaviour {
 			if (currentState != null && CurrentStateType == newStateType) // 전에 있던 필드가 있으면 
 			{
 				GameField g = currentState.GetComponent<GameField>();
+				PreStateType = CurrentStateType;	// 필드에 다시 들어온다 (전투에서 돌아온 것이 아니다)
 				if (g != null)
 				{
 					g.Awake();

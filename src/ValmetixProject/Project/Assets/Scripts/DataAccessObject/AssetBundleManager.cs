@@ -1135,6 +1135,8 @@ public class AssetBundleManager : MonoBehaviour
 		}
 		else
 		{
+			if(curScene == sceneName && Managers.Procedure.bDontClear)		// 같은 존 안의 이동: 번들 경로처럼 씬과 오브젝트를 그대로 둔다
+				return;
 			curScene = sceneName;
 			Application.LoadLevel(sceneName);		// file:/// 에 파일 없음
 		}
