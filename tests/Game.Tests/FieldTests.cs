@@ -326,7 +326,9 @@ reply Battle End revPck_BattleEnd byResult=0
 ";
 		using (var game = InBattle(Loss))
 		{
-			Assert.True(Game.RunUntil(() => EntityMgr.Instance.GetEntityMySelf().m_OwnerFSM.IsState(PlayerLose.Instance), 5));
+			// no command until the slime's blow, queued behind her miss, has played
+			Assert.True(Game.RunUntil(() => Fighter(0).IsState(PlayerLose.Instance) || Player.Find("btnAttack", null).GetComponent<UIButton>().isEnabled, 5));
+			Assert.True(Fighter(0).IsState(PlayerLose.Instance), "a button is on inside the turn");
 			Vector3 fallen = EntityMgr.Instance.GetEntityMySelf().entityGO.transform.position;
 			Assert.Equal(typeof(GameFieldBattle), Managers.Procedure.CurrentStateType);
 			Assert.True(Game.RunUntil(() => Managers.Procedure.CurrentStateType == typeof(GameField), 3));

@@ -215,6 +215,12 @@ reply Friend2 InviteRoomListFeature revPck_InviteDaughterFeature InviteList[0].b
 			Assert.Equal(("Rose", "friend1", "Lilac"), (rose.entityGO.name, rose.m_strAccount, rose.m_strFamilyName));
 			Assert.Equal(new Vector3(33.5f, 0, 32.5f), rose.entityGO.transform.position);
 
+			// the house's scene takes her object with it; back in the room the list asked again brings her back
+			game.Do("click menuHouse/go", "click btnEnter");
+			Assert.True(Game.RunUntil(() => game.Screen.Contains("HouseMenu")));
+			game.Do("click btnHome");
+			Assert.True(Game.RunUntil(() => EntityMgr.Instance.dicInviteChar.TryGetValue(10, out rose) && rose.entityGO != null && game.Screen.Contains("RoomMenu")));
+
 			// tapped, she gets the send buttons; sent home, she leaves the room
 			Assert.DoesNotContain("SendButton(Clone)", game.Screen);
 			game.Do("click Detail", "click StatusDetail(Clone)/listenerClose", "tap Rose");
@@ -231,8 +237,18 @@ reply Friend2 InviteRoomListFeature revPck_InviteDaughterFeature InviteList[0].b
 	public void TheDaughterIsCustomizedForRubyAndComesBackToTheRoom()
 	{
 		const string changeFace = "on Item ChangeFace\nreply Item ChangeFace revPck_ItemChangeFace byResult=1 byHairType=2 nFaceType=1\n";
-		using (var game = new Game(WithAbilities() + changeFace))
+		string bed = Game.NewPlayer.Replace("byEquipPetSlot=100", "byEquipPetSlot=100 EquipList[0].sSlot=13 EquipList[0].dwItemID=3130001 EquipList[0].sItemCount=1");
+		using (var game = new Game(bed + WithAbilities() + changeFace, true, false))
 		{
+			// left by Back: the room comes back with its scene and the bed placed in it, nothing asked, nothing paid
+			game.Do("click Center", "click goCustomizing");
+			Assert.True(Game.RunUntil(() => game.Screen.Contains("NGCharCustom")));
+			game.Do("click button[8]", "click listenerOK");
+			Assert.True(Game.RunUntil(() => game.Screen.Contains("RoomMenu") && EnvHouseCommon.EquipHouseItems[(int)EnvHouseCommon.HouseSlot.BedSlot] != null));
+			Assert.Equal("MyRoom", AssetBundleManager.Instance.curScene);
+			Assert.NotNull(Camera.main);
+			Assert.DoesNotContain("<- 89 7 ", game.Log.ToString());
+
 			game.Do("click Center", "click goCustomizing");
 			Assert.True(Game.RunUntil(() => Managers.Procedure.CurrentStateType == typeof(CharacterCustomizing) && game.Screen.Contains("NGCharCustom")));
 			Assert.Contains("ruby: label \"x10\"", game.Screen);

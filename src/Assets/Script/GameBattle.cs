@@ -45,6 +45,12 @@ public class GameBattle : MonoBehaviour
 			PlayTurn(turns.Dequeue());
 	}
 
+	// 받아 두고 아직 연출하지 않은 차례가 있다 (전투 창은 그동안 명령을 받지 않는다)
+	public bool HasTurns()
+	{
+		return turns.Count > 0;
+	}
+
 	protected virtual void FixedUpdate()
 	{
 		if (Managers.Procedure.CurrentComponent != this)

@@ -117,8 +117,9 @@ public class NGBattle : MonoBehaviour
 			userData[i].viewFighting = Follow(userData[i].viewFighting, userData[i].Fighting);
 		}
 
-		// 보낸 명령의 공방이 시작되었다가 양쪽이 다시 대기 자세로 돌아오면 다음 턴
-		bool bIdle = IsFighterIdle(PLAYER) && IsFighterIdle(MONSTER);
+		// 보낸 명령의 공방이 시작되었다가 양쪽이 다시 대기 자세로 돌아오고 받아 둔 차례(상대의 반격)도 끝나면 다음 턴
+		GameBattle battle = (GameBattle)FindObjectOfType(typeof(GameBattle));
+		bool bIdle = IsFighterIdle(PLAYER) && IsFighterIdle(MONSTER) && (battle == null || !battle.HasTurns());
 		if (bCommandSent)
 		{
 			if (!bIdle)

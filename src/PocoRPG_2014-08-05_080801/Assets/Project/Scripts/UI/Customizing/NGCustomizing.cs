@@ -584,8 +584,7 @@ public class NGCustomizing : MonoBehaviour
 		NGMessageBox.Inst.Open(StringDefine.Get(3500), StringDefine.Get(1202),
 			NGMessageBox.eMessageBoxType.okeycancel, param => {
 			if (param == NGMessageBox.eMessageBoxType.okey) {
-				AssetBundleManager.Instance.LoadScene("Empty");
-				var ngc = Managers.Procedure.SetState(typeof(GameRoom));
+				Managers.Procedure.ZoneChange((short)ZoneType.FAMILY, 0);	// 방으로 돌아가는 길: 방의 씬과 함께 (ParserItemChangeFace 처럼)
 				gameObject.SetActive(false);
 			}
 		});
