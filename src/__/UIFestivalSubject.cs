@@ -3,7 +3,7 @@ using UnityEngine;
 // 수확제 한 과목(전투, 그림, 춤, 요리)의 창: 참가자 목록, 순위표, 심사위원의 말.
 // 대화 스크립트의 "Festival/event/<id>" 가 FestivalEvent 로 들어온다:
 //   entry: 참가자 목록을 보인다
-//   start: 과목을 시작한다 (서버의 순위나 전투 결과가 올 때까지 대화를 멈춘다)
+//   start: 과목을 시작한다 (서버의 순위가, 전투 과목은 전투의 끝도 올 때까지 대화를 멈춘다)
 //   rank : 순위표를 보인다
 //   end  : 창을 닫고 축제를 끝낸다
 public class UIFestivalSubject : MonoBehaviour
@@ -25,7 +25,7 @@ public class UIFestivalSubject : MonoBehaviour
 	[HideInInspector]
 	public int nMyPlace = 0;
 
-	bool bWaitResult = false;
+	int nWaitResult = 0;	// 대화를 잇기 전에 기다리는 결과의 수
 
 	// 과목의 심사 대사
 	public void Load()
@@ -35,7 +35,7 @@ public class UIFestivalSubject : MonoBehaviour
 
 	public void Init()
 	{
-		bWaitResult = false;
+		nWaitResult = 0;
 		nFirstPlace = 0;
 		nSecondPlace = 0;
 		nMyPlace = 0;
@@ -59,7 +59,7 @@ public class UIFestivalSubject : MonoBehaviour
 			ShowEntry();
 			return false;
 		case "start":
-			bWaitResult = true;
+			nWaitResult = (FestivalData.festivalType == FestivalType.BATTLE) ? 2 : 1;
 			if (FestivalData.festivalType == FestivalType.BATTLE)
 				Managers.Packet.sendFestivalFightRun();
 			else
@@ -91,7 +91,7 @@ public class UIFestivalSubject : MonoBehaviour
 		}
 	}
 
-	// 전투 과목이 끝났다 (승패는 GameBattle 이 보인다): 멈춘 대화를 잇는다
+	// 전투 과목이 끝났다 (승패는 GameBattle 이 보인다): 순위도 왔으면 멈춘 대화를 잇는다
 	public void FestivalBattleEnd(byte result)
 	{
 		ContinueDialog();
@@ -122,10 +122,9 @@ public class UIFestivalSubject : MonoBehaviour
 
 	void ContinueDialog()
 	{
-		if (!bWaitResult)
+		if (nWaitResult == 0 || --nWaitResult > 0)
 			return;
 
-		bWaitResult = false;
 		Managers.uiDialog.NextData();
 	}
 }

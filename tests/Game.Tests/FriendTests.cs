@@ -172,10 +172,12 @@ reply Rank 27 revPck_TotalRankUserInfo
 	[Fact]
 	public void InAFriendsRoomTheDaughterHelpsOutAndGoesHome()
 	{
-		using (var game = new Game(Visit + "on Extra 3\nreply Extra 3 revPck_HelpOut strAccount=amy01 byType=13 byResult=1 byFamilyPoint=2 byTiara=1\n"
+		using (var game = new Game(Visit + RoomTests.Invited + "on Extra 3\nreply Extra 3 revPck_HelpOut strAccount=amy01 byType=13 byResult=1 byFamilyPoint=2 byTiara=1\n"
 			+ "on StoreTran Present\nreply StoreTran Present raw BYTE=1 BYTE=1\n"))
 		{
+			Assert.True(Game.RunUntil(() => EntityMgr.Instance.dicInviteChar.ContainsKey(10)));
 			VisitAshford(game);
+			Assert.Empty(EntityMgr.Instance.dicInviteChar);
 			string screen = game.Screen;
 			Assert.Contains("labelUserName: label \"Lily\"", screen);
 			// her calendar only: not one's own, nor one's own daughter's bars and bubble
@@ -208,6 +210,8 @@ reply Rank 27 revPck_TotalRankUserInfo
 			Assert.Contains("CalendarObj", game.Screen);
 			Assert.False(Managers.FriendRoomData.bIsFrienRoom);
 			Assert.DoesNotContain("FriendMenu(Clone)", game.Screen);
+			// the invited daughter, let go on the way there, is asked for again and stands in the room
+			Assert.True(Game.RunUntil(() => Player.Find("Rose", null) != null), game.Log.ToString());
 		}
 	}
 
@@ -418,6 +422,7 @@ reply Chat ChatAllMsg revPck_chatAllMsg szAccount=amy01 szName=Ashford bySex=1 b
 			See(game, "RoomMenu(Clone)");
 			game.Do("wait 6");
 			Assert.Equal(new[] { "Status_Anchor(Clone)", "RoomInput(Clone)", "RoomMenu(Clone)" }, Panels(game));
+			Assert.True(Player.Find("Olive", null) != null && Player.Find("Lily", null) == null);
 		}
 	}
 

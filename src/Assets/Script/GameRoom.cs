@@ -153,10 +153,11 @@ public class GameRoom : MonoBehaviour
 			if (!Managers.FriendRoomData.bIsFrienRoom)
 				EntityMgr.Instance.petContainer.InitAllPetPosition();	// 방에 놓아 둔 펫
 
-			EntityMgr.Instance.DelInviteChar();	// 지난 씬과 함께 사라진 초대한 딸들: 목록을 다시 받아 세운다
-			if (Managers.FamilyData.child.roomInvite != null && !Managers.FriendRoomData.bIsFrienRoom)
-				Managers.Packet.SendInviteRoomList(Managers.FamilyData.Userid, Managers.FamilyData.child.name);
+			EntityMgr.Instance.DelInviteChar();	// 지난 씬과 함께 사라진 초대한 딸들
 		}
+		// 처음이나 친구 방에서 돌아왔을 때: 초대한 딸들의 목록을 다시 받아 세운다
+		if (Managers.FamilyData.child.roomInvite != null && !Managers.FriendRoomData.bIsFrienRoom)
+			Managers.Packet.SendInviteRoomList(Managers.FamilyData.Userid, Managers.FamilyData.child.name);
 
 		if (UIManager.Inst.ngStatus)
 			UIManager.Inst.ngStatus.SetFriendRoom(Managers.FriendRoomData.bIsFrienRoom);

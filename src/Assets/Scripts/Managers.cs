@@ -245,6 +245,7 @@ public class Managers : MonoBehaviour
 				EntityMgr.Instance.petContainer.ClearAllPetObjs();	// 방에 놓은 펫과 그 말풍선
 			EntityMgr.Instance.playerInventory = new PlayerItemContainer();	// 가방과 펫은 다음 로그인이 다시 채운다.
 		}
+		FriendRoomData.ClearFriendCharacter();	// 친구 방에서 나가면 친구의 딸도 간다 (GoHome 처럼)
 		FriendRoomData.InitFriendRoomData();
 		FamilyData.child = new ChildData();	// 딸의 데이터(버프 등)는 다음 로그인이 다시 채운다.
 
