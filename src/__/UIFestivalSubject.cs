@@ -114,8 +114,13 @@ public class UIFestivalSubject : MonoBehaviour
 				item.goWin.SetActive(athlete.id == nFirstPlace);
 		}
 
+		bool bJudge = FestivalData.festivalType != FestivalType.BATTLE;	// 전투 과목은 싸움으로 순위가 나서 심사위원이 없다
 		for (int i = 0; i < appraiserItems.Length; ++i)
-			appraiserItems[i].SetTalk(nMyPlace + 1, i, true, nMyPlace == 0, i);
+		{
+			appraiserItems[i].gameObject.SetActive(bJudge);
+			if (bJudge)
+				appraiserItems[i].SetTalk(nMyPlace + 1, i, true, nMyPlace == 0, i);
+		}
 
 		ContinueDialog();
 	}

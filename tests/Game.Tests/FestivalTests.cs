@@ -86,11 +86,11 @@ reply Friend FriendList revPck_FriendList FriendInfoList[0].strAccount=friend01 
 		const string fight = @"
 on Festival fightRun
 reply Battle Start revPck_BattleStart
-reply Battle NewState revPck_BattleNewState byBattleType=2 byBattleState=1 battleArr[0].dwCurHP=80 battleArr[0].dwCurMP=30 battleArr[1].dwCurHP=50 battleArr[1].dwCurMP=10
+reply Battle NewState revPck_BattleNewState byBattleType=2 byBattleState=1 battleArr[0].dwCurHP=40 battleArr[0].dwCurMP=35 battleArr[1].dwCurHP=50 battleArr[1].dwCurMP=10
 on Battle UserAttack
-reply Battle UserAttack revPck_BattleAction byHit=1 nDamage=20 battleArr[0].dwCurHP=80 battleArr[1].dwCurHP=30
+reply Battle UserAttack revPck_BattleAction byHit=1 nDamage=40 battleArr[0].dwCurHP=40 battleArr[0].dwCurMP=35 battleArr[1].dwCurHP=10 battleArr[1].dwCurMP=10
 on Battle UserMagicAttack
-reply Battle UserMagicAttack revPck_BattleAction byHit=1 nDamage=30 battleArr[0].dwCurHP=80 battleArr[0].dwCurMP=20 battleArr[1].dwCurHP=0
+reply Battle UserMagicAttack revPck_BattleAction byHit=1 nDamage=10 battleArr[0].dwCurHP=40 battleArr[0].dwCurMP=20 battleArr[1].dwCurHP=0 battleArr[1].dwCurMP=10
 ";
 		const string end = "reply Battle End revPck_BattleEnd byResult=1\n";
 		string battle = Picture.Replace("bySuccess=2", "bySuccess=1").Replace("byLevel=2", "byLevel=1").Replace("bySelEvent=2", "bySelEvent=1")
@@ -101,15 +101,18 @@ reply Battle UserMagicAttack revPck_BattleAction byHit=1 nDamage=30 battleArr[0]
 				game.Do("click CalendarObj", "click gridAnswer/0", "click listenerScreen", "click btnBattle");
 				Assert.True(Game.RunUntil(() => Player.Find("goEntry", null) != null), game.Screen);
 				game.Do("click listenerScreen");
-				foreach (string command in new[] { "btnAttack", "btnMagic" })
+				// the status panel shows her HP and MP and her rival's from the battle's state, the rival's HP going down with the blow
+				foreach (var (command, rivalHP) in new[] { ("btnAttack", "50"), ("btnMagic", "10") })
 				{
-					Assert.True(Game.RunUntil(() => Player.Find(command, typeof(UIButton)) != null && Player.Find(command, null).GetComponent<UIButton>().isEnabled), game.Screen);
+					Assert.True(Game.RunUntil(() => Player.Find(command, typeof(UIButton)) != null && Player.Find(command, null).GetComponent<UIButton>().isEnabled && Text("otherData[4]/go/value") == rivalHP), game.Screen);
+					Assert.True(Text("otherData[0]/go/value") == "40" && Text("otherData[1]/go/value") == "35" && Text("otherData[5]/go/value") == "10", game.Screen);
 					game.Do("click " + command);
 				}
 				Assert.True(Game.RunUntil(() => Text("NGDialog(Clone)/labelTalk") == "우승은 Olive! "), game.Screen);
 				// the battle is over: its panel closed, her MP from the spell (the festival's battle stands no fighters)
 				Assert.True(Player.Find("btnAttack", null) == null && Managers.FamilyData.child.dwMP == 20, game.Screen);
 				Assert.True(Text("athleteItems[0]/labelName") == "Olive" && Text("athleteItems[0]/labelRank") == "1", game.Screen);
+				Assert.Null(Player.Find("appraiserItems[0]", null));	// ranked by its fights: no judges
 				Assert.True(Game.RunUntil(() => Text("NGDialog(Clone)/labelTalk") == "수확제 상을 받았어요!"), game.Screen);
 				game.Do("click listenerScreen");
 				Assert.True(Game.RunUntil(() => Managers.Procedure.CurrentStateType == typeof(GameRoom) && Managers.FamilyData.gold == 2000, 5), game.Screen);

@@ -176,9 +176,12 @@ reply Rank 27 revPck_TotalRankUserInfo
 			+ "on StoreTran Present\nreply StoreTran Present raw BYTE=1 BYTE=1\n"))
 		{
 			Assert.True(Game.RunUntil(() => EntityMgr.Instance.dicInviteChar.ContainsKey(10)));
+			game.Do("click Detail", "click StatusDetail(Clone)/listenerClose", "tap Rose");
+			See(game, "bt_Send: sprite, button");
 			VisitAshford(game);
 			Assert.Empty(EntityMgr.Instance.dicInviteChar);
 			string screen = game.Screen;
+			Assert.DoesNotContain("SendButton(Clone)", screen);	// her buttons went with her
 			Assert.Contains("labelUserName: label \"Lily\"", screen);
 			// her calendar only: not one's own, nor one's own daughter's bars and bubble
 			Assert.Contains("labelMonthNum: label \"4월\"", screen);
@@ -212,6 +215,9 @@ reply Rank 27 revPck_TotalRankUserInfo
 			Assert.DoesNotContain("FriendMenu(Clone)", game.Screen);
 			// the invited daughter, let go on the way there, is asked for again and stands in the room
 			Assert.True(Game.RunUntil(() => Player.Find("Rose", null) != null), game.Log.ToString());
+			Assert.DoesNotContain("SendButton(Clone)", game.Screen);
+			game.Do("tap Rose", "click bt_Send", "click listenerOK");
+			Assert.True(game.Sent(75, 21));
 		}
 	}
 
@@ -435,14 +441,19 @@ reply Chat ChatAllMsg revPck_chatAllMsg szAccount=amy01 szName=Ashford bySex=1 b
 		{
 			Assert.True(Game.RunUntil(() => EntityMgr.Instance.dicInviteChar.ContainsKey(10) && game.Screen.Contains("labelBubble: label \"용돈\"")), game.Screen);
 			game.Do("click menuQuest/go", "click questUI/listenerClose");
-			game.Do("click Detail", "click StatusDetail(Clone)/listenerClose", "tap Rose", "click conversationBubble");
+			game.Do("click Detail", "click StatusDetail(Clone)/listenerClose", "click CalendarObj", "click uiBtnClose", "tap Rose", "click conversationBubble");
 			See(game, "SendButton(Clone)");
 			See(game, "아빠, 용돈 주세요!");
 			game.Do("click Chat", "click uiChannelBtn", "click uiChangeBtn", "type 1234", "type MessageInput 99");
 			Assert.Contains("채널 비밀번호(4자리)를 입력하세요.", game.Screen);
-			game.Do("click System", "click Logout", "click goButtonOk", "run 3");
-			Assert.Equal(new[] { "NGLogin(Clone)" }, Panels(game));
-			game.Do("wait 6", "type id guest01", "click OK");
+			// the closed plan's repeat that reads her money and stress stops with the logout
+			var errors = new System.IO.StringWriter();
+			var stderr = Console.Error;
+			Console.SetError(errors);
+			try { game.Do("click System", "click Logout", "click goButtonOk", "run 3"); Assert.Equal(new[] { "NGLogin(Clone)" }, Panels(game)); game.Do("wait 6"); }
+			finally { Console.SetError(stderr); }
+			Assert.DoesNotContain("[Exception]", errors.ToString());
+			game.Do("type id guest01", "click OK");
 			See(game, "RoomMenu(Clone)");
 			game.Do("wait 6");
 			Assert.Equal(new[] { "Status_Anchor(Clone)", "Chat_Panel(Clone)", "RoomInput(Clone)", "RoomMenu(Clone)", "Pet_SNG(Clone)(Clone)" }, Panels(game));
@@ -460,6 +471,10 @@ reply Chat ChatAllMsg revPck_chatAllMsg szAccount=amy01 szName=Ashford bySex=1 b
 			game.Do("click uiChannelBtn", "click uiChangeBtn", "type 1234");
 			Assert.Contains("4자리", game.Screen);
 			Assert.Empty(Player.Find("MessageInput/label", null).GetComponent<UILabel>().text);
+			game.Do("click Chat_Panel(Clone)/uiBtnClose", "click CalendarObj");
+			See(game, "uiGoldLabel: label \"1,500\"");
+			Assert.Contains("uiRubyLabel: label \"50\"", game.Screen);
+			Assert.Contains("uiStressLabel: label \"60\"", game.Screen);
 		}
 	}
 

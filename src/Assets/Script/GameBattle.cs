@@ -51,6 +51,12 @@ public class GameBattle : MonoBehaviour
 		return turns.Count > 0;
 	}
 
+	// 한쪽의 HP/MP (전투 창이 읽는다)
+	public BattleInfo GetInfo(int index)
+	{
+		return battleInfo[index];
+	}
+
 	protected virtual void FixedUpdate()
 	{
 		if (Managers.Procedure.CurrentComponent != this)

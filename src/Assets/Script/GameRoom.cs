@@ -141,6 +141,8 @@ public class GameRoom : MonoBehaviour
 
 		selectEntity = null;
 		clickEntityNum = -2;
+		if (UIManager.Inst.ngSendButton != null)
+			UIManager.Inst.ngSendButton.ShowButton(false, false);	// 고른 딸의 버튼도 거둔다
 
 		if (bFirst)
 		{

@@ -1999,6 +1999,7 @@ public class UIManager : MonoBehaviour
 		if(Inst.ngRewardBox)
             Inst.ngRewardBox.gameObject.SetActive(false);
         
+        if(Inst.ngMonthlySchedule) Inst.ngMonthlySchedule.CancelInvoke();	// 딸의 돈과 스트레스를 읽는 반복도 멈춘다
         if(Inst.ngMonthlySchedule)
             Inst.ngMonthlySchedule.gameObject.SetActive(false);
 		

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 // 턴 전투 패널: 딸의 공격/마법/자동/아이템(가방의 물약, 폭탄) 명령을 서버로 보내고, 양쪽의 HP/MP/전투력을 (NGStatus 가 그리는) 표시 값으로 따라간다.
-// 값은 두 전투자의 EntityFSM 에서 읽는다. 치명타(Critical)는 전투 동작을 받는 쪽이 적는다.
+// 값은 두 전투자의 EntityFSM 에서 읽고, 세울 전투자가 없는 전투(축제)는 GameBattle 의 양쪽 HP/MP 에서 읽는다. 치명타(Critical)는 전투 동작을 받는 쪽이 적는다.
 public class NGBattle : MonoBehaviour
 {
 	public const int PLAYER = 0;
@@ -88,6 +88,20 @@ public class NGBattle : MonoBehaviour
 		data.maxMP = Mathf.Max(data.maxMP, fsm.MP);
 	}
 
+	// 처음 받은 값은 바로 보인다
+	static void ReadInfo(UserData data, BattleInfo info)
+	{
+		if (data.maxHP == 0)
+		{
+			data.viewHP = info.dwCurHP;
+			data.viewMP = info.dwCurMP;
+		}
+		data.HP = info.dwCurHP;
+		data.MP = info.dwCurMP;
+		data.maxHP = Mathf.Max(data.maxHP, info.dwCurHP);
+		data.maxMP = Mathf.Max(data.maxMP, info.dwCurMP);
+	}
+
 	static int Follow(int view, int target)
 	{
 		if (view == target)
@@ -106,11 +120,14 @@ public class NGBattle : MonoBehaviour
 
 	void Update()
 	{
+		GameBattle battle = (GameBattle)FindObjectOfType(typeof(GameBattle));
 		for (int i = 0; i < userData.Length; i++)
 		{
 			EntityFSM fsm = GetFSM(i);
 			if (fsm != null)
 				ReadFSM(userData[i], fsm);
+			else if (battle != null)
+				ReadInfo(userData[i], battle.GetInfo(i));
 
 			userData[i].viewHP = Follow(userData[i].viewHP, userData[i].HP);
 			userData[i].viewMP = Follow(userData[i].viewMP, userData[i].MP);
@@ -118,7 +135,6 @@ public class NGBattle : MonoBehaviour
 		}
 
 		// 보낸 명령의 공방이 시작되었다가 양쪽이 다시 대기 자세로 돌아오고 받아 둔 차례(상대의 반격)도 끝나면 다음 턴
-		GameBattle battle = (GameBattle)FindObjectOfType(typeof(GameBattle));
 		bool bIdle = IsFighterIdle(PLAYER) && IsFighterIdle(MONSTER) && (battle == null || !battle.HasTurns());
 		if (bCommandSent)
 		{
