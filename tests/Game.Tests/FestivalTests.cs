@@ -109,6 +109,7 @@ reply Battle UserMagicAttack revPck_BattleAction byHit=1 nDamage=10 battleArr[0]
 					game.Do("click " + command);
 				}
 				Assert.True(Game.RunUntil(() => Text("NGDialog(Clone)/labelTalk") == "우승은 Olive! "), game.Screen);
+				Assert.True(Game.RunUntil(() => Text("otherData[4]/go/value") == "0", 3), game.Screen);	// the last blow, come with the end
 				// the battle is over: its panel closed, her MP from the spell (the festival's battle stands no fighters)
 				Assert.True(Player.Find("btnAttack", null) == null && Managers.FamilyData.child.dwMP == 20, game.Screen);
 				Assert.True(Text("athleteItems[0]/labelName") == "Olive" && Text("athleteItems[0]/labelRank") == "1", game.Screen);

@@ -446,7 +446,9 @@ reply Chat ChatAllMsg revPck_chatAllMsg szAccount=amy01 szName=Ashford bySex=1 b
 			See(game, "아빠, 용돈 주세요!");
 			game.Do("click Chat", "click uiChannelBtn", "click uiChangeBtn", "type 1234", "type MessageInput 99");
 			Assert.Contains("채널 비밀번호(4자리)를 입력하세요.", game.Screen);
-			// the closed plan's repeat that reads her money and stress stops with the logout
+			game.Do("click CalendarObj", "click btnEdu", "click Edu2", "click Edu3", "click Edu4", "click uiBtnConfirm");
+			Assert.Contains("goNoMoneyNotice", game.Screen);	// the plan's notice, left up
+			// the plan's repeat that reads her money and stress stops with the logout
 			var errors = new System.IO.StringWriter();
 			var stderr = Console.Error;
 			Console.SetError(errors);

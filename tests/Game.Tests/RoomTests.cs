@@ -222,9 +222,18 @@ reply Friend2 InviteRoomListFeature revPck_InviteDaughterFeature InviteList[0].b
 			Assert.True(Game.RunUntil(() => EntityMgr.Instance.dicInviteChar.TryGetValue(10, out rose) && rose.entityGO != null && game.Screen.Contains("RoomMenu")));
 
 			// tapped, she gets the send buttons; sent home, she leaves the room
+			const string buttons = "SendButton(Clone)\n      toggle_Active: sprite, toggle off\n      bt_Release: sprite, button\n      bt_Send: sprite, button";
 			Assert.DoesNotContain("SendButton(Clone)", game.Screen);
 			game.Do("click Detail", "click StatusDetail(Clone)/listenerClose", "tap Rose");
-			Assert.True(Game.RunUntil(() => game.Screen.Contains("SendButton(Clone)\n      toggle_Active: sprite, toggle off\n      bt_Release: sprite, button\n      bt_Send: sprite, button"), 5), game.Screen);
+			Assert.True(Game.RunUntil(() => game.Screen.Contains(buttons), 5), game.Screen);
+			// customizing takes them away; back in the room a tap brings them again
+			game.Do("click Center", "click goCustomizing");
+			Assert.True(Game.RunUntil(() => game.Screen.Contains("NGCharCustom")));
+			Assert.DoesNotContain("SendButton(Clone)", game.Screen);
+			game.Do("click button[8]", "click listenerOK");
+			Assert.True(Game.RunUntil(() => EntityMgr.Instance.dicInviteChar.TryGetValue(10, out rose) && rose.entityGO != null && game.Screen.Contains("RoomMenu")));
+			game.Do("tap Rose");
+			Assert.True(Game.RunUntil(() => game.Screen.Contains(buttons), 5), game.Screen);
 			game.Do("click bt_Send");
 			Assert.Contains("labelText: label \"초대한 딸을 집으로 돌려보내시겠습니까?\"", game.Screen);
 			game.Do("click listenerOK");

@@ -117,6 +117,24 @@ reply Schedule Salary revPck_Salary byResult=1 dwMoney=500
 			// the days' "+N" labels have flown off the HUD
 			game.Do("wait 1");
 			Assert.DoesNotContain("delta:", game.Screen);
+
+			// the connection is lost in the next period; the new login says periods 2 and 3 are left: the calendar runs the next
+			int port = game.Server.Port;
+			game.Server.Stop();
+			game.Do("wait 6", "click objBtnClick", "wait 5");
+			game.Server.Start(Game.NewPlayer + "on Character Select\nreply Schedule MonthlyScheduleInfo revPck_MonthlySchedule dwSchedule2=20141 dwSchedule3=20141\n", port);
+			game.Do("type id guest01", "click OK");
+			Assert.True(Game.RunUntil(() => game.Screen.Contains("RoomMenu(Clone)")), game.Screen);
+			game.Do("wait 1", "click CalendarObj");
+			Assert.True(Game.RunUntil(() => game.Log.ToString().Split("<- 29 87 ").Length == 4), game.Log.ToString());
+			// another account, whose login says nothing of a plan, plans its own month
+			game.Do("click System", "click Logout", "click goButtonOk", "wait 6");
+			game.Server.Stop();
+			game.Server.Start(Game.NewPlayer, port);
+			game.Do("type id guest01", "click OK");
+			Assert.True(Game.RunUntil(() => game.Screen.Contains("RoomMenu(Clone)")), game.Screen);
+			game.Do("wait 1", "click CalendarObj");
+			Assert.Contains("btnEdu", game.Screen);
 		}
 	}
 

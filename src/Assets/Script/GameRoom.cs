@@ -59,6 +59,8 @@ public class GameRoom : MonoBehaviour
 		if (instance == this)
 			instance = null;
 		selectEntity = null;
+		if (UIManager.Inst != null && UIManager.Inst.ngSendButton != null)
+			UIManager.Inst.ngSendButton.ShowButton(false, false);	// 고른 딸의 버튼도 거둔다 (꾸미기 등 방을 떠날 때)
 	}
 
 	void Update()

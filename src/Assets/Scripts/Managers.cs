@@ -234,6 +234,8 @@ public class Managers : MonoBehaviour
 			eventMgr.ClearAll();
 		FamilyData.bUpdateMainQuestReq = true;	// 이번 달 목표는 다음 로그인이 다시 받는다.
 		FamilyData.nChannel = 0;	// 채팅 채널은 다음 로그인에서 다시 들어간다.
+		FamilyData.dwSchedule1 = FamilyData.dwSchedule2 = FamilyData.dwSchedule3 = 0;	// 이번 달의 계획과 그 진행도 다음 로그인이 다시 알린다.
+		FamilyData.bNextSchedule = false;
 		if (GameRoom.Inst != null)
 			GameRoom.Inst.SetSelectPlayer(null);	// 초대한 딸의 선택(보내기 버튼)을 푼다.
 		if (EntityMgr.CheckInstance())

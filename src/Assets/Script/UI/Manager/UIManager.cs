@@ -1999,6 +1999,7 @@ public class UIManager : MonoBehaviour
 		if(Inst.ngRewardBox)
             Inst.ngRewardBox.gameObject.SetActive(false);
         
+        if(Inst.ngSchedulePopup && Inst.ngSchedulePopup.gameObject.activeSelf) Inst.ngSchedulePopup.funcClose(null);	// 계획의 알림 (돈 부족 등)
         if(Inst.ngMonthlySchedule) Inst.ngMonthlySchedule.CancelInvoke();	// 딸의 돈과 스트레스를 읽는 반복도 멈춘다
         if(Inst.ngMonthlySchedule)
             Inst.ngMonthlySchedule.gameObject.SetActive(false);

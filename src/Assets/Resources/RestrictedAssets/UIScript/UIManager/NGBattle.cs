@@ -118,9 +118,9 @@ public class NGBattle : MonoBehaviour
 		return fsm.IsState(PlayerIdle.Instance) || fsm.IsState(MonsterIdle.Instance);
 	}
 
-	void Update()
+	// 양쪽의 값을 읽고 표시 값이 따라간다. bLast: 창이 닫힌다 (끝의 한 방을 받은 그 프레임): 마지막 값을 바로 보인다 (NGStatus 가 계속 그린다)
+	void ReadAll(GameBattle battle, bool bLast)
 	{
-		GameBattle battle = (GameBattle)FindObjectOfType(typeof(GameBattle));
 		for (int i = 0; i < userData.Length; i++)
 		{
 			EntityFSM fsm = GetFSM(i);
@@ -129,10 +129,21 @@ public class NGBattle : MonoBehaviour
 			else if (battle != null)
 				ReadInfo(userData[i], battle.GetInfo(i));
 
-			userData[i].viewHP = Follow(userData[i].viewHP, userData[i].HP);
-			userData[i].viewMP = Follow(userData[i].viewMP, userData[i].MP);
-			userData[i].viewFighting = Follow(userData[i].viewFighting, userData[i].Fighting);
+			userData[i].viewHP = bLast ? userData[i].HP : Follow(userData[i].viewHP, userData[i].HP);
+			userData[i].viewMP = bLast ? userData[i].MP : Follow(userData[i].viewMP, userData[i].MP);
+			userData[i].viewFighting = bLast ? userData[i].Fighting : Follow(userData[i].viewFighting, userData[i].Fighting);
 		}
+	}
+
+	void OnDisable()
+	{
+		ReadAll((GameBattle)FindObjectOfType(typeof(GameBattle)), true);
+	}
+
+	void Update()
+	{
+		GameBattle battle = (GameBattle)FindObjectOfType(typeof(GameBattle));
+		ReadAll(battle, false);
 
 		// 보낸 명령의 공방이 시작되었다가 양쪽이 다시 대기 자세로 돌아오고 받아 둔 차례(상대의 반격)도 끝나면 다음 턴
 		bool bIdle = IsFighterIdle(PLAYER) && IsFighterIdle(MONSTER) && (battle == null || !battle.HasTurns());
