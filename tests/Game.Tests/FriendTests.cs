@@ -441,7 +441,7 @@ reply Chat ChatAllMsg revPck_chatAllMsg szAccount=amy01 szName=Ashford bySex=1 b
 		{
 			Assert.True(Game.RunUntil(() => EntityMgr.Instance.dicInviteChar.ContainsKey(10) && game.Screen.Contains("labelBubble: label \"용돈\"")), game.Screen);
 			game.Do("click menuQuest/go", "click questUI/listenerClose");
-			game.Do("click Detail", "click StatusDetail(Clone)/listenerClose", "click CalendarObj", "click uiBtnClose", "tap Rose", "click conversationBubble");
+			game.Do("click Detail", "click StatusDetail(Clone)/listenerClose", "tap Rose", "click conversationBubble");
 			See(game, "SendButton(Clone)");
 			See(game, "아빠, 용돈 주세요!");
 			game.Do("click Chat", "click uiChannelBtn", "click uiChangeBtn", "type 1234", "type MessageInput 99");
