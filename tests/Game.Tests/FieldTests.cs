@@ -338,5 +338,27 @@ reply Battle End revPck_BattleEnd byResult=0
 			Assert.DoesNotContain("<- 89 53 ", game.Log.ToString());
 			Assert.Contains("FieldMenu", game.Screen);
 		}
+
+		// The connection lost with her attack unanswered: no battle panel outlasts it, and the next login's adventure is as new.
+		using (var game = InBattle(""))
+		{
+			Assert.True(game.Sent(168, 1));
+			int port = game.Server.Port;
+			game.Server.Stop();
+			game.Do("wait 6", "click objBtnClick", "wait 5");
+			Assert.DoesNotContain("Panel_Battle", game.Screen);
+			game.Server.Start(Game.NewPlayer + ToField(5) + Battle.Replace("=80", "=40").Replace("=30", "=35").Replace("=50", "=45") + Win.Replace("AutoAct", "UserAttack"), port);
+			game.Do("type id guest01", "click OK");
+			Assert.True(Game.RunUntil(() => game.Screen.Contains("RoomMenu(Clone)")), game.Screen);
+			game.Do("wait 1", "click CalendarObj");
+			Assert.True(Game.RunUntil(() => Managers.Procedure.CurrentStateType == typeof(GameField) && EntityMgr.Instance.ObjectMgr.Count == 2), game.Log.ToString());
+			game.Do("wait 2");
+			Assert.Equal(new Vector3(10, 0, 12), EntityMgr.Instance.GetEntityMySelf().entityGO.transform.position);
+			game.Do("click goMenus[4]", "click Warp_19");
+			Assert.True(Game.RunUntil(() => Player.Find("btnAttack", null)?.GetComponent<UIButton>().isEnabled == true, 10), game.Log.ToString());
+			Assert.Contains("label: label \"HP\"\n            value: label \"45\"", game.Screen);
+			game.Do("click btnAttack");
+			Assert.True(Game.RunUntil(() => Fighter(0).IsState(PlayerWin.Instance), 5), game.Screen);
+		}
 	}
 }

@@ -240,6 +240,8 @@ public class Managers : MonoBehaviour
 			GameRoom.Inst.SetSelectPlayer(null);	// 초대한 딸의 선택(보내기 버튼)을 푼다.
 		if (EntityMgr.CheckInstance())
 		{
+			if (EntityMgr.Instance.GetEntityMySelf() != null)
+				EntityMgr.Instance.GetEntityMySelf().AutoScheduleEnd();	// 필드의 걷기(미니맵 목적지)와 그 메뉴도 다음 로그인에 이어지지 않는다.
 			EntityMgr.Instance.DelInviteChar();
 			EntityMgr.Instance.RemoveObjects();
 			EntityMgr.Instance.RemoveEntityAll();

@@ -2022,6 +2022,7 @@ public class UIManager : MonoBehaviour
 		if(Inst.ngFriendInfo) Inst.ngFriendInfo.Show(false);
 		if(Inst.ngHelper) Inst.ngHelper.gameObject.SetActive(false);
 		if(Inst.ngMessageBoxVIP) Inst.ngMessageBoxVIP.gameObject.SetActive(false);
+		if(Inst.ngBattle) Inst.ngBattle.gameObject.SetActive(false);	// 끊긴 전투의 창
 		
 		if(Inst.ngRoomMenu) { Inst.ngRoomMenu.CancelInvoke(); Inst.ngRoomMenu.gameObject.SetActive(false); }
 		if(Inst.ngStatus) { Inst.ngStatus.CancelInvoke(); Inst.ngStatus.gameObject.SetActive(false); }
