@@ -339,10 +339,10 @@ reply Battle End revPck_BattleEnd byResult=0
 			Assert.Contains("FieldMenu", game.Screen);
 		}
 
-		// The connection lost with her attack unanswered: no battle panel outlasts it, and the next login's adventure is as new.
-		using (var game = InBattle(""))
+		// The connection lost with the slime's meeting unanswered, or with her attack unanswered: no battle panel outlasts it, and
+		// the next login's adventure is as new: she stands at the start, the tent answers, and the slime she walks to meets her.
+		void NextLogin(Game game)
 		{
-			Assert.True(game.Sent(168, 1));
 			int port = game.Server.Port;
 			game.Server.Stop();
 			game.Do("wait 6", "click objBtnClick", "wait 5");
@@ -354,11 +354,25 @@ reply Battle End revPck_BattleEnd byResult=0
 			Assert.True(Game.RunUntil(() => Managers.Procedure.CurrentStateType == typeof(GameField) && EntityMgr.Instance.ObjectMgr.Count == 2), game.Log.ToString());
 			game.Do("wait 2");
 			Assert.Equal(new Vector3(10, 0, 12), EntityMgr.Instance.GetEntityMySelf().entityGO.transform.position);
+			game.Do("click goMenus[0]");
+			Assert.Contains(StringDefine.Get(3002), game.Screen);
+			game.Do("click listenerCancel");
+			Assert.True(Game.RunUntil(() => Player.Find("goMenus[4]", null) != null, 5), game.Screen);
 			game.Do("click goMenus[4]", "click Warp_19");
-			Assert.True(Game.RunUntil(() => Player.Find("btnAttack", null)?.GetComponent<UIButton>().isEnabled == true, 10), game.Log.ToString());
-			Assert.Contains("label: label \"HP\"\n            value: label \"45\"", game.Screen);
+			Assert.True(Game.RunUntil(() => Player.Find("btnAttack", null)?.GetComponent<UIButton>().isEnabled == true && game.Screen.Contains("label: label \"HP\"\n            value: label \"45\""), 10), game.Log.ToString());
 			game.Do("click btnAttack");
 			Assert.True(Game.RunUntil(() => Fighter(0).IsState(PlayerWin.Instance), 5), game.Screen);
+		}
+		using (var game = InField(""))
+		{
+			game.Do("click goMenus[4]", "click Warp_19");
+			Assert.True(game.Sent(29, 61));
+			NextLogin(game);
+		}
+		using (var game = InBattle(""))
+		{
+			Assert.True(game.Sent(168, 1));
+			NextLogin(game);
 		}
 	}
 }

@@ -236,12 +236,14 @@ public class Managers : MonoBehaviour
 		FamilyData.nChannel = 0;	// 채팅 채널은 다음 로그인에서 다시 들어간다.
 		FamilyData.dwSchedule1 = FamilyData.dwSchedule2 = FamilyData.dwSchedule3 = 0;	// 이번 달의 계획과 그 진행도 다음 로그인이 다시 알린다.
 		FamilyData.bNextSchedule = false;
+		FamilyData.bfuncMeetMob = false;	// 끊긴 연결로 간 몬스터 조우 요청은 답이 오지 않는다.
 		if (GameRoom.Inst != null)
 			GameRoom.Inst.SetSelectPlayer(null);	// 초대한 딸의 선택(보내기 버튼)을 푼다.
 		if (EntityMgr.CheckInstance())
 		{
 			if (EntityMgr.Instance.GetEntityMySelf() != null)
 				EntityMgr.Instance.GetEntityMySelf().AutoScheduleEnd();	// 필드의 걷기(미니맵 목적지)와 그 메뉴도 다음 로그인에 이어지지 않는다.
+			EntityMgr.Instance.TargetEntity = null;	// 끊긴 전투의 상대 (필드로 돌아온 AfterBattle 처럼)
 			EntityMgr.Instance.DelInviteChar();
 			EntityMgr.Instance.RemoveObjects();
 			EntityMgr.Instance.RemoveEntityAll();
