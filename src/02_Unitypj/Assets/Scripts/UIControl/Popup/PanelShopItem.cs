@@ -173,6 +173,7 @@ public class PanelShopItem : MonoBehaviour
 		}
 
 		this.tapList.Clear();
+		this.items.Clear();
 		this.tapList.AddRange(tapList);
 
 		UpdateItem();
@@ -207,6 +208,7 @@ public class PanelShopItem : MonoBehaviour
 		}
 
 		tapList.Clear();
+		items.Clear();
 
 		Start();
 	}
