@@ -137,8 +137,9 @@ public class NGMail : MonoBehaviour {
 		
 		for (int i=0; i<(int)pck.dwCount; i++) {
 			MailItem item = Instantiate(baseMailItem) as MailItem;
-			item.transform.parent = gridMail.transform;
+			item.transform.parent = ((int)pck.LetterList[i].byNotice == 1) ? gridMessage.transform : gridMail.transform;
 			item.Set(pck.byType, pck.LetterList[i]);
+			item.gameObject.SetActive(true);
 			
 			if ((int)pck.LetterList[i].byNotice == 1) {
 				listMessage.Add(item); // 쪽지
@@ -286,7 +287,7 @@ public class NGMail : MonoBehaviour {
 			
 			if (uiTab[2].value) {
 				if (mail.letter.dwTiara != 0) {
-					nTiaraItem++;
+					nTiaraItem += (int)mail.letter.dwTiara;
 				}
 			}
 		}
