@@ -258,8 +258,12 @@ public class PMO_CharacterGenerator : MonoBehaviour
 	{
 		ChangeSkinTexture(chardata.bySkinClr);
 		ChangeEyeTexture(chardata.byEyeClr);
+		ChangeHairTexture(AssetBundleHelper.GetHairIndexByName(chardata.szHair), chardata.byHairClr);
 		ChangeTatooTexture(chardata.byTatoo);
 		ChangeEyebrowTexture(chardata.nCustomEyeBrowClr);
+		int[] makeup = { chardata.nCustomEyeShadow, chardata.nCustomEyelashes, chardata.nCustomBrush, chardata.nCustomLib };
+		for (int i = 0; i < makeup.Length; ++i)
+			ChangeMakeupTexture(i + 5, makeup[i], makeupColor[i + 5], false);
 		for (int i = 0; i < makeupColor.Length; ++i)
 			SetMakeupColor(i, makeupColor[i], null);
 	}
