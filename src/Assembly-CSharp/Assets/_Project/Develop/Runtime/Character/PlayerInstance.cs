@@ -131,6 +131,7 @@ public class PlayerInstance: System.IDisposable
         clone.InitTransfrom();
 
         clone.bChangeShader = true;
+        clone.funcLoadComplted = CompltedClone;
 
         CharacterManager.Instance.AddNewInstance(clone);
 
