@@ -149,8 +149,8 @@ public class PlayerItemContainer
             {
                 if ((item2.dwItemID == dwItemID) && (item.bCounter > item2.sItemCount))
                 {
-                    num = item.bCounter - item2.sItemCount;
-                    itemcount.Add(dwItemID, num - 1);
+                    num += item.bCounter - item2.sItemCount;
+                    itemcount[dwItemID] = num - 1;
                 }
             }
             if (num == 0)
