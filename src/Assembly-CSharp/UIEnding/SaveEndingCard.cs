@@ -86,10 +86,10 @@ public class SaveEndingCard : MonoBehaviour {
 
 		captureCamera.clearFlags = CameraClearFlags.Depth;
 		captureCamera.orthographicSize = 300f;
-		captureCamera.farClipPlane = -0.01f;
+		captureCamera.farClipPlane = 0.01f;
 		captureCamera.nearClipPlane = 0f;
 		captureCamera.orthographic = true;
-		captureCamera.cullingMask <<= LayerMask.NameToLayer("RTS");
+		captureCamera.cullingMask = 1 << LayerMask.NameToLayer("RTS");
 		captureCamera.targetTexture = tempRender;
 		captureCamera.Render();
 		RenderTexture.active = tempRender;
