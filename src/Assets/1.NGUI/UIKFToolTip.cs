@@ -24,6 +24,8 @@ public class UIKFToolTip : NUIBase
 	public void ShowToolTip(string _tooltip)
     {
 		Vector3 btPos = UIButton.current.transform.position;
+		biPanel.transform.position = btPos;
+		btPos = biPanel.transform.localPosition;
 		btPos.z = zSort;
 		biPanel.transform.localPosition = btPos;
 
