@@ -323,7 +323,8 @@ public partial class PacketHandler : MonoBehaviour {
 			player.nHipType = data.dwHip;
 			player.nHeight = data.dwHeight;
 			player.nWeight = data.dwWeight;
-			Managers.FamilyData.child.ability.SetAbility((int)ABILITY.STRESS, data.sStress);			//스트레스				
+			if(EntityMgr.Instance.MySocketID == data.dwSID)
+				Managers.FamilyData.child.ability.SetAbility((int)ABILITY.STRESS, data.sStress);			//스트레스				
 
 		}
 		
