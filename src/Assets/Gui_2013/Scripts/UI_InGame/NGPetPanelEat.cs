@@ -193,7 +193,7 @@ public class NGPetPanelEat : MonoBehaviour {
 			return;		   
 		}
 		
-		if(ePetState.Eat == eatState)
+		if(ePetState.Eat == eatState || ePetState.Hungry == eatState)
 		{
 			SetMenuState(1);
 			return;
