@@ -629,6 +629,10 @@ public class KakaoManager : MonoBehaviour {
 		{
 			state = _plugins.Call<int>("CallCheckGps2");
 		}
+		else if(Application.platform == RuntimePlatform.IPhonePlayer)
+		{
+			state = Input.location.isEnabledByUser ? 1 : 2;
+		}
 		return state;
 	}
 	
