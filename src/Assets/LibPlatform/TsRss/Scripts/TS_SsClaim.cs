@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 public class TR_SysCore : MonoBehaviour
@@ -155,7 +156,7 @@ public class TR_SysCore : MonoBehaviour
 
     public static string vec3ToStr(Vector3 v)
     {
-        return "(" + (object) v.x + "," + (object) v.y + "," + (object) v.z + ")";
+        return "(" + v.x.ToString(CultureInfo.InvariantCulture) + "," + v.y.ToString(CultureInfo.InvariantCulture) + "," + v.z.ToString(CultureInfo.InvariantCulture) + ")";
     }
 
     public static Vector3 strTovec3(string str)
@@ -164,7 +165,7 @@ public class TR_SysCore : MonoBehaviour
         if (strArray.Length != 3)
             return new Vector3(0.0f, 0.0f, 0.0f);
         string[] strArray1 = strArray[2].Split(')');
-        return new Vector3(Convert.ToSingle(strArray[0].Remove(0, 1)), Convert.ToSingle(strArray[1]), Convert.ToSingle(strArray1[0]));
+        return new Vector3(Convert.ToSingle(strArray[0].Remove(0, 1), CultureInfo.InvariantCulture), Convert.ToSingle(strArray[1], CultureInfo.InvariantCulture), Convert.ToSingle(strArray1[0], CultureInfo.InvariantCulture));
     }
 
     public static Color strToCol(string str)
@@ -173,7 +174,7 @@ public class TR_SysCore : MonoBehaviour
         string str2 = str1.Replace(")", string.Empty);
         char[] chArray = new char[1] {','};
         string[] strArray = str2.Split(chArray);
-        return strArray.Length != 4 ? Color.white : new Color(float.Parse(strArray[0]), float.Parse(strArray[1]), float.Parse(strArray[2]), float.Parse(strArray[3]));
+        return strArray.Length != 4 ? Color.white : new Color(float.Parse(strArray[0], CultureInfo.InvariantCulture), float.Parse(strArray[1], CultureInfo.InvariantCulture), float.Parse(strArray[2], CultureInfo.InvariantCulture), float.Parse(strArray[3], CultureInfo.InvariantCulture));
     }
 
     public static void setFX(GameObject argfx)
@@ -196,7 +197,7 @@ public class TR_SysCore : MonoBehaviour
 
     public static float frameToTime(int frame)
     {
-        return Mathf.Round((float) frame / TR_SysCore.aniClip.frameRate);
+        return (float) frame / TR_SysCore.aniClip.frameRate;
     }
 
     public static int timeToFrame(float time)
