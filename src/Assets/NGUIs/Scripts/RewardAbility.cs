@@ -69,6 +69,6 @@ public class RewardAbility : MonoBehaviour
 		int nMaxValue, nMinValue;
 		NGEstimate.AbilityMax(abilityType, out nMaxValue, out nMinValue);
 		slider.value = nValue/(float)nMaxValue;
-		sliderThumb.width = (int)(nDelta / (float)nMaxValue);
+		sliderThumb.width = (int)(Mathf.Abs(nDelta) / (float)nMaxValue * slider.foregroundWidget.width);
 	}
 }
