@@ -96,7 +96,7 @@ public class AdditionalFX : MonoBehaviour
 	
 	private bool emitterButtonDirty = false;
 	
-	private static float preLifeTime = 0;
+	private float preLifeTime = 0;
 	
 	
 	void Start()
@@ -169,7 +169,7 @@ public class AdditionalFX : MonoBehaviour
 			_heatwave.transform.parent = transform;
 		}
 		_delayedExplosionStarted = false;
-		explodeDelay = 0.0f;
+		_explodeDelay = 0.0f;
 	}
 	
 	void DetonatorUpdate()
