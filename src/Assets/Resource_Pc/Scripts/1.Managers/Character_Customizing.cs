@@ -625,7 +625,7 @@ public class CharacterCustomizingEx : MonoBehaviour
     void OnEnable()
     {
         bShow = true;
-        if (playClipNum >= 0 && playClipNum < strClipName.Length)
+        if (gen != null && playClipNum >= 0 && playClipNum < strClipName.Length)
             gen.character.animation.CrossFade(strClipName[playClipNum], 0.1f);
     }
     void OnDisable() { bShow = false; }
