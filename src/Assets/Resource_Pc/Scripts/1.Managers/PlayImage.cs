@@ -33,6 +33,7 @@ public class UIItemPosCheck : MonoBehaviour
     IEnumerator AlwaysCheck()
     {
         float cameraY = 0;
+        yield return null;
         while(true)
         {
             if (item.bLoading)
