@@ -155,7 +155,7 @@ public class ClayPatternTable {
 				_PatternObj obj = new _PatternObj();
 				
 				strTemp = xmlReader.GetAttribute("time");
-				if(strTemp != string.Empty) obj.time = float.Parse( strTemp );
+				if(strTemp != string.Empty) obj.time = float.Parse( strTemp, System.Globalization.CultureInfo.InvariantCulture );
 				
 				strTemp = xmlReader.GetAttribute("rewordType");
 				if(strTemp != string.Empty) obj.rewordType= int.Parse( strTemp );				
@@ -174,7 +174,7 @@ public class ClayPatternTable {
 				if(strTemp != string.Empty) obj.shootPostion= int.Parse( strTemp );
 				
 				strTemp = xmlReader.GetAttribute("timeSpeed");
-				if(strTemp != string.Empty) obj.timeSpeed= float.Parse( strTemp );
+				if(strTemp != string.Empty) obj.timeSpeed= float.Parse( strTemp, System.Globalization.CultureInfo.InvariantCulture );
 				
 				strTemp = xmlReader.GetAttribute("posX");
 				if(strTemp != string.Empty) obj.pos.x= int.Parse( strTemp );
