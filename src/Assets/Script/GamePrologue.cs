@@ -21,7 +21,14 @@ public class GamePrologue : MonoBehaviour
     IEnumerator Start ()
     {
         yield return StartCoroutine(MovieDownload());
-        bool result = PlayPrologue();
+        if (File.Exists(Path.Combine(AssetBundleHelper.persistentDataPath, moviePath)))
+        {
+            bool result = PlayPrologue();
+        }
+        else
+        {
+            PreviousState();
+        }
     }
 
 
@@ -63,6 +70,11 @@ public class GamePrologue : MonoBehaviour
                 bw.Close();
                 fStream.Close();
 
+                bMovieDownLoadComplete = true;
+            }
+            else
+            {
+                Debug.LogWarning(www.error);
                 bMovieDownLoadComplete = true;
             }
         }
