@@ -152,6 +152,7 @@ public class UITableEx : UIWidgetContainer
 
             boundsRows[nCol].Encapsulate(b);
             boundsCols[nRow].Encapsulate(b);
+            bounds[nRow, nCol] = b;
 
             if (_columns > 0 || (_columns == 0 && _rows == 0))
             {
