@@ -18,6 +18,7 @@ public class VisitTextItem : MonoBehaviour
     public  int	dwID;
     private  bool bProfileImgSet = false;
     private  string szWriterAccount;
+    private  string szGuestBookOwner;
 	
   
     
@@ -59,8 +60,9 @@ public class VisitTextItem : MonoBehaviour
         if (Managers.Audio != null) Managers.Audio.PushButtonSnd();
 
 		sendPck_GuestBookTextDelete pck = new sendPck_GuestBookTextDelete();
-		pck.byTargetAccountLen = (byte)Managers.StrLength(Managers.FriendsData.myData.szUserID);
-		pck.szTargetAccount = Managers.FriendsData.myData.szUserID;
+		string szTarget = Managers.FriendRoomData.bIsFrienRoom ? szGuestBookOwner : Managers.FriendsData.myData.szUserID;
+		pck.byTargetAccountLen = (byte)Managers.StrLength(szTarget);
+		pck.szTargetAccount = szTarget;
 		pck.dwID = dwID;
 		Managers.Packet.SendGuestBookTextDelete(pck);
     }
@@ -71,6 +73,7 @@ public class VisitTextItem : MonoBehaviour
         dwID = GBText.dwID;
         this.gameObject.name = string.Format("Item {0:D10}", 2100000000 - GBText.dwTime);
         szWriterAccount = GBText.szWriterAccount;
+        szGuestBookOwner = szTargetUserID;
         // 방문글쓰기 권한 - 방문 중이면 자기가 쓴 글만 지울 수 있게 해야됨
         if (!Managers.FriendRoomData.bIsFrienRoom)
         {
