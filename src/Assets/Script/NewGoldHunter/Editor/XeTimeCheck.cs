@@ -33,7 +33,7 @@ public class XeTimeCheck {
         xvt.szTag = szTag;
         xvt.lStartTicks = System.DateTime.Now.Ticks;
         xvt.lDuringTicks = 0;
-        dicXeTimeValuePair.Add(szTag, xvt);
+        dicXeTimeValuePair[szTag] = xvt;
     }
 
     public void PairTickEnd(string szTag) {
