@@ -971,6 +971,7 @@ public class UIManager : MonoBehaviour
 	}
 	
 	private static int LoadLeft = 0;
+	private static bool bReloadUI = false;
 	private static void SetUIProperties(GameObject go, string param)
 	{
 		if(go == null)
@@ -978,6 +979,8 @@ public class UIManager : MonoBehaviour
 
 		string[] paths = param.Split('/');
 		string name = paths[paths.Length - 1];
+
+		bReloadUI = Inst.dicLoadedUI.ContainsKey(name) && Inst.dicLoadedUI[name] == go;
 
 		go.transform.parent = Inst.camTransform;
 
@@ -1389,7 +1392,9 @@ public class UIManager : MonoBehaviour
 		}
 
 		SetAnchorCamera(go);
-		SetItemAtlas(go);
+		if(!bReloadUI)
+			SetItemAtlas(go);
+		bReloadUI = false;
 
 		if(Inst.dicLoadedUI.ContainsKey(name))
 			Inst.dicLoadedUI[name] = go;
@@ -1642,6 +1647,9 @@ public class UIManager : MonoBehaviour
 	{
 		//폰트 이외에 다른 부분의 최대 Depth값,
 		if ((int)ngType > 76)
+			return;
+
+		if (bReloadUI)
 			return;
 
 		UIPanel[] panels = go.GetComponentsInChildren<UIPanel>(true);
