@@ -18,7 +18,7 @@ public class SessionLogin : MonoBehaviour
 
     IEnumerator CheckProfile()
     {
-        if (Managers.FamilyData.szDeviceID == string.Empty)
+        while (Managers.FamilyData.szDeviceID == string.Empty)
         {
             yield return null;
         }
@@ -133,6 +133,7 @@ public class SessionLogin : MonoBehaviour
                         {
                             if (Password != string.Empty )
                             {
+                                Managers.FamilyData.szDeviceID = ID;
                                 ServerConnect();
                             }
                         }
