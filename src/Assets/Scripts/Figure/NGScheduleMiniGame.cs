@@ -65,6 +65,7 @@ public class NGScheduleMiniGame : MonoBehaviour
 		}
 
 		int[] after = { nMoney, nSpirit, nBoxCount1, nBoxCount2 };
+		nMoney = before[0]; nSpirit = before[1]; nBoxCount1 = before[2]; nBoxCount2 = before[3];
 		for (int i = 0; i < after.Length; i++)
 		{
 			if (after[i] > before[i])
