@@ -53,6 +53,7 @@ public class GPSManager : MonoBehaviour {
 			if (maxWait < 1) {
 				debugMessage = "GPS Init TimeOut " + Input.location.status;
 				Managers.Packet.sendGpsLoad(2);
+				yield break;
 			}
 			if (Input.location.status == LocationServiceStatus.Failed) {
 				debugMessage = "GPS Init Failed";
