@@ -221,7 +221,10 @@ public class NGEndingResult : MonoBehaviour
 			Managers.FamilyData.Endchild.Misdeed = topRank.misdeed;
 			Managers.FamilyData.Endchild.endingid = topRank.endingIdex;
 			Managers.FamilyData.Endchild.targetEndingid = topRank.nTargetEnding;
-			Managers.FamilyData.Endchild.byHopeSelect = Managers.table.m_tbl_Ending[topRank.endingIdex].bJobType;
+			if (Managers.table.m_tbl_Ending.TryGetValue(topRank.endingIdex, out value2))
+			{
+				Managers.FamilyData.Endchild.byHopeSelect = value2.bJobType;
+			}
 			Managers.FamilyData.Endchild.ability.SetAbility(73, topRank.height);
 			Managers.FamilyData.Endchild.ability.SetAbility(74, topRank.weight);
 			Managers.FamilyData.Endchild.ability.SetAbility(71, topRank.breast);
