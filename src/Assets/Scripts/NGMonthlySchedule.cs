@@ -315,7 +315,7 @@ public class NGMonthlySchedule : MonoBehaviour
             ngCalendar.ClearCalendar();
         }
 
-        ActiveMenu(state, false);
+        ActiveMenu(eMenuState.None, false);
     }
 
     private void funcBack( GameObject go )
