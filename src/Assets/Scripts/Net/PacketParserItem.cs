@@ -87,6 +87,8 @@ public partial class PacketHandler : MonoBehaviour
 			myself.EquipItem(pck.toType, pck.toSlot, from.dwItemID);
 		else if (myself != null && pck.fromType == (byte)eSlotType.equipType && to == null)
 			myself.UnEquipItem(pck.fromSlot);
+		else if (myself != null && pck.fromType == (byte)eSlotType.equipType)
+			myself.EquipItem(pck.fromType, pck.fromSlot, to.dwItemID);
 		if (pck.toType == (byte)eSlotType.equipType && EnvHouseCommon.IsFurnitureInventory(pck.toSlot))
 		{
 			EnvHouseCommon.EquipSlotItem((UIIconType)pck.toSlot, from.dwExp > 0 ? from.dwExp : from.dwItemID, from.byValue, from.byLevel, from.dwPosEnchant, from.dwWallColor);	// 방의 가구 자리: 가구, 벽지, 바닥재를 방에 놓는다
