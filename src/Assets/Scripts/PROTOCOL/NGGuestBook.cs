@@ -154,6 +154,7 @@ public class NGGuestBook : MonoBehaviour {
 		}
 
 
+		listenerWasteBasket.gameObject.SetActive(NGGuestBook.isMyGuestBook);
 		UpdateGuestBook(eUpdateType.eAll);
 	}
 
