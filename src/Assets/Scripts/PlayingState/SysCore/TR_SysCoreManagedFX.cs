@@ -718,7 +718,7 @@ public class TR_SysCoreManagedFX
     			ParticleSystem[] psArr = fx.fxObj.GetComponentsInChildren<ParticleSystem>();
     			foreach(ParticleSystem ps in psArr)
     			{
-    				const int maxParticles = 10;
+    				int maxParticles = ps.particleCount;
     				ParticleSystem.Particle[] parts = new ParticleSystem.Particle[maxParticles];
 
     				int numParticlesAlive = ps.GetParticles(parts);
