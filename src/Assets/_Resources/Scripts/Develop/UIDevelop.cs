@@ -941,7 +941,7 @@ public class UIDevelop : UIWindow
             });
         }
 
-        if (GUI.Button(new Rect(100, 200, 100, 100), "MaxHeight"))
+        if (GUI.Button(new Rect(200, 200, 100, 100), "MaxHeight"))
         {
             EntityMgr.Instance.GetEntityMySelf().SetHeight(17100);
         }
