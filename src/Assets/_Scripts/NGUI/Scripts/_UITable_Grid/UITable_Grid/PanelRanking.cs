@@ -171,6 +171,8 @@ public class PanelRanking : MonoBehaviour
 		{
 			if (Managers.FriendsData.myData.nTotalRank < 1 || Managers.FriendsData.myData.nTotalRank > 1000000)
 				return;
+			reqStart = Managers.FriendsData.myData.nTotalRank;
+			reqEnd = Managers.FriendsData.myData.nTotalRank + rankingAllCount;
 			PacketHandler.Instance.SendReqTotalUserInfo(Managers.FriendsData.myData.nTotalRank, Managers.FriendsData.myData.nTotalRank + rankingAllCount);
 		}
 		else
