@@ -460,6 +460,7 @@ public class EnvHouseCommon
     public static void UpdateFurnitureEffect()
     {
         fxList.Clear();
+        s_CurrentSlot = 0;
 
         if (!Managers.FriendRoomData.bIsFrienRoom)
         {
