@@ -249,7 +249,13 @@ public class NGChatting : MonoBehaviour
 		if (Managers.Audio != null)
 			Managers.Audio.PushButtonSnd();
 		UILabel lb = MessageInput.GetComponentInChildren<UILabel>();
-		int nValue = Convert.ToInt32(lb.text);
+		int nValue;
+		if (!int.TryParse(lb.text, out nValue))
+		{
+			SystemErrorMsg(3);
+			lb.text = string.Empty;
+			return;
+		}
 
 		switch (nInputType)
 		{
