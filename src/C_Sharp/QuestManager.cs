@@ -1012,7 +1012,7 @@ public class QuestManager
 		//교류타임 완료
 		if (questRewardQueue.Count != 0 || battleQuestRewardQueue.Count != 0)
 		{
-			if (IsTutorial)
+			if (IsTutorial && questRewardQueue.Count != 0)
 			{
 				QuestRewardInfo info = questRewardQueue.Peek();
 
@@ -1712,7 +1712,7 @@ public class QuestManager
 			{
 				if (completedQuestDataList.Contains(_info.Key))
 				{
-					return;
+					continue;
 				}
 				else
 				{
