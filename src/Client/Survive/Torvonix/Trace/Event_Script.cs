@@ -97,12 +97,12 @@ public class Event_Script : MonoBehaviour
                 {
                     //保存原始MATERIAL->shader
                     Material copyMat = Instantiate(mat) as Material;
-                    tmpMat.Add(mat.name, copyMat);
+                    tmpMat[mat.name] = copyMat;
                 }
 				mat.shader = tempShader;
 			}
-            s_bSaveMat = true;
 		}
+        s_bSaveMat = true;
 		
 	}
 	
