@@ -106,6 +106,8 @@ public class NGFriendMenu : MonoBehaviour
 			Managers.Audio.PushButtonSnd();
 		}
 		
+		if (friendData == null)
+			return;
 		Managers.FamilyData.szPresentAccount = friendData.szUserID;
 		Managers.FamilyData.szPresentUserName = friendData.familyName;
 		
