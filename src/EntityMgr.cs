@@ -338,7 +338,10 @@ public class EntityMgr : MonoBehaviour{
 	
 	void OnGUI()
 	{
-		if( myPlayer == null )
+		if( skin == null )
+			skin = GUI.skin;
+
+		if( myPlayer != GetEntityMySelf() )
 		{
 			myPlayer = GetEntityMySelf();
 			return;
