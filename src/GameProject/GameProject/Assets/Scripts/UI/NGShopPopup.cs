@@ -150,6 +150,10 @@ public class NGShopPopup : MonoBehaviour
 				AddMaxInvenSlot(eAddInvenSlotType.Gold);
 				break;
 
+			case ePopupMode.MaxInven :
+				gameObject.SetActive(false);
+				break;
+
 			case ePopupMode.SelectRubyRefill :
 			{
 				if (UIManager.Inst.ngStorage.gameObject.activeSelf)
@@ -276,7 +280,6 @@ public class NGShopPopup : MonoBehaviour
 				labelMessage.text = StringDefine.Get(1116);
 				Vector3 v3BtnOKOriginalPos = btnOK.gameObject.transform.localPosition;
 				btnOK.gameObject.transform.localPosition = new Vector3(0f, v3BtnOKOriginalPos.y, v3BtnOKOriginalPos.z);
-				gameObject.SetActive(false);
 				break;
 
 			case ePopupMode.FatNotice :
