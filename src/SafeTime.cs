@@ -5,7 +5,7 @@ public class SafeTime : MonoBehaviour {
 	private float fMaxTime	= 1.0f;
 
 	void Update () {
-		fTime += Time.deltaTime / Time.timeScale;
+		fTime += Time.unscaledDeltaTime;
 
 		if(fTime > fMaxTime) 
 			enabled = false;
