@@ -125,7 +125,7 @@ public	class	CameraController
 		
 		RaycastHit[] hitsFirst = Physics.RaycastAll(CollisionRay, vCollisionDirFirst.magnitude, CharacterCommon.CharCoverObjHideMask);
 		
-		if(hitsFirst.Length > 1)
+		if(hitsFirst.Length > 0)
 		{
 			for( int i = 0; i < hitsFirst.Length; ++i )
 			{
@@ -139,7 +139,7 @@ public	class	CameraController
 		
 		RaycastHit[] hitsSecond = Physics.RaycastAll(vCollisionRaySecond, vCollisionDirSecond.magnitude, CharacterCommon.CharCoverObjHideMask);
 		
-		if(hitsSecond.Length > 1)
+		if(hitsSecond.Length > 0)
 		{
 			for( int i = 0; i < hitsSecond.Length; ++i )
 			{
