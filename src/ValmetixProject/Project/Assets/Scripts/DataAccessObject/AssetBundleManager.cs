@@ -709,6 +709,13 @@ public class AssetBundleManager : MonoBehaviour
 				string fileName			= ze.Name;
 				string filepath			= Path.GetDirectoryName(fileName);
 				
+				string targetRoot		= Path.GetFullPath(unZipTargetFolderPath);
+				if (!targetRoot.EndsWith(Path.DirectorySeparatorChar.ToString()))
+					targetRoot			+= Path.DirectorySeparatorChar;
+				string targetFull		= Path.GetFullPath(Path.Combine(unZipTargetFolderPath, fileName));
+				if (!targetFull.StartsWith(targetRoot, StringComparison.Ordinal))
+					continue;
+				
 				if(!string.IsNullOrEmpty(filepath))
 				{
 					if (!Directory.Exists(unZipTargetFolderPath + filepath))
@@ -720,7 +727,7 @@ public class AssetBundleManager : MonoBehaviour
 						
 				
 				FileStream 		fileStream	= File.Create(unZipTargetFolderPath + fileName);
-				int 			fileSize	= (int)ze.CompressedSize;
+				int 			fileSize	= (int)ze.Size;
 				int 			readCount	= 0;
 				
 				byte[] 	buf		= new byte[0x40000];				
@@ -733,18 +740,19 @@ public class AssetBundleManager : MonoBehaviour
 					else
 					{
 						buf					= new byte[fileSize];
-						zipStream.Read(buf, 0, fileSize);
+						int lastCount		= ReadFully(zipStream, buf, fileSize);
 						
-						fileStream.Write(buf, 0, fileSize);
+						fileStream.Write(buf, 0, lastCount);
 						fileSize			= 0;
 						
 						zipStream.CloseEntry();
 						break;
 					}
 					
-					readCount				+= zipStream.Read(buf, 0, 0x40000);
+					int readNow				= ReadFully(zipStream, buf, 0x40000);
+					readCount				+= readNow;
 					
-					fileStream.Write(buf, 0, 0x40000);
+					fileStream.Write(buf, 0, readNow);
 					
 					// 실행을 쪼개서 하기 위해서
 					if((++frameCount % cntProcessByFrame) == 0)
@@ -782,6 +790,19 @@ public class AssetBundleManager : MonoBehaviour
 
 		if (func != null)
 			func();
+	}
+	
+	private static int ReadFully(Stream stream, byte[] buffer, int count)
+	{
+		int total = 0;
+		while (total < count)
+		{
+			int n = stream.Read(buffer, total, count - total);
+			if (n <= 0)
+				break;
+			total += n;
+		}
+		return total;
 	}
 	
 	
