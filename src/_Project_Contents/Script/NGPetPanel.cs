@@ -1088,6 +1088,8 @@ public class NGPetPanel : MonoBehaviour{
     }
     public void funcHatching()
     {
+        bHatchingMode = false;
+        if (state == ePetMenu.Hatching) state = ePetMenu.Select;
         gameObject.SetActive(false);
         ClearPetObjects();
         if (Managers.FamilyData.IsTutorial(11))
