@@ -111,6 +111,7 @@ namespace UnityEngine
 		internal static void Add(MonoBehaviour owner, string method, float time, float repeat) =>
 			entries.Add(new Entry { owner = owner, method = method, due = Time.time + time, repeat = repeat });
 		internal static void Cancel(MonoBehaviour owner, string method) => entries.RemoveAll(e => e.owner == owner && (method == null || e.method == method));
+		internal static bool IsInvoking(MonoBehaviour owner, string method) => entries.Exists(e => e.owner == owner && e.method == method);
 		internal static void Clear() => entries.Clear();
 
 		internal static void Run()

@@ -22,5 +22,6 @@ namespace UnityEngine
 		public void InvokeRepeating(string methodName, float time, float repeatRate) => Invoker.Add(this, methodName, time, repeatRate);
 		public void CancelInvoke() => Invoker.Cancel(this, null);
 		public void CancelInvoke(string methodName) => Invoker.Cancel(this, methodName);
+		public bool IsInvoking(string methodName) => Invoker.IsInvoking(this, methodName);
 	}
 }

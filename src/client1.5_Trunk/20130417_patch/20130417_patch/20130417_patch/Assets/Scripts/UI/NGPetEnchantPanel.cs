@@ -219,10 +219,10 @@ public class NGPetEnchantPanel : MonoBehaviour
 		int money = 0;
 		if( ngPetSrc != null )
 		{
-			GameTableStruct.PETUPGRADE_TABLE upgradeTable = null;
-			if( Managers.table.m_tbl_PetUpgrade.TryGetValue(ngPetSrc.nEnchant + 1, out upgradeTable) )
+			foreach( GameTableStruct.PETUPGRADE_TABLE upgradeTable in Managers.table.m_tbl_PetUpgrade.Values )
 			{
-				money = (int)upgradeTable.wUpgradeMoney;
+				if( ngPetSrc.dwIndex == upgradeTable.dwPetID && (ngPetSrc.nEnchant+1) == upgradeTable.bUpgradeValue )
+					money = (int)upgradeTable.wUpgradeMoney;
 			}
 		}
 		
@@ -530,6 +530,7 @@ public class NGPetEnchantPanel : MonoBehaviour
 		}
 		else
 		{
+			if( IsInvoking( "sendEnchant" ) ) return;
 			SetEffect();
 			Managers.Audio.Play( "E_OpenImpect" );
 			Invoke( "EffectOff", 1.0f );
@@ -612,6 +613,7 @@ public class NGPetEnchantPanel : MonoBehaviour
 		if( Managers.FamilyData.gold < GetComposeMoney() ) NGMessageBox.Inst.Open( string.Empty, StringDefine.Get(1228), NGMessageBox.eMessageBoxType.okey, funcGoStoreGold );
 		else if( ngPetMat != null ) 
 		{
+			if( IsInvoking( "sendCompose" ) ) return;
 			SetEffect();
 			Managers.Audio.Play( "E_OpenImpect" );
 			Invoke( "EffectOff", 1.0f );
