@@ -90,13 +90,13 @@ public class ClayStageTable {
                     if (strTemp != string.Empty) StageInfo.stageIndex = int.Parse(strTemp);
 
 					strTemp = xmlReader.GetAttribute("stagePlayTime");
-                    if (strTemp != string.Empty) StageInfo.stagePlayTime = float.Parse(strTemp);
+                    if (strTemp != string.Empty) StageInfo.stagePlayTime = float.Parse(strTemp, System.Globalization.CultureInfo.InvariantCulture);
 
 					strTemp = xmlReader.GetAttribute("fStageTimeSpeed");
-                    if (strTemp != string.Empty) StageInfo.fStageTimeSpeed = float.Parse(strTemp);
+                    if (strTemp != string.Empty) StageInfo.fStageTimeSpeed = float.Parse(strTemp, System.Globalization.CultureInfo.InvariantCulture);
 
 					strTemp = xmlReader.GetAttribute("fFeverTime");
-					if(strTemp != string.Empty) StageInfo.fFeverTime = float.Parse( strTemp );
+					if(strTemp != string.Empty) StageInfo.fFeverTime = float.Parse( strTemp, System.Globalization.CultureInfo.InvariantCulture );
 				}
 				else
 				{
