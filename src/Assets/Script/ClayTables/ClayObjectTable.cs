@@ -109,7 +109,7 @@ public class ClayObjectTable {
 				if(strTemp != string.Empty) ObjectInfo.nHitScore = int.Parse( strTemp );
 				
 				strTemp = xmlReader.GetAttribute("fReactionTime");
-				if(strTemp != string.Empty) ObjectInfo.fReactionTime = float.Parse( strTemp );
+				if(strTemp != string.Empty) ObjectInfo.fReactionTime = float.Parse( strTemp, System.Globalization.CultureInfo.InvariantCulture );
 				
 				strTemp = xmlReader.GetAttribute("nPassScore");
 				if(strTemp != string.Empty) ObjectInfo.nPassScore = int.Parse( strTemp );
