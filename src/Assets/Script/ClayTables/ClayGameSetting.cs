@@ -72,13 +72,13 @@ public class ClayGameSetting {
 			if(xmlReader.tagName == "Combo" && xmlReader.isOpeningTag)
 			{
 				strTemp = xmlReader.GetAttribute("fIncreaseSpecialGauge");
-                if (strTemp != string.Empty) fIncreaseSpecialGauge = float.Parse(strTemp);
+                if (strTemp != string.Empty) fIncreaseSpecialGauge = float.Parse(strTemp, System.Globalization.CultureInfo.InvariantCulture);
 
                 strTemp = xmlReader.GetAttribute("nMultiCount");
                 if (strTemp != string.Empty) nMultiCount = int.Parse(strTemp);
 
                 strTemp = xmlReader.GetAttribute("fMultiply");
-                if (strTemp != string.Empty) fMultiply = float.Parse(strTemp);
+                if (strTemp != string.Empty) fMultiply = float.Parse(strTemp, System.Globalization.CultureInfo.InvariantCulture);
 			}			
 		}
 	}
