@@ -1,6 +1,7 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 
 public class TR_SysCoreManagedFX
 {
@@ -93,11 +94,11 @@ public class TR_SysCoreManagedFX
 			}
 			else if (strArr[i].StartsWith("pt")) // play time
 			{
-				newFX.PlayTime = float.Parse(strArr[i].Substring(2));
+				newFX.PlayTime = float.Parse(strArr[i].Substring(2), CultureInfo.InvariantCulture);
 			}
 			else if (strArr[i].StartsWith("cd")) // cam dist
 			{
-                newFX.CamDist = float.Parse(strArr[i].Substring(2));
+                newFX.CamDist = float.Parse(strArr[i].Substring(2), CultureInfo.InvariantCulture);
 			}
 			else if (strArr[i].StartsWith("ul")) // use local
 			{
@@ -157,7 +158,7 @@ public class TR_SysCoreManagedFX
             }
             else if (strArr[i].StartsWith("sc")) // fx scale
             {
-                newFX.fFxScale = float.Parse(strArr[i].Substring(2));
+                newFX.fFxScale = float.Parse(strArr[i].Substring(2), CultureInfo.InvariantCulture);
             }
             else if (strArr[i].StartsWith("mut")) // missile use target local
             {
@@ -169,7 +170,7 @@ public class TR_SysCoreManagedFX
             }
             else if(strArr[i].StartsWith("ms")) // missile speed
             {
-            	((TR_MISSILE)newFX).Speed = float.Parse(strArr[i].Substring(2));
+            	((TR_MISSILE)newFX).Speed = float.Parse(strArr[i].Substring(2), CultureInfo.InvariantCulture);
             }
             else if(strArr[i].StartsWith("mhf")) // missile hit fx folder
             {
@@ -181,11 +182,11 @@ public class TR_SysCoreManagedFX
             }
             else if(strArr[i].StartsWith("mhd")) // missile hit fx distance
             {
-            	((TR_MISSILE)newFX).FireHitDist = float.Parse(strArr[i].Substring(3));
+            	((TR_MISSILE)newFX).FireHitDist = float.Parse(strArr[i].Substring(3), CultureInfo.InvariantCulture);
             }
             else if(strArr[i].StartsWith("rs")) // rotation speed
             {
-            	((TR_MISSILE)newFX).RotateSpeed = float.Parse(strArr[i].Substring(2));
+            	((TR_MISSILE)newFX).RotateSpeed = float.Parse(strArr[i].Substring(2), CultureInfo.InvariantCulture);
             }
             else if(strArr[i].StartsWith("hf")) // hit cri folder
             {
