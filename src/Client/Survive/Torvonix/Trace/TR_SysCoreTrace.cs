@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using System.Globalization;
 
 public class TR_SysCoreTrace
 {
@@ -61,16 +62,16 @@ public class TR_SysCoreTrace
 					trace.traceMatFolder = strArr[i].Substring(2);
 				}else if(strArr[i].StartsWith("tm"))
 				{
-					trace.minDistance = float.Parse(strArr[i].Substring(2));
+					trace.minDistance = float.Parse(strArr[i].Substring(2), CultureInfo.InvariantCulture);
 				}else if(strArr[i].StartsWith("tt"))
 				{
-					trace.playTime = float.Parse(strArr[i].Substring(2));
+					trace.playTime = float.Parse(strArr[i].Substring(2), CultureInfo.InvariantCulture);
 				}else if(strArr[i].StartsWith("td"))
 				{
-					trace.fadeTime = float.Parse(strArr[i].Substring(2));
+					trace.fadeTime = float.Parse(strArr[i].Substring(2), CultureInfo.InvariantCulture);
 				}else if(strArr[i].StartsWith("fs"))
 				{
-					trace.fadeSpeed = float.Parse(strArr[i].Substring(2));
+					trace.fadeSpeed = float.Parse(strArr[i].Substring(2), CultureInfo.InvariantCulture);
 				}else if(strArr[i].StartsWith("ts"))
 				{
 					trace.startCol = TR_SysCore.strToCol( strArr[i].Substring(2));
@@ -79,7 +80,7 @@ public class TR_SysCoreTrace
 					trace.endCol = TR_SysCore.strToCol( strArr[i].Substring(2));
 				}else if(strArr[i].StartsWith("at"))
 				{
-					trace.alphaTime = float.Parse(strArr[i].Substring(2));
+					trace.alphaTime = float.Parse(strArr[i].Substring(2), CultureInfo.InvariantCulture);
 				}else if(strArr[i].StartsWith("sf"))
 				{
 					trace.startFrame = System.Convert.ToInt32(strArr[i].Substring(2));
