@@ -755,16 +755,16 @@ public partial class PacketHandler : MonoBehaviour {
 		}
 
 		DateTime tempTime = Managers.FamilyData.child.communicationDate.AddMonths(1);
-		Managers.FamilyData.child.bCommunication = Managers.FamilyData.child.communicationDate.Year < Managers.FamilyData.child.curDate.Year || tempTime.Month <= Managers.FamilyData.child.curDate.Month ? false : true;
+		Managers.FamilyData.child.bCommunication = Managers.FamilyData.child.communicationDate.Year < Managers.FamilyData.child.curDate.Year || (tempTime.Year == Managers.FamilyData.child.curDate.Year && tempTime.Month <= Managers.FamilyData.child.curDate.Month) ? false : true;
 
 		tempTime = Managers.FamilyData.child.moneyDate.AddMonths(1);
-		Managers.FamilyData.child.bPocketMoney = Managers.FamilyData.child.moneyDate.Year < Managers.FamilyData.child.curDate.Year || tempTime.Month <= Managers.FamilyData.child.curDate.Month ? false : true;
+		Managers.FamilyData.child.bPocketMoney = Managers.FamilyData.child.moneyDate.Year < Managers.FamilyData.child.curDate.Year || (tempTime.Year == Managers.FamilyData.child.curDate.Year && tempTime.Month <= Managers.FamilyData.child.curDate.Month) ? false : true;
 
 		tempTime = Managers.FamilyData.child.preachingDate.AddMonths(1);
-		Managers.FamilyData.child.bPreaching = Managers.FamilyData.child.preachingDate.Year < Managers.FamilyData.child.curDate.Year || tempTime.Month <= Managers.FamilyData.child.curDate.Month ? false : true;
+		Managers.FamilyData.child.bPreaching = Managers.FamilyData.child.preachingDate.Year < Managers.FamilyData.child.curDate.Year || (tempTime.Year == Managers.FamilyData.child.curDate.Year && tempTime.Month <= Managers.FamilyData.child.curDate.Month) ? false : true;
 		
 		tempTime = Managers.FamilyData.child.manConnectionDate.AddMonths(1);
-		Managers.FamilyData.child.bManConnection = Managers.FamilyData.child.manConnectionDate.Year < Managers.FamilyData.child.curDate.Year || tempTime.Month <= Managers.FamilyData.child.curDate.Month ? false : true;
+		Managers.FamilyData.child.bManConnection = Managers.FamilyData.child.manConnectionDate.Year < Managers.FamilyData.child.curDate.Year || (tempTime.Year == Managers.FamilyData.child.curDate.Year && tempTime.Month <= Managers.FamilyData.child.curDate.Month) ? false : true;
 
 		if(Managers.FamilyData.child.curDate.Month == 10)
 		{
