@@ -1752,7 +1752,7 @@ public class UIManager : MonoBehaviour
 	{
 		// Cooltime
 		if(NGStatus.RemainSec > 0)
-			NGStatus.RemainSec -= Time.deltaTime / Time.timeScale;
+			NGStatus.RemainSec -= Time.unscaledDeltaTime;
 
 		if (Managers.Procedure != null)
 		{
