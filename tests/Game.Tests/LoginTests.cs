@@ -40,6 +40,17 @@ public class LoginTests
 		}
 	}
 
+	// Enter in the password field logs in as OK does.
+	[Fact]
+	public void EnterInThePasswordFieldLogsIn()
+	{
+		using (var game = new Game("", false))
+		{
+			game.Do("type id guest01", "type pw secret", "key Return");
+			Assert.True(Game.RunUntil(() => Managers.Procedure.CurrentStateType == typeof(GameRoom)), game.Log.ToString());
+		}
+	}
+
 	[Fact]
 	public void AnOriginalAccountThatTheServerRefusesGoesNoFurther()
 	{

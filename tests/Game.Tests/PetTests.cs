@@ -130,6 +130,18 @@ reply Item Breaks revPck_ItemBreak sSlot=1 nItemID=2005003 sItemCount=1 byType=0
 		}
 	}
 
+	// The bluebird's first enchanting costs its own row's 400 gold (the white puppy's is 500).
+	[Fact]
+	public void TheBluebirdIsEnchantedForItsOwnPrice()
+	{
+		using (var game = new Game(Pets + "on Character Select\nreply Item OwnedMoney revPck_ItemMoney nMoney=450\n"))
+		{
+			OpenPets(game);
+			game.Do("click Pet1", "click PetSelectObj/uiButtonEnchant", "click ngEnchantPanel/uiButtonEnchant");
+			Assert.True(game.Sent(89, 13), game.Screen);
+		}
+	}
+
 	[Fact]
 	public void TwoFullyRaisedBluebirdsAreMergedForGold()
 	{

@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -169,9 +170,12 @@ reply Schedule Salary revPck_Salary byResult=1 dwMoney=500
 			game.Do("click uiBtnConfirm", "click uiBtnStart");
 			Assert.True(Game.RunUntil(() => Player.Find("baseScheduleMiniGame(Clone)", null) != null), game.Screen);
 			Assert.Contains("spriteItem: sprite MUI_shopicon01", game.Screen);
+			ScheduleMiniGame tapped = Player.Find("baseScheduleMiniGame(Clone)", null).GetComponent<ScheduleMiniGame>();
 			game.Do("click baseScheduleMiniGame(Clone)");
 			string screen = game.Screen;
 			Assert.True(screen.Contains("baseScheduleMiniGame(Clone): button off") && screen.Contains("goTouch: sprite"), screen);
+			// what is taken (and sent) is what was tapped, once
+			Assert.Equal(tapped.count, new[] { "nMoney", "nSpirit", "nBoxCount1", "nBoxCount2" }.Sum(name => (int)typeof(NGScheduleMiniGame).GetField(name, BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)));
 			Assert.True(game.Sent(29, 84));
 		}
 	}

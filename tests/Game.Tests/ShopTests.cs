@@ -157,6 +157,20 @@ reply Item BuyAddMaxInvenSlot revPck_ItemAddMaxInvenSlot byResult=1
 		}
 	}
 
+	// A bag at its largest (180 slots) says so on OK, and OK closes the notice with nothing asked.
+	[Fact]
+	public void AFullBagSaysSo()
+	{
+		using (var game = new Game(Bag + "reply Item MaxInven revPck_ItemMaxInven nMaxInvenCount=179\n"))
+		{
+			game.Do("click menuStorage/go", "click listenerBag", "click btnOK");
+			Assert.Contains("더 이상 늘릴 수 없습니다.", game.Screen);
+			game.Do("click btnOK");
+			Assert.DoesNotContain("더 이상 늘릴 수 없습니다.", game.Screen);
+			Assert.Equal(0, Asked(game, 89, 11));
+		}
+	}
+
 	// The server sells the item (the gold left, the bag's slot 2) and, on "equip now", moves it to the equipment slot given.
 	static string SellsAndPutsOn(int item, int gold, int slot) => Bag + $@"
 on StoreTran Buy
