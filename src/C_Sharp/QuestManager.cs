@@ -219,7 +219,7 @@ public class QuestManager
 		//qValue1: 1st function house 1st room
 		//qValue2: X
 		int z_Type1 = Managers.Procedure.sCurZoneID / 1000;
-		int z_Type2 = Managers.Procedure.sCurZoneID / 100 - 100;
+		int z_Type2 = Managers.Procedure.sCurZoneID / 100 % 10;
 
 		if (0 == z_Type1)
 		if (0 == z_Type2)
@@ -233,7 +233,7 @@ public class QuestManager
 		//qValue1: 2nd function house 1st room
 		//qValue2: X
 		int z_Type1 = Managers.Procedure.sCurZoneID / 1000;
-		int z_Type2 = Managers.Procedure.sCurZoneID / 100 - 100;
+		int z_Type2 = Managers.Procedure.sCurZoneID / 100 % 10;
 
 		if (1 == z_Type1)
 		if (0 == z_Type2)
@@ -247,7 +247,7 @@ public class QuestManager
 		//qValue1: 3rd facility house 1st room
 		//qValue2: X
 		int z_Type1 = Managers.Procedure.sCurZoneID / 1000;
-		int z_Type2 = Managers.Procedure.sCurZoneID / 100 - 100;
+		int z_Type2 = Managers.Procedure.sCurZoneID / 100 % 10;
 
 		if (2 == z_Type1)
 		if (0 == z_Type2)
@@ -261,7 +261,7 @@ public class QuestManager
 		//qValue1: 4th facility house 1st room
 		//qValue2: X
 		int z_Type1 = Managers.Procedure.sCurZoneID / 1000;
-		int z_Type2 = Managers.Procedure.sCurZoneID / 100 - 100;
+		int z_Type2 = Managers.Procedure.sCurZoneID / 100 % 10;
 
 		if (3 == z_Type1)
 		if (0 == z_Type2)
@@ -275,7 +275,7 @@ public class QuestManager
 		//qValue1: 1st function house 2nd room
 		//qValue2: X
 		int z_Type1 = Managers.Procedure.sCurZoneID / 1000;
-		int z_Type2 = Managers.Procedure.sCurZoneID / 100 - 100;
+		int z_Type2 = Managers.Procedure.sCurZoneID / 100 % 10;
 
 		if (0 == z_Type1)
 		if (1 == z_Type2)
@@ -289,7 +289,7 @@ public class QuestManager
 		//qValue1: 2nd function house 2nd room
 		//qValue2: X
 		int z_Type1 = Managers.Procedure.sCurZoneID / 1000;
-		int z_Type2 = Managers.Procedure.sCurZoneID / 100 - 100;
+		int z_Type2 = Managers.Procedure.sCurZoneID / 100 % 10;
 
 		if (1 == z_Type1)
 		if (1 == z_Type2)
@@ -303,7 +303,7 @@ public class QuestManager
 		//qValue1: 3rd function house 2nd room
 		//qValue2: X
 		int z_Type1 = Managers.Procedure.sCurZoneID / 1000;
-		int z_Type2 = Managers.Procedure.sCurZoneID / 100 - 100;
+		int z_Type2 = Managers.Procedure.sCurZoneID / 100 % 10;
 
 		if (2 == z_Type1)
 		if (1 == z_Type2)
@@ -317,7 +317,7 @@ public class QuestManager
 		//qValue1: 4th function house 2nd room
 		//qValue2: X
 		int z_Type1 = Managers.Procedure.sCurZoneID / 1000;
-		int z_Type2 = Managers.Procedure.sCurZoneID / 100 - 100;
+		int z_Type2 = Managers.Procedure.sCurZoneID / 100 % 10;
 
 		if (3 == z_Type1)
 		if (1 == z_Type2)
@@ -331,7 +331,7 @@ public class QuestManager
 		//qValue1: 1st function house 3rd room
 		//qValue2: X
 		int z_Type1 = Managers.Procedure.sCurZoneID / 1000;
-		int z_Type2 = Managers.Procedure.sCurZoneID / 100 - 100;
+		int z_Type2 = Managers.Procedure.sCurZoneID / 100 % 10;
 
 		if (0 == z_Type1)
 		if (2 == z_Type2)
@@ -345,7 +345,7 @@ public class QuestManager
 		//qValue1: 2nd function house 3rd room
 		//qValue2: X
 		int z_Type1 = Managers.Procedure.sCurZoneID / 1000;
-		int z_Type2 = Managers.Procedure.sCurZoneID / 100 - 100;
+		int z_Type2 = Managers.Procedure.sCurZoneID / 100 % 10;
 
 		if (1 == z_Type1)
 		if (2 == z_Type2)
@@ -359,7 +359,7 @@ public class QuestManager
 		//qValue1: 3rd function house 3rd room
 		//qValue2: X
 		int z_Type1 = Managers.Procedure.sCurZoneID / 1000;
-		int z_Type2 = Managers.Procedure.sCurZoneID / 100 - 100;
+		int z_Type2 = Managers.Procedure.sCurZoneID / 100 % 10;
 
 		if (2 == z_Type1)
 		if (2 == z_Type2)
@@ -373,7 +373,7 @@ public class QuestManager
 		//qValue1: 4th function house 3rd room
 		//qValue2: X
 		int z_Type1 = Managers.Procedure.sCurZoneID / 1000;
-		int z_Type2 = Managers.Procedure.sCurZoneID / 100 - 100;
+		int z_Type2 = Managers.Procedure.sCurZoneID / 100 % 10;
 
 		if (3 == z_Type1)
 		if (2 == z_Type2)
