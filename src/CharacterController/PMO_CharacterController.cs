@@ -432,10 +432,24 @@ public class PMO_CharacterController : MonoBehaviour
 
 	#endregion
 	
+	void Update()
+	{
+		if(Input.GetKeyDown("r"))
+		{
+			walking = !walking;
+		}
+		if(Input.GetKeyDown("`"))
+		{
+			cameraMode = ! cameraMode;
+		}
+	}
+
 	void FixedUpdate()
     {
 		if(controllerState == ControllerState.eventMove || controllerState == ControllerState.eventClick)
 		{
+			if(controllerState == ControllerState.eventMove)
+				MoveToPos(destPosition);
 			return;
 		}
 			float fRotateAngle;
@@ -448,14 +462,6 @@ public class PMO_CharacterController : MonoBehaviour
 				fRotateAngle = Input.GetAxis("Horizontal") * turnSpeed * Time.deltaTime;
 			}
 			target.transform.Rotate( target.transform.up, fRotateAngle );
-		if(Input.GetKeyDown("r"))
-		{
-			walking = !walking;
-		}
-		if(Input.GetKeyDown("`"))
-		{
-			cameraMode = ! cameraMode;
-		}
 
 		if(InputType == InputState.LButtonClick)
 		{
