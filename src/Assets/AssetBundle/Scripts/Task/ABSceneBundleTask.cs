@@ -32,12 +32,12 @@ public class ABSceneBundleTask : ABTaskBase
 		{
 			if( MAX_DOWNLOD_ATTEMP < m_ReDownloadCount)
 			{
-				m_State = ABTaskRet.eReDownLoad;
+				m_State = ABTaskRet.eFailed;
 			}
 			else
 			{
 				m_ReDownloadCount++;
-				m_State = ABTaskRet.eFailed;
+				m_State = ABTaskRet.eReDownLoad;
 			}
 			return m_State;
 		}
