@@ -370,6 +370,7 @@ public class PlayerInstance: System.IDisposable
     public void ChangeHairTexure( byte byHairCol )
     {
         byHairColor = byHairCol;
+        hairTexture = CharacterManager.Instance.GirlPrefab.GetObject(string.Format(szHairTextureName, byHairType, byHairColor), typeof(Texture)) as Texture;
         
         if( hairTexture != null )
         {
@@ -388,7 +389,7 @@ public class PlayerInstance: System.IDisposable
 
     public void ChangeUnderTexture( string szModel)
     {
-        if (szUnder != szModel || underTex == null ) szUnder = szModel;
+        if (szUnder != szModel || underTex == null ) { szUnder = szModel; underTex = CharacterManager.Instance.GirlPrefab.GetObject(szModel, typeof(Texture)) as Texture; }
 
 		if (underTex == null) 
 		{
